@@ -1,0 +1,9 @@
+using System;
+
+namespace Adventure.Client.Logic.Controller.Player
+{
+	public class SyncPlayerStrengthEventArgs : EventArgs
+	{
+		public int Strength { get; set; }
+	}
+}

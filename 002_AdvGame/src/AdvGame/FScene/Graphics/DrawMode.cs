@@ -1,0 +1,12 @@
+namespace AdvGame.FScene.Graphics
+{
+    /// <summary>
+    /// Normal is 0, so it is the default drawing mode.
+    /// </summary>
+    public enum DrawMode
+    {
+        Normal,
+        Grey,
+        Soild
+    }
+}

@@ -1,0 +1,6 @@
+namespace AdvGame.LoginPlugin.SY185
+{
+    class SY185Callback
+    {
+    }
+}

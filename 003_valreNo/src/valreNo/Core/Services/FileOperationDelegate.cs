@@ -1,0 +1,12 @@
+namespace valreNo.Core.Services
+{
+    #region usings
+
+
+    #endregion
+
+    /// <summary>
+    /// Delegation für Dateioperationen
+    /// </summary>
+    public delegate void FileOperationDelegate();
+}
