@@ -111,7 +111,7 @@ namespace ContentListPacker
                 {
                     name += (uint)fname[i];
                 }
-                var newName = Path.GetDirectoryName(d) + '\\' + name;
+                var newName = Path.Combine(Path.GetDirectoryName(d), name);
                 Console.WriteLine(d + " " + newName);
                 RenameTo(new DirectoryInfo(d), newName);
             }
