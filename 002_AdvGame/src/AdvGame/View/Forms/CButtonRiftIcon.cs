@@ -1,10 +1,8 @@
 using UnityEngine;
 
 using Adventure.Client.Entity.Template;
-using AdvGame.FScene.Event;
 using AdvGame.FScene.Graphics;
 using AdvGame.View.Components;
-using AdvGame.FScene.Event.Scene;
 using DogSE.Library.Util;
 using Adventure.Client.Entity.Rift;
 namespace AdvGame.View.Forms

@@ -3,21 +3,15 @@ using System.Linq;
 using UnityEngine;
 using AdvGame.FScene.Graphics;
 using AdvGame.FScene.Content;
-using AdvGame.FScene.Animation;
 using Adventure.Client.Entity.Common;
 using Adventure.Client.Entity.Adventure;
 using AdvGame.View.Forms.HeroView.Components;
-using Adventure.Client.Entity.Combat;
 using Adventure.Client.Entity.Template;
 using AdvGame.View.Components;
 using DogSE.Library.Time;
-using Adventure.Client.Core.Core;
-using Adventure.Client.Entity.View;
-using AdvGame.FScene.Audio;
 using AdvGame.View.Forms.HeroView;
 using StrengthenTemplate = GameCenter.Entity.Template.StrengthenTemplate;
 using AdvGame.FScene.TweenLite;
-using AdvGame.Tool.TransformEffect;
 namespace AdvGame.View.Forms {
     class CButtonAdvIcon : CButtonZoom {
         public CButtonAdvIcon(FrmBase parent, FImage image, FImage disenable, int index)

@@ -7,7 +7,6 @@ using UnityEngine;
 using AdvGame.FScene.Graphics;
 using AdvGame.FScene.Input;
 using AdvGame.FScene.Content;
-using Adventure.Client.Logic.Networks.Senders;
 using AdvGame.FScene.TweenLite;
 using DogSE.Library.Util;
 using Adventure.Client.Logic.Entity.Template.Fight;

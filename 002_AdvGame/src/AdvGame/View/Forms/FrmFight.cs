@@ -4,16 +4,12 @@ using System.Linq;
 using AdvGame.FScene.Input;
 using AdvGame.FScene.Graphics;
 using AdvGame.View.Components;
-using Adventure.Client.Logic.Networks.Senders;
-using AdvGame.FScene.Graphics.Effects;
 using AdvGame.FScene.TweenLite;
 using Adventure.Client.Entity.Fight;
 using AdvGame.FScene;
 using AdvGame.FScene.Content;
-using Adventure.Client.Logic.Config;
 using UnityEngine;
 using DogSE.Library.Util;
-using AdvGame.FScene.Audio;
 using Adventure.Client.Entity.Template;
 
 namespace AdvGame.View.Forms

@@ -5,7 +5,6 @@ using AdvGame.FScene.Content;
 using AdvGame.FScene.Input;
 using AdvGame.FScene.Graphics;
 using AdvGame.View.Components;
-using Adventure.Client.Entity.Config;
 using DogSE.Library.Util;
 
 namespace AdvGame.View.Forms

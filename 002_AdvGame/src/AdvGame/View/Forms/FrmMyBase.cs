@@ -6,16 +6,13 @@ using Adventure.Client.Entity;
 using Adventure.Client.Entity.Character;
 using Adventure.Client.Entity.Common;
 using Adventure.Client.Entity.Template;
-using Adventure.Client.Logic.Manager;
 
 using DogSE.Library.Util;
 
 using AdvGame.FScene.Graphics;
 using AdvGame.FScene.Input;
-using AdvGame.FScene.States;
 using AdvGame.FScene.Content;
 using GameCenter = TradeAge.Client.Core.GameCenter;
-using AdvGame.FScene.Framework;
 using AdvGame.View.Components;
 using AdvGame.View;
 

@@ -9,8 +9,6 @@ using DogSE.Library.Util;
 using AdvGame.View.Components;
 using AdvGame.FScene.TweenLite;
 using AdvGame.FScene;
-using Adventure.Client.Entity.Monster;
-using Adventure.Client.Entity.Hall;
 
 namespace AdvGame.View.Forms
 {

@@ -6,15 +6,8 @@ using System;
 using System.Linq;
 using UnityEngine;
 using AdvGame.View.Forms.HeroView.Components;
-using AdvGame.View.Forms.HeroView.TransformsColors;
-using AdvGame.FScene.Audio;
 using Adventure.Client.Entity.Template;
-using Adventure.Client.Entity.Combat;
-using AdvGame.Tool.CustomEntityFormats;
 using DogSE.Library.Time;
-using Adventure.Client.Core.Core;
-using AdvGame.Tool.TransformEffect;
-using Adventure.Client.Entity.View;
 using StrengthenTemplate = GameCenter.Entity.Template.StrengthenTemplate;
 
 namespace AdvGame.View.Forms {

@@ -8,7 +8,6 @@ using Adventure.Client.Entity.Character;
 using Adventure.Client.Entity.Common;
 using Adventure.Client.Entity.Template;
 using Adventure.Client.Logic.Controller.Recharge;
-using GameCenter.Util;
 using System;
 using System.Collections.Generic;
 using System.Linq;

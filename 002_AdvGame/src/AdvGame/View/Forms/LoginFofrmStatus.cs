@@ -1,16 +1,10 @@
 using Adventure.Client.Entity.Common;
-using AdvGame.FScene.Audio;
 using AdvGame.FScene.Content;
 using AdvGame.FScene.Graphics;
 using AdvGame.FScene.Input;
-using AdvGame.FScene.TextureAtlas;
-using AdvGame.FScene.TransitionEffect;
-using AdvGame.FScene.Utils;
 using AdvGame.View.Components;
 using AdvGame.View.Forms.Login;
-using AdvGame.View.Forms.Notice;
 using Assets.Script.LoginProxy;
-using DogSE.Library.Json;
 using UnityEngine;
 
 namespace AdvGame.View.Forms

@@ -1,8 +1,6 @@
 using Adventure.Client.Entity.Common;
 using AdvGame.FScene.Graphics;
 using AdvGame.View.Components;
-using Adventure.Client.Logic.Controller.Acfun;
-using Adventure.Client.Entity.Acfun;
 using UnityEngine;
 
 namespace AdvGame.View.Forms.Acfun

@@ -9,7 +9,6 @@ using Adventure.Client.Entity;
 using Adventure.Client.Entity.BarrageChat;
 using Adventure.Client.Entity.Template.Global;
 using DogSE.Library.Util;
-using AdvGame.View.Forms.Player.Component;
 namespace AdvGame.View.Forms.Acfun
 {
     /// <summary>

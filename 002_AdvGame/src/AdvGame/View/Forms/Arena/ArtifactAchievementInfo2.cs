@@ -1,5 +1,4 @@
 using Adventure.Client.Entity.Achievements;
-using Adventure.Client.Render;
 using AdvGame.FScene.Content;
 using AdvGame.FScene.Graphics;
 using AdvGame.View.Components;

@@ -7,7 +7,6 @@ using AdvGame.FScene;
 using AdvGame.FScene.Content;
 using AdvGame.FScene.Graphics;
 using AdvGame.FScene.TweenLite;
-using AdvGame.Util;
 using AdvGame.View.Components;
 using UnityEngine;
 

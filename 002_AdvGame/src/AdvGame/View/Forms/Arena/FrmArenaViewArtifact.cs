@@ -1,7 +1,6 @@
 using AdvGame.View.Components;
 using System;
 using System.Collections.Generic;
-using Adventure.Client.View.Module;
 using Adventure.Client.Logic.Controller.Achievement;
 using Adventure.Client.Entity.Achievements;
 using Adventure.Client.Entity.Hero;

@@ -6,7 +6,6 @@ using Adventure.Client.Entity.Common;
 using Adventure.Client.Entity.Hero;
 using Adventure.Client.Entity.Item;
 using Adventure.Client.Entity.Template;
-using Adventure.Client.GameView.Window;
 using Adventure.Client.Logic;
 using Adventure.Client.Logic.Controller.Bag;
 using Adventure.Client.Logic.Controller.Hero;

@@ -8,21 +8,12 @@ using UnityEngine;
 using AdvGame.View.Components;
 using AdvGame.FScene.Content;
 using AdvGame.View.Forms.HeroView;
-using Maths.Graphs.Vector;
 using Adventure.Client.Entity.Common;
 using Adventure.Client.Entity.Character;
 using Adventure.Client.Entity.Adventure;
 using Adventure.Client.Entity.Hero;
-using Adventure.Client.Entity.Bag;
-using Adventure.Client.Entity.General.Node;
-using Adventure.Client.Entity.Events;
 using AdvGame.View.Forms.HeroView.Components;
 using Adventure.Client.Entity.Template;
-using DogSE.Library.Util.Calc;
-using Adventure.Client.Entity.Equips;
-using DogSE.Library.Bit;
-using Adventure.Client.Entity.Forge;
-using AdvGame.Map;
 
 namespace AdvGame.View.Forms.Box
 {

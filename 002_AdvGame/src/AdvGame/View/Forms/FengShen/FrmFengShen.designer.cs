@@ -1,12 +1,8 @@
 using Adventure.Client.Entity.Common;
 using Adventure.Client.Utils;
 using AdvGame.FScene;
-using AdvGame.FScene.Blending;
-using AdvGame.FScene.Collision;
 using AdvGame.FScene.Content;
-using AdvGame.FScene.Effect;
 using AdvGame.FScene.Graphics;
-using AdvGame.FScene.Math;
 using AdvGame.View.Components;
 using AdvGame.View.Forms.FengShen.Components;
 using AdvGame.View.Forms.HeroView.Components;

@@ -7,7 +7,6 @@ namespace AdvGame.View.Forms.Friend
     using AdvGame.FScene.Input;
     using AdvGame.View.Components;
     using Adventure.Client.Entity.Friends;
-    using DogSE.Common;
     using DogSE.Library.Time;
     using DogSE.Library.Util;
     using System.Collections.Generic;

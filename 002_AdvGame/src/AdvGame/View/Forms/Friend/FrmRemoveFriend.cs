@@ -6,7 +6,6 @@ using AdvGame.View.Forms.Friend;
 using Adventure.Client;
 using Adventure.Client.Entity.Common;
 using AdvGame.FScene.Graphics;
-using DogSE.Model.LocalData;
 using Adventure.Client.Entity.PlayerOrders;
 using DogSE.Library.Util;
 

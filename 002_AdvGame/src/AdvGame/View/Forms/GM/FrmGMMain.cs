@@ -1,14 +1,11 @@
-#if UNITY_EDITOR
 using System;
 using UnityEngine;
 using Adventure.Client.Entity;
-using GameCenter.Controller;
 using AdvGame.FScene;
 using AdvGame.FScene.Graphics;
 using AdvGame.FScene.Content;
 using AdvGame.View;
 using AdvGame.View.Forms;
-using AdvGame.View.Models;
 using AdvGame.View.Components;
 using AdvGame.View.Forms.HeroView.Components;
 
@@ -679,4 +676,3 @@ namespace AdvGame.View.Forms.GM
         }
     }
 }
-#endif

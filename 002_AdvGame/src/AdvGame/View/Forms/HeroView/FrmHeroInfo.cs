@@ -8,7 +8,6 @@ using AdvGame.View.Components;
 using Adventure.Client.Entity.Hero;
 using Adventure.Client.Logic.Controller.Hero;
 using Adventure.Client.Logic.Controller.Player;
-using Adventure.Client.Entity.Template.City;
 using Adventure.Client.Logic.Controller;
 using Adventure.Client.Utils;
 using DogSE.Library.Util;
@@ -16,8 +15,6 @@ using Adventure.Client.Entity.Common;
 using AdvGame.View.Forms.HeroView.Components;
 using AdvGame.View.Forms.Common;
 using AdvGame.FScene.Graphics;
-using AdvGame.Entities.Res.Mutli;
-using AdvGame.Entities.Res;
 
 
 namespace AdvGame.View.Forms.HeroView

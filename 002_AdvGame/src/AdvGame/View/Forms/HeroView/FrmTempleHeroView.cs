@@ -10,14 +10,12 @@ using System.Collections.Generic;
 using System.Linq;
 using Adventure.Client.Logic.Entity.Template.Fight;
 using Adventure.Client.Controller.Hero;
-using Adventure.Client.Logic.Entity.Common;
 using Adventure.Client.Entity.Common;
 using Adventure.Client.Utils;
 using AdvGame.FScene;
 using AdvGame.FScene.Graphics;
 using AdvGame.FScene.Content;
 using AdvGame.View.Forms.Prompt;
-using AdvGame.View.Components.Containers;
 
 namespace AdvGame.View.Forms.HeroView
 {

@@ -1,13 +1,7 @@
-using AdvGame.FScene.Audio;
 using Adventure.Client.Entity.Common;
 using Assets.Script.LoginProxy;
 using UnityEngine;
-using TradeAge.Client.Core;
 using AdvGame.View.Forms;
-using AdvGame.FScene.TextureAtlas;
-using Adventure.Client.Proxy;
-using DogSE.Library.Json;
-using AdvGame.FScene.Utils;
 using AdvGame.FScene.Content;
 
 namespace AdvGame.View.Forms.Login

@@ -1,19 +1,10 @@
 using System;
-using AdvGame.GScene.Screens;
 using AdvGame.FScene;
 using AdvGame;
-using AdvGame.GScene.Map;
-using AdvGame.GScene;
-using AdvGame.GScene.Route;
-using AdvGame.GScene.Roles;
-using AdvGame.GScene.Particles;
-using AdvGame.FScene.Particles;
-using AdvGame.GScene.Actions;
 using Adventure.Client.Entity.Common;
 using AdvGame.FScene.Content;
 using AdvGame.FScene.Graphics;
 using Adventure.Client.Entity.Template;
-using AdvGame.GScene.Items;
 using DogSE.Library.Util;
 using UnityEngine;
 

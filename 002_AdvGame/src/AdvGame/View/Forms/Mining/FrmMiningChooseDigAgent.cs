@@ -1,26 +1,16 @@
 using AdvGame.FScene;
 using AdvGame.FScene.Content;
-using AdvGame.FScene.Forms;
 using AdvGame.FScene.Graphics;
-using AdvGame.FScene.IO;
-using AdvGame.FScene.Mathmatics;
 using AdvGame.View.Components;
 using AdvGame.View.Forms;
 using AdvGame.View.Forms.HeroView.Components;
 using System;
 using UnityEngine;
-using Adventure.Client.Entity.Rank;
 using Adventure.Client.Entity.Common;
-using Adventure.Client.Entity.App;
-using Adventure.Client.Entity.App.Client.Mining;
 using Adventure.Client.Entity.Mining;
 using DogSE.Library.Util;
 using Adventure.Client.Entity.Template;
 using Adventure.Client.Logic.Controller.MiningMap;
-using Adventure.Client.Logic.View;
-using Adventure.Client.Framework.Command.Def;
-using DogSE.Client.Core.Command;
-using AdvGame.FScene.Audios;
 
 
 namespace AdvGame.View.Forms.Mining

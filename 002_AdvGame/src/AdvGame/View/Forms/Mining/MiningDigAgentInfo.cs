@@ -4,10 +4,8 @@ using AdvGame.FScene.Content;
 using AdvGame.FScene.Graphics;
 using AdvGame.View.Components;
 using AdvGame.View.Forms.HeroView.Components;
-using Adventure.Client.Entity.DTO;
 using Adventure.Client.Entity.Mining;
 using Adventure.Client.Entity.Template;
-using DogSE.Library.Time.OneServer;
 using DogSE.Library.Util;
 using UnityEngine;
 

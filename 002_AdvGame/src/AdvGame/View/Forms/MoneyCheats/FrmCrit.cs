@@ -7,7 +7,6 @@ using UnityEngine;
 using AdvGame.View.Forms.HeroView.Components;
 using AdvGame.View.Components;
 using AdvGame.FScene.TweenLite;
-using AdvGame.FScene.Core;
 
 namespace AdvGame.View.Forms.MoneyCheats
 {

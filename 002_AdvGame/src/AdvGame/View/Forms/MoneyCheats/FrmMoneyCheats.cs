@@ -5,18 +5,14 @@ using AdvGame.FScene;
 using AdvGame.FScene.Graphics;
 using AdvGame.FScene.Content;
 using UnityEngine;
-using AdvGame.FScene.Structs;
 using AdvGame.View.Forms.HeroView.Components;
 using AdvGame.View.Components;
 using Adventure.Client.Logic.Controller.Login;
 using Adventure.Client.Entity.Common;
-using GameCenter.Controller;
 using Adventure.Client.Logic.Controller.Player;
 using Adventure.Client.Entity.Item;
 using Adventure.Client.Utils;
-using DogSE.Library.Api;
 using AdvGame.FScene.TweenLite;
-using AdvGame.FScene.Core;
 
 namespace AdvGame.View.Forms.MoneyCheats
 {

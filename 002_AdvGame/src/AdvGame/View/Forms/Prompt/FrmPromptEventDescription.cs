@@ -2,7 +2,6 @@ using Adventure.Client.Entity.Common;
 using Adventure.Client.Entity.Rift;
 using Adventure.Client.Entity.Template;
 using Adventure.Client.Entity.Template.Global;
-using Adventure.Client.Logic.Entity.Template.Rift;
 using AdvGame.FScene.Content;
 using AdvGame.FScene.Graphics;
 using AdvGame.View.Components;

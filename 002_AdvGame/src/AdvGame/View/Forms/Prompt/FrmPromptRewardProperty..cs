@@ -6,7 +6,6 @@ using Adventure.Client.Entity.Common;
 using Adventure.Client.Entity.Template;
 using Adventure.Client.Entity.Template.Fight;
 using Adventure.Client.Logic.Controller.Rewards;
-using Adventure.Client.Logic.Helper;
 using AdvGame.FScene.Content;
 using AdvGame.FScene.Graphics;
 using AdvGame.View.Components;

@@ -1,12 +1,10 @@
 using System;
-using AdvGame.Common;
 using AdvGame.FScene.Graphics;
 using System.Xml.Linq;
 using Adventure.Client.Entity.Template;
 using Adventure.Client.Logic.Entity.Template.Fight;
 using AdvGame.FScene.Content;
 using AdvGame.FScene;
-using AdvGame.View.Forms.Item;
 using AdvGame.View.Forms.HeroView.Components;
 using AdvGame.View.Components;
 using AdvGame.RichText;

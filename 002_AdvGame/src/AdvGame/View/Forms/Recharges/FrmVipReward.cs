@@ -1,15 +1,12 @@
 namespace AdvGame.View.Forms.Recharges
 {
     using AdvGame.View.Components;
-    using Adventure.Client.Entity.View.HeroView;
 
     using AdvGame.View.Forms.Recharges.Component;
-    using Adventure.View.Forms;
     using System.Collections.Generic;
 
     using Adventure.Client.Utils;
 
-    using Adventure.Client.Logic.GameCenter;
 
     using AdvGame.View.Forms.HeroView.Components;
     using Adventure.Client.Entity.Common;

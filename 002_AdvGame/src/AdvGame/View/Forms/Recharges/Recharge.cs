@@ -6,7 +6,6 @@ namespace AdvGame.View.Forms.Recharges
     using Adventure.Client.Entity.Common;
     using Adventure.Client.Entity.Template;
     using Adventure.Client.Entity.Template.Global;
-    using Adventure.Client.Logic.GameCenter;
     using AdvGame.View.Components;
     using System;
     using System.Collections.Generic;

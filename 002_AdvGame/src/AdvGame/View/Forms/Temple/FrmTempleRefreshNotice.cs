@@ -1,6 +1,5 @@
 using System;
 
-using AdvGame.Net;
 using AdvGame.View.Components;
 using AdvGame.View.Forms;
 using AdvGame.View.Forms.HeroView.Components;
@@ -9,7 +8,6 @@ using AdvGame.FScene.Input;
 
 using Adventure.Client.Entity.Common;
 using Adventure.Client.Entity.Temples;
-using Adventure.Client.Net;
 using AdvGame.FScene.Content;
 using DogSE.Library;
 using DogSE.Library.Time;

@@ -2,15 +2,12 @@ using System;
 using AdvGame.FScene.Graphics;
 using AdvGame.FScene.Content;
 using AdvGame.View.Components;
-using AdvGame.View.View;
 using DogSE.Library.Util;
 using AdvGame.View.Forms.HeroView.Components;
-using AdvGame.View.Forms.Template;
 using Adventure.Client.Entity.Common;
 using Adventure.Client.Entity;
 using Adventure.Client.Entity.Template;
 using Adventure.Client.Entity.TradeTroop;
-using GameCenter.Controller;
 using UnityEngine;
 
 namespace AdvGame.View.Forms.TradeTroop

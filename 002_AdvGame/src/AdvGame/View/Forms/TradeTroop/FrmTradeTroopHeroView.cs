@@ -8,7 +8,6 @@ using Adventure.Client.Entity;
 using Adventure.Client.Entity.Common;
 using Adventure.Client.Entity.TradeTroop;
 using Adventure.Client.Logic.Entity.Template.Fight;
-using Adventure.Client.Logic.Entity.Template.Map.Heirloom;
 using AdvGame.FScene;
 using AdvGame.FScene.Content;
 using AdvGame.FScene.Graphics;

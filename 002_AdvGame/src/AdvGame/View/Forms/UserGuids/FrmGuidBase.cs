@@ -14,13 +14,7 @@ using AdvGame.View.Forms.HeroView.Components;
 using AdvGame.View.Forms.Mining;
 using UnityEngine;
 using System;
-using GameCenter.Alliances;
-using GameCenter.BattlePower;
-using Adventure.Client.Entity.Template.Alliances;
-using Adventure.Client.Entity.Actives.NewRaise;
-using Adventure.Client.Logic.Entity.Alliances;
 using DogSE.Library.Util;
-using Adventure.Client.Entity.Battle;
 using Adventure.Client.Entity.GameActive;
 
 namespace AdvGame.View.Forms.UserGuids

@@ -2,7 +2,6 @@ namespace AdvGame.View.Forms.Vips {
     using AdvGame.FScene.Content;
     using AdvGame.FScene.Graphics;
     using AdvGame.RichText;
-    using AdvGame.RichText.XamlRun;
     using AdvGame.View.Components;
     using AdvGame.View.Forms.HeroView.Components;
     using System;

@@ -8,9 +8,6 @@ using AdvGame.View.Forms.HeroView.Components;
 using MyEntity = Adventure.Client.Entity;
 using UnityEngine;
 using DogSE.Library.Util;
-using GameCenter.Controller;
-using GameCenter.Controller.Model;
-using AdvGame.View.View;
 
 namespace AdvGame.View.Forms.FengShen.Components
 {

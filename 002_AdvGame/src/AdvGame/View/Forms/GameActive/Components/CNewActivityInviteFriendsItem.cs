@@ -8,7 +8,6 @@ using AdvGame.RichText;
 using AdvGame.View.Components;
 using DogSE.Library.Util;
 using UnityEngine;
-using Adventure.Client.View.Utils;
 using Adventure.Client.Entity.Character;
 using Adventure.Client.Logic.Controller.GameActive;
 using AdvGame.FScene.Graphics;

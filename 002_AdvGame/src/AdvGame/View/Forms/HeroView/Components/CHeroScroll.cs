@@ -4,7 +4,6 @@ using UnityEngine;
 using AdvGame.View.Components;
 using AdvGame.FScene.Graphics;
 using AdvGame.FScene.Input;
-using AdvGame.FScene.Math;
 
 namespace AdvGame.View.Forms.HeroView.Components
 {

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using AdvGame.FScene.Event;
 using AdvGame.FScene.Graphics;
 
 namespace AdvGame.View.Forms.HeroView.Components

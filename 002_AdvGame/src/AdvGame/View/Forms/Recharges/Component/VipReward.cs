@@ -10,22 +10,15 @@ using AdvGame.View.Components;
 using UnityEngine;
 using Adventure.Client.Entity.Template;
 using Adventure.Client.Entity.Template.GameActive;
-using AdvGame.View.Forms.Effects;
 using Adventure.Client.Entity.Adventure;
 using Adventure.Client.Entity.GameActive;
 using Adventure.Client.Logic.Entity.Template.Fight;
 using Adventure.Client.Entity.Common;
 using Adventure.Client.Logic.Controller;
-using GameCenter;
-using Adventure.Client.Tools;
 using DogSE.Library.Util;
 using AdvGame.View.Forms.HeroView.Components;
-using Adventure.Client.Logic.Controller.Statistic;
 using DogSE.Library.Log;
 using Adventure.Client.Entity.Recharge;
-using Adventure.Client.Entity.Recharge.Response;
-using Adventure.Client.Logic.Entity.Message;
-using Adventure.Client.Entity.Exception;
 using Adventure.Client.Logic.Controller.Recharge;
 
 namespace AdvGame.View.Forms.Recharges.Component

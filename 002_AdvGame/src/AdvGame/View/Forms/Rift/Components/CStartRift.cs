@@ -1,7 +1,6 @@
 using AdvGame.FScene;
 using AdvGame.FScene.Content;
 using AdvGame.FScene.Graphics;
-using AdvGame.FScene.Graphics.Primitives;
 using AdvGame.View.Components;
 using UnityEngine;
 

@@ -3,8 +3,6 @@ using Adventure.Client.Entity.Template;
 using Adventure.Client.Entity.TradeTroop;
 using Adventure.Client.Logic.Entity;
 using Adventure.Client.Logic.Entity.Template.Fight;
-using Adventure.Client.Logic.Entity.Template.Lottery;
-using Adventure.Client.Logic.Entity.Template.Shop;
 using Adventure.Client.Utils;
 using AdvGame.FScene;
 using AdvGame.FScene.Content;
