@@ -210,19 +210,17 @@ namespace UnityEngine
 
         public Texture mainTexture
         {
-            get { return GetTexture("_MainTex"); }
+            get
+            {
+                Texture texture;
+                return m_textures.TryGetValue("_MainTex", out texture) ? texture : null;
+            }
             set { SetTexture("_MainTex", value); }
         }
 
         public void SetTexture(string propertyName, Texture texture)
         {
             m_textures[propertyName] = texture;
-        }
-
-        public Texture GetTexture(string propertyName)
-        {
-            Texture texture;
-            return m_textures.TryGetValue(propertyName, out texture) ? texture : null;
         }
 
         public bool SetPass(int pass)
