@@ -1,4 +1,3 @@
-using Adventure.Client.Entity.Template.Mining;
 
 namespace Adventure.Client.Entity.Mining
 {

@@ -3,7 +3,6 @@ using DogSE.Library.Serialize;
 using Adventure.Client.Entity.Common;
 using DogSE.Library.Log;
 using Adventure.Client.Entity.Achievements;
-using Adventure.Client.Entity.Show;
 
 namespace Adventure.Client.Entity.Template
 {

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Adventure.Client.Entity.Factories;
 using DogSE.Library.Log;
 using DogSE.Library.Serialize;
 

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using DogSE.Library.Serialize;
-using Adventure.Client.Entity.Show;
 using Adventure.Client.Entity.Common;
 
 namespace Adventure.Client.Entity.Template

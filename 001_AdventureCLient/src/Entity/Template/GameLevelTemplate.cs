@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using DogSE.Library.Serialize;
 using DogSE.Library.Log;
 using System.Xml.Serialization;
-using DogSE.Library.Timing;
 using System.IO.Compression;
 using Adventure.Client.Entity.Rift;
 

@@ -1,7 +1,5 @@
 using DogSE.Library.Serialize;
 using Adventure.Client.Entity.Common;
-using Adventure.Client.Entity.LevelEvents;
-using Adventure.Client.Entity.Heroes;
 
 namespace Adventure.Client.Entity.Template
 {

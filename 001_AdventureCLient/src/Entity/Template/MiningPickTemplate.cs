@@ -1,6 +1,3 @@
-using Adventure.Client.Entity.Mine;
-using Adventure.Client.Entity.Account;
-using DogSE.Library.Timing;
 using DogSE.Library.Serialize;
 using System.Xml.Serialization;
 using System.IO.Compression;

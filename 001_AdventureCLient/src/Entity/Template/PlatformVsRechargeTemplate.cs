@@ -1,5 +1,4 @@
 using DogSE.Library.Serialize;
-using Adventure.Client.Entity.Events;
 using Adventure.Client.Entity.Common;
 
 namespace Adventure.Client.Entity.Template

@@ -1,7 +1,4 @@
 using System.Collections.Generic;
-using Adventure.Client.Entity.Events;
-using Adventure.Client.Entity.LevelEvents;
-using Adventure.Client.Entity.Reward;
 using DogSE.Library.Serialize;
 
 namespace Adventure.Client.Entity.Template

@@ -1,9 +1,6 @@
-using Adventure.Client.Entity.Events;
-using Adventure.Client.Entity.Account;
 using DogSE.Library.Log;
 using DogSE.Library.Serialize;
 using Adventure.Client.Entity.Common;
-using Adventure.Client.Entity.Icon;
 
 namespace Adventure.Client.Entity.Template
 {

@@ -2,7 +2,6 @@ using System;
 using DogSE.Library.Serialize;
 using DogSE.Library.Log;
 using System.Xml.Serialization;
-using DogSE.Library.Timing;
 using System.IO.Compression;
 
 namespace Adventure.Client.Entity.Template

@@ -1,6 +1,5 @@
 using System;
 using DogSE.Library.Serialize;
-using Adventure.Client.Entity.Factories;
 using Adventure.Client.Entity.Common;
 
 namespace Adventure.Client.Entity.Template

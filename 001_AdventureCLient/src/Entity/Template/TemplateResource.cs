@@ -1,9 +1,7 @@
 using DogSE.Library.Log;
 using System;
 using DogSE.Library.Serialize;
-using DogSE.Library.Timing;
 using System.Xml.Serialization;
-using DogSE.Library.Loader;
 using System.IO;
 using System.IO.Compression;
 
@@ -21,7 +19,7 @@ namespace Adventure.Client.Entity.Template
             fileName = fileName.Replace(".zip", ".csv");
 
             // Relative path, resolved against the process working directory.
-            var dir = System.IO.Path.Combine(".\\configData\\", fileName);
+            var dir = System.IO.Path.Combine("configData", fileName);
             var dirInfo = new System.IO.FileInfo(dir);
 
             string fullName = dirInfo.FullName;

@@ -37,7 +37,7 @@ namespace Adventure.Client.Entity.Template
             GlobalData = new List<Client.Entity.Template.Global.GlobalData>();
             Spells = new List<Spell>();
             CombinationSpells = new List<CombinationSpell>();
-            Heros = new List<Hero>();
+            Heros = new List<Client.Logic.Entity.Template.Fight.Hero>();
             Resouces = new List<ResouceTemplate>();
             AwakeCosts = new List<AwakeCost>();
             WeaponCost = new List<UpgradeWeaponCost>();
@@ -77,7 +77,7 @@ namespace Adventure.Client.Entity.Template
         internal static List<Client.Entity.Template.Global.GlobalData> GlobalData { get; private set; }
         public static List<Spell> Spells { get; private set; }
         public static List<CombinationSpell> CombinationSpells { get; private set; }
-        public static List<Hero> Heros { get; private set; }
+        public static List<Client.Logic.Entity.Template.Fight.Hero> Heros { get; private set; }
         public static List<ResouceTemplate> Resouces { get; private set; }
         public static List<AwakeCost> AwakeCosts { get; private set; }
         public static List<UpgradeWeaponCost> WeaponCost { get; private set; }
@@ -342,6 +342,8 @@ namespace Adventure.Client.Entity.Template
             InitCSVFromFile(WeaponCost, "UpgradeWeaponCost.csv");
             InitCSVFromFile(UpgradeArtifactCost, "UpgradeArtifactCost.csv");
             InitCSVFromFile(Artifacts, "Artifact.csv");
+            InitCSVFromFile(ArtifactSeals, "ArtifactSeal.csv");
+            InitCSVFromFile(BagCost, "UnLockBagCost.csv");
             InitCSVFromFile(TileTemplates, "Tile.csv");
             tileTemplatesMap = TileTemplates.ToMap(o => o.TypeId);
 
@@ -504,7 +506,7 @@ namespace Adventure.Client.Entity.Template
             return SceneMap[sceneId];
         }
 
-        public static Hero GetHeroTemplate(int heroId)
+        public static Client.Logic.Entity.Template.Fight.Hero GetHeroTemplate(int heroId)
         {
             // This is a linear search that returns the first match, or null. The same holds for
             // the other FirstOrDefault lookups.

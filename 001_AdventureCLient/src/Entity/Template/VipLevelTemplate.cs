@@ -1,9 +1,7 @@
-using DogSE.Library.Timing;
 using DogSE.Library.Serialize;
 using System.Xml.Serialization;
 using System.IO.Compression;
 using DogSE.Library.Log;
-using Adventure.Client.Entity.Account;
 
 namespace Adventure.Client.Entity.Template
 {

@@ -27,7 +27,7 @@ namespace Adventure.Client.Logic.Controller
         /// <summary>
         /// SyncHeroType tells how the hero array is applied.
         /// </summary>
-        internal abstract void OnSyncHero(SyncHeroType type, Hero[] hero);
+        internal abstract void OnSyncHero(SyncHeroType type, Client.Entity.Hero.Hero[] hero);
 
         internal abstract void OnHeroHpAdd(AddHpType type, int heroId, int addHp);
 

@@ -59,7 +59,7 @@ namespace Adventure.Client.Logic.Controller
         public GameController()
         {
           
-            Model = new Entity.EntityModel();
+            Model = new Client.Entity.EntityModel();
             Net =new DogSE.Client.Core.NetController();
 		    // Lets code that only has the network controller get back to this game controller.
 		    Net.Tag = this;

@@ -3,7 +3,6 @@ using System.Linq;
 using System.Collections.Generic;
 using DogSE.Client.Core;
 using DogSE.Client.Core.Net;
-using DogSE.Library.Collections;
 using DogSE.Client.Core.Task;
 using Adventure.Client.Entity;
 using Adventure.Client.Entity.Template;
@@ -192,7 +191,7 @@ namespace Adventure.Client.Logic.Controller.Adventure_c
         {
             // The local speed-up count grows only on Success, so it stays in step with the server
             // without a full sync.
-            if (result == Entity.Adventure.SpeedAdventureResult.Success)
+            if (result == Client.Entity.Adventure.SpeedAdventureResult.Success)
                 Model.PlayerGameLevel.SpeedAdventureCont++;
             if (this.SpeedAdventureResult != null)
                 this.SpeedAdventureResult(this, new SpeedAdventureResultEventArgs
@@ -208,7 +207,7 @@ namespace Adventure.Client.Logic.Controller.Adventure_c
             if (this.SpeedAdventureReward != null)
             {
                 SpeedAdventureRewardEventArgs e = new SpeedAdventureRewardEventArgs { Reward = reward };
-                List<Entity.Hero.Hero> tmpList = new List<Entity.Hero.Hero>();
+                List<Client.Entity.Hero.Hero> tmpList = new List<Client.Entity.Hero.Hero>();
                 var heroList = Model.HeroTeam.Heros;
                 // Hero ids with no matching hero in the team are skipped, so UpdateLevelHeros can
                 // be shorter than AddLevelHeroIds.
@@ -521,7 +520,7 @@ namespace Adventure.Client.Logic.Controller.Adventure_c
         /// <summary>
         /// Holds only heroes found in the local team, in the order of the reward's hero ids.
         /// </summary>
-        public Entity.Hero.Hero[] UpdateLevelHeros { get; internal set; }
+        public Client.Entity.Hero.Hero[] UpdateLevelHeros { get; internal set; }
     }
     #endregion
 }

@@ -16,7 +16,7 @@ namespace Adventure.Client.Logic.Controller.Announcement {
             controller = gc;
         }
 
-        Entity.EntityModel Model { get { return controller.Model; } }
+        Client.Entity.EntityModel Model { get { return controller.Model; } }
 
         public event EventHandler<PushAnnouncementEventArgs> PushAnnouncementEvent;
         public event EventHandler<PushAnnouncementRichEventArgs> PushAnnouncementRichEvent;

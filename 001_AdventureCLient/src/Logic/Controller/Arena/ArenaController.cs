@@ -24,7 +24,7 @@ namespace Adventure.Client.Logic.Controller.Arena
             : this(nc) {
             controller = gc;
         }
-        Entity.EntityModel Model { get { return controller.Model; } }
+        Client.Entity.EntityModel Model { get { return controller.Model; } }
         /// <summary>
         /// The target list is replaced wholesale on every sync, so any earlier IsWin marks are
         /// discarded.
@@ -47,7 +47,7 @@ namespace Adventure.Client.Logic.Controller.Arena
         /// </summary>
         internal override void OnChallengeResult(ChallengeResult result, int playerId, bool isWin)
         {
-            if (result == Entity.Arean.ChallengeResult.Success)
+            if (result == Client.Entity.Arean.ChallengeResult.Success)
             {
                 var target = Model.Arena.Targets.FirstOrDefault(o => o.PlayerId == playerId);
                 if (target != null)

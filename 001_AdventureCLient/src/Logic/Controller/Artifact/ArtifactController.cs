@@ -77,7 +77,7 @@ namespace Adventure.Client.Logic.Controller.Artifact
         /// Reads through controller, so this only works on instances built with the GameController
         /// constructor.
         /// </summary>
-        Entity.EntityModel Model { get { return controller.Model; } }
+        Client.Entity.EntityModel Model { get { return controller.Model; } }
 
         internal override void OnUnlockArtifactSealResult(UnlockArtifactSealResult result)
         {

@@ -236,7 +236,7 @@ namespace Adventure.Client.Logic.Controller.Bag
         }
 
 
-        Entity.EntityModel Model
+        Client.Entity.EntityModel Model
         {
             get
             {
@@ -244,7 +244,7 @@ namespace Adventure.Client.Logic.Controller.Bag
             }
         }
 
-        public Entity.Character.Bag ItemBag
+        public Client.Entity.Character.Bag ItemBag
         {
             get
             {
@@ -252,7 +252,7 @@ namespace Adventure.Client.Logic.Controller.Bag
             }
         }
 
-        public Entity.Character.Res Resouce
+        public Client.Entity.Character.Res Resouce
         {
             get
             {

@@ -6,7 +6,6 @@ using DogSE.Client.Core.Net;
 using DogSE.Library.Time;
 using Adventure.Client.Entity;
 using Adventure.Client.Entity.Friends;
-using DogSE.Library.Serialization;
 using Adventure.Client.Entity.Common;
 using Adventure.Client.Entity.PlayerOrders;
 

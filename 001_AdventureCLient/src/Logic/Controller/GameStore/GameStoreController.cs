@@ -4,7 +4,6 @@ using DogSE.Client.Core;
 using DogSE.Client.Core.Net;
 using DogSE.Client.Core.Task;
 using Adventure.Client.Entity;
-using Adventure.Client.Entity.Core;
 using Adventure.Client.Entity.GameStores;
 
 namespace Adventure.Client.Logic.Controller.GameStore

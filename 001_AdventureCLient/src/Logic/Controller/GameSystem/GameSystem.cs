@@ -3,7 +3,6 @@ using System;
 using DogSE.Client.Core.Task;
 using DogSE.Client.Core.Net;
 using Adventure.Client.Entity;
-using Adventure.Client.Entity.Core;
 
 namespace Adventure.Client.Logic.Controller.GameSystem
 {

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Adventure.Client.Entity.Core;
 using DogSE.Client.Core;
 using DogSE.Client.Core.Net;
 using DogSE.Client.Core.Task;
@@ -18,7 +17,7 @@ namespace Adventure.Client.Logic.Controller.Hero
         /// <summary>
         /// One hire result can carry several new heroes.
         /// </summary>
-        public Entity.Hero.Hero[] NewHeros { get; internal set; }
+        public Client.Entity.Hero.Hero[] NewHeros { get; internal set; }
     }
     public class UnEmployResultEventArgs : EventArgs
     {
@@ -41,7 +40,7 @@ namespace Adventure.Client.Logic.Controller.Hero
     public class SyncHeroEventArgs : EventArgs
     {
         public SyncHeroType SyncType { get; internal set; }
-        public Entity.Hero.Hero[] Heros { get; internal set; }
+        public Client.Entity.Hero.Hero[] Heros { get; internal set; }
     }
     public class AwakeEventArgs : EventArgs
     {
@@ -84,7 +83,7 @@ namespace Adventure.Client.Logic.Controller.Hero
     public class HeroAddHpEventArgs : EventArgs
     {
         public AddHpType Type { get; internal set; }
-        public Entity.Hero.Hero Hero { get; internal set; }
+        public Client.Entity.Hero.Hero Hero { get; internal set; }
         public int AddHP { get; internal set; }
     }
 }

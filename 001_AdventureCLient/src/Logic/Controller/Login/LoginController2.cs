@@ -12,6 +12,7 @@ using Adventure.Client.Entity.Notice;
 
 namespace Adventure.Client.Logic.Controller.Login
 {
+    using Hero = Adventure.Client.Logic.Entity.Template.Fight.Hero;
     partial class LoginController
     {
         private GameController controller;

@@ -5,12 +5,9 @@ using DogSE.Client.Core;
 using DogSE.Client.Core.Task;
 using DogSE.Client.Core.Net;
 using DogSE.Library.Time;
-using Adventure.Client.Entity.Template.Map;
 using Adventure.Client.Entity.Mining;
 using Adventure.Client.Entity.Template;
 using Adventure.Client.Entity.Template.Global;
-using Adventure.Client.Entity.Template.RecouringItem;
-using Adventure.Client.Entity.Instance;
 using Adventure.Client.Entity;
 
 namespace Adventure.Client.Logic.Controller.MiningMap
@@ -68,7 +65,7 @@ namespace Adventure.Client.Logic.Controller.MiningMap
         /// </summary>
         /// <param name="nodeBlocks"></param>
         /// <param name="mapBase"></param>
-        internal override void OnSyncMiningMapResult(Entity.Mining.NodeList[] nodeBlocks, MiningMapBase mapBase)
+        internal override void OnSyncMiningMapResult(Client.Entity.Mining.NodeList[] nodeBlocks, MiningMapBase mapBase)
         {
             Model.MiningMap.MiningPickNum = mapBase.MiningPickNum;
             Model.MiningMap.BuyMiningPickNumTop = mapBase.BuyMiningPickNumTop;
@@ -108,11 +105,11 @@ namespace Adventure.Client.Logic.Controller.MiningMap
 
             if (nodeBlocks != null)
             {
-                foreach (Entity.Mining.NodeList nodeList in nodeBlocks)
+                foreach (Client.Entity.Mining.NodeList nodeList in nodeBlocks)
                 {
                     if (nodeList != null)
                     {
-                        foreach (Entity.Mining.BlockNode block in nodeList.Nodes)
+                        foreach (Client.Entity.Mining.BlockNode block in nodeList.Nodes)
                         {
                             // The map array is indexed straight by the server's X and Y, so
                             // coordinates are expected to lie within the template's width and
@@ -129,10 +126,10 @@ namespace Adventure.Client.Logic.Controller.MiningMap
                         //刷新好Boss 和 宝石 位置的数据
                         TileTemplate tmplInfo = Templates.GetTileTemplate(nodeList.NodeId);
                         if (tmplInfo!=null)
-                        {//TileRalationType.Resource = 3 为boss, TileRalationType.Statue = 2 为兵营
+                        {//RelationTypes.Statue = 3 为雕像, RelationTypes.Boss = 2 为boss
                             // Both relation types are tracked in the same boss list, so that list
-                            // holds statue-type tiles as well as resource-type ones.
-                            if (tmplInfo.RelationType == (int)TileRalationType.Resource || tmplInfo.RelationType == (int)TileRalationType.Statue)
+                            // holds statue-type tiles as well as boss-type ones.
+                            if (tmplInfo.RelationType == (int)RelationTypes.Statue || tmplInfo.RelationType == (int)RelationTypes.Boss)
                             {
                                 foreach (var node in nodeList.Nodes)
                                 {
@@ -278,7 +275,7 @@ namespace Adventure.Client.Logic.Controller.MiningMap
                 bool hasBoss = false;
                 // Only a successful dig or a sight expansion changes the map. Any other result
                 // skips the update but still raises the event, with both flags false.
-                if (result == DigResult.Success || result == DigResult.OnlyExpandSight)
+                if (result == DigResult.Normal || result == DigResult.OnlyExpandSight)
                 {          
                     Model.MiningMap.DiggingNode = diggingNode;
                     Model.MiningMap.MaxMiningDepth = maxDigDepth;
@@ -310,9 +307,9 @@ namespace Adventure.Client.Logic.Controller.MiningMap
                                 TileTemplate tmplInfo = Templates.GetTileTemplate(block.NodeId);
                                 if (tmplInfo != null)
                                 {
-                                    // Resource tiles set hasStatue and statue tiles set hasBoss.
+                                    // Statue tiles set hasStatue and boss tiles set hasBoss.
                                     // Events report those flags exactly as set here.
-                                    if (tmplInfo.RelationType == (int)TileRalationType.Resource)
+                                    if (tmplInfo.RelationType == (int)RelationTypes.Statue)
                                     {
                                         hasStatue = true;
                                         // Unlike the full sync, this adds without checking for an
@@ -320,7 +317,7 @@ namespace Adventure.Client.Logic.Controller.MiningMap
                                         // duplicate entries.
                                         bossNodes.Add(new BlockNode() { X = block.X, Y = block.Y, IsVisible = true });
                                     }
-                                    else if (tmplInfo.RelationType == (int)TileRalationType.Statue)
+                                    else if (tmplInfo.RelationType == (int)RelationTypes.Boss)
                                     {
                                         hasBoss = true;
                                         bossNodes.Add(new BlockNode() { X = block.X, Y = block.Y, IsVisible = true });
@@ -1326,7 +1323,7 @@ namespace Adventure.Client.Logic.Controller.MiningMap
 
         public void SyncMiningMapDigAgentResourceRequest(int projectId)
         {
-            PacketWriter writer = PacketWriter.AcquireContent((ushort)1234);
+            PacketWriter writer = PacketWriter.AcquireContent((ushort)2134);
             writer.Write(projectId);
             NetState.Send(writer);
             PacketWriter.ReleaseContent(writer);

@@ -1,8 +1,6 @@
 using System;
 using Adventure.Client.Entity.Template;
 using Adventure.Client.Entity.Character;
-using Adventure.Client.Logic.Module.Player;
-using Adventure.Client.Logic.Logic.PlayerLogic.Event;
 using DogSE.Client.Core;
 
 namespace Adventure.Client.Logic.Controller.Player

@@ -11,7 +11,7 @@ namespace Adventure.Client.Logic.Controller.Player
 		/// <summary>
 		/// 升级英雄信息
 		/// </summary>
-		public Hero Hero { get; internal set; }
+		public Client.Entity.Hero.Hero Hero { get; internal set; }
 		
 		/// <summary>
 		/// 增加的HP

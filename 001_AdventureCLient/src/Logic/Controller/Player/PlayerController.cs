@@ -740,7 +740,7 @@ namespace Adventure.Client.Logic.Controller.Player
         /// 修改了英雄的经验值
         /// </summary>
         /// <param name="hero"></param>
-        internal void FireHeroLevelUpEvnet(Hero hero, int addHP)
+        internal void FireHeroLevelUpEvnet(Client.Entity.Hero.Hero hero, int addHP)
         {
             if (HeroLevelUpEvnet != null)
             {
@@ -752,7 +752,7 @@ namespace Adventure.Client.Logic.Controller.Player
         /// 计算英雄血量
         /// </summary>
         /// <returns></returns>
-        public int GetHeroHP(Hero hero, int weaponLevel)
+        public int GetHeroHP(Client.Entity.Hero.Hero hero, int weaponLevel)
         {
             Adventure.Client.Logic.Entity.Template.Fight.Hero heroTemplates = Templates.GetHeroTemplate(hero.HeroTemplateId);
 
@@ -790,7 +790,7 @@ namespace Adventure.Client.Logic.Controller.Player
         /// 升级对英雄属性的影响
         /// </summary>
         /// <param name="hero"></param>
-        void ReSetHeroLevelProerty(Hero hero)
+        void ReSetHeroLevelProerty(Client.Entity.Hero.Hero hero)
         {
             hero.LevelHP = GetHeroHP(hero, hero.WeaponLevel);
         }

@@ -1,6 +1,5 @@
 using System;
 using Adventure.Client.Entity.Character;
-using Adventure.Client.Logic.Module.Player;
 
 namespace Adventure.Client.Logic.Controller.Player
 {

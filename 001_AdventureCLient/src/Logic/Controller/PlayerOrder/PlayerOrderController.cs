@@ -26,7 +26,7 @@ namespace Adventure.Client.Logic.Controller.PlayerOrder
 			get { return controller.Model; }
 		}
 
-		internal override void OnGetPlayersLastOrderResult(Entity.PlayerOrders.PlayerOrderData[] playerOrders)
+		internal override void OnGetPlayersLastOrderResult(Client.Entity.PlayerOrders.PlayerOrderData[] playerOrders)
 		{
 			for (int j = 0; j < playerOrders.Length; j++)
 			{
@@ -48,7 +48,7 @@ namespace Adventure.Client.Logic.Controller.PlayerOrder
             }
 		}
 
-		internal override void OnGetFriendOrderResult(Entity.PlayerOrders.PlayerOrderData[] playerOrders)
+		internal override void OnGetFriendOrderResult(Client.Entity.PlayerOrders.PlayerOrderData[] playerOrders)
 		{
 			for (int j = 0; j < playerOrders.Length; j++)
 			{
@@ -70,7 +70,7 @@ namespace Adventure.Client.Logic.Controller.PlayerOrder
             }
 		}
 
-		internal override void OnGetFSOrderResult(Entity.PlayerOrders.PlayerOrderData[] playerOrders)
+		internal override void OnGetFSOrderResult(Client.Entity.PlayerOrders.PlayerOrderData[] playerOrders)
 		{
 			for (int j = 0; j < playerOrders.Length; j++)
 			{

@@ -114,7 +114,7 @@ namespace Adventure.Client.Logic.Controller.Recharge
         public bool CanGetFirstReward()
         {
             return controller.Model.Player.RechargeRecords.FirstRechargeStatus ==
-                   Entity.Recharge.FirstRechargeStatus.NoReceiveReward;
+                   Client.Entity.Recharge.FirstRechargeStatus.NoReceiveReward;
         }
 
         /// <summary>
@@ -125,7 +125,7 @@ namespace Adventure.Client.Logic.Controller.Recharge
             // Any status other than Receive keeps the entry shown, including statuses where
             // nothing can be claimed yet.
             return controller.Model.Player.RechargeRecords.FirstRechargeStatus !=
-                   Entity.Recharge.FirstRechargeStatus.Receive;
+                   Client.Entity.Recharge.FirstRechargeStatus.Receive;
         }
 
         /// <summary>
@@ -208,7 +208,7 @@ namespace Adventure.Client.Logic.Controller.Recharge
         /// <param name="result">充值结果</param>
         internal override void OnRechargeResult(int rechargeTemplateId, RechargeResultTypes result)
         {
-            if (result == Entity.Recharge.RechargeResultTypes.Success)
+            if (result == Client.Entity.Recharge.RechargeResultTypes.Success)
             {
                 // A successful purchase is appended locally with the client's server-synced time,
                 // so the history reflects it before the next full record sync replaces the list.
@@ -274,7 +274,7 @@ namespace Adventure.Client.Logic.Controller.Recharge
         {
             // Only success moves the status to Receive; other results leave the status unchanged
             // and are reported to listeners alone.
-            if (result == Entity.Recharge.ReceiveFirstRechargeResult.Success)
+            if (result == Client.Entity.Recharge.ReceiveFirstRechargeResult.Success)
                 this.Model.Player.RechargeRecords.FirstRechargeStatus = FirstRechargeStatus.Receive;
 
             if (ReceiveFirstRechargeResult != null)

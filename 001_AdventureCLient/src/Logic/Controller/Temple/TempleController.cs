@@ -6,7 +6,6 @@ using DogSE.Client.Core.Net;
 using DogSE.Client.Core.Task;
 using DogSE.Library.Log;
 using DogSE.Library.Time;
-using Encoding = DogSE.Client.Core.Net.Encoding;
 
 namespace Adventure.Client.Logic.Controller.Temple {
     /// <summary>

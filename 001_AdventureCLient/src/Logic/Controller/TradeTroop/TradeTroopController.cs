@@ -269,7 +269,7 @@ namespace Adventure.Client.Logic.Controller.TradeTroop
                     data.CostResId = reader.ReadInt32();
                     data.OriginalCostNum = reader.ReadInt32();
                     data.CostNum = reader.ReadInt32();
-                    data.RewardType = (Entity.Template.RewardEventType)(reader.ReadByte());
+                    data.RewardType = (Client.Entity.Template.RewardEventType)(reader.ReadByte());
                     data.RewardId = reader.ReadInt32();
                     data.Num = reader.ReadInt32();
                     data.IsTrade = reader.ReadBoolean();

@@ -1,0 +1,25 @@
+namespace Adventure.Client.Entity.Template
+{
+    /// <summary>
+    /// Row of Item.csv; ShopPrice is replaced by the price of the item's shop row when
+    /// InitTemplate reads the shop table.
+    /// </summary>
+    public class ItemTemplate
+    {
+        public int Id { get; set; }
+
+        public string Name { get; set; }
+
+        public int IconId { get; set; }
+
+        public string Description { get; set; }
+
+        public int ShopId { get; set; }
+
+        public int ShopPrice { get; set; }
+
+        public ItemTypeEx ExType { get; set; }
+
+        public ItemType2 ItemType2 { get; set; }
+    }
+}
