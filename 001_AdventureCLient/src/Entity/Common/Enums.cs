@@ -107,6 +107,9 @@ namespace Adventure.Client.Entity.Common
         LoginSelectHero,
         RiftResetNotice,
         StampAnim,
+        HeroDesc,
+        RechargeHeroView,
+        WindowsEmployManyHero,
     }
 
     /// <summary>
@@ -444,6 +447,26 @@ namespace Adventure.Client.Entity.Common
         /// </summary>
         [Description("易接")]
         YIJIE = 51,
+        /// <summary>
+        /// 宜搜
+        /// </summary>
+        [Description("宜搜")]
+        Easou = 52,
+        /// <summary>
+        /// 小核苷
+        /// </summary>
+        [Description("小核苷")]
+        Xiaohegan = 53,
+        /// <summary>
+        /// 联通快付
+        /// </summary>
+        [Description("联通快付")]
+        LianTongPay = 54,
+        /// <summary>
+        /// 爱应用
+        /// </summary>
+        [Description("爱应用")]
+        AILumandComV = 55,
  
         /// <summary>
         /// _51WP is 1000, outside the range of the other platform values.

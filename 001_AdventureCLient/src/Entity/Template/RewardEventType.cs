@@ -27,5 +27,13 @@ namespace Adventure.Client.Entity.Template
         TradeTaskReset = 15,
         //扩大宝箱的上限数量
         AddGameBoxNumTop = 16,
+        //剧情
+        Story = 17,
+        //战斗经验
+        BattleExp = 18,
+        //平分经验
+        AverageExp = 19,
+        //图标直接给出 (Param1 为图标 id)
+        Icon = 20,
     }
 }

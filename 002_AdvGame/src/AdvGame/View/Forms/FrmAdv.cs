@@ -300,7 +300,7 @@ namespace AdvGame.View.Forms
             float x = Game.LOGIC_WIDTH - 10f;
             zoom1.X = x - this.m_btnBag.Bounds.width;
             this.m_btnBag.Click += (s, e) => this.Game.FrmBag2.Show();
-            this.m_btnPub = new CButtonMenuLock(this, FContent.LoadImage(FContent.PATH_UI + "冒险合并/招募.png"), FContent.LoadImage(FContent.PATH_UI + "冒险合并/ButtonShadow.png"), MenuTypes.招募) {
+            this.m_btnPub = new CButtonMenuLock(this, FContent.LoadImage(FContent.PATH_UI + "冒险合并/招募.png"), FContent.LoadImage(FContent.PATH_UI + "冒险合并/ButtonShadow.png"), MenuTypes.Recruit) {
                 GuidName = "招募"
             };
             this.m_btnPub.Y = Game.LOGIC_HEIGHT - 225f;
@@ -795,15 +795,15 @@ namespace AdvGame.View.Forms
                 // Event ids 0–2 on completion advance the matching new-player guide steps.
                 if (e.EventId == 0)
                 {
-                    GameCenter.Controller.Player.UpdateUserGuidStatus(UserGuidTypes.MainUi00);
+                    GameCenter.Controller.Player.UpdateUserGuidStatus(UserGuidTypes.AdventureEvent);
                 }
                 else if (e.EventId == 1)
                 {
-                    GameCenter.Controller.Player.UpdateUserGuidStatus(UserGuidTypes.第一关第一事件完成);
+                    GameCenter.Controller.Player.UpdateUserGuidStatus(UserGuidTypes.AdventureEvent2);
                 }
                 else if (e.EventId == 2)
                 {
-                    GameCenter.Controller.Player.UpdateUserGuidStatus(UserGuidTypes.第一关第二事件完成);
+                    GameCenter.Controller.Player.UpdateUserGuidStatus(UserGuidTypes.AdventureEvent3);
                 }
                 m_event_animation_level = e.GameLevelId;
                 m_event_animation_index = e.EventId;
@@ -868,15 +868,15 @@ namespace AdvGame.View.Forms
             // Level ids 1–3 advance the guide steps for moving to the next early level.
             if (e.GameLevel.GameLevelId == 1)
             {
-                GameCenter.Controller.Player.UpdateUserGuidStatus(UserGuidTypes.第一关变成第二关);
+                GameCenter.Controller.Player.UpdateUserGuidStatus(UserGuidTypes.FinishGameLevel1);
             }
             else if (e.GameLevel.GameLevelId == 2)
             {
-                GameCenter.Controller.Player.UpdateUserGuidStatus(UserGuidTypes.第二关变成第三关);
+                GameCenter.Controller.Player.UpdateUserGuidStatus(UserGuidTypes.FinishGameLevel2);
             }
             else if (e.GameLevel.GameLevelId == 3)
             {
-                GameCenter.Controller.Player.UpdateUserGuidStatus(UserGuidTypes.第三关变成第四关);
+                GameCenter.Controller.Player.UpdateUserGuidStatus(UserGuidTypes.FinishGameLevel3);
             }
             this.AfterChangeLevel(this.levelTemplates[e.GameLevel.GameLevelId]);
             this.m_doFightStartAnimation = true;
@@ -989,7 +989,7 @@ namespace AdvGame.View.Forms
 
         private void btnAdvTypeSwitch_Click(object sender, EventArgs e)
         {
-            if (!GameCenter.Controller.Player.IsOpenMenu(MenuTypes.秘境))
+            if (!GameCenter.Controller.Player.IsOpenMenu(MenuTypes.Rift))
             {
                 FrmMessage.Float(Lang.Trans("秘境.提示.功能未开启"), 0x7d0, null, null, null, 380f, true);
             }
@@ -1887,7 +1887,7 @@ namespace AdvGame.View.Forms
                 this.m_CoinAndExpRichText.X = (Game.LOGIC_WIDTH - this.m_CoinAndExpRichText.Size.x) / 2f;
                 this.m_CoinAndExpRichText.Y = (this.m_foodRichText.Y - this.m_CoinAndExpRichText.Size.y) - 20f;
             }
-            this.m_btnPub.IsLocked = !GameCenter.Controller.Player.IsOpenMenu(MenuTypes.招募);
+            this.m_btnPub.IsLocked = !GameCenter.Controller.Player.IsOpenMenu(MenuTypes.Recruit);
             if (m_event_animation_index != -1)
             {
                 FInput.handleObject = this;
@@ -2378,7 +2378,7 @@ namespace AdvGame.View.Forms
                 {
                     tips = Lang.Trans("主界面体力不足提示");
                     // The stamina hint effect shows until the first-time stamina guide is done.
-                    if (!GameCenter.Controller.Player.CheckUserGuid(UserGuidTypes.第一次解锁体力不足引导))
+                    if (!GameCenter.Controller.Player.CheckUserGuid(UserGuidTypes.AdventureFood))
                     {
                         isShow = true;
                     }
@@ -2386,7 +2386,7 @@ namespace AdvGame.View.Forms
                 g.Text(tips, X + Game.LOGIC_WIDTH + 75f + m_tips_x, Y + rect2.y + 120, new Color?(Color.yellow), new Vector2?(Vector2.zero), 0f, new Vector2?(Vector2.one), 360, null);
                 g.EndClip();
             }
-            else if ((GameCenter.Controller.Model.Player.ActiveType == ActiveType.Player) && !GameCenter.Controller.Player.CheckUserGuid(UserGuidTypes.第一次解锁体力不足引导))
+            else if ((GameCenter.Controller.Model.Player.ActiveType == ActiveType.Player) && !GameCenter.Controller.Player.CheckUserGuid(UserGuidTypes.AdventureFood))
             {
                 isShow = true;
             }

@@ -45,7 +45,7 @@ namespace AdvGame.View.Forms
 
             btnOre = new CButtonMenuLock(this, FContent.LoadImage(FContent.PATH_UI + "顶部和底部/主界面-挖矿.png"),
                                         FContent.LoadImage(FContent.PATH_UI + "顶部和底部/主界面-未解锁.png"),
-                                        FContent.LoadImage(FContent.PATH_UI + "顶部和底部/主界面-挖矿2.png"), MenuTypes.挖矿矿坑);
+                                        FContent.LoadImage(FContent.PATH_UI + "顶部和底部/主界面-挖矿2.png"), MenuTypes.MiningMap);
             // GuidName is the key other code can use to find this button.
             btnOre.GuidName = "挖矿";
             btnOre.X = 158;
@@ -63,7 +63,7 @@ namespace AdvGame.View.Forms
 
             btnArena = new CButtonMenuLock(this, FContent.LoadImage(FContent.PATH_UI + "顶部和底部/主界面-竞技场.png"),
                                         FContent.LoadImage(FContent.PATH_UI + "顶部和底部/主界面-未解锁.png"),
-                                        FContent.LoadImage(FContent.PATH_UI + "顶部和底部/主界面-竞技场2.png"), MenuTypes.竞技场);
+                                        FContent.LoadImage(FContent.PATH_UI + "顶部和底部/主界面-竞技场2.png"), MenuTypes.Arena);
             btnArena.GuidName = "竞技场";
             btnArena.X = 442;
             btnArena.Click += (s, e) =>
@@ -78,7 +78,7 @@ namespace AdvGame.View.Forms
 
             btnShop = new CButtonMenuLock(this, FContent.LoadImage(FContent.PATH_UI + "顶部和底部/主界面-商店.png"),
                                         FContent.LoadImage(FContent.PATH_UI + "顶部和底部/主界面-未解锁.png"),
-                                        FContent.LoadImage(FContent.PATH_UI + "顶部和底部/主界面-商店2.png"), MenuTypes.物品商店);
+                                        FContent.LoadImage(FContent.PATH_UI + "顶部和底部/主界面-商店2.png"), MenuTypes.Shop);
             btnShop.GuidName = "商城";
             btnShop.X = 575;
             btnShop.Click += (s, e) =>
@@ -93,7 +93,7 @@ namespace AdvGame.View.Forms
 
             btnBase = new CButtonMenuLock(this, FContent.LoadImage(FContent.PATH_UI + "顶部和底部/主界面-基地.png"),
                                         FContent.LoadImage(FContent.PATH_UI + "顶部和底部/主界面-未解锁.png"),
-                                        FContent.LoadImage(FContent.PATH_UI + "顶部和底部/主界面-基地2.png"), MenuTypes.基地);
+                                        FContent.LoadImage(FContent.PATH_UI + "顶部和底部/主界面-基地2.png"), MenuTypes.BaseRoot);
             btnBase.GuidName = "基地";
             btnBase.X = 24;
             // Delegates to RestToBase so the state set on a base click matches the state set when
@@ -163,10 +163,10 @@ namespace AdvGame.View.Forms
         {
             // Lock state is re-read from the player every frame, so a menu unlocked mid-session
             // shows at once without rebuilding the bar.
-            btnArena.IsLocked = !GameCenter.Controller.Player.IsOpenMenu(MenuTypes.竞技场);
-            btnOre.IsLocked = !GameCenter.Controller.Player.IsOpenMenu(MenuTypes.挖矿矿坑);
-            btnShop.IsLocked = !GameCenter.Controller.Player.IsOpenMenu(MenuTypes.物品商店);
-            btnBase.IsLocked = !GameCenter.Controller.Player.IsOpenMenu(MenuTypes.基地);
+            btnArena.IsLocked = !GameCenter.Controller.Player.IsOpenMenu(MenuTypes.Arena);
+            btnOre.IsLocked = !GameCenter.Controller.Player.IsOpenMenu(MenuTypes.MiningMap);
+            btnShop.IsLocked = !GameCenter.Controller.Player.IsOpenMenu(MenuTypes.Shop);
+            btnBase.IsLocked = !GameCenter.Controller.Player.IsOpenMenu(MenuTypes.BaseRoot);
 
             btnCenter.Update(milliseconds);
             btnOre.Update(milliseconds);
@@ -192,7 +192,7 @@ namespace AdvGame.View.Forms
             // The base hint covers quest rewards, plus defence rewards only once the defence menu
             // is open: an unclaimed rank reward or a claimable defence reward.
             if (this.Game.FrmQuest.CanGet() ||
-                (GameCenter.Controller.Player.IsOpenMenu(MenuTypes.防守)
+                (GameCenter.Controller.Player.IsOpenMenu(MenuTypes.FS)
                  && (!GameCenter.Controller.Model.FSPlayer.IsGetRankReward || GameCenter.Controller.FS.CanGetDefenceReward())))
             {
                 g.Draw(imgHint, btnBase.X + 86, btnBase.Y + 14);
@@ -207,7 +207,7 @@ namespace AdvGame.View.Forms
             int count = 0;
             if (!btnArena.IsLocked)
             {
-                if (GameCenter.Controller.Player.IsNewMenu(MenuTypes.竞技场))
+                if (GameCenter.Controller.Player.IsNewMenu(MenuTypes.Arena))
                 {
                     // A new-menu badge replaces the count badge; the two never show together.
                     g.Draw(imgNew, btnArena.X + 60, btnArena.Y + 10, 120);
@@ -263,7 +263,7 @@ namespace AdvGame.View.Forms
 
             if (!btnOre.IsLocked)
             {
-                if (GameCenter.Controller.Player.IsNewMenu(MenuTypes.挖矿矿坑))
+                if (GameCenter.Controller.Player.IsNewMenu(MenuTypes.MiningMap))
                 {
                     g.Draw(imgNew, btnOre.X + 60, btnOre.Y + 10, 120);
                 }

@@ -425,7 +425,7 @@ namespace AdvGame.View.Forms
         {
             get
             {
-                return WimdowsType.GoLogin;
+                return WimdowsType.CreateCharacher;
             }
         }
 

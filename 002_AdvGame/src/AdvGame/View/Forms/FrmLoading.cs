@@ -25,7 +25,7 @@ namespace AdvGame.View.Forms
         {
             get
             {
-                return Adventure.Client.Entity.Common.WimdowsType.GoLoading;
+                return Adventure.Client.Entity.Common.WimdowsType.Loading;
             }
         }
 

@@ -116,7 +116,7 @@ namespace AdvGame.View.Forms
                 btnLogin.Click += OnLoginOtherPlatform;
                 btnPlatfromShow.Click += new EventHandler(btnPlatfromShow_Click);
             }
-            else if (Game.LoginProxy.PlatformType != PlatformTypes.QQ && Game.LoginProxy.PlatformType != PlatformTypes.WeChat)
+            else if (Game.LoginProxy.PlatformType != PlatformTypes.QQ && Game.LoginProxy.PlatformType != PlatformTypes.Weixin)
             {
                 btnLogin.Click += OnLoginSeflPlatform;
             }
@@ -139,7 +139,7 @@ namespace AdvGame.View.Forms
 
             Game.LoginProxy.LoginResult += OnLoginResult;
 
-            if (Game.LoginProxy.PlatformType != PlatformTypes.QQ && Game.LoginProxy.PlatformType != PlatformTypes.WeChat)
+            if (Game.LoginProxy.PlatformType != PlatformTypes.QQ && Game.LoginProxy.PlatformType != PlatformTypes.Weixin)
                 btnLogin.IsEnable = true;
             else
             {
@@ -309,7 +309,7 @@ namespace AdvGame.View.Forms
             // Only one set of login buttons is created for the current platform. The other fields
             // stay null, and every later use repeats this same platform check before touching
             // them.
-            if (Game.LoginProxy.PlatformType != PlatformTypes.QQ && Game.LoginProxy.PlatformType != PlatformTypes.WeChat)
+            if (Game.LoginProxy.PlatformType != PlatformTypes.QQ && Game.LoginProxy.PlatformType != PlatformTypes.Weixin)
             {
 
                 btnLogin = new CButtonZoom(this, FContent.LoadImage(baseFolder + "登陆1280-开始按钮.png"));
@@ -363,7 +363,7 @@ namespace AdvGame.View.Forms
         {
             Game.LoginProxy.Logoff();
             Status = LoginFofrmStatus.WaitPlatformLogin;
-            if (Game.LoginProxy.PlatformType != PlatformTypes.QQ && Game.LoginProxy.PlatformType != PlatformTypes.WeChat)
+            if (Game.LoginProxy.PlatformType != PlatformTypes.QQ && Game.LoginProxy.PlatformType != PlatformTypes.Weixin)
                 btnLogin.IsEnable = true;
             else
             {
@@ -431,7 +431,7 @@ namespace AdvGame.View.Forms
             // The button is enabled again straight after the request. Whether a second press is
             // possible is left to the proxy's result handling.
             Game.LoginProxy.Login(accountToken);
-            if (Game.LoginProxy.PlatformType != PlatformTypes.QQ && Game.LoginProxy.PlatformType != PlatformTypes.WeChat)
+            if (Game.LoginProxy.PlatformType != PlatformTypes.QQ && Game.LoginProxy.PlatformType != PlatformTypes.Weixin)
                 btnLogin.IsEnable = true;
             else
             {
@@ -504,7 +504,7 @@ namespace AdvGame.View.Forms
                 {
                     inputAccount.Draw(g);
                 }
-                if (Game.LoginProxy.PlatformType != PlatformTypes.QQ && Game.LoginProxy.PlatformType != PlatformTypes.WeChat)
+                if (Game.LoginProxy.PlatformType != PlatformTypes.QQ && Game.LoginProxy.PlatformType != PlatformTypes.Weixin)
                     btnLogin.Draw(g);
                 else
                 {
@@ -565,7 +565,7 @@ namespace AdvGame.View.Forms
                 inputAccount.Update(milliseconds);
                 if (Status == LoginFofrmStatus.WaitPlatformLogin)
                 {
-                    if (Game.LoginProxy.PlatformType != PlatformTypes.QQ && Game.LoginProxy.PlatformType != PlatformTypes.WeChat)
+                    if (Game.LoginProxy.PlatformType != PlatformTypes.QQ && Game.LoginProxy.PlatformType != PlatformTypes.Weixin)
                         btnLogin.Update(milliseconds);
                     else
                     {
@@ -998,7 +998,7 @@ namespace AdvGame.View.Forms
             Game.LoginProxy.LoginResult -= OnLoginResult;
             Game.LoginProxy.LoginResult += OnLoginResult;
             Status = LoginFofrmStatus.WaitPlatformLogin;
-            if (Game.LoginProxy.PlatformType != PlatformTypes.QQ && Game.LoginProxy.PlatformType != PlatformTypes.WeChat)
+            if (Game.LoginProxy.PlatformType != PlatformTypes.QQ && Game.LoginProxy.PlatformType != PlatformTypes.Weixin)
                 btnLogin.IsEnable = true;
             else
             {
@@ -1042,7 +1042,7 @@ namespace AdvGame.View.Forms
             }
             else
             {
-                if (Game.LoginProxy.PlatformType != PlatformTypes.QQ && Game.LoginProxy.PlatformType != PlatformTypes.WeChat)
+                if (Game.LoginProxy.PlatformType != PlatformTypes.QQ && Game.LoginProxy.PlatformType != PlatformTypes.Weixin)
                     btnLogin.IsEnable = true;
                 else
                 {
@@ -1155,7 +1155,7 @@ namespace AdvGame.View.Forms
         {
             Logs.Info("SetLoginButtonEnable");
             Game.FrmLoading.Hide();
-            if (Game.LoginProxy.PlatformType != PlatformTypes.QQ && Game.LoginProxy.PlatformType != PlatformTypes.WeChat)
+            if (Game.LoginProxy.PlatformType != PlatformTypes.QQ && Game.LoginProxy.PlatformType != PlatformTypes.Weixin)
                 btnLogin.IsEnable = true;
             else
             {
@@ -1234,7 +1234,7 @@ namespace AdvGame.View.Forms
 
                     g.CenterText(Lang.TransFormat("欢迎 {0} 回到游戏", accountName), btnPlatfromShow.X + btnPlatfromShow.Bounds.width / 2, btnPlatfromShow.Y + btnPlatfromShow.Bounds.height / 2);
 
-                    if (Game.LoginProxy.PlatformType != PlatformTypes.QQ && Game.LoginProxy.PlatformType != PlatformTypes.WeChat)
+                    if (Game.LoginProxy.PlatformType != PlatformTypes.QQ && Game.LoginProxy.PlatformType != PlatformTypes.Weixin)
                         btnLogin.Draw(g);
                     else
                     {
@@ -1305,7 +1305,7 @@ namespace AdvGame.View.Forms
             PlayerPrefs.SetString("account", inputAccount.Text);
             PlayerPrefs.Save();
 
-            if (Game.LoginProxy.PlatformType != PlatformTypes.QQ && Game.LoginProxy.PlatformType != PlatformTypes.WeChat)
+            if (Game.LoginProxy.PlatformType != PlatformTypes.QQ && Game.LoginProxy.PlatformType != PlatformTypes.Weixin)
                 btnLogin.IsEnable = false;
             else
             {

@@ -76,7 +76,7 @@ namespace AdvGame.View.Forms
 
         public override WimdowsType WimdowsType
         {
-            get { return WimdowsType.BaseForm; }
+            get { return WimdowsType.MyBase; }
         }
 
         /// <summary>
@@ -84,7 +84,7 @@ namespace AdvGame.View.Forms
         /// </summary>
         protected override bool OnShowing()
         {
-            isOpenFS = GameCenter.Controller.Player.IsOpenMenu(MenuTypes.FEN_SHEN_MENU);
+            isOpenFS = GameCenter.Controller.Player.IsOpenMenu(MenuTypes.FS);
 
             return base.OnShowing();
         }
@@ -192,7 +192,7 @@ namespace AdvGame.View.Forms
             {
                 // The disabled twin shows the unlock condition text from the menu template instead
                 // of opening an unlock form, unlike the guild and temple buttons.
-                FrmMessage.Float(Templates.GetMenuTemplate((int)MenuTypes.FEN_SHEN_MENU).UnlockCondition);
+                FrmMessage.Float(Templates.GetMenuTemplate((int)MenuTypes.FS).UnlockCondition);
             };
             m_lockFengShenImg = new CImage(this);
             m_lockFengShenImg.Image = FContent.LoadImage(FContent.PATH_UI + "基地/Lock.png");
@@ -212,7 +212,7 @@ namespace AdvGame.View.Forms
             m_btnTradeTroopDisable.Bounds = new Rect(160, 100, 150, 180);
             m_btnTradeTroopDisable.Click += delegate(object s, EventArgs e)
             {
-                FrmMessage.Float(Templates.GetMenuTemplate((int)MenuTypes.TRADE_TROOP).UnlockCondition);
+                FrmMessage.Float(Templates.GetMenuTemplate((int)MenuTypes.TradeTroop).UnlockCondition);
             };
             m_lockTradeTroop = new CImage(this);
             m_lockTradeTroop.Image = FContent.LoadImage(FContent.PATH_UI + "基地/Lock.png");
@@ -341,7 +341,7 @@ namespace AdvGame.View.Forms
             // same position. Exactly one of them is visible and enabled per frame, so a tap
             // reaches either the feature or its unlock prompt. The lock image only shows together
             // with the disabled twin.
-            if (GameCenter.Controller.Player.IsOpenMenu(MenuTypes.SHANG_HUI_MENU))
+            if (GameCenter.Controller.Player.IsOpenMenu(MenuTypes.TradeHouse))
             {
                 m_btnShangHui.IsVisval = m_btnShangHui.IsEnable = true;
                 m_lockShangHuiImg.IsVisval = m_btnShangHuiDisable.IsVisval = m_btnShangHuiDisable.IsEnable = false;
@@ -352,7 +352,7 @@ namespace AdvGame.View.Forms
                 m_lockShangHuiImg.IsVisval = m_btnShangHuiDisable.IsVisval = m_btnShangHuiDisable.IsEnable = true;
             }
 
-            if (GameCenter.Controller.Player.IsOpenMenu(MenuTypes.TEMPLE_MENU))
+            if (GameCenter.Controller.Player.IsOpenMenu(MenuTypes.Temple))
             {
                 m_btnShenDian.IsVisval = m_btnShenDian.IsEnable = true;
                 m_lockShenDianImg.IsVisval = m_btnShenDianDisable.IsVisval = m_btnShenDianDisable.IsEnable = false;
@@ -363,7 +363,7 @@ namespace AdvGame.View.Forms
                 m_lockShenDianImg.IsVisval = m_btnShenDianDisable.IsVisval = m_btnShenDianDisable.IsEnable = true;
             }
 
-            if (GameCenter.Controller.Player.IsOpenMenu(MenuTypes.FEN_SHEN_MENU))
+            if (GameCenter.Controller.Player.IsOpenMenu(MenuTypes.FS))
             {
                 m_btnFengShen.IsVisval = m_btnFengShen.IsEnable = true;
                 m_btnFengShenDisable.IsVisval = m_btnFengShenDisable.IsEnable = m_lockFengShenImg.IsVisval = false;
@@ -374,7 +374,7 @@ namespace AdvGame.View.Forms
                 m_btnFengShenDisable.IsVisval = m_btnFengShenDisable.IsEnable = m_lockFengShenImg.IsVisval = true;
             }
 
-            if (GameCenter.Controller.Player.IsOpenMenu(MenuTypes.TRADE_TROOP))
+            if (GameCenter.Controller.Player.IsOpenMenu(MenuTypes.TradeTroop))
             {
                 m_btnTradeTroop.IsVisval = m_btnTradeTroop.IsEnable = true;
                 m_btnTradeTroopDisable.IsVisval = m_btnTradeTroopDisable.IsEnable = m_lockTradeTroop.IsVisval = false;

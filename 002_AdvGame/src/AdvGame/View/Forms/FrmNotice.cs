@@ -15,7 +15,7 @@ namespace AdvGame.View.Forms
 	//版本公告弹窗
 	class FrmNotice : FrmRecordClient
 	{
-		public override Adventure.Client.Entity.Common.WimdowsType WimdowsType{ get { return Adventure.Client.Entity.Common.WimdowsType.Transparent; } }
+		public override Adventure.Client.Entity.Common.WimdowsType WimdowsType{ get { return Adventure.Client.Entity.Common.WimdowsType.Notice; } }
 		public override FrmType Type{ get { return FrmType.Top; } }
 		private string m_title;
 		private FImage m_background_p1;

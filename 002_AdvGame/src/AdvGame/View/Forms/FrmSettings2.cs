@@ -42,7 +42,7 @@ namespace AdvGame.View.Forms
 
         public override Adventure.Client.Entity.Common.WimdowsType WimdowsType
         {
-            get { return Adventure.Client.Entity.Common.WimdowsType.Settings2; }
+            get { return Adventure.Client.Entity.Common.WimdowsType.SystemSetting; }
         }
 
         public override string[] UsingImageRoot

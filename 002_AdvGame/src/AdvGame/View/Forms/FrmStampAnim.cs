@@ -87,7 +87,7 @@ namespace AdvGame.View.Forms {
 
         public override Adventure.Client.Entity.Common.WimdowsType WimdowsType {
             get {
-                return Adventure.Client.Entity.Common.WimdowsType.STAMP;
+                return Adventure.Client.Entity.Common.WimdowsType.StampAnim;
             }
         }
         FormComponentManager components = new FormComponentManager();

@@ -43,8 +43,8 @@ namespace AdvGame.View.Forms.Adv
             // clears the icon and text.
             switch (reward.Type)
             {
-                case RewardEventType.Resource:
-                case RewardEventType.ResourceEx:
+                case RewardEventType.Property:
+                case RewardEventType.RandProperty:
                     {
                         var t = Templates.GetResouceTemplate(reward.Param1);
                         var iconImage = FContent.LoadIcon(t.IconId, IconType.Normal);
@@ -52,7 +52,7 @@ namespace AdvGame.View.Forms.Adv
                         txtReward.Text = string.Format("{0} +{1}", t.Name, reward.Param2);
                         break;
                     }
-                case RewardEventType.Experience:
+                case RewardEventType.Exp:
                     {
                         txtReward.Text = DogSE.Library.Util.Lang.TransFormat("经验 +{0}", reward.Param2);
                         // Experience has no Param1, so its icon always comes from resource

@@ -28,7 +28,7 @@ namespace AdvGame.View.Forms.Adv
         {
             get
             {
-                return WimdowsType.WindowsSpeedAdventureReward;
+                return WimdowsType.SpeedAdventureReward;
             }
         }
 
@@ -82,9 +82,9 @@ namespace AdvGame.View.Forms.Adv
 
             // The gain is AfterHp minus BeforeHp and is shown even when it is zero or negative.
             labHP.Text = Lang.TransFormat("战斗力：{0} → {1}（+{2}）", reward.BeforeHp, reward.AfterHp, reward.AfterHp - reward.BeforeHp);
-            rewardExp.SetDate(new ViewReward { Type = RewardEventType.Experience, Param2 = reward.Exp });
+            rewardExp.SetDate(new ViewReward { Type = RewardEventType.Exp, Param2 = reward.Exp });
             // Param1 = 1 is the resource template id whose icon and name label the money reward.
-            rewardMoney.SetDate(new ViewReward { Type = RewardEventType.Resource, Param1 = 1, Param2 = reward.Money });
+            rewardMoney.SetDate(new ViewReward { Type = RewardEventType.Property, Param1 = 1, Param2 = reward.Money });
 
             //宝箱显示
             labGameBoxRewardTitle.Text = Lang.TransFormat("获得 {0} 个宝箱奖励：", reward.OpenGameBoxCount);

@@ -55,7 +55,7 @@ namespace AdvGame.View.Forms.Arena
 
         void btnGetReward_Click(object sender, EventArgs e)
         {
-            // The Tag is only set when a Reward entry is selected, and the button stays disabled
+            // The Tag is only set when a Finish entry is selected, and the button stays disabled
             // until then, so the cast sees an AchievementLog here.
             var achievement = (AchievementLog)btnGetReward.Tag;
 
@@ -193,7 +193,7 @@ namespace AdvGame.View.Forms.Arena
                 labAchievmentName[i].Text = data[i].Template.Name;
 
                 //判断对应成就是否已经解锁（这里的锁解开都是从之前的锁定状态变化而来，后台已解除的话，这里将不作处理）
-                if (data[i].Status == AchievementStatus.Nonactivated)
+                if (data[i].Status == AchievementStatus.UnActive)
                     imgAchievmentLock[i].IsVisval = true;
                 else
                     imgAchievmentLock[i].IsVisval = false;
@@ -204,7 +204,7 @@ namespace AdvGame.View.Forms.Arena
             // text stay as they were.
             foreach (var achievementLog in this.data)
             {
-                if (achievementLog.Status == AchievementStatus.Activatedness || achievementLog.Status == AchievementStatus.Reward)
+                if (achievementLog.Status == AchievementStatus.Active || achievementLog.Status == AchievementStatus.Finish)
                 {
                     SelectAchievement(achievementLog);
                 }
@@ -237,7 +237,7 @@ namespace AdvGame.View.Forms.Arena
             btnGetReward.IsVisval = false;
             labIsReward.IsVisval = false;
 
-            if (achievenment.Status == AchievementStatus.Reward)
+            if (achievenment.Status == AchievementStatus.Finish)
             {
                 btnGetReward.IsEnable = true;
                 btnGetReward.IsVisval = true;
@@ -246,7 +246,7 @@ namespace AdvGame.View.Forms.Arena
                 btnGetReward.Tag = achievenment;
             }
 
-            if (achievenment.Status == AchievementStatus.HasReceived)
+            if (achievenment.Status == AchievementStatus.Receive)
             {
                 labIsReward.IsVisval = true;
                 labIsReward.IsVisval = true;

@@ -38,7 +38,7 @@ namespace AdvGame.View.Forms.Arena
         }
 
         /// <summary>
-        /// Tag is set only when the achievement is Completed, and the button is enabled only then,
+        /// Tag is set only when the achievement is Finish, and the button is enabled only then,
         /// so the cast has a value.
         /// </summary>
         void btnGetReward_Click(object sender, EventArgs e)
@@ -142,13 +142,13 @@ namespace AdvGame.View.Forms.Arena
             // earlier state.
             btnGetReward.IsEnable = false;
             btnGetReward.IsVisval = false;
-            if (m_artifactAchievement.Status == AchievementStatus.Completed)
+            if (m_artifactAchievement.Status == AchievementStatus.Finish)
             {
                 btnGetReward.IsEnable = true;
                 btnGetReward.IsVisval = true;
                 this.btnGetReward.Tag = m_artifactAchievement;
             }
-            if (m_artifactAchievement.Status == AchievementStatus.Rewarded)
+            if (m_artifactAchievement.Status == AchievementStatus.Receive)
             {
                 // labIsReward is only ever made visible here, never hidden again, so it stays
                 // shown if the component is later bound to an achievement that is not rewarded.

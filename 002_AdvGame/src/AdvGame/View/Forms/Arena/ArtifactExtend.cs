@@ -8,7 +8,7 @@ namespace AdvGame.View.Forms.Arena
     {
         /// <summary>
         /// Fewer than four logs means not obtained. With four, only log 3 being Finish counts. With
-        /// five or more, log 4 must also be RewardedOnce or RewardedAll.
+        /// five or more, log 4 must also be Receive.
         /// </summary>
         public static bool IsGetArtifact(this List<AchievementLog> logs)
         {
@@ -21,7 +21,7 @@ namespace AdvGame.View.Forms.Arena
                 return logs[3].Status == AchievementStatus.Finish;
             }
 
-            return (logs[4].Status == AchievementStatus.RewardedOnce || logs[4].Status == AchievementStatus.RewardedAll) && logs[3].Status == AchievementStatus.Finish;
+            return logs[4].Status == AchievementStatus.Receive && logs[3].Status == AchievementStatus.Finish;
         }
     }
 }

@@ -172,11 +172,11 @@ namespace AdvGame.View.Forms.Arena
                     return;
             }
             bool hasFinshed = false;
-            // Only the first Reward or Activatedness entry sets the bar, and a Reward entry sets
+            // Only the first Finish or Active entry sets the bar, and a Finish entry sets
             // it full. If neither exists the bar keeps its old value.
             foreach (var achievement in data)
             {
-                if (achievement.Status == AchievementStatus.Reward)
+                if (achievement.Status == AchievementStatus.Finish)
                 {
                     proViewArtifact1.Value = 1;
                     if (m_activeAni != null)
@@ -187,7 +187,7 @@ namespace AdvGame.View.Forms.Arena
                     hasFinshed = true;
                     break;
                 }
-                if (achievement.Status == AchievementStatus.Activatedness)
+                if (achievement.Status == AchievementStatus.Active)
                 {
                     proViewArtifact1.Value = (float)achievement.TotalCount / (float)achievement.ConditionCount;
                     break;

@@ -53,7 +53,7 @@ namespace AdvGame.View.Forms.Arena
 
         public override WimdowsType WimdowsType
         {
-            get { return WimdowsType.WimdowsTypeInstanceServerCenter; }
+            get { return WimdowsType.Arena; }
         }
         private readonly FormComponentManager components = new FormComponentManager();
 
@@ -615,7 +615,7 @@ namespace AdvGame.View.Forms.Arena
             processChallengeCount.MaxValue = GlobalTemplate.Arena.MaxChallengeCount;
             Bind();
             GameCenter.Controller.Arena.OpenArena();
-            GameCenter.Controller.Player.OpenMenu(MenuTypes.GetArtifact);
+            GameCenter.Controller.Player.OpenMenu(MenuTypes.Artifact);
 
             base.OnShowed();
         }

@@ -162,7 +162,7 @@ namespace AdvGame.View.Forms.Arena
 
         public override WimdowsType WimdowsType
         {
-            get { return WimdowsType.WindowsArenaViewArtifact; }
+            get { return WimdowsType.ArenaViewArtifact; }
         }
         private void AddChild(ComponentBase c)
         {

@@ -58,7 +58,7 @@ namespace AdvGame.View.Forms.Bag
         {
             get
             {
-                return WimdowsType.背包;
+                return WimdowsType.FrmBag2;
             }
         }
 
@@ -153,7 +153,7 @@ namespace AdvGame.View.Forms.Bag
                         case ItemType2.Fragment:
                             lstFragment.Add(bagItem);
                             break;
-                        case ItemType2.debris:
+                        case ItemType2.Debris:
                             lstDebris.Add(bagItem);
                             break;
                         default:
@@ -308,7 +308,7 @@ namespace AdvGame.View.Forms.Bag
             rewardTotalExp = 0;
             foreach (var item in GameCenter.Controller.Model.Bag.Items)
             {
-                if (item.Template.ItemType2 == ItemType2.debris)
+                if (item.Template.ItemType2 == ItemType2.Debris)
                 {
                     rewardTotalCoin += item.Template.Param1 * item.Num;
                     rewardTotalExp += item.Template.Param2 * item.Num;
@@ -349,7 +349,7 @@ namespace AdvGame.View.Forms.Bag
                     case ItemType2.Fragment:
                         lstFragment.Add(bagItem);
                         break;
-                    case ItemType2.debris:
+                    case ItemType2.Debris:
                         lstDebris.Add(bagItem);
                         break;
                     default:

@@ -40,7 +40,7 @@ namespace AdvGame.View.Forms.Bag
         {
             get
             {
-                return Adventure.Client.Entity.Common.WimdowsType.小面板1;
+                return Adventure.Client.Entity.Common.WimdowsType.FrmBag2BatchUse;
             }
         }
 

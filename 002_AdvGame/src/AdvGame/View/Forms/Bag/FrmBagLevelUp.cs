@@ -159,7 +159,7 @@ namespace AdvGame.View.Forms.Bag
         {
             get
             {
-                return WimdowsType.背包升级;
+                return WimdowsType.BagLevelUp;
             }
         }
 

@@ -169,7 +169,7 @@ namespace AdvGame.View.Forms.Bag
         {
             get
             {
-                return Adventure.Client.Entity.Common.WimdowsType.挖矿使用雷管;
+                return Adventure.Client.Entity.Common.WimdowsType.MiningUseDetonator;
             }
         }
 

@@ -37,7 +37,7 @@ namespace AdvGame.View.Forms.Box
         #region 组件
         public override Adventure.Client.Entity.Common.WimdowsType WimdowsType
         {
-            get { return Adventure.Client.Entity.Common.WimdowsType.开启宝箱; }
+            get { return Adventure.Client.Entity.Common.WimdowsType.FrmBox; }
         }
         protected override void OnUpdate(int milliseconds)
         {
@@ -58,7 +58,7 @@ namespace AdvGame.View.Forms.Box
             foreach (Adventure.Client.Entity.Hero.Hero h in GameCenter.Controller.Model.HeroTeam.Heros) {
                 if (h.IsOutFight) {
                     FSprite info = FSprite.CreateSpriteByID(h.IconId, this);
-                    info.IsSplashGold = h.Quality == QualityType.传说;
+                    info.IsSplashGold = h.Quality == QualityType.SplashGold;
                     lst.Add(info);
                     if (lst.Count >= 5) {
                         break;

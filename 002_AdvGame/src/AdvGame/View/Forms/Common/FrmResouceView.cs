@@ -99,7 +99,7 @@ namespace AdvGame.View.Forms.Common
         #region 组件
         public override Adventure.Client.Entity.Common.WimdowsType WimdowsType
         {
-            get { return Adventure.Client.Entity.Common.WimdowsType.宿命武器; }
+            get { return Adventure.Client.Entity.Common.WimdowsType.ResouceView; }
         }
         protected override void OnUpdate(int milliseconds)
         {

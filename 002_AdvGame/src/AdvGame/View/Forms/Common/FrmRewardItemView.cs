@@ -63,13 +63,13 @@ namespace AdvGame.View.Forms.Common
             // keeps the values from the previous Show and leaves the icon unchanged.
             switch (reward.Type)
             {
-                case RewardEventType.GetResouce:
+                case RewardEventType.Property:
                     IResouceTemplate t = Templates.GetResouceTemplate(reward.Param1);
                     lblTitleFont.Text = t.Name;
                     image = FContent.LoadImage(FContent.PATH_ICON + t.IconId + ".png");
                     lblContent.Text = t.Description;
                     break;
-                case RewardEventType.GetItem:
+                case RewardEventType.Item:
                     ItemTemplate it = Templates.GetItemTemplate(reward.Param1);
                     lblTitleFont.Text = it.Name;
                     image = FContent.LoadImage(FContent.PATH_ICON + it.IconId + ".png");

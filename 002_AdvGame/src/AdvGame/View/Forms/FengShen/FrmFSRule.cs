@@ -38,7 +38,7 @@ namespace AdvGame.View.Forms.FengShen
 
         public override Adventure.Client.Entity.Common.WimdowsType WimdowsType
         {
-            get { return WimdowsType.发现; }
+            get { return WimdowsType.FrmFSRule; }
         }
 
         /// <summary>

@@ -69,7 +69,7 @@ namespace AdvGame.View.Forms.FengShen
         {
             get
             {
-                return WimdowsType.Tower;
+                return WimdowsType.FengShen;
             }
         }
 

@@ -46,7 +46,7 @@ namespace AdvGame.View.Forms.FengShen
 
         public override Adventure.Client.Entity.Common.WimdowsType WimdowsType
         {
-            get { return WimdowsType.最高排名弹窗;}
+            get { return WimdowsType.FrmHighestRank;}
         }
 
         void AddChild(ComponentBase c)

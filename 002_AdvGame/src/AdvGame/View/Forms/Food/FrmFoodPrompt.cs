@@ -64,7 +64,7 @@ namespace AdvGame.View.Forms.Food
         {
             get
             {
-                return Adventure.Client.Entity.Common.WimdowsType.Window_12;
+                return Adventure.Client.Entity.Common.WimdowsType.FoodPormpt;
             }
         }
 

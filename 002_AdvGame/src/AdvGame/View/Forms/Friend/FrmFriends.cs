@@ -604,7 +604,7 @@ namespace AdvGame.View.Forms.Friend
                 btnGive.Update(timer);
             }
             // Only server-side friends get an avatar sprite created from their icon id.
-            if (node.From == PlatformTypes.Server)
+            if (node.From == PlatformTypes.InGame)
             {
                 if (!sprites.ContainsKey(index))
                 {

@@ -46,13 +46,13 @@ namespace AdvGame.View.Forms.Friend
             string str = string.Empty;
             switch (data.From)
             {
-                case PlatformTypes.TencentQQ:
+                case PlatformTypes.QQ:
                     str = Lang.Trans("确认删除QQ好友?");
                     break;
                 case PlatformTypes.AILumandComV:
                     str = Lang.Trans("确认删除爱应用好友?");
                     break;
-                case PlatformTypes.TencentWeChat:
+                case PlatformTypes.Weixin:
                     str = Lang.Trans("确认删除微信好友?");
                     break;
                 default:

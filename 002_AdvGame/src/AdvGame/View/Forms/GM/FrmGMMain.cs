@@ -551,18 +551,18 @@ namespace AdvGame.View.Forms.GM
             btnResetUserGuid.Click += (o, e) =>
             {
                 GameCenter.Controller.System.RunGMCommand("resetfirstrecharge");
-                checkguidlevel(1, Adventure.Client.Entity.UserGuids.UserGuidTypes.MovingMovie);
-                checkguidlevel(1, Adventure.Client.Entity.UserGuids.UserGuidTypes.GotoStop1);
-                checkguidlevel(1, Adventure.Client.Entity.UserGuids.UserGuidTypes.GotoStop2);
-                checkguidlevel(1, Adventure.Client.Entity.UserGuids.UserGuidTypes.GotoStop3);
-                checkguidlevel(2, Adventure.Client.Entity.UserGuids.UserGuidTypes.GotoStop7);
-                checkguidlevel(3, Adventure.Client.Entity.UserGuids.UserGuidTypes.GotoStop12);
-                checkguidlevel(4, Adventure.Client.Entity.UserGuids.UserGuidTypes.GotoStop15);
-                checkguidlevel(5, Adventure.Client.Entity.UserGuids.UserGuidTypes.GotoStop21);
-                checkguidlevel(5, Adventure.Client.Entity.UserGuids.UserGuidTypes.GotoStop22);
-                checkguidlevel(5, Adventure.Client.Entity.UserGuids.UserGuidTypes.GotoStop23);
-                checkguidlevel(6, Adventure.Client.Entity.UserGuids.UserGuidTypes.GotoStop24);
-                checkguidlevel(7, Adventure.Client.Entity.UserGuids.UserGuidTypes.GotoStop25);
+                checkguidlevel(1, Adventure.Client.Entity.UserGuids.UserGuidTypes.Plot);
+                checkguidlevel(1, Adventure.Client.Entity.UserGuids.UserGuidTypes.FinishGameLevel1);
+                checkguidlevel(1, Adventure.Client.Entity.UserGuids.UserGuidTypes.FinishGameLevel1);
+                checkguidlevel(1, Adventure.Client.Entity.UserGuids.UserGuidTypes.FinishGameLevel1);
+                checkguidlevel(2, Adventure.Client.Entity.UserGuids.UserGuidTypes.FinishGameLevel2);
+                checkguidlevel(3, Adventure.Client.Entity.UserGuids.UserGuidTypes.FinishGameLevel3);
+                checkguidlevel(4, Adventure.Client.Entity.UserGuids.UserGuidTypes.FinishGameLevel4);
+                checkguidlevel(5, Adventure.Client.Entity.UserGuids.UserGuidTypes.FinishGameLevel5);
+                checkguidlevel(5, Adventure.Client.Entity.UserGuids.UserGuidTypes.FinishGameLevel5);
+                checkguidlevel(5, Adventure.Client.Entity.UserGuids.UserGuidTypes.FinishGameLevel5);
+                checkguidlevel(6, Adventure.Client.Entity.UserGuids.UserGuidTypes.FinishGameLevel6);
+                checkguidlevel(7, Adventure.Client.Entity.UserGuids.UserGuidTypes.FinishGameLevel);
 
                 this.Close();
             };

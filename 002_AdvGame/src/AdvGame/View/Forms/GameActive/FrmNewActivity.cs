@@ -73,7 +73,7 @@ namespace AdvGame.View.Forms.GameActive
 		{
 			get
 			{
-				return WimdowsType.newActivity;
+				return WimdowsType.FrmNewActivity;
 			}
 		}
 
@@ -115,8 +115,8 @@ namespace AdvGame.View.Forms.GameActive
 			RewardEventType type = this.m_LBReward.Type;
 			switch (type)
             {
+                case RewardEventType.Property:
                 case RewardEventType.Item:
-                case RewardEventType.Item2:
                     this.Game.FrmRewardItemView.Show(this.m_LBReward);
                     break;
                 case RewardEventType.Hero:
@@ -407,7 +407,7 @@ namespace AdvGame.View.Forms.GameActive
 				RewardEventType type = reward.Type;
 				switch (type)
                 {
-                    case RewardEventType.Item:
+                    case RewardEventType.Property:
                         this.imgLB_RewardItem.IsVisval = true;
                         this.imgLB_Shadow.IsVisval = true;
                         this.lblLB_RewardNum.IsVisval = true;
@@ -415,8 +415,8 @@ namespace AdvGame.View.Forms.GameActive
                         this.imgLB_RewardItem.Image = FContent.LoadImage(FContent.PATH_ICON + resouceTemplate.IconId + ".png");
                         ProgressBarExtend.SetXY(this.imgLB_RewardItem, GloFunc.Ins.X(this.imgLB_RewardBorder, this.imgLB_RewardItem.Image), GloFunc.Ins.Y(this.imgLB_RewardBorder, this.imgLB_RewardItem.Image));
                         break;
-                    case RewardEventType.Item2:
-						// This is the same as the Item case, with the three flags set in one
+                    case RewardEventType.Item:
+						// This is the same as the Property case, with the three flags set in one
 						// chained assignment.
 						this.imgLB_RewardItem.IsVisval = (this.imgLB_Shadow.IsVisval = (this.lblLB_RewardNum.IsVisval = true));
 						ItemTemplate itemTemplate = Templates.GetItemTemplate(reward.Param1);
@@ -443,9 +443,9 @@ namespace AdvGame.View.Forms.GameActive
                             case QualityType.Purple:
                                 this.imgHeroColor.Image = FContent.LoadImage(this.baseFolder + "violetLight.png");
                                 break;
-                            // Orange and Gold share the yellow glow. Gold also gets the gold
+                            // SplashGold and Gold share the yellow glow. Gold also gets the gold
                             // splash on the sprite below.
-                            case QualityType.Orange:
+                            case QualityType.SplashGold:
                             case QualityType.Gold:
                                 this.imgHeroColor.Image = FContent.LoadImage(this.baseFolder + "YellowLight.png");
                                 break;

@@ -81,7 +81,7 @@ namespace AdvGame.View.Forms.HeroView
 		{
 			get
 			{
-				return WimdowsType.Artifact;
+				return WimdowsType.Artfiact;
 			}
 		}
 
@@ -206,7 +206,7 @@ namespace AdvGame.View.Forms.HeroView
 				return;
 			}
 			// Guide progress advances only on a successful equip. Failures just show the reason.
-			GameCenter.Controller.Player.UpdateUserGuidStatus(UserGuidTypes.OnUsingArtifact);
+			GameCenter.Controller.Player.UpdateUserGuidStatus(UserGuidTypes.HeroArtifactForging);
 		}
 
 		private void OnBtnUpWeaponClick(object sender, EventArgs e)

@@ -88,7 +88,7 @@ namespace AdvGame.View.Forms.HeroView
 
         #region FrmFeeFelt - 关于招募金币的界面
         public override FrmType Type { get { return FrmType.FillScreen; } }
-        public override WimdowsType WimdowsType { get { return WimdowsType.Role; } }
+        public override WimdowsType WimdowsType { get { return WimdowsType.Employ; } }
 
         public FrmEmploy(Game game)
             : base(game)
@@ -393,7 +393,7 @@ namespace AdvGame.View.Forms.HeroView
                         return false;
                     }
                     //完成指引
-                    GameCenter.Controller.Player.UpdateUserGuidStatus(Adventure.Client.Entity.UserGuids.UserGuidTypes.Recruitment);
+                    GameCenter.Controller.Player.UpdateUserGuidStatus(Adventure.Client.Entity.UserGuids.UserGuidTypes.HeroRecruit);
                     // Exactly one hero gets the animated reveal on this form; any other count,
                     // including an empty array, goes to the multi-hero list.
                     if (e.NewHeros != null && e.NewHeros.Length == 1)

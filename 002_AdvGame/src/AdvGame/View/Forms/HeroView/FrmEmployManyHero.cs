@@ -110,7 +110,7 @@ namespace AdvGame.View.Forms.HeroView
                     Y = pos[x, 1],
                 };
                 // Gradation-quality heroes get the gold splash on their sprite.
-                items[x].Sprite.IsSplashGold = h.Quality == QualityType.Gradation;
+                items[x].Sprite.IsSplashGold = h.Quality == QualityType.SplashGold;
             }
             ShowDialog();
         }

@@ -38,7 +38,7 @@ namespace AdvGame.View.Forms.HeroView
         {
             get
             {
-                return WimdowsType.EmployeeDetal;
+                return WimdowsType.HeroInfo;
             }
         }
         CHeroScroll m_gridView;

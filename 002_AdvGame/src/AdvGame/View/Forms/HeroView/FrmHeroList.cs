@@ -36,7 +36,7 @@ namespace AdvGame.View.Forms.HeroView
         {
             get
             {
-                return WimdowsType.Normal;
+                return WimdowsType.HeroList;
             }
         }
       
@@ -225,23 +225,23 @@ namespace AdvGame.View.Forms.HeroView
             if (e.Result == Adventure.Client.Entity.Hero.WorkResult.Success)
             {
                 // Successfully sending out the heroes in team positions 1, 2 or 3 advances the
-                // HeroCX, HeroFangYu or HeroShanbi guide step respectively. Position 0 triggers
+                // HeroOutFight3, HeroOutFight or HeroOutFight2 guide step respectively. Position 0 triggers
                 // none.
                 if (GameCenter.Controller.Model.HeroTeam.Heros.Count > 1)
                 {
                     if (GameCenter.Controller.Model.HeroTeam.Heros[1].HeroId == e.HeroId)
                     {
-                        GameCenter.Controller.Player.UpdateUserGuidStatus(UserGuidTypes.HeroCX);
+                        GameCenter.Controller.Player.UpdateUserGuidStatus(UserGuidTypes.HeroOutFight3);
                     }
                     else if (GameCenter.Controller.Model.HeroTeam.Heros.Count > 2)
                     {
                         if (GameCenter.Controller.Model.HeroTeam.Heros[2].HeroId == e.HeroId)
                         {
-                            GameCenter.Controller.Player.UpdateUserGuidStatus(UserGuidTypes.HeroFangYu);
+                            GameCenter.Controller.Player.UpdateUserGuidStatus(UserGuidTypes.HeroOutFight);
                         }
                         else if (GameCenter.Controller.Model.HeroTeam.Heros.Count > 3 && GameCenter.Controller.Model.HeroTeam.Heros[3].HeroId == e.HeroId)
                         {
-                            GameCenter.Controller.Player.UpdateUserGuidStatus(UserGuidTypes.HeroShanbi);
+                            GameCenter.Controller.Player.UpdateUserGuidStatus(UserGuidTypes.HeroOutFight2);
                         }
                     }
                 }
@@ -367,8 +367,8 @@ namespace AdvGame.View.Forms.HeroView
             m_labXianGong.Text = heroTeam.XianGong.ToString();
             m_labName.Text = GameCenter.Controller.Model.PlayerName;
 
-            m_btnEmply.IsLocked = !GameCenter.Controller.Player.IsOpenMenu(Adventure.Client.Entity.Character.MenuTypes.CloseHero);
-            m_btnReSetIndex.IsLocked = !GameCenter.Controller.Player.IsOpenMenu(Adventure.Client.Entity.Character.MenuTypes.ResetIndex);
+            m_btnEmply.IsLocked = !GameCenter.Controller.Player.IsOpenMenu(Adventure.Client.Entity.Character.MenuTypes.Recruit);
+            m_btnReSetIndex.IsLocked = !GameCenter.Controller.Player.IsOpenMenu(Adventure.Client.Entity.Character.MenuTypes.HeroIndex);
             // Shown as current heroes out over the maximum, e.g. "3/5".
             m_labOutFightCount.Text = String.Format("{0}/{1}", heroTeam.CurrentOutHeroCount, heroTeam.MaxWorker);
             m_labVipOutFightCount.Text = "+" + GameCenter.Controller.Model.Player.VipLevelTemplate.AddWorker;
@@ -603,12 +603,12 @@ namespace AdvGame.View.Forms.HeroView
             FImage imgBtnLock = FContent.LoadImage(baseFolder + "招募-未开启.png");
             // Recruit and reorder buttons share the same locked image. Their lock state is
             // refreshed in Bind from the opened menus.
-            m_btnEmply = new CButtonMenuLock(this, imgBtnNormal, imgBtnLock, MenuTypes.CloseHero);
+            m_btnEmply = new CButtonMenuLock(this, imgBtnNormal, imgBtnLock, MenuTypes.Recruit);
             m_btnEmply.X = 492;
             m_btnEmply.Y = m_panel.Height - 100;
             AddChild(m_btnEmply);
             imgBtnNormal = FContent.LoadImage(baseFolder + "MemberSequenceButton.png");
-            m_btnReSetIndex = new CButtonMenuLock(this, imgBtnNormal, imgBtnLock, MenuTypes.ResetIndex);
+            m_btnReSetIndex = new CButtonMenuLock(this, imgBtnNormal, imgBtnLock, MenuTypes.HeroIndex);
             m_btnReSetIndex.X = 310;
             m_btnReSetIndex.Y = m_btnEmply.Y;
             AddChild(m_btnReSetIndex);

@@ -80,7 +80,7 @@ namespace AdvGame.View.Forms.HeroView
             // the 64 x 128 portrait area, giving X = frame X + 50 and Y = frame Y + 82.
             m_sprite.X = imgColor.X + 18 + 64 / 2;
             m_sprite.Y = imgColor.Y + 18 + 128 / 2;
-            m_sprite.IsSplashGold = (template.QualityType == QualityType.Collectible);
+            m_sprite.IsSplashGold = (template.QualityType == QualityType.SplashGold);
             m_labName.Text = template.Name;
 
             var imgCorner = FContent.LoadImage(this.baseFolder + HeroViewExtend.GetQualityTypePng(template.QualityType));

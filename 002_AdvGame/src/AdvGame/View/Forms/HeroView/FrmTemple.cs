@@ -117,7 +117,7 @@ namespace AdvGame.View.Forms.HeroView
                         // Assumes every template id resolves; a null template here would throw,
                         // unlike BindData which checks for null.
                         var hero = Templates.GetHeroTemplate(h.HeroTemplateId);
-                        if (hero.QualityType == QualityType.SPLASH_GOLD)
+                        if (hero.QualityType == QualityType.SplashGold)
                         {
                             hasSplashGoldHero = true;
                         }
@@ -218,7 +218,7 @@ namespace AdvGame.View.Forms.HeroView
                    item.Sprite = FSprite.CreateSpriteByID(tmpHero.IconId, this);
                    item.Sprite.X = item.X + 18 + 32;
                    item.Sprite.Y = item.Y + 18 + 64;
-                   item.Sprite.IsSplashGold = tmpHero.QualityType == QualityType.SPLASH_GOLD; // 闪金效果
+                   item.Sprite.IsSplashGold = tmpHero.QualityType == QualityType.SplashGold; // 闪金效果
                }
                if (item.Price != null)
                {
@@ -428,7 +428,7 @@ namespace AdvGame.View.Forms.HeroView
             {
                 TempleViewHero item = new TempleViewHero()
                     {
-                        QualityType = QualityType.RED,
+                        QualityType = QualityType.SplashGold,
                         X = taPosition[i, 0],
                         Y = taPosition[i, 1],
                     };
@@ -471,7 +471,7 @@ namespace AdvGame.View.Forms.HeroView
             {
                 TempleViewHero item = new TempleViewHero()
                     {
-                        QualityType = QualityType.GOLD,
+                        QualityType = QualityType.Gold,
                         X = tbPosition[i, 0],
                         Y = tbPosition[i, 1],
 
@@ -513,7 +513,7 @@ namespace AdvGame.View.Forms.HeroView
             {
                 TempleViewHero item = new TempleViewHero()
                 {
-                    QualityType = QualityType.BLUE,
+                    QualityType = QualityType.Blue,
                     X = tcPosition[i, 0],
                     Y = tcPosition[i, 1],
 

@@ -129,7 +129,7 @@ namespace AdvGame.View.Forms.HeroView
         /// </summary>
         public override Adventure.Client.Entity.Common.WimdowsType WimdowsType
         {
-            get { return WimdowsType.Window_FaceTempleHeroes; }
+            get { return WimdowsType.TempleHeroView; }
         }
 
         /// <summary>
@@ -169,8 +169,8 @@ namespace AdvGame.View.Forms.HeroView
             // vertically. The unlock dialog uses the same offsets for its icons.
             m_sprite.X = imgHeroColor.X + 18 + 32;
             m_sprite.Y = imgHeroColor.Y + 18 + 64;
-            // Only Myth quality heroes get the gold splash effect.
-            m_sprite.IsSplashGold = heroTemplate.QualityType == QualityType.Myth;
+            // Only SplashGold quality heroes get the gold splash effect.
+            m_sprite.IsSplashGold = heroTemplate.QualityType == QualityType.SplashGold;
 
             m_labName.Text = heroTemplate.Name;
 

@@ -417,7 +417,7 @@ namespace AdvGame.View.Forms.HeroView
         {
             get
             {
-                return WimdowsType.WindowsManyUnemployHero;
+                return WimdowsType.FrmUnManyEmploy;
             }
         }
     }

@@ -104,7 +104,7 @@ namespace AdvGame.View.Forms.HeroView
             {
                 // On success, a reward prompt with a single TempleUnlock entry is shown on top of
                 // this dialog.
-                Game.FrmPromptRewardUnlock.SetData(new RewardResultEventArgs() { ViewRewards = new ViewReward[] { new ViewReward() { Type = RewardEventType.TempleUnlock, Param1 = 1 } }, Context = Lang.Trans("神殿解锁说明") });
+                Game.FrmPromptRewardUnlock.SetData(new RewardResultEventArgs() { ViewRewards = new ViewReward[] { new ViewReward() { Type = RewardEventType.UnlockMenu, Param1 = 1 } }, Context = Lang.Trans("神殿解锁说明") });
                 Game.FrmPromptRewardUnlock.ShowDialog();
 
                 // The callback returns false while the reward prompt or loading screen is visible.
@@ -204,7 +204,7 @@ namespace AdvGame.View.Forms.HeroView
 
         public override WimdowsType WimdowsType
         {
-            get { return WimdowsType.Window_UnlockSaint; }
+            get { return WimdowsType.UnlockTemple; }
         }
 
         void AddChild(ComponentBase c)
@@ -257,11 +257,11 @@ namespace AdvGame.View.Forms.HeroView
             AddChild(ProgressBarExtend.CreateTextArea(this, 130, 490, Lang.Trans("英雄被解雇的时会得到荣誉碎片"), txtColor));
 
             //图标：绿色
-            AddChild(ProgressBarExtend.CreateImage2(this, baseFolder + QualityType.Excellence.GetQualityTypePng(), spriteX[0], spriteY));
+            AddChild(ProgressBarExtend.CreateImage2(this, baseFolder + QualityType.Green.GetQualityTypePng(), spriteX[0], spriteY));
             //图标：紫色，
-            AddChild(ProgressBarExtend.CreateImage2(this, baseFolder + QualityType.Epic.GetQualityTypePng(), spriteX[1], spriteY));
+            AddChild(ProgressBarExtend.CreateImage2(this, baseFolder + QualityType.Purple.GetQualityTypePng(), spriteX[1], spriteY));
             //图标：橙色
-            AddChild(ProgressBarExtend.CreateImage2(this, baseFolder + QualityType.Legend.GetQualityTypePng(), spriteX[2], spriteY));
+            AddChild(ProgressBarExtend.CreateImage2(this, baseFolder + QualityType.Gold.GetQualityTypePng(), spriteX[2], spriteY));
 
             //文字：英雄的
             AddChild(ProgressBarExtend.CreateTextArea(this, 182, 744, Lang.Trans("英雄的"), txtColor));

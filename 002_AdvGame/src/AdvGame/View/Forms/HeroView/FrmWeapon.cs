@@ -122,7 +122,7 @@ namespace AdvGame.View.Forms.HeroView
                     {
                         if (i != ctrl) i.BindData();
                     }
-                    GameCenter.Controller.Player.UpdateUserGuidStatus(Adventure.Client.Entity.UserGuids.UserGuidTypes.强化神装);
+                    GameCenter.Controller.Player.UpdateUserGuidStatus(Adventure.Client.Entity.UserGuids.UserGuidTypes.HeroWeaponForging);
                     Game.FrmFullScreenAni.PlayWeapon(this, () =>
                     {
                         ctrl.BindData();
@@ -177,7 +177,7 @@ namespace AdvGame.View.Forms.HeroView
         #region 绘制更新
         public override Adventure.Client.Entity.Common.WimdowsType WimdowsType
         {
-            get { return Adventure.Client.Entity.Common.WimdowsType.Hero; }
+            get { return Adventure.Client.Entity.Common.WimdowsType.Weapon; }
         }
         protected override void OnUpdate(int milliseconds)
         {

@@ -33,7 +33,7 @@ namespace AdvGame.View.Forms.Login
         {
             get
             {
-                return Adventure.Client.Entity.Common.WimdowsType.SELECTESVR;
+                return Adventure.Client.Entity.Common.WimdowsType.LoginSelectHero;
             }
         }
         List<CLoginSelectHeroItem> lstHeroItem = new List<CLoginSelectHeroItem>();

@@ -308,7 +308,7 @@ namespace AdvGame.View.Forms.Mining
                 string msg = null;
                 if (e.Result == DigResult.Success)
                 {
-                    GameCenter.Controller.Player.UpdateUserGuidStatus(UserGuidTypes.Mining5);
+                    GameCenter.Controller.Player.UpdateUserGuidStatus(UserGuidTypes.MiningDig);
                     // The local start time is reset to now so the countdown starts from the full
                     // cost.
                     GameCenter.Controller.Model.MiningMap.DiggingNode.StartTime = OneServer.NowTime.Ticks;
@@ -400,7 +400,7 @@ namespace AdvGame.View.Forms.Mining
             {
                 if (e.Result == PickOreResult.Success)
                 {
-                    GameCenter.Controller.Player.UpdateUserGuidStatus(UserGuidTypes.Mining6);
+                    GameCenter.Controller.Player.UpdateUserGuidStatus(UserGuidTypes.MiningPickOre1);
                     m_waitPickupAnimation.IsVisval = false;
                     DoFlyOreAnimation(e.ResId, e.ResCount);
                     // ResCount is the new total for the resource, not the amount gained, so the
@@ -541,7 +541,7 @@ namespace AdvGame.View.Forms.Mining
                 }
                 m_listView.ResetScale(new Vector2(float.Parse(xstr), float.Parse(ystr)));
             }
-            GameCenter.Controller.Player.OpenMenu(MenuTypes.Mining);
+            GameCenter.Controller.Player.OpenMenu(MenuTypes.MiningMap);
             return base.OnShowing();
         }
 
@@ -657,7 +657,7 @@ namespace AdvGame.View.Forms.Mining
         private void DrawTiles(FGraphics g, float x, float y, int index)
         {
             //这样处理为了兼容背包打开时，旋转螺旋桨开启任务，矿区的奇怪问题
-            var test = (int)(m_listView.HeadImageHeight / (GameCenter.Controller.Player.CheckUserGuid(UserGuidTypes.Mining6) ? TilePixielHeight : m_listView.DataSize.y));
+            var test = (int)(m_listView.HeadImageHeight / (GameCenter.Controller.Player.CheckUserGuid(UserGuidTypes.MiningPickOre1) ? TilePixielHeight : m_listView.DataSize.y));
             m_compatibleRows = test * GlobalTemplate.MiningMap.MiningMapWidth;
             if (index < m_compatibleRows)
             {
@@ -1777,7 +1777,7 @@ namespace AdvGame.View.Forms.Mining
             m_listView.Click += (s, e) =>
             {
                 //这样处理为了兼容背包打开时，旋转螺旋桨开启任务，矿区的奇怪问题
-                var test = (int)(m_listView.HeadImageHeight / (GameCenter.Controller.Player.CheckUserGuid(UserGuidTypes.Mining6) ? TilePixielHeight : m_listView.DataSize.y)) * GlobalTemplate.MiningMap.MiningMapWidth;
+                var test = (int)(m_listView.HeadImageHeight / (GameCenter.Controller.Player.CheckUserGuid(UserGuidTypes.MiningPickOre1) ? TilePixielHeight : m_listView.DataSize.y)) * GlobalTemplate.MiningMap.MiningMapWidth;
 
                 var index = e.ElementIndex - test;
                 Vector2 gridPoint = GetPositionByIndex(index);
@@ -1829,7 +1829,7 @@ namespace AdvGame.View.Forms.Mining
                             m_requestDiggingY = gridPoint.y;
                             GameCenter.Controller.MiningMap.DigRequest((byte)gridPoint.x, (byte)gridPoint.y);
 
-                            if (GameCenter.Controller.Player.CheckUserGuid(UserGuidTypes.Mining5))
+                            if (GameCenter.Controller.Player.CheckUserGuid(UserGuidTypes.MiningDig))
                             {
                                 if (CheckDigTileValidEvent != null)
                                 {
@@ -1851,7 +1851,7 @@ namespace AdvGame.View.Forms.Mining
 
         public override WimdowsType WimdowsType
         {
-            get { return WimdowsType.Mining; }
+            get { return WimdowsType.MiningMap; }
         }
 
         private void FilterCurrentOre()

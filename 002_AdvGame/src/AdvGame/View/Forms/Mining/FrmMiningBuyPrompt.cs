@@ -44,7 +44,7 @@ namespace AdvGame.View.Forms.Mining
 
         public override Adventure.Client.Entity.Common.WimdowsType WimdowsType
         {
-            get { return Adventure.Client.Entity.Common.WimdowsType.FrmMiningBuyPrompt; }
+            get { return Adventure.Client.Entity.Common.WimdowsType.MiningBuyPrompt; }
         }
 
 

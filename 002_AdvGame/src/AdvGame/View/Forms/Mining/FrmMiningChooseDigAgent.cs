@@ -19,7 +19,7 @@ namespace AdvGame.View.Forms.Mining
     class FrmMiningChooseDigAgent : FrmRecordClient
     {
         public override FrmType Type { get { return FrmType.Top; } }
-        public override WimdowsType WimdowsType { get { return WimdowsType.StepWindow; } }
+        public override WimdowsType WimdowsType { get { return WimdowsType.MiningWorkshopChooseDigAgent; } }
         public override string[] UsingImageRoot { get { return new string[] { m_basePath, m_basePath2 }; } }
 
         private FormComponentManager components = new FormComponentManager();

@@ -28,7 +28,7 @@ namespace AdvGame.View.Forms.Mining
 
 		public override WimdowsType WimdowsType
 		{
-			get { return WimdowsType.矿工开采_挖矿工房; }
+			get { return WimdowsType.MiningWorkshop; }
 		}
 
 		/// <summary>
@@ -349,7 +349,7 @@ namespace AdvGame.View.Forms.Mining
 		/// </summary>
 		protected override void OnShowed()
 		{
-			GameCenter.Controller.Player.OpenMenu(MenuTypes.Mining);
+			GameCenter.Controller.Player.OpenMenu(MenuTypes.MiningWorkshop);
 			base.OnShowed();
 		}
 

@@ -37,7 +37,7 @@ namespace AdvGame.View.Forms.MoneyCheats
         {
             get
             {
-                return Adventure.Client.Entity.Common.WimdowsType.CRIT;
+                return Adventure.Client.Entity.Common.WimdowsType.FrmCrit;
             }
         }
 

@@ -34,7 +34,7 @@ namespace AdvGame.View.Forms.MoneyCheats
         {
             get
             {
-                return Adventure.Client.Entity.Common.WimdowsType.NUBE2;
+                return Adventure.Client.Entity.Common.WimdowsType.FrmMoneyCheats;
             }
         }
 

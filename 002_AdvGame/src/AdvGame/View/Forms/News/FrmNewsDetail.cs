@@ -20,7 +20,7 @@ namespace AdvGame.View.Forms.News
           #region 成员变量
            FormComponentManager components = new FormComponentManager();
           public override FrmType Type { get { return FrmType.Top; } }
-          public override WimdowsType WimdowsType { get { return WimdowsType.WDTYPE_NEWSDETAIL; } }
+          public override WimdowsType WimdowsType { get { return WimdowsType.FrmNewsDetail; } }
           PlayerServerNews m_news;
           private static readonly string baseFolder = FScene.Content.FContent.PATH_UI + "News/";
           #endregion

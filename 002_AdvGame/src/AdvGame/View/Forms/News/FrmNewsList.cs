@@ -22,7 +22,7 @@ namespace AdvGame.View.Forms.News
         #region 成员变量
         FormComponentManager components = new FormComponentManager();
         public override FrmType Type { get { return FrmType.Top; } }
-        public override WimdowsType WimdowsType { get { return WimdowsType.WDTYPE_NEWLIST; } }
+        public override WimdowsType WimdowsType { get { return WimdowsType.FrmNewsList; } }
         private static readonly string baseFolder = FScene.Content.FContent.PATH_UI + "News/";
         #endregion
         #region 控件

@@ -63,7 +63,7 @@ namespace AdvGame.View.Forms.PlayerOrders
         {
             get
             {
-				return Adventure.Client.Entity.Common.WimdowsType.d_Scene_PlayerOrders;
+				return Adventure.Client.Entity.Common.WimdowsType.PlayerHeroView;
             }
         }
 
@@ -279,17 +279,17 @@ namespace AdvGame.View.Forms.PlayerOrders
 					string qualityImg = "";
 					// Orange-pink heroes reuse the gold frame and are told apart by the gold
 					// splash effect on the sprite.
-					if (template.QualityType == QualityType.d_White) {
+					if (template.QualityType == QualityType.White) {
 						qualityImg = "品质白_02.png";
-					} else if (template.QualityType == QualityType.d_Green) {
+					} else if (template.QualityType == QualityType.Green) {
 						qualityImg = "品质绿_02.png";
-					} else if (template.QualityType == QualityType.d_Blue) {
+					} else if (template.QualityType == QualityType.Blue) {
 						qualityImg = "品质蓝_02.png";
-					} else if (template.QualityType == QualityType.d_Purple) {
+					} else if (template.QualityType == QualityType.Purple) {
 						qualityImg = "品质紫_02.png";
-					} else if (template.QualityType == QualityType.d_Gold) {
+					} else if (template.QualityType == QualityType.Gold) {
 						qualityImg = "品质金_02.png";
-					} else if (template.QualityType == QualityType.d_OrangePink) {
+					} else if (template.QualityType == QualityType.SplashGold) {
                         qualityImg = "品质金_02.png";
 						splash.IsSplashGold = true;
 					} 

@@ -63,7 +63,7 @@ namespace AdvGame.View.Forms.PlayerOrders
         {
             get
             {
-                return WimdowsType.Order;
+                return WimdowsType.PlayerOrder;
             }
         }
         public FrmPlayerOrder(Game game)

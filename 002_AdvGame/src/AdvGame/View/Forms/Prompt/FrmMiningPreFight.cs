@@ -74,7 +74,7 @@ namespace AdvGame.View.Forms.Prompt
 		{
 			get
 			{
-				return WimdowsType.MiningMonster;
+				return WimdowsType.MiningPreFight;
 			}
 		}
 

@@ -130,7 +130,7 @@ namespace AdvGame.View.Forms.Prompt
 
         public override WimdowsType WimdowsType
         {
-            get { return WimdowsType.PromptPreFight; }
+            get { return WimdowsType.AdventureEventForFight; }
         }
 
         /// <summary>

@@ -99,7 +99,7 @@ namespace AdvGame.View.Forms.Prompt
 
         public override WimdowsType WimdowsType
         {
-            get { return WimdowsType.PromptGiveItem; }
+            get { return WimdowsType.AdventureEventForGiveSomething; }
         }
 
         /// <summary>

@@ -44,7 +44,7 @@ namespace AdvGame.View.Forms.Prompt
 
         public override WimdowsType WimdowsType
         {
-            get { return WimdowsType.GameLevelEventDescription; }
+            get { return WimdowsType.AdventureEventForDescription; }
         }
 
         private void AddChild(ComponentBase c)

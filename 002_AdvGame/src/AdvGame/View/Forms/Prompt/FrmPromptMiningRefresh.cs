@@ -50,7 +50,7 @@ namespace AdvGame.View.Forms.Prompt
 		{
 			get
 			{
-				return WimdowsType.RefreshMiningMap;
+				return WimdowsType.MiningRefreshPrompt;
 			}
 		}
 

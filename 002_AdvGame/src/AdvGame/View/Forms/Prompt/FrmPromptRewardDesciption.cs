@@ -44,7 +44,7 @@ namespace AdvGame.View.Forms.Prompt
 
         public override WimdowsType WimdowsType
         {
-            get { return WimdowsType.GetReward; }
+            get { return WimdowsType.RewardForDescription; }
         }
 
         public void SetData(RewardResultEventArgs rewardargs)
@@ -60,17 +60,17 @@ namespace AdvGame.View.Forms.Prompt
                 // iterate.
                 case RewardEventType.Story:
                     break;
-                case RewardEventType.Heros:
+                case RewardEventType.Hero:
                     // First throws if no hero template has this Id.
                     var hero = Templates.Heros.First(o => o.Id == reward.Param1);
                     labTitle.Text = Lang.TransFormat("{0} 成为伙伴", hero.Name);
                     m_hero = FSprite.CreateSpriteByID(hero.IconId, this);
                     m_sprites = new FSprite[] { m_hero };
-                    m_sprites[0].IsSplashGold = hero.QualityType == QualityType.Golden;
+                    m_sprites[0].IsSplashGold = hero.QualityType == QualityType.SplashGold;
                     m_labAcceptanceSpeech.IsVisval = true;
                     m_labAcceptanceSpeech.Text = hero.AcceptanceSpeech;
                     break;
-                case RewardEventType.IncreasedPower:
+                case RewardEventType.HP:
                     labTitle.Text = Lang.TransFormat("基础战力提升{0}", reward.Param2);
                     m_sprites = GetTop5Hero();
                     break;
@@ -95,7 +95,7 @@ namespace AdvGame.View.Forms.Prompt
             {
                 if (h.IsOutFight == false) continue;
                 var sprite = FSprite.CreateSpriteByID(h.IconId, this);
-                sprite.IsSplashGold = h.Quality == QualityType.Golden;
+                sprite.IsSplashGold = h.Quality == QualityType.SplashGold;
                 list.Add(sprite);
                 if (list.Count >= 5) break;
             }
@@ -159,7 +159,7 @@ namespace AdvGame.View.Forms.Prompt
             {
                 // A new hero's icon flies from its place in this dialog to the player before the
                 // dialog closes.
-                if (reward.Type == RewardEventType.Heros)
+                if (reward.Type == RewardEventType.Hero)
                 {
                     var sprites = new System.Collections.Generic.List<FSprite>();
                     var flyConfigs = new System.Collections.Generic.List<TempGoodsBelongTypes>();
@@ -168,7 +168,7 @@ namespace AdvGame.View.Forms.Prompt
                     var hero = Templates.Heros.First(o => o.Id == reward.Param1);
                     // Owned by the adventure form so it can outlive this dialog.
                     var sp = FSprite.CreateSpriteByID(hero.IconId, Game.FrmAdv);
-                    sp.IsSplashGold = hero.QualityType == QualityType.Golden;
+                    sp.IsSplashGold = hero.QualityType == QualityType.SplashGold;
                     // Adds the dialog's Y because the sprite's position is relative to this form,
                     // while the new owner needs screen space.
                     sp.SetXY(m_hero.X, m_hero.Y + Y);

@@ -37,7 +37,7 @@ namespace AdvGame.View.Forms.Prompt
 
 		public override FrmType Type { get { return FrmType.Top; } }
 
-		public override WimdowsType WimdowsType { get { return WimdowsType.RewardPropertyPrompt; } }
+		public override WimdowsType WimdowsType { get { return WimdowsType.RewardForProperty; } }
 
 		#endregion
 
@@ -206,7 +206,7 @@ namespace AdvGame.View.Forms.Prompt
 			{
 				try
 				{
-					if (reward.Type == RewardEventType.ItemsAdd)
+					if (reward.Type == RewardEventType.Item)
 					{
 						// Zero-quantity item grants are not shown.
 						if (reward.Param2 == 0)
@@ -241,7 +241,7 @@ namespace AdvGame.View.Forms.Prompt
 							}
 						}
 					}
-					else if (reward.Type == RewardEventType.ArtifactAdd)
+					else if (reward.Type == RewardEventType.UnlockArtifact)
 					{
 						var _data = Templates.Artifacts.FirstOrDefault(o => o.Id == reward.Param1);
 						if (_data != null)

@@ -33,7 +33,7 @@ namespace AdvGame.View.Forms.Prompt
 
 		public override FrmType Type { get { return FrmType.Top; } }
 
-		public override WimdowsType WimdowsType { get { return WimdowsType.RewardUnlockPrompt; } }
+		public override WimdowsType WimdowsType { get { return WimdowsType.RewardForUnlock; } }
 
 		private RewardEventType m_funcType;
 		private RewardResultEventArgs m_rewardResult;
@@ -49,7 +49,7 @@ namespace AdvGame.View.Forms.Prompt
 			// type, does not keep the previous icon.
 			gameLevelImg.Image = null;
 			var _type = rewardargs.ViewRewards[0].Type;
-			if (_type == RewardEventType.NewFeatureUnlock)
+			if (_type == RewardEventType.UnlockMenu)
 			{
 				labTitle.Text = Lang.Trans("开启功能");
 				var _unlockFeater = Templates.GetMenuTemplate(rewardargs.ViewRewards[0].Param1);
@@ -64,7 +64,7 @@ namespace AdvGame.View.Forms.Prompt
 					gameLevelImg.SetXY(232, 54);
 				}
 			}
-			else if (_type == RewardEventType.GameLevelUnlock)
+			else if (_type == RewardEventType.UnlockGameLevel)
 			{
 				labTitle.Text = Lang.Trans("开启关卡");
 				var _golevel = Templates.GetGameLevelTemplate(rewardargs.ViewRewards[0].Param1);
@@ -76,7 +76,7 @@ namespace AdvGame.View.Forms.Prompt
 					gameLevelImg.SetXY(252, 74);
 				}
 			}
-			else if (_type == RewardEventType.ResourceLimitPlus)
+			else if (_type == RewardEventType.AddHeroWorkTop)
 			{
 				labTitle.Text = Lang.Trans("解锁.人数上限");
 				gameLevelImg.Image = FContent.LoadImage(baseFolder + "2700.png");

@@ -37,7 +37,7 @@ namespace AdvGame.View.Forms.Prompt
 		}
 
 		public override Adventure.Client.Entity.Common.WimdowsType WimdowsType {
-			get { return Adventure.Client.Entity.Common.WimdowsType.d_Prompt_OtherPrompt; }
+			get { return Adventure.Client.Entity.Common.WimdowsType.TradeRefreshPrompt; }
 		}
 
 		public FrmPromptTradeRefresh (Game game) : base (game)

@@ -195,7 +195,7 @@ namespace AdvGame.View.Forms.Prompt
             Close();
             // A version mismatch cannot be fixed by retrying, so the client quits once the player
             // confirms.
-            if (e.Result == LoginServerResult.ProgramVersionError)
+            if (e.Result == LoginServerResult.Version)
             {
                 FrmMessage.Popup(Lang.Trans("程序版本不一致，无法登陆"), PopupStyle.OK, (result =>
                 {
@@ -204,7 +204,7 @@ namespace AdvGame.View.Forms.Prompt
                     return;
                 }));
             }
-            else if (e.Result != LoginServerResult.DONE)
+            else if (e.Result != LoginServerResult.Success)
             {
                 Logs.Info("登陆失败");
                 // Any other failure starts a new cycle; the dialog is already closed by now.

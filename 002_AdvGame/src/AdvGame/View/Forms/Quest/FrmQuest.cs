@@ -43,7 +43,7 @@ namespace AdvGame.View.Forms.Quest
             get { return FrmType.FillScreen; }
         }
 
-        public override WimdowsType WimdowsType => WimdowsType.WimdowsFillTop;
+        public override WimdowsType WimdowsType => WimdowsType.FrmQuest;
 
         public override string[] UsingImageRoot {
             get {
@@ -81,21 +81,21 @@ namespace AdvGame.View.Forms.Quest
             tabhits[1] = false;
             tabhits[2] = false;
             foreach (var item in GameCenter.Controller.Achievement.GetDayAchievements()) {
-                if (item.Status == AchievementStatus.ConditionCompleted) {
+                if (item.Status == AchievementStatus.Finish) {
                     _canget = true;
                     tabhits[0] = true;
                     break;
                 }
             }
             foreach (var item in GameCenter.Controller.Achievement.GetManyDayCircleAchievements()) {
-                if (item.Status == AchievementStatus.ConditionCompleted) {
+                if (item.Status == AchievementStatus.Finish) {
                     _canget = true;
                     tabhits[1] = true;
                     break;
                 }
             }
             foreach (var item in GameCenter.Controller.Achievement.GetOnceAchievements()) {
-                if (item.Status == AchievementStatus.ConditionCompleted) {
+                if (item.Status == AchievementStatus.Finish) {
                     _canget = true;
                     tabhits[2] = true;
                     break;
@@ -154,21 +154,21 @@ namespace AdvGame.View.Forms.Quest
                 }).OrderBy(o =>
                 {
                     switch (o.Status) {
-                        case AchievementStatus.ConditionCompleted:
+                        case AchievementStatus.Finish:
                             return o.Template.OrderId; //有序
-                        case AchievementStatus.ConditionUncompleted:
+                        case AchievementStatus.Active:
                             // Unfinished rows sort by remaining progress: 3 of 10 done gives
                             // 100000 + (100000 - 30000) = 170000, so fuller bars come first. All
                             // values stay in 100000..200000, below the claimed band at 1000000. A
                             // ConditionCount of zero makes the float division infinite or NaN
                             // before the int cast.
                             return 1 * 100000 + (int)(100000 - ((((float)o.TotalCount) / o.ConditionCount) * 100000)); //有序
-                        case AchievementStatus.RewardReceived:
+                        case AchievementStatus.Receive:
                             // Bands are 100000 apart per status, so OrderId values must stay below
                             // 100000 or rows leak into the next band; claimable rows use the bare
                             // OrderId, which keeps them ahead of all others.
                             return 10 * 100000 + o.Template.OrderId;
-                        case AchievementStatus.Invalid:
+                        case AchievementStatus.UnActive:
                             return 100 * 100000 + o.Template.OrderId;
                     }
                     // Any status not listed sorts with key 0, ahead of or among the claimable
@@ -209,13 +209,13 @@ namespace AdvGame.View.Forms.Quest
                 }).OrderBy(x =>
                 {
                     switch (x.Status) {
-                        case AchievementStatus.ConditionCompleted:
+                        case AchievementStatus.Finish:
                             return x.Template.OrderId; //有序
-                        case AchievementStatus.ConditionUncompleted:
+                        case AchievementStatus.Active:
                             return 1 * 100000 + (int)(100000 - ((((float)x.TotalCount) / x.ConditionCount) * 100000)); //有序
-                        case AchievementStatus.RewardReceived:
+                        case AchievementStatus.Receive:
                             return 10 * 100000 + x.Template.OrderId;
-                        case AchievementStatus.Invalid:
+                        case AchievementStatus.UnActive:
                             return 100 * 100000 + x.Template.OrderId;
                     }
                     return 0;
@@ -248,13 +248,13 @@ namespace AdvGame.View.Forms.Quest
                 }).OrderBy(o =>
                 {
                     switch (o.Status) {
-                        case AchievementStatus.ConditionCompleted:
+                        case AchievementStatus.Finish:
                             return o.Template.OrderId; //有序
-                        case AchievementStatus.ConditionUncompleted:
+                        case AchievementStatus.Active:
                             return 1 * 100000 + (int)(100000 - ((((float)o.TotalCount) / o.ConditionCount) * 100000)); //有序
-                        case AchievementStatus.RewardReceived:
+                        case AchievementStatus.Receive:
                             return 10 * 100000 + o.Template.OrderId;
-                        case AchievementStatus.Invalid:
+                        case AchievementStatus.UnActive:
                             return 100 * 100000 + o.Template.OrderId;
                     }
                     return 0;
@@ -315,11 +315,11 @@ namespace AdvGame.View.Forms.Quest
                 m_descriptions[i].Y = py - Y + 70;
                 m_descriptions[i].Draw(g);
 
-                if (v.Status == AchievementStatus.ConditionCompleted) {
+                if (v.Status == AchievementStatus.Finish) {
                     m_gets[i].X = px - X + 547 + 38 - m_gets[i].Bounds.width;
                     m_gets[i].Y = py - Y + 70;
                     m_gets[i].Draw(g);
-                } else if (v.Status == AchievementStatus.RewardReceived) {
+                } else if (v.Status == AchievementStatus.Receive) {
                     g.AnchorRightText(Lang.Trans("已领取"), px + 547 + 30, py + 70, new Color(0.211765f, 0.513725f, 0.117647f));
                 } else {
                     g.AnchorRightText(v.TotalCount + "/" + v.ConditionCount, px + 547 + 30, py + 70, new Color(0.211765f, 0.513725f, 0.117647f));
@@ -338,7 +338,7 @@ namespace AdvGame.View.Forms.Quest
                     m_spriteDict[i].Y = py - Y + 18 + 110 - 20;
                     m_spriteDict[i].Update(timer);
                 }
-                if (m_datas[i].Status == AchievementStatus.ConditionCompleted) {
+                if (m_datas[i].Status == AchievementStatus.Finish) {
                     m_gets[i].X = px - X + 547 + 38 - m_gets[i].Bounds.width;
                     m_gets[i].Y = py - Y + 70;
                     m_gets[i].Update(timer);
@@ -417,7 +417,7 @@ namespace AdvGame.View.Forms.Quest
 
                 for (int i = 0; i < m_datas.Length; i++) {
                     bool hasnext = false;
-                    if (m_datas[i].Status == AchievementStatus.RewardReceived)
+                    if (m_datas[i].Status == AchievementStatus.Receive)
                     {
                         int nextid = m_datas[i].Template.NextId;
                         for (int o = 0; o < m_datas.Length; o++)

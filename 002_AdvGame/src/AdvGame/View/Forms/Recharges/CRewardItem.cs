@@ -77,9 +77,9 @@ namespace AdvGame.View.Forms.Recharges
                     this.txtNum.Text = "+" + reward.Param2;
                 }
             }
-            else if (reward.Type == RewardEventType.Equip)
+            else if (reward.Type == RewardEventType.Icon)
             {
-                // For equipment, Param1 is passed straight to LoadIcon as the icon id rather than
+                // For an icon reward, Param1 is passed straight to LoadIcon as the icon id rather than
                 // looked up in a template.
                 var img = FContent.LoadIcon(reward.Param1);
                 this.imgIcon.Image = img;

@@ -73,7 +73,7 @@ namespace AdvGame.View.Forms.Recharges
         {
             get
             {
-                return WimdowsType.首充奖励;
+                return WimdowsType.FirstRecharge;
             }
         }
 
@@ -191,7 +191,7 @@ namespace AdvGame.View.Forms.Recharges
             var hero = Adventure.Client.Entity.Template.Templates.GetHeroTemplate(firstRward.Param1);
             var icon = AdvGame.FScene.FSprite.CreateSpriteByID(hero.IconId, this);
             icon.SetXY(this.imgColor.X + 52, this.imgColor.Y + 86);
-            icon.IsSplashGold = hero.QualityType == Adventure.Client.Entity.Common.QualityType.强灵;
+            icon.IsSplashGold = hero.QualityType == Adventure.Client.Entity.Common.QualityType.SplashGold;
             this.AddChild(icon);
 
             // The frame image depends on the hero's quality. The hit area takes its size from this

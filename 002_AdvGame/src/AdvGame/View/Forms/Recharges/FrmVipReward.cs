@@ -72,7 +72,7 @@ namespace AdvGame.View.Forms.Recharges
         {
             get
             {
-                return WimdowsType.VIP特权奖励;
+                return WimdowsType.VipReward;
             }
         }
 

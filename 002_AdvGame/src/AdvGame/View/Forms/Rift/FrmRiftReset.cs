@@ -65,7 +65,7 @@ namespace AdvGame.View.Forms.Rift
 
         public override Adventure.Client.Entity.Common.WimdowsType WimdowsType
         {
-            get { return WimdowsType.RiftReset; }
+            get { return WimdowsType.RiftResetNotice; }
         }
 
         /// <summary>

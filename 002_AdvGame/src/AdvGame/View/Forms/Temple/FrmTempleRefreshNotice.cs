@@ -46,7 +46,7 @@ namespace AdvGame.View.Forms.Temple
         }
         public override WimdowsType WimdowsType
         {
-            get { return WimdowsType.TempleRefreshNotice; }
+            get { return WimdowsType.FrmTempleRefreshNotice; }
         }
         #region --- 构造函数 ---
         public FrmTempleRefreshNotice(Game game)

@@ -131,14 +131,13 @@ namespace AdvGame.View.Forms.Trade
                 {
                     FrmPromptRewardUnlock frm = this.Game.FrmPromptRewardUnlock;
                     RewardResultEventArgs result = new RewardResultEventArgs();
-                    // The reward shown is a player attribute, the trade task count, not a resource
-                    // amount.
+                    // The reward shown is the trade house menu being opened, not a resource amount.
                     result.ViewRewards = new Adventure.Client.Entity.Adventure.ViewReward[]
                         {
                             new Adventure.Client.Entity.Adventure.ViewReward()
                             {
-                                Type  = Adventure.Client.Entity.Template.RewardEventType.Player ,
-                                Param1 = (int)Adventure.Client.Entity.Player.PlayerAttributeType.TradeTaskTimes
+                                Type  = Adventure.Client.Entity.Template.RewardEventType.UnlockMenu ,
+                                Param1 = (int)Adventure.Client.Entity.Character.MenuTypes.TradeHouse
                             }
                         };
                     result.Context = Lang.Trans("商会解锁奖励说明");

@@ -29,7 +29,7 @@ namespace AdvGame.View.Forms.TradeTroop
         {
             get
             {
-                return (WimdowsType)(WimdowsType.TradeView);
+                return (WimdowsType)(WimdowsType.ItemView);
             }
         }
 
@@ -88,7 +88,7 @@ namespace AdvGame.View.Forms.TradeTroop
             FImage img = null;
             switch (item.RewardType)
             {
-                case RewardEventType.Resource:
+                case RewardEventType.Property:
                     IResouceTemplate temlpate = Templates.GetResouceTemplate(item.RewardId);
                     lblTitleFont.Text = temlpate.Name;
                     img = FContent.LoadImage(FContent.PATH_ICON + temlpate.IconId + ".png");

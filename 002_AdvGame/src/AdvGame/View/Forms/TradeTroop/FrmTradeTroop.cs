@@ -251,7 +251,7 @@ namespace AdvGame.View.Forms.TradeTroop
 
         public override WimdowsType WimdowsType
         {
-            get { return WimdowsType.ZHAOCAI_chengshizhoubian; }
+            get { return WimdowsType.FrmTradeTroop; }
         }
         System.Collections.Generic.List<ComponentBase> hideAdvanced = new List<ComponentBase>();
         System.Collections.Generic.List<ComponentBase> hideRoyal = new List<ComponentBase>();

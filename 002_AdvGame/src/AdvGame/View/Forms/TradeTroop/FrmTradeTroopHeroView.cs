@@ -140,7 +140,7 @@ namespace AdvGame.View.Forms.TradeTroop
 
 		public override WimdowsType WimdowsType
 		{
-			get { return Adventure.Client.Entity.Common.WimdowsType.贸易队的武将预览; }
+			get { return Adventure.Client.Entity.Common.WimdowsType.FrmTradeTroopHeroView; }
 		}
 
 		public void Show(TradeItem item, TroopType type)
@@ -170,7 +170,7 @@ namespace AdvGame.View.Forms.TradeTroop
 			// The portrait is offset from the quality frame's corner by 18+32 and 18+64.
 			m_sprite.X = imgHeroColor.X + 18 + 32;
 			m_sprite.Y = imgHeroColor.Y + 18 + 64;
-			m_sprite.IsSplashGold = heroTemplate.QualityType == QualityType.传奇;
+			m_sprite.IsSplashGold = heroTemplate.QualityType == QualityType.SplashGold;
 
 			m_labName.Text = heroTemplate.Name;
 			FImage fImage = FContent.LoadImage(baseFolder + heroTemplate.QualityType.GetQualityTypePng());

@@ -41,7 +41,7 @@ namespace AdvGame.View.Forms.TradeTroop
 
 		public override WimdowsType WimdowsType
 		{
-			get { return WimdowsType.贸易队刷新提示; }
+			get { return WimdowsType.FrmTradeTroopRefreshNotice; }
 		}
 
 		FormComponentManager components = new FormComponentManager();

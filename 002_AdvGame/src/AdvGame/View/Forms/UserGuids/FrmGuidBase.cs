@@ -74,8 +74,8 @@ namespace AdvGame.View.Forms.UserGuids
 #endif
             ;
 
-        private UserGuidTypes guidType = UserGuidTypes.Not;
-        private UserGuidTypes lastGuidType = UserGuidTypes.Not;
+        private UserGuidTypes guidType = UserGuidTypes.None;
+        private UserGuidTypes lastGuidType = UserGuidTypes.None;
 
         private bool isFirstGuid = true;
 
@@ -160,9 +160,9 @@ namespace AdvGame.View.Forms.UserGuids
             Game.FrmMining.CheckDigTileValidEvent +=
          (s, e) =>
          {
-             if (this.GetMiningTouchAreaName(UserGuidTypes.Mining_Dig_Tile).IndexOf(e.TileIndex.ToString()) < 0)
+             if (this.GetMiningTouchAreaName(UserGuidTypes.MiningDig).IndexOf(e.TileIndex.ToString()) < 0)
              {
-                 GameCenter.Controller.Player.UpdateUserGuidStatus(UserGuidTypes.Mining_Dig_Tile_Passed);
+                 GameCenter.Controller.Player.UpdateUserGuidStatus(UserGuidTypes.MiningDig);
              }
          };
 
@@ -528,14 +528,14 @@ namespace AdvGame.View.Forms.UserGuids
                 SetFocusPosition(r);
 
 
-                if (guidTemplate.Type == UserGuidTypes.SHOW_RED_PACKET_FOR_ZXYS)
+                if (guidTemplate.Type == UserGuidTypes.Qiandao)
                 {
                     var aSignInDay = GameCenter.Controller.Model.SignIn.SignStatus.
                         FirstOrDefault(o => o.Day == 2);
 
                     if (aSignInDay != null)
                     {
-                        if (aSignInDay.Type == RewardEventType.REDPACKET)
+                        if (aSignInDay.Type == RewardEventType.Hero)
                         {
                             guidTemplate.HeroTemplateId = aSignInDay.IconId;
                         }

@@ -168,7 +168,7 @@ namespace AdvGame.View.Forms.Vips
         {
             get
             {
-                return WimdowsType.VIP;
+                return WimdowsType.Vips;
             }
         }
 

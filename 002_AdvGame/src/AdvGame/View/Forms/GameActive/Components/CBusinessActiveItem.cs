@@ -507,7 +507,7 @@ namespace AdvGame.View.Forms.GameActive.Components
             // as the quality frame instead of the reward icon.
             var hsprite = FSprite.CreateSpriteByID(hero.IconId, Parent);
             ProgressBarExtend.SetXY(hsprite, 56, 90);
-            hsprite.IsSplashGold = hero.QualityType == QualityType.Orange;
+            hsprite.IsSplashGold = hero.QualityType == QualityType.SplashGold;
             this.AddChild(hsprite);
 
             {

@@ -99,7 +99,7 @@ namespace AdvGame.View.Forms.GameActive.Components
 						var nextTemplate2 = temps.FirstOrDefault(o => o.PlayerNum > nextTemplate.PlayerNum);
 						nextTemplate2 = nextTemplate2 == null ? temps.Last() : nextTemplate2;
 						txtNextReward.Text = Lang.TransFormat("运营活动.直接邀请奖励{0}{1}", nextTemplate.AddIngot, nextTemplate2.AddIngot);
-						var reward = new Reward() { Type = RewardEventType.Goods, Param1 = 2, Param2 = nextTemplate.AddIngot };
+						var reward = new Reward() { Type = RewardEventType.Property, Param1 = 2, Param2 = nextTemplate.AddIngot };
 						rewardIcons.SetRewrd(reward);
 						// Unclaimed count is invites minus claims; zero or negative shows an empty
 						// label instead of a number.
@@ -115,7 +115,7 @@ namespace AdvGame.View.Forms.GameActive.Components
 						txtInfo.Text = Lang.TransFormat("运营活动.间接邀请人数{0}", 1);
 						var IndirectInviteOutfirendAddIngot = Global.GlobalTemplate.GameActive.IndirectInviteOutfirendAddIngot;
 						txtNextReward.Text = Lang.TransFormat("运营活动.间接邀请奖励{0}{1}", IndirectInviteOutfirendAddIngot, IndirectInviteOutfirendAddIngot);
-						var reward = new Reward() { Type = RewardEventType.Goods, Param1 = 2, Param2 = IndirectInviteOutfirendAddIngot };
+						var reward = new Reward() { Type = RewardEventType.Property, Param1 = 2, Param2 = IndirectInviteOutfirendAddIngot };
 						rewardIcons.SetRewrd(reward);
 						var t = info.InviteNumC - info.ReceiveNumC;
 						txtUngetCount.Text = t > 0 ? t.ToString() : "";
@@ -147,7 +147,7 @@ namespace AdvGame.View.Forms.GameActive.Components
 								// current extra reward.
 								txtNextReward.Text = Lang.TransFormat("运营活动.直接邀请额外奖励完毕{0}", nextTemplate.AddExtraIngot);
 							}
-							var reward = new Reward() { Type = RewardEventType.Goods, Param1 = 2, Param2 = nextTemplate.AddExtraIngot };
+							var reward = new Reward() { Type = RewardEventType.Property, Param1 = 2, Param2 = nextTemplate.AddExtraIngot };
 							rewardIcons.SetRewrd(reward);
 						}
 						txtUngetCount.Text = "";

@@ -166,7 +166,7 @@ namespace AdvGame.View.Forms.GameActive.Components
 					this.btnClick.IsEnable = true;
 				}
 			}
-			if (status.Type == RewardEventType.HeroPiece)
+			if (status.Type == RewardEventType.Hero)
 			{
 				Hero heroTemplate = Templates.GetHeroTemplate(status.IconId);
 				if (heroTemplate == null)

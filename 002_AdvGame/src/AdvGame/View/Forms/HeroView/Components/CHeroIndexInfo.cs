@@ -101,7 +101,7 @@ namespace AdvGame.View.Forms.HeroView.Components
             var spr = FSprite.CreateSpriteByID(hero.IconId, this.Parent);
             spr.SetXY(imgColor.X + 47, imgColor.Y + 84);
             // Only Legendary heroes get the gold splash effect.
-            spr.IsSplashGold = hero.HeroTemplate.QualityType == QualityType.Legendary;
+            spr.IsSplashGold = hero.HeroTemplate.QualityType == QualityType.SplashGold;
             AddChild(spr);
             imgIsWork.IsVisval = hero.IsOutFight;
         }

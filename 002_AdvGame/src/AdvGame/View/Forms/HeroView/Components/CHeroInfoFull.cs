@@ -230,9 +230,9 @@ namespace AdvGame.View.Forms.HeroView.Components
             m_btnUnEmploy.IsLocked = !GameCenter.Controller.Player.IsOpenMenu(MenuTypes.UnEmploy);
             //如果是玩家,则不能解雇
             if (m_hero.IsPlayer) { m_btnUnEmploy.IsVisval = false; m_btnUnEmploy.IsEnable = false; }
-            m_btnSetIndex.IsLocked = !GameCenter.Controller.Player.IsOpenMenu(MenuTypes.Sequence);
-            m_btnAwake.IsLocked = !GameCenter.Controller.Player.IsOpenMenu(MenuTypes.Awake);
-            m_btnWeaponUp.IsLocked = !GameCenter.Controller.Player.IsOpenMenu(MenuTypes.WeaponUp);
+            m_btnSetIndex.IsLocked = !GameCenter.Controller.Player.IsOpenMenu(MenuTypes.HeroIndex);
+            m_btnAwake.IsLocked = !GameCenter.Controller.Player.IsOpenMenu(MenuTypes.Awaken);
+            m_btnWeaponUp.IsLocked = !GameCenter.Controller.Player.IsOpenMenu(MenuTypes.WeaponUpgrade);
 
             //基础信息
             Hero hero = m_hero;
@@ -243,7 +243,7 @@ namespace AdvGame.View.Forms.HeroView.Components
             m_sprite = FSprite.CreateSpriteByID(hero.IconId, Parent);
             m_sprite.X = 124;
             m_sprite.Y = 196;
-            m_sprite.IsSplashGold = hero.Quality == QualityType.GOLD;
+            m_sprite.IsSplashGold = hero.Quality == QualityType.SplashGold;
             AddChild(m_sprite);
 
             m_labName.Text = hero.Name;
@@ -503,7 +503,7 @@ namespace AdvGame.View.Forms.HeroView.Components
             // index buttons.
             FImage imgBtnAwakeLock = FContent.LoadImage(baseFolder + "未开启.png");
             FImage imgBtnAwake = FContent.LoadImage(baseFolder + "WakeUpButton.png");
-            m_btnAwake = new CButtonMenuLock(Parent, imgBtnAwake, imgBtnAwakeLock, MenuTypes.Awake);
+            m_btnAwake = new CButtonMenuLock(Parent, imgBtnAwake, imgBtnAwakeLock, MenuTypes.Awaken);
             ProgressBarExtend.SetXY(m_btnAwake, 152, 330 + iYPos);
             m_btnAwake.LockImageScale = new Vector2(0.75f, 0.75f);
             AddChild(m_btnAwake);
@@ -522,7 +522,7 @@ namespace AdvGame.View.Forms.HeroView.Components
             AddChild(m_labWeapon);
 
             FImage imgBtnWeaponDone = FContent.LoadImage(baseFolder + "WeaponUpgradeButton.png");
-            m_btnWeaponUp = new CButtonMenuLock(Parent, imgBtnWeaponDone, imgBtnAwakeLock, MenuTypes.WeaponUp);
+            m_btnWeaponUp = new CButtonMenuLock(Parent, imgBtnWeaponDone, imgBtnAwakeLock, MenuTypes.WeaponUpgrade);
             m_btnWeaponUp.GuidName = "武器升级";
             ProgressBarExtend.SetXY(m_btnWeaponUp, 436, 330 + iYPos);
             m_btnWeaponUp.LockImageScale = new Vector2(0.86f, 0.75f);
@@ -576,7 +576,7 @@ namespace AdvGame.View.Forms.HeroView.Components
             ProgressBarExtend.SetXY(m_btnUnEmploy, 240, iYPos2 - 5);
             AddChild(m_btnUnEmploy);
             FImage imgMemberSequenceButton = FContent.LoadImage(baseFolder + "MemberSequenceButton.png");
-            m_btnSetIndex = new CButtonMenuLock(Parent, imgMemberSequenceButton, imgBtnAwakeLock, MenuTypes.Sequence);
+            m_btnSetIndex = new CButtonMenuLock(Parent, imgMemberSequenceButton, imgBtnAwakeLock, MenuTypes.HeroIndex);
             ProgressBarExtend.SetXY(m_btnSetIndex, 440, iYPos2 - 5);
             AddChild(m_btnSetIndex);
 

@@ -396,7 +396,7 @@ namespace AdvGame.View.Forms.HeroView.Components
             m_heroSprite.X = colorImg.X + colorImg.Image.Width / 2f;
             m_heroSprite.Y = colorImg.Y + colorImg.Image.Height / 2f + 30;
             // The gold splash is applied only to red-quality hero templates.
-            m_heroSprite.IsSplashGold = m_hero.HeroTemplate.QualityType == QualityType.Red;
+            m_heroSprite.IsSplashGold = m_hero.HeroTemplate.QualityType == QualityType.SplashGold;
 
             AddChild(m_heroSprite);
 

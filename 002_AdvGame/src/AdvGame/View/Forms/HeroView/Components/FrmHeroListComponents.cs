@@ -260,7 +260,7 @@ namespace AdvGame.View.Forms.HeroView.Components
             components.RemoveByType(typeof(FSprite));
             FSprite sprite = FSprite.CreateSpriteByID(hero.IconId, Parent);
             sprite.SetXY(imgColor.X + 47, imgColor.Y + 84);
-            sprite.IsSplashGold = hero.HeroTemplate.QualityType == QualityType.Jewelry;
+            sprite.IsSplashGold = hero.HeroTemplate.QualityType == QualityType.SplashGold;
             AddChild(sprite);
         }
 
@@ -492,7 +492,7 @@ namespace AdvGame.View.Forms.HeroView.Components
                     m_sprite.SetXY(70, 100);
                     AddChild(m_sprite);
 
-                    m_sprite.IsSplashGold = m_Hero.HeroTemplate.QualityType == QualityType.Jewelry;
+                    m_sprite.IsSplashGold = m_Hero.HeroTemplate.QualityType == QualityType.SplashGold;
 
                     FImage img = null;
                     // The lead frame appears only for the player hero. Every other hero gets a

@@ -7,7 +7,7 @@ using UnityEngine;
 namespace AdvGame.View.Forms.HeroView.Components
 {
     /// <summary>
-    /// Maps item quality to its frame image and text colour; Legend and Best share both the same
+    /// Maps item quality to its frame image and text colour; Gold and SplashGold share both the same
     /// image and the same colour.
     /// </summary>
     static class HeroViewExtend
@@ -21,12 +21,12 @@ namespace AdvGame.View.Forms.HeroView.Components
         {
             switch (type)
             {
-                case QualityType.General: return "WhiteLight.png";
-                case QualityType.Uncommon: return "GreenLight.png";
-                case QualityType.Rare: return "BlueLight.png";
-                case QualityType.Epic: return "violetLight.png";
-                case QualityType.Legend: return "YellowLight.png";
-                case QualityType.Best: return "YellowLight.png";
+                case QualityType.White: return "WhiteLight.png";
+                case QualityType.Green: return "GreenLight.png";
+                case QualityType.Blue: return "BlueLight.png";
+                case QualityType.Purple: return "violetLight.png";
+                case QualityType.Gold: return "YellowLight.png";
+                case QualityType.SplashGold: return "YellowLight.png";
                 // Unlisted qualities give null, so callers must check before building a path or
                 // loading the image.
                 default: return null;
@@ -42,12 +42,12 @@ namespace AdvGame.View.Forms.HeroView.Components
         {
             switch (type)
             {
-                case QualityType.General: return new Color(88 / 255f, 78 / 255f, 42 / 255f);
-                case QualityType.Uncommon: return new Color(45 / 255f, 160 / 255f, 30 / 255f);
-                case QualityType.Rare: return new Color(34 / 255f, 110 / 255f, 188 / 255f);
-                case QualityType.Epic: return new Color(130 / 255f, 42 / 255f, 177 / 255f);
-                case QualityType.Legend: return new Color(255 / 255f, 110 / 255f, 12 / 255f);
-                case QualityType.Best: return new Color(255 / 255f, 110 / 255f, 12 / 255f);
+                case QualityType.White: return new Color(88 / 255f, 78 / 255f, 42 / 255f);
+                case QualityType.Green: return new Color(45 / 255f, 160 / 255f, 30 / 255f);
+                case QualityType.Blue: return new Color(34 / 255f, 110 / 255f, 188 / 255f);
+                case QualityType.Purple: return new Color(130 / 255f, 42 / 255f, 177 / 255f);
+                case QualityType.Gold: return new Color(255 / 255f, 110 / 255f, 12 / 255f);
+                case QualityType.SplashGold: return new Color(255 / 255f, 110 / 255f, 12 / 255f);
                 // Unlisted qualities fall back to black instead of throwing.
                 default: return Color.black;
             }

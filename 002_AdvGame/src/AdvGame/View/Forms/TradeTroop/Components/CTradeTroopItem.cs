@@ -188,13 +188,13 @@ namespace AdvGame.View.Forms.TradeTroop.Components
             FImage img = null;
             switch (item.RewardType)
             {
-                case RewardEventType.Item:
+                case RewardEventType.Property:
                     IResouceTemplate resTemp = Templates.GetResouceTemplate(item.RewardId);
                     lblName.Text = resTemp.Name;
                     img = FContent.LoadImage(FContent.PATH_ICON + resTemp.IconId + ".png");
                     HideOrShow(true);
                     break;
-                case RewardEventType.ItemPack:
+                case RewardEventType.Item:
                     ItemTemplate bagTemp = Templates.GetItemTemplate(item.RewardId);
                     lblName.Text = bagTemp.Name;
                     img = FContent.LoadImage(FContent.PATH_ICON + bagTemp.IconId + ".png");
@@ -212,7 +212,7 @@ namespace AdvGame.View.Forms.TradeTroop.Components
                         case QualityType.Blue: imgHeroColor.Image = FContent.LoadImage(baseFolder + "BlueLight.png"); break;
                         case QualityType.Purple: imgHeroColor.Image = FContent.LoadImage(baseFolder + "violetLight.png"); break;
                         case QualityType.Gold:
-                        case QualityType.Orange: imgHeroColor.Image = FContent.LoadImage(baseFolder + "YellowLight.png"); break;
+                        case QualityType.SplashGold: imgHeroColor.Image = FContent.LoadImage(baseFolder + "YellowLight.png"); break;
                     }
                     imgHeroColor.SetXY(GloFunc.Ins.X(bagItemBorder, imgHeroColor.Image), GloFunc.Ins.Y(bagItemBorder, imgHeroColor.Image));
                     spriteHero = FSprite.CreateSpriteByID(heroTemp.IconId, Parent);
