@@ -10,7 +10,6 @@ using Adventure.Client.Entity.Template;
 using AdvGame.View.Components;
 using DogSE.Library.Time;
 using AdvGame.View.Forms.HeroView;
-using StrengthenTemplate = GameCenter.Entity.Template.StrengthenTemplate;
 using AdvGame.FScene.TweenLite;
 namespace AdvGame.View.Forms {
     class CButtonAdvIcon : CButtonZoom {

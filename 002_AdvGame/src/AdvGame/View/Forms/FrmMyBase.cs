@@ -12,7 +12,6 @@ using DogSE.Library.Util;
 using AdvGame.FScene.Graphics;
 using AdvGame.FScene.Input;
 using AdvGame.FScene.Content;
-using GameCenter = TradeAge.Client.Core.GameCenter;
 using AdvGame.View.Components;
 using AdvGame.View;
 

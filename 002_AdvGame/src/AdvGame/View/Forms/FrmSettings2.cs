@@ -15,7 +15,6 @@ using UnityEngine;
 using Color = UnityEngine.Color;
 using Rect=UnityEngine.Rect;
 using Debug = UnityEngine.Debug;
-using KeyCode=Adventure.Client.Entity.Common.KeyCode;
 
 namespace AdvGame.View.Forms
 {

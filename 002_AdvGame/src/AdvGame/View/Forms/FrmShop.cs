@@ -18,7 +18,6 @@ using AdvGame.View.Components;
 using UnityEngine;
 using Color = UnityEngine.Color;
 using Rect = UnityEngine.Rect;
-using KeyCode=Adventure.Client.Entity.Common.KeyCode;
 using AdvGame.View.Forms.Shop;
 using Debug = UnityEngine.Debug;
 

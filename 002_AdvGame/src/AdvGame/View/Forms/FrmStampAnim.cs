@@ -8,7 +8,6 @@ using UnityEngine;
 using AdvGame.View.Forms.HeroView.Components;
 using Adventure.Client.Entity.Template;
 using DogSE.Library.Time;
-using StrengthenTemplate = GameCenter.Entity.Template.StrengthenTemplate;
 
 namespace AdvGame.View.Forms {
     /// <summary>

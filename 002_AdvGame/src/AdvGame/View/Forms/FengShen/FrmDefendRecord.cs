@@ -6,6 +6,7 @@ using AdvGame.FScene.Content;
 using AdvGame.FScene.Graphics;
 using AdvGame.View.Components;
 using AdvGame.View.Forms.FengShen.Components;
+using AdvGame.View.Forms.HeroView.Components;
 using UnityEngine;
 
 namespace AdvGame.View.Forms.FengShen

@@ -65,7 +65,7 @@ namespace AdvGame.View.Forms.HeroView
 
 #region Create
         Color colorPropertyName = new Color(255f / 255f, 186f / 255f, 78f / 255f);
-        public FrmHeroList(Game.Game game)
+        public FrmHeroList(Game game)
             : base(game)
         {
             InitForm();

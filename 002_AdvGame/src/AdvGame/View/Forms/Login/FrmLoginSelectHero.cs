@@ -20,11 +20,11 @@ namespace AdvGame.View.Forms.Login
     /// </summary>
     class FrmLoginSelectHero : FrmRecordClient
     {
-        public override Adventure.Client.Entity.Common.FrmType Type
+        public override FrmType Type
         {
             get
             {
-                return Adventure.Client.Entity.Common.FrmType.FillScreen;
+                return FrmType.FillScreen;
             }
         }
 

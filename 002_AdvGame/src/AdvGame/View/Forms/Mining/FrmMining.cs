@@ -94,7 +94,7 @@ namespace AdvGame.View.Forms.Mining
         private string m_audioPickupUrl = @"resources/audios/Pickup";
         private string m_audioDangerUrl = @"resources/audios/Laugh";
 
-        private Random rand = new Random();
+        private System.Random rand = new System.Random();
 
         public event EventHandler<ReLocationEventArgs> ReLocationEvent;
 

@@ -26,11 +26,11 @@ namespace AdvGame.View.Forms.MoneyCheats
         CImageNumberText imgCritTimes;
 
 
-        public override Adventure.Client.Entity.Common.FrmType Type
+        public override FrmType Type
         {
             get
             {
-                return Adventure.Client.Entity.Common.FrmType.Top;
+                return FrmType.Top;
             }
         }
         public override Adventure.Client.Entity.Common.WimdowsType WimdowsType

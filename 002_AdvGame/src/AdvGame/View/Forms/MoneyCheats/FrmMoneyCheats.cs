@@ -22,11 +22,11 @@ namespace AdvGame.View.Forms.MoneyCheats
     /// </summary>
     class FrmMoneyCheats : FrmRecordClient
     {
-        public override Adventure.Client.Entity.Common.FrmType Type
+        public override FrmType Type
         {
             get
             {
-                return Adventure.Client.Entity.Common.FrmType.Top;
+                return FrmType.Top;
             }
         }
 

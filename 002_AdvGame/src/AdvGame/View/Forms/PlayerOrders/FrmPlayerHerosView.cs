@@ -12,8 +12,6 @@ using AdvGame.View.Components;
 using AdvGame.View.Forms.HeroView.Components;
 using DogSE.Library.Util;
 using UnityEngine;
-using MessageBox = AdvGame.View.Forms.Msg.MessageBox;
-using WindowEffect = AdvGame.View.Components.WindowEffect;
 using Adventure.Client.Logic.Entity.Template.Fight;
 
 namespace AdvGame.View.Forms.PlayerOrders

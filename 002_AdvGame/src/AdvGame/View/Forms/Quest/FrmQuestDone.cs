@@ -4,7 +4,6 @@ using AdvGame.FScene.Input;
 using AdvGame.RichText;
 using Adventure.Client.Entity.TradeTroop;
 using UnityEngine;
-using FEngine = AdvGame.FScene.Graphics.FEngine;
 using Lang = DogSE.Library.Util.Lang;
 
 namespace AdvGame.View.Forms.Quest

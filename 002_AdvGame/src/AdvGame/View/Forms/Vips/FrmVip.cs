@@ -16,7 +16,7 @@ using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using UnityEngine;
-using ComponentBase = AdvGame.View.Components.ComponentBase;
+using ComponentBase = AdvGame.View.ComponentBase;
 
 namespace AdvGame.View.Forms.Vips
 {

@@ -41,7 +41,7 @@ namespace AdvGame.View.Forms.GameActive.Components
 		/// Sends the already-received count for this row's Type; if Type matches no case, -1 is
 		/// sent.
 		/// </summary>
-		void BtnGet_Click(Object sender, EventArgs e)
+		void BtnGet_Click(object sender, EventArgs e)
 		{
 			var info = GameCenter.Controller.Model.InviteOutGameFriend;
 			int needInviteNum = -1;

@@ -63,7 +63,7 @@ namespace AdvGame.View.Forms.GameActive.Components
 		/// <summary>
 		/// 参与此活动
 		/// </summary>
-		void BtnParticipateActivity_Click(Object sender, EventArgs e)
+		void BtnParticipateActivity_Click(object sender, EventArgs e)
 		{
 			GloFunc.Warning("BtnParticipateActivity_Click");
 			GameCenter.Controller.GameActive.GetShareIntiveOutGameFriendLink();

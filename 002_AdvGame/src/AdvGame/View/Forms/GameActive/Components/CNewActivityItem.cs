@@ -87,7 +87,7 @@ namespace AdvGame.View.Forms.GameActive.Components
 		/// <summary>
 		/// 跳转连接业务处理
 		/// </summary>
-		void btnLink_Click(Object sender, EventArgs e)
+		void btnLink_Click(object sender, EventArgs e)
 		{
 			Debug.LogWarning("打开连接123");
 			// "#uid#" in the link is replaced with the player's id before the page opens.
@@ -97,7 +97,7 @@ namespace AdvGame.View.Forms.GameActive.Components
 		/// <summary>
 		/// 领取奖励点击
 		/// </summary>
-		void btnGet_Click(Object sender, EventArgs e)
+		void btnGet_Click(object sender, EventArgs e)
 		{
 			GameCenter.Controller.GameActive.GetBusinessActiveReward(BusinessActiveId, BusinessActiveItemId);
 		}

@@ -15,6 +15,7 @@ using AdvGame.View.Forms.HeroView.Components;
 using DogSE.Library.Util;
 using Adventure.Client.Entity.Template;
 using UnityEngine;
+using Hero = Adventure.Client.Entity.Hero.Hero;
 
 namespace AdvGame.View.Forms.HeroView.Components
 {
