@@ -29,8 +29,8 @@ namespace DogSE.Library.Serialize
     public static class CSVSerializeUtil
     {
         /// <summary>
-        /// One object per data row. Each header cell is matched to a settable property by its
-        /// CSVColumn name, else by the property name; unmatched columns are skipped. Cells hold int,
+        /// One object per data row. Each header cell is matched to the settable properties with its
+        /// CSVColumn name, else to the one of that name; unmatched columns are skipped. Cells hold int,
         /// float, bool, string, enum (name or number), or a ';'-separated List&lt;int&gt;,
         /// List&lt;string&gt; or int[]; an empty cell leaves the property at its default.
         /// </summary>
@@ -45,9 +45,9 @@ namespace DogSE.Library.Serialize
             var columns = rows[0].Select(h =>
             {
                 var name = h.Trim();
-                return props.FirstOrDefault(p =>
-                           { var a = p.GetCustomAttribute<CSVColumnAttribute>(); return a != null && a.Name == name; })
-                       ?? props.FirstOrDefault(p => p.Name == name);
+                var byAlias = props.Where(p =>
+                    { var a = p.GetCustomAttribute<CSVColumnAttribute>(); return a != null && a.Name == name; }).ToArray();
+                return byAlias.Length > 0 ? byAlias : props.Where(p => p.Name == name).ToArray();
             }).ToArray();
 
             var result = new List<T>();
@@ -59,9 +59,10 @@ namespace DogSE.Library.Serialize
                 var obj = new T();
                 for (int c = 0; c < columns.Length && c < row.Count; c++)
                 {
-                    if (columns[c] == null || string.IsNullOrWhiteSpace(row[c]))
+                    if (string.IsNullOrWhiteSpace(row[c]))
                         continue;
-                    columns[c].SetValue(obj, Parse(columns[c].PropertyType, row[c]));
+                    foreach (var prop in columns[c])
+                        prop.SetValue(obj, Parse(prop.PropertyType, row[c]));
                 }
                 result.Add(obj);
             }
