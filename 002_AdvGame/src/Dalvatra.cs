@@ -5,14 +5,11 @@ using UnityEngine;
 using Assets.Script;
 using Assets.Script.LoginProxy;
 using AdvGame;
-using AdvGame.GameCenter.Controller.Context;
 using Adventure.Client.Entity;
 using AdvGame.FScene.Content;
 using Adventure.Client.Entity.Common;
-using Adventure.Client.Entity.Server;
 using Adventure.Client.Entity.Template;
 using AdvGame.View.Forms;
-using AdvGame.GameCenter.Controller.Model;
 
 public class Dalvatra : MonoBehaviour, ILoginProxy {
     public event EventHandler<LoginSuccessEventArgs> LoginResult;
@@ -122,7 +119,7 @@ public class Dalvatra : MonoBehaviour, ILoginProxy {
     /// </summary>
     public void Exit()
     {
-        TimeSpan time = TimeSpan.FromSeconds(Res.Strength);
+        TimeSpan time = TimeSpan.FromSeconds(GameCenter.Controller.Model.Res.Strength);
         FrmMessage.Popup(Lang.TransFormat("是否退出游戏?带时间", time.Hours , time.Minutes),
             PopupStyle.OKCannecl, isOk => 
             {

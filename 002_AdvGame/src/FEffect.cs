@@ -4,13 +4,9 @@ using System.Xml.Linq;
 using UnityEngine;
 
 using Adventure;
-using Adventure.Graphics;
-using Adventure.Service;
 
 
 using AdvGame.FScene.Graphics;
-using DZ.Client.Components;
-using System.Wrapper;
 
 public class FEffect : AdvGame.View.ComponentBase
 {

@@ -4,7 +4,6 @@ using System.Text;
 using LitJson;
 using AdvGame;
 using Assets.Script.LoginProxy;
-using Assets.Script.UComponent.Base;
 
 public class FentevanCallBackMessage : MonoBehaviour
 {

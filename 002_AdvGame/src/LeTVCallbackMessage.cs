@@ -3,7 +3,6 @@ using AdvGame;
 using AdvGame.FScene.Content;
 using Assets.Script.LoginProxy;
 using LitJson;
-using Assets.Script.UComponent.Base;
 
 public class LeTVCallbackMessage : MonoBehaviour
 

@@ -2,7 +2,6 @@ using UnityEngine;
 using LitJson;
 using AdvGame;
 using Assets.Script.LoginProxy;
-using Assets.Script.UComponent.Base;
 
 public class PaojiaoGameCallbackMessage : SdkGameCallbackMessage
 {

@@ -1,6 +1,4 @@
 using DogSE.Client.Core;
-using Adventure.Client.Core.Resource;
-using Adventure.Client.Entity.LayerBackground;
 using Adventure.Client.Logic.Controller;
 
 

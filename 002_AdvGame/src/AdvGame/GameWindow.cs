@@ -1,6 +1,4 @@
 using Adventure.Client.Logic.Controller;
-using Adventure.Client.Entity.WindowsModel;
-using Adventure.Client.Entity.LayerForeground;
 using AdvGame.FScene.Graphics;
 
 namespace AdvGame

@@ -69,7 +69,7 @@ namespace AdvGame.FScene
                 origin: Vector2.zero, 
                 rotation: 0, 
                 scale:Vector2.one, 
-                alpha:101,
+                layerDepth:101,
                 sourceRectangle: new Rect(
                     CurrentFrame * 80 / s_image.Sheets[0].DrawScale.x - 1,
                     m_index * 80 / s_image.Sheets[0].DrawScale.x,

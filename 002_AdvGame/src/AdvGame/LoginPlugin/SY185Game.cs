@@ -1,7 +1,6 @@
 using System;
 using System.Text;
 using Adventure.Client.Entity.Common;
-using GameCenter.Controller;
 using Assets.Script.LoginProxy;
 using UnityEngine;
 using DogSE.Library.Util;

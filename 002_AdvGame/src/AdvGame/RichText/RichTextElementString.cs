@@ -31,7 +31,7 @@ namespace AdvGame.RichText
                 origin: UnityEngine.Vector2.zero,
                 rotation: 0,
                 scale: opations.DrawScale,
-                alpha: 110);
+                layerDepth: 110);
         }
     }
 }

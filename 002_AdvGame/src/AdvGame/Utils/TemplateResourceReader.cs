@@ -1,5 +1,4 @@
 using AdvGame.FScene.Content;
-using Adventure.Client.Core;
 using Adventure.Client.Entity.Template;
 
 namespace AdvGame.Utils

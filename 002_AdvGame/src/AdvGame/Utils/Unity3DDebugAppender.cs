@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Text;
 using DogSE.Library.Log;
 using Debug = UnityEngine.Debug;
-using GameCenter.Controller;
 
 namespace AdvGame.Utils
 {
@@ -152,7 +151,7 @@ namespace AdvGame.Utils
                 }
                 else if (EnableWebLogReport)
                 {
-                    FScene.Game.Invoke((o) =>
+                    Game.Invoke((o) =>
                     {
                         // The web body is "ex=" plus the UTF-8 text, without the level prefix and
                         // without URL encoding.
@@ -200,7 +199,7 @@ namespace AdvGame.Utils
         /// </summary>
         public static void Report(string url)
         {
-            FScene.Game.Invoke((o) =>
+            Game.Invoke((o) =>
             {
                 FDownloadTask.PostData(
                     "http://s1.adv.example:8000/loginweb/ClientLog.aspx?pid=" + UnityEngine.SystemInfo.deviceUniqueIdentifier + "&" + url,

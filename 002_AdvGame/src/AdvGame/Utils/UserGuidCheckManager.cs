@@ -1,12 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Adventure.Client.Core;
-using Adventure.Client.Entity.Constant;
 using Adventure.Client.Entity.Template;
 using Adventure.Client.Entity.UserGuids;
-using GameCenter.Controller;
-using GameCenter.Controller.Message;
 
 namespace AdvGame.Utils
 {

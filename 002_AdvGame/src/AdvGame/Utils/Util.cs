@@ -3,12 +3,11 @@ using System.Diagnostics;
 using System.Linq;
 using AdvGame.FScene;
 using AdvGame.FScene.Content;
+using AdvGame.FScene.Graphics;
 using AdvGame.View;
 using AdvGame.View.Forms.HeroView.Components;
 using Adventure.Client.Entity.Common;
 using Adventure.Client.Entity.Template;
-using Adventure.Client.Logic.Data;
-using Adventure.Client.Logic.Entity.Client;
 using Adventure.Client.Logic.Entity.Template.Fight;
 using UnityEngine;
 

@@ -2,9 +2,7 @@
 
 using System;
 using AdvGame.FScene.Graphics;
-using AdvGame.View.Pattern;
 using UnityEngine;
-using Image = AdvGame.Entity.Image;
 
 #endregion
 

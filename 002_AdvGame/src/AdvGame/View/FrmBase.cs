@@ -6,9 +6,6 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using AdvGame.FScene.Content;
-using AdvGame.Enterprise.User;
-using AdvGame.Net;
-using AdvGame.FScene.Audio;
 using AdvGame.View.Forms.HeroView;
 using AdvGame.View.Forms.HeroView.Components;
 

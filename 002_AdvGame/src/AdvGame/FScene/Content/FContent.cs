@@ -1130,9 +1130,9 @@ namespace AdvGame.FScene.Content
         }
         private static void RequestNeedUpdateContentList(Action<FContentLink[]> callback)
         {
-            using (FDownloadTask downloadTask = new FDownloadTask(
+            FDownloadTask downloadTask = new FDownloadTask(
                       SERVER_CONTENTLIST_PATH,
-                CONTENTLIST_DOWNLOAD_TIMEROUT))
+                CONTENTLIST_DOWNLOAD_TIMEROUT);
             {
                 Game.Invoke((int m) =>
                 {

@@ -317,7 +317,7 @@ namespace AdvGame.FScene.Graphics {
         }
 
         public void ScaleXDraw(FImage image, float x,
-            float y, float startspace, float endspace, float drawLength, int layerDepth) {
+            float y, float startspace, float endspace, float drawLength, int layerDepth = 0) {
             
             FImageSheet sheet = image.Sheets[0];
             FTexture texture = FContent.LoadTexture(sheet.TextureInculde);
@@ -521,7 +521,7 @@ namespace AdvGame.FScene.Graphics {
 
                     m_lastRotation = rotation;
                 }
-                Matrix4x4? matrix = this.m_cachedTransformMatrix;
+                Matrix4x4? matrix = m_cachedTransformMatrix;
                 float tx = x + origin.Value.x;
                 float ty = y + origin.Value.y;
                 for (int i = 0; i < 4; i++) {

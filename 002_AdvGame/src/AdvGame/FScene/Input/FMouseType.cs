@@ -8,6 +8,8 @@ namespace AdvGame.FScene.Input
         None,
         Clicked,
         Pressed,
-        Down
+        Down,
+        Released,
+        Normal
     }
 }

@@ -1,7 +1,6 @@
 using AdvGame.FScene.Content;
 using AdvGame.FScene.Graphics;
 using AdvGame.FScene.Input;
-using AdvGame.Views;
 using DogSE.Library.Log;
 using System;
 using System.Linq;

@@ -65,7 +65,7 @@ namespace AdvGame.View.Components
                     this.imgLighting,
                     Parent.X + X, Parent.Y + Y,
                     origin: origin,
-                    rotate: Rotation
+                    rotation: Rotation
                     );
             }
             if (isBackLighting)

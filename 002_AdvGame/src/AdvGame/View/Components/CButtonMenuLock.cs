@@ -73,7 +73,7 @@ namespace AdvGame.View.Components
             // A locked button never reaches base.FireClick, so no click handler runs while locked.
             if (this.IsLocked)
             {
-                TemplateMenu menu;
+                MenuTemplate menu;
                 // The template is looked up by the MenuTypes value cast to int, so enum values
                 // must match template ids.
                 menu = Templates.GetMenuTemplate((int)this.MemuType);

@@ -1,4 +1,3 @@
-using Adventure.Client.Common;
 using Adventure.Client.Entity.Common;
 using Adventure.Client.Entity.Fight;
 using Adventure.Client.Logic.Entity.Template.Fight;
@@ -170,7 +169,7 @@ namespace AdvGame.View.Components
 			cTextArea.Text = Lang.Trans("战斗.佣兵技能可以增加以上四种属性");
 			cTextArea.SetXY(((float)Game.LOGIC_WIDTH - cTextArea.Width) / 2f, (float)Game.LOGIC_HEIGHT / 2f - 100f);
 			MultiRichTextWithIcon multiRichTextWithIcon = this.propertyNotes;
-			multiRichTextWithIcon.m_height += (float)(cTextArea.GetTextHeight() * 2);
+			multiRichTextWithIcon.m_height += cTextArea.GetTextHeight() * 2;
 			this.propertyNotes.AddText(cTextArea);
 			this.propertyNotes.LayerDepth = 180;
 			// The hit area spans the full logical width and is very tall, so a press anywhere on

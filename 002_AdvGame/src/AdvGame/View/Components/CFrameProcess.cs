@@ -3,7 +3,6 @@ using DogSE.Library.Log;
 using AdvGame.FScene.Content;
 using AdvGame.FScene.Graphics;
 using AdvGame.FScene.Input;
-using AdvGame.View.Resource;
 using UnityEngine;
 
 namespace AdvGame.View.Components

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using AdvGame.FScene.Content;
 using AdvGame.FScene.Graphics;
-using AdvGame.FScene.Graphics.Atlases;
 using DogSE.Library.Log;
 
 namespace AdvGame.View.Components

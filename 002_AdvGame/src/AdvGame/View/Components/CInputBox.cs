@@ -1,8 +1,6 @@
 using System.Text.RegularExpressions;
-using AdvGame.FScene.Core;
 using AdvGame.FScene.Graphics;
 using AdvGame.FScene.Input;
-using AdvGame.FScene.Utils;
 using UnityEngine;
 using System;
 /// <summary>
@@ -210,7 +208,7 @@ namespace AdvGame.View.Components
 
 	        if (m_background != null)
 	        {
-				g.Draw(m_background, Bounds.x, Bounds.y, drawLocationType: true, drawSizeType: true);
+				g.Draw(m_background, Bounds.x, Bounds.y, fixedLocation: true, convertUV: true);
 	        }
 
 			if(!string.IsNullOrEmpty(m_textArea.Text))

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using AdvGame.FScene.Content;
 using AdvGame.FScene.Graphics;
-using AdvGame.FScene.Graphics.Atlases;
-using AdvGame.FScene.Graphics.Primitives;
 using AdvGame.RichText;
 using DogSE.Library.Log;
 using UnityEngine;
@@ -144,7 +142,7 @@ namespace AdvGame.View.Components
 								{
 									var node = curNode.Texts[i];
 									if (node != null)
-										node.X += FScene.Core.Game.LOGIC_WIDTH + curNode.TotalTextWidth;
+										node.X += Game.LOGIC_WIDTH + curNode.TotalTextWidth;
 
 								}
 							}
@@ -153,11 +151,11 @@ namespace AdvGame.View.Components
 							return;
 						}
 
-						 addx = -(milliseconds * FScene.Core.Game.LOGIC_WIDTH) / (curNode.PerScreenTime * 1000);
+						 addx = -(milliseconds * Game.LOGIC_WIDTH) / (curNode.PerScreenTime * 1000);
 					}
 					else
 					{
-						if (curNode.Texts[0].X > FScene.Core.Game.LOGIC_WIDTH)
+						if (curNode.Texts[0].X > Game.LOGIC_WIDTH)
 						{
 							if (curNode.HasLoopNumer + 1 >= curNode.LoopNumber && curNode.LoopNumber != 0)
 							{
@@ -173,13 +171,13 @@ namespace AdvGame.View.Components
 							{
 								var node = curNode.Texts[i];
 								if (node != null)
-									node.X -= FScene.Core.Game.LOGIC_WIDTH + curNode.TotalTextWidth;
+									node.X -= Game.LOGIC_WIDTH + curNode.TotalTextWidth;
 
 							}
 							return;
 						}
 
-						addx = milliseconds * FScene.Core.Game.LOGIC_WIDTH / (curNode.PerScreenTime * 1000);
+						addx = milliseconds * Game.LOGIC_WIDTH / (curNode.PerScreenTime * 1000);
 					}
 					
 
@@ -215,17 +213,17 @@ namespace AdvGame.View.Components
 							else
 							{
 								curNode.HasLoopNumer++;
-								curNode.RTFText.X += FScene.Core.Game.LOGIC_WIDTH + curNode.TotalTextWidth;
+								curNode.RTFText.X += Game.LOGIC_WIDTH + curNode.TotalTextWidth;
 							}
 						
 							return;
 						}
 
-						addx = -(milliseconds * FScene.Core.Game.LOGIC_WIDTH) / (curNode.PerScreenTime*1000);
+						addx = -(milliseconds * Game.LOGIC_WIDTH) / (curNode.PerScreenTime*1000);
 					}
 					else
 					{
-						if (curNode.RTFText.X > FScene.Core.Game.LOGIC_WIDTH)
+						if (curNode.RTFText.X > Game.LOGIC_WIDTH)
 						{
 							if(curNode.HasLoopNumer + 1 >= curNode.LoopNumber && curNode.LoopNumber!=0)
 							{
@@ -234,11 +232,11 @@ namespace AdvGame.View.Components
 							}
 
 							curNode.HasLoopNumer++;
-							curNode.RTFText.X -= FScene.Core.Game.LOGIC_WIDTH + curNode.TotalTextWidth;
+							curNode.RTFText.X -= Game.LOGIC_WIDTH + curNode.TotalTextWidth;
 							return;
 						}
 
-						addx = milliseconds * FScene.Core.Game.LOGIC_WIDTH / (curNode.PerScreenTime*1000);
+						addx = milliseconds * Game.LOGIC_WIDTH / (curNode.PerScreenTime*1000);
 					}
 
 					if(curNode.RTFText!=null)
@@ -263,7 +261,7 @@ namespace AdvGame.View.Components
 
 				// The translucent strip is always the full logical screen width and Height tall,
 				// no matter what width the component has.
-				Primitives2D.FillRectangle(g, X, Y, FScene.Core.Game.LOGIC_WIDTH, defaultHeight, defaultBackColor);
+				Primitives2D.FillRectangle(g, X, Y, Game.LOGIC_WIDTH, defaultHeight, defaultBackColor);
 
 				if (!curNode.IsRTF)
 				{
@@ -321,7 +319,7 @@ namespace AdvGame.View.Components
 					var node = marqeeNode.Texts[i];
 					if (node != null)
 					{
-						node.X += FScene.Core.Game.LOGIC_WIDTH;
+						node.X += Game.LOGIC_WIDTH;
 						// The start position comes from the component's Y at add time; moving the
 						// component later does not move nodes already queued.
 						node.Y = Y + (defaultHeight - totalTextHeight) / 2 - 5; //-5稍微偏上一些,应为下方有阴影
@@ -369,7 +367,7 @@ namespace AdvGame.View.Components
 			{
 				if(marqeeNode.RTFText!=null)
 				{
-					marqeeNode.RTFText.X += FScene.Core.Game.LOGIC_WIDTH;
+					marqeeNode.RTFText.X += Game.LOGIC_WIDTH;
 					marqeeNode.RTFText.Y = Y + (defaultHeight - totalHeight)/2 - 5;
 
 				}

@@ -2,7 +2,6 @@ namespace AdvGame.View.Components
 {
     using System;
     using System.Collections.Generic;
-    using AdvGame.Controls;
     using AdvGame.FScene.Content;
     using AdvGame.FScene.Graphics;
     using UnityEngine;
@@ -10,11 +9,6 @@ namespace AdvGame.View.Components
     public enum SpriteActions
     {
         LeftWalk, RightWalk, UpWalk, DownWalk
-    }
-
-    public enum SpriteExpresions
-    {
-        Null, Sleep, Talk, Sweat, Digging, Fight, Hungry, Laugh, Light, Money
     }
 
     public class CMiningSprite : ComponentBase

@@ -112,22 +112,22 @@ namespace AdvGame.View.Components
             float y = Parent.Y + Y;
             if (m_isMIDlet)
             {
-                g.Draw(m_leftTop, x, y, color, drawLocationType: true, drawSizeType: true);
-                g.Draw(m_top, x + m_topX, y, color, Vector2.zero, 0, m_topScale, 0, m_topRect, drawLocationType: true, drawSizeType: true);
-                g.Draw(m_rightTop, x + m_rightTopX, y, color, drawLocationType: true, drawSizeType: true);
+                g.Draw(m_leftTop, x, y, color, fixedLocation: true, convertUV: true);
+                g.Draw(m_top, x + m_topX, y, color, Vector2.zero, 0, m_topScale, 0, m_topRect, fixedLocation: true, convertUV: true);
+                g.Draw(m_rightTop, x + m_rightTopX, y, color, fixedLocation: true, convertUV: true);
 
-                g.Draw(m_left, x, y + m_leftY, color, Vector2.zero, 0, m_leftScale, 0, m_leftRect, drawLocationType: true, drawSizeType: true);
-                g.Draw(m_center, x + m_centerX, y + m_centerY, color, Vector2.zero, 0, m_centerScale, 0, m_centerRect, drawLocationType: true, drawSizeType: true);
-                g.Draw(m_right, x + m_rightX, y + m_rightY, color, Vector2.zero, 0, m_rightScale, 0, m_rightRect, drawLocationType: true, drawSizeType: true);
+                g.Draw(m_left, x, y + m_leftY, color, Vector2.zero, 0, m_leftScale, 0, m_leftRect, fixedLocation: true, convertUV: true);
+                g.Draw(m_center, x + m_centerX, y + m_centerY, color, Vector2.zero, 0, m_centerScale, 0, m_centerRect, fixedLocation: true, convertUV: true);
+                g.Draw(m_right, x + m_rightX, y + m_rightY, color, Vector2.zero, 0, m_rightScale, 0, m_rightRect, fixedLocation: true, convertUV: true);
 
 
-                g.Draw(m_leftBottom, x, y + m_leftBottomY, color, drawLocationType: true, drawSizeType: true);
-                g.Draw(m_bottom, x + m_bottomX, y + m_bottomY, color, Vector2.zero, 0, m_bottomScale, 0, m_bottomRect, drawLocationType: true, drawSizeType: true);
-                g.Draw(m_rightBottom, x + m_rightBottomX, y + m_rightBottomY, color, drawLocationType: true, drawSizeType: true);
+                g.Draw(m_leftBottom, x, y + m_leftBottomY, color, fixedLocation: true, convertUV: true);
+                g.Draw(m_bottom, x + m_bottomX, y + m_bottomY, color, Vector2.zero, 0, m_bottomScale, 0, m_bottomRect, fixedLocation: true, convertUV: true);
+                g.Draw(m_rightBottom, x + m_rightBottomX, y + m_rightBottomY, color, fixedLocation: true, convertUV: true);
             }
             else
             {
-                g.Draw(m_center, x, y, color, Vector2.zero, 0, m_centerScale, 0, null, drawLocationType: true, drawSizeType: true);
+                g.Draw(m_center, x, y, color, Vector2.zero, 0, m_centerScale, 0, null, fixedLocation: true, convertUV: true);
             }
         }
 

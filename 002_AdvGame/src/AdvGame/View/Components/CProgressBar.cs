@@ -1,7 +1,6 @@
 namespace AdvGame.View.Components
 {
     using AdvGame.FScene.Graphics;
-    using AdvGame.Controls;
     using System;
     using UnityEngine;
     using AdvGame.FScene.Content;

@@ -1,13 +1,9 @@
 using AdvGame.FScene;
 using AdvGame.FScene.Graphics;
 using AdvGame.FScene.Input;
-using Adventure.Client.Core;
-using Adventure.Client.Entity.Story;
 using Adventure.Client.Entity;
 using Adventure.Client.Entity.Common;
 using Adventure.Client.Entity.Template;
-using GameCenter.Controller;
-using GameCenter.Controller.Message;
 using UnityEngine;
 
 namespace AdvGame.View.Components

@@ -1,9 +1,7 @@
 namespace AdvGame.View.Components
 {
     using AdvGame.FScene.Graphics;
-    using AdvGame.Controls;
     using UnityEngine;
-    using AdvGame.FScene.Utils;
 
     internal class CProgressBarMask_V : ComponentBase
     {

@@ -1,5 +1,4 @@
 using AdvGame.FScene.Graphics;
-using AdvGame.Controls;
 using System;
 using UnityEngine;
 using AdvGame.FScene.Input;

@@ -2,7 +2,6 @@ namespace AdvGame.View.Components
 {
     using System;
     using System.Collections.Generic;
-    using AdvGame.Controls;
     using AdvGame.FScene.Graphics;
     using AdvGame.FScene.Input;
     using UnityEngine;

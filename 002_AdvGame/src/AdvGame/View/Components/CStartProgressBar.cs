@@ -1,7 +1,6 @@
 namespace AdvGame.View.Components
 {
     using AdvGame.FScene.Graphics;
-    using AdvGame.Controls;
     using AdvGame.FScene.Content;
     using UnityEngine;
 

@@ -1,7 +1,6 @@
 namespace AdvGame.View.Components
 {
     using System;
-    using AdvGame.Controls;
     using AdvGame.FScene.Graphics;
 
     /// <summary>

@@ -136,7 +136,7 @@ namespace AdvGame.View.Components
             }
             this.m_flyIconDestinations = list.ToArray();
 			// rate goes from 1 to 0 over 1500 ms with a circular ease-in.
-			TweenLite.TweenLite.To(1,0,1500,Circular.EaseIn,rate =>
+			TweenLite.To(1,0,1500,Circular.EaseIn,rate =>
             {
                 if (this.m_flyIcons != null)
                 {

@@ -1,7 +1,6 @@
 using UnityEngine;
 using Adventure.Client.Entity.Common;
 using AdvGame;
-using AdvGame.GameCenter;
 using Adventure.Client.Entity.Template;
 using AdvGame.View.Forms;
 using DogSE.Library.Util;

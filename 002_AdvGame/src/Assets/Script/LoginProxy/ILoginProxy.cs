@@ -1,5 +1,4 @@
 using System;
-using Adventure.Client.Proxy;
 using Adventure.Client.Entity.Template;
 using Adventure.Client.Entity.Common;
 

@@ -1,4 +1,5 @@
 using UnityEngine;
+using LitJson;
 using Adventure.Client.Entity.Common;
 using Adventure.Client.Entity.Template;
 using System;

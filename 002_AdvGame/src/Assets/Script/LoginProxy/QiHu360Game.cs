@@ -3,7 +3,6 @@ using UnityEngine;
 using Adventure.Client.Entity.Common;
 using AdvGame;
 using Adventure.Client.Entity.Template;
-using AdvGame.GameCenter;
 using AdvGame.View.Forms;
 using System;
 using System.Text;

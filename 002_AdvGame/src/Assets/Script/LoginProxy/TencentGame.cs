@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using LitJson;
 using System.Text;
 using Adventure.Client.Entity.Character;
 using Adventure.Client.Entity.Common;
@@ -8,7 +9,7 @@ using Adventure.Client.Entity.Hero;
 using Adventure.Client.Entity.Template;
 using AdvGame;
 using AdvGame.FScene.Content;
-using AdvGame.GameCenter;
+using static AdvGame.GameCenter;
 using AdvGame.View.Forms;
 using DogSE.Library.Log;
 using DogSE.Library.Util;

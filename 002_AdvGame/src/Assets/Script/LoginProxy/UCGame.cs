@@ -6,7 +6,7 @@ using Adventure.Client.Entity.Hero;
 using Adventure.Client.Entity.Template;
 using AdvGame;
 using AdvGame.FScene.Content;
-using AdvGame.GameCenter;
+using static AdvGame.GameCenter;
 using DogSE.Library.Log;
 using UnityEngine;
 using Debug = UnityEngine.Debug;
