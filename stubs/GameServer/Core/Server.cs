@@ -29,6 +29,9 @@ namespace GameServer
         /// <summary>Run once when an account's character is created, so features can seed their state.</summary>
         public List<Action<Account>> CharacterCreated { get; } = new List<Action<Account>>();
 
+        /// <summary>Run when a logged-in account's connection closes.</summary>
+        public List<Action<Account>> Disconnected { get; } = new List<Action<Account>>();
+
         public Accounts Accounts { get; } = new Accounts();
 
         /// <summary>Lock held while a handler runs.</summary>
@@ -109,7 +112,11 @@ namespace GameServer
             {
                 lock (Sync)
                     if (session.Account != null && session.Account.Session == session)
+                    {
                         session.Account.Session = null;
+                        foreach (var hook in Disconnected)
+                            hook(session.Account);
+                    }
                 lock (sessions)
                     sessions.Remove(session);
                 session.Close();
