@@ -28,7 +28,7 @@ public class Dalvatra : MonoBehaviour, ILoginProxy {
 
     public Adventure.Client.Entity.Common.PlatformTypes PlatformType
     {
-        get { return Adventure.Client.Entity.Common.PlatformTypes.IOS; }
+        get { return Adventure.Client.Entity.Common.PlatformTypes.Dalvatra; }
     }
 
     public bool  AutoLogin(string account)

@@ -2017,7 +2017,7 @@ namespace AdvGame
 						s_server_onLogin = null;
 
 					}
-					else if (e.Result == LoginServerResult.PublishVersionError)
+					else if (e.Result == LoginServerResult.Version)
 					{
 						if (s_server_onLoginFailed != null)
 							s_server_onLoginFailed("versioncheckfail");
@@ -2043,7 +2043,7 @@ namespace AdvGame
 						s_server_onLoginFailed = null;
 						s_server_onLogin = null;
 					}
-					else if (e.Result == LoginServerResult.PublishVersionError)
+					else if (e.Result == LoginServerResult.Version)
 					{
 						if (s_server_onLoginFailed != null)
 							s_server_onLoginFailed("versioncheckfail");
@@ -2376,7 +2376,7 @@ namespace AdvGame
 				UserGuidTemplate userGuide = null;
 				
 				//一些特殊的窗口判断新手引导值
-                if (userWindow.WimdowsType == WimdowsType.AdvWindow)
+                if (userWindow.WimdowsType == WimdowsType.Adventure)
 				{
 					if (advFrmUserCheckManager == null)
 					{
@@ -2434,7 +2434,7 @@ namespace AdvGame
                         
 						advFrmUserCheckManager.Append(UserGuidTypes.HeroWindowClickEmpty, () =>
 						{
-							if (GameCenter.Controller.Player.IsOpenMenu(MenuTypes.HeroView))
+							if (GameCenter.Controller.Player.IsOpenMenu(MenuTypes.Recruit))
 							{
 								return FrmEmploy.HasEmployGoods();
 							}
@@ -2442,7 +2442,7 @@ namespace AdvGame
 						}, null);
 						advFrmUserCheckManager.Append(UserGuidTypes.HeroWindowClickWeapon, () =>
 						{
-							if (GameCenter.Controller.Player.IsOpenMenu(MenuTypes.WindowWeapon))
+							if (GameCenter.Controller.Player.IsOpenMenu(MenuTypes.WeaponUpgrade))
                                 return GameCenter.Controller.Bag.HasUpgradeWeaponGoods(0);
 							return false;
 						}, null);
@@ -2508,20 +2508,20 @@ namespace AdvGame
 						{
 							GameCenter.Controller.Player.UpdateUserGuidStatus(UserGuidTypes.AdvWindowClickBoxOpen);
 						});
-						advFrmUserCheckManager.Append(UserGuidTypes.AdvWindowClickSignin, () =>
+						advFrmUserCheckManager.Append(UserGuidTypes.Qiandao, () =>
 						{
 							if (CheckGameLevelEvent(7, 1))
 							{
 								//活动中没有签到等待下一次
 								if (GameCenter.Controller.Model.SignIn.Month != 0)
 								{
-									GameCenter.Controller.Player.UpdateUserGuidStatus(UserGuidTypes.AdvWindowClickSignin);
+									GameCenter.Controller.Player.UpdateUserGuidStatus(UserGuidTypes.Qiandao);
 									return false;
 								}
 								//如果当天已经签了不引导
 								if (GameCenter.Controller.Model.SignIn.SignStatus[1].IsSignIn)
 								{
-									GameCenter.Controller.Player.UpdateUserGuidStatus(UserGuidTypes.AdvWindowClickSignin);
+									GameCenter.Controller.Player.UpdateUserGuidStatus(UserGuidTypes.Qiandao);
 									return false;
 								}
 								else
@@ -2541,13 +2541,13 @@ namespace AdvGame
 							return false;
 						}, () =>
 						{
-							GameCenter.Controller.Player.UpdateUserGuidStatus(UserGuidTypes.AdvWindowClickSignin);
+							GameCenter.Controller.Player.UpdateUserGuidStatus(UserGuidTypes.Qiandao);
 						});
 					}
 					
 					userGuide = advFrmUserCheckManager.Check();
 					
-					if (userGuide == null && GameCenter.Controller.Player.IsOpenMenu(MenuTypes.Mining))
+					if (userGuide == null && GameCenter.Controller.Player.IsOpenMenu(MenuTypes.MiningMap))
 					{
 						if (GameCenter.Controller.Player.CheckUserGuid(UserGuidTypes.AdvWindowHideMining))
 						{
@@ -2580,7 +2580,7 @@ namespace AdvGame
 					}
 					
 				}
-				else if (userWindow.WimdowsType == WimdowsType.MiningWindow)
+				else if (userWindow.WimdowsType == WimdowsType.MiningMap)
 				{
 					if (FrmMining.HasWaitPickOre() && GameCenter.Controller.Player.CheckUserGuid(UserGuidTypes.ShowMiningWindow))
 					{

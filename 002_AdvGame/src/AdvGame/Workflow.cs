@@ -135,7 +135,7 @@ namespace AdvGame
             {
                 if (m_game.FromLoader == false)
                 {
-                    if (e.Result == LoginServerResult.ClientVersionInvalid)
+                    if (e.Result == LoginServerResult.Version)
                     {
                         m_game.FrmLogin.SetLoginButtonEnable();
                         if (Game.RuntimePlatform == RuntimePlatform.IPhonePlayer)
@@ -257,13 +257,13 @@ namespace AdvGame
                 {
                     if (e.EventId == 0)
                     {
-                        GameCenter.Controller.Player.UpdateUserGuidStatus(Adventure.Client.Entity.UserGuids.UserGuidTypes.ClickItem);
+                        GameCenter.Controller.Player.UpdateUserGuidStatus(Adventure.Client.Entity.UserGuids.UserGuidTypes.AdventureEvent);
                     }else if (e.EventId == 1)
                     {
-                        GameCenter.Controller.Player.UpdateUserGuidStatus(Adventure.Client.Entity.UserGuids.UserGuidTypes.ClickCleanHut);
+                        GameCenter.Controller.Player.UpdateUserGuidStatus(Adventure.Client.Entity.UserGuids.UserGuidTypes.AdventureEvent2);
                     }else if (e.EventId == 2)
                     {
-                        GameCenter.Controller.Player.UpdateUserGuidStatus(Adventure.Client.Entity.UserGuids.UserGuidTypes.ClickCleanBolder);
+                        GameCenter.Controller.Player.UpdateUserGuidStatus(Adventure.Client.Entity.UserGuids.UserGuidTypes.AdventureEvent3);
                     }
                 }else
                 {
@@ -284,7 +284,7 @@ namespace AdvGame
                 }
                 else
                 {
-                    GameCenter.Controller.Player.UpdateUserGuidStatus(Adventure.Client.Entity.UserGuids.UserGuidTypes.ClickOpenBox);
+                    GameCenter.Controller.Player.UpdateUserGuidStatus(Adventure.Client.Entity.UserGuids.UserGuidTypes.AdventureBox);
                 }
             };
             GameCenter.Controller.Rewards.RewardResultsEvent += (s, e) =>
@@ -327,7 +327,7 @@ namespace AdvGame
                     FrmMessage.Float(e.GetEnumDescription(), 2000, width: 380);
                 }else
                 {
-                    GameCenter.Controller.Player.UpdateUserGuidStatus(Adventure.Client.Entity.UserGuids.UserGuidTypes.ClickEat);
+                    GameCenter.Controller.Player.UpdateUserGuidStatus(Adventure.Client.Entity.UserGuids.UserGuidTypes.AdventureFood);
                 }
             };
             GameCenter.Controller.GameStore.BuyGoodsResultEvent += (s, e) =>
@@ -461,9 +461,12 @@ namespace AdvGame
         {
             switch (e.ViewRewards[0].Type)
             {
-                case RewardEventType.UpgradeSkillResult:
-                case RewardEventType.ImprovementTalentResult:
-                case RewardEventType.StudyArmorResult:
+                case RewardEventType.Story:
+                case RewardEventType.Hero:
+                case RewardEventType.HP:
+                case RewardEventType.Exp:
+                case RewardEventType.BattleExp:
+                case RewardEventType.AverageExp:
                     {
                         AddWindow(m_game.FrmPromptRewardDesciption);
                         if (WindowQueueCount == 0 && DoMessageQueue == 0)
@@ -482,9 +485,9 @@ namespace AdvGame
                         }
                     }
                     break;
-                case RewardEventType.UnlockFunction:
-                case RewardEventType.UnlockSkill:
-                case RewardEventType.UnlockTalent:
+                case RewardEventType.UnlockMenu:
+                case RewardEventType.UnlockGameLevel:
+                case RewardEventType.AddHeroWorkTop:
                     {
                         AddWindow(m_game.FrmPromptRewardUnlock);
                         if (WindowQueueCount == 0 && DoMessageQueue == 0)
@@ -503,13 +506,10 @@ namespace AdvGame
                         }
                     }
                     break;
-                case RewardEventType.UpAttribute:
-                case RewardEventType.UpItemAttribute:
-                case RewardEventType.UpCharacterAttribute:
-                case RewardEventType.UpSkillLevel:
-                case RewardEventType.UpPlayerLevel:
-                case RewardEventType.UpTalentLevel:
-                case RewardEventType.GetEquipment:
+                case RewardEventType.Property:
+                case RewardEventType.RandProperty:
+                case RewardEventType.Item:
+                case RewardEventType.UnlockArtifact:
                     {
                         AddWindow(m_game.FrmPromptRewardProperty);
 

@@ -32,5 +32,7 @@ namespace Adventure.Client.Entity.Template
         Cooling = 9,
         [NetReturnDescription("战斗失败")]
         FightLost =10,
+        //宝箱需要先打开
+        NeedOpenBox = 11,
     }
 }

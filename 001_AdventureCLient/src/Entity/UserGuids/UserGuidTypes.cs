@@ -69,5 +69,33 @@ namespace Adventure.Client.Entity.UserGuids
         //其他
         Other = 99,
 
+        //界面上的引导步骤（冒险、英雄、挖矿界面）
+        AdvWindowClickPlayer = 100,
+        AdvWindowClickHero = 101,
+        AdvWindowClickGameBoxBtn = 102,
+        AdvWindowClickEvent = 103,
+        AfterAdvWindowClickEvent = 104,
+        AdvWindowClickEventLeftBtn = 105,
+        AdvWindowClickEventRightBtn = 106,
+        AdvWindowClickEat = 107,
+        ArrowGoToPassCheck1 = 108,
+        ArrowGoToPassCheck2 = 109,
+        HeroWindowClickEmpty = 110,
+        HeroWindowClickWeapon = 111,
+        AdvWindowClickPlayer2 = 112,
+        HeroWindowClickWeaponLeftBtn = 113,
+        AdvWindowClickAhead = 114,
+        AdvWindowClickRush = 115,
+        AdvWindowClickReward = 116,
+        AdvWindowClickBattle = 117,
+        AdvWindowClickResult = 118,
+        AdvWindowClickBoxOpen = 119,
+        AdvWindowHideMining = 120,
+        ShowMiningWindow = 121,
+        MiningWindowClickNewOre = 122,
+        AdvBattleWindowClickArtifact = 123,
+        MiningWindowLeftBtn2 = 124,
+        MiningWindowLeftBtn = 125,
+
     }
 }

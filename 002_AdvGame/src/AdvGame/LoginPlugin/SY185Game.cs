@@ -22,7 +22,7 @@ namespace AdvGame.LoginPlugin
 
         public PlatformTypes PlatformType
         {
-            get { return PlatformTypes.Type185SY; }
+            get { return PlatformTypes.SY185; }
         }
 
         public SY185Game()

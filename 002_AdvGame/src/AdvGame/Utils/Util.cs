@@ -50,8 +50,8 @@ namespace AdvGame.Utils
                     var heroT = Templates.Heros.First(o => o.Id == reward.Param1);
                     result.FullText = heroT.Name;
                     result.Sprite = FSprite.CreateSpriteByID(heroT.IconId, frm);
-                    // Gold splash is shown only for the Qq quality.
-                    result.Sprite.IsSplashGold = heroT.QualityType == QualityType.Qq;
+                    // Gold splash is shown only for the SplashGold quality.
+                    result.Sprite.IsSplashGold = heroT.QualityType == QualityType.SplashGold;
                     string resoursePNGFilePath = HeroViewExtend.GetQualityTypePng(heroT.QualityType);
                     result.Icon = FContent.LoadImage(baseFolder + resoursePNGFilePath);
                     result.Num = "1";
@@ -65,7 +65,7 @@ namespace AdvGame.Utils
                     result.Icon = FContent.LoadIcon(t.IconId, IconType.Normal);
                     break;
 
-                case RewardEventType.Resource:
+                case RewardEventType.Property:
 
                     var resTemp = Templates.GetResouceTemplate(reward.Param1);
                     result.Icon = FContent.LoadIcon(resTemp.IconId, IconType.Normal);

@@ -173,8 +173,8 @@ namespace AdvGame.View.Components
                 case QualityType.Green: return new Color(0.10980392156862745f, 0.6980392156862745f, 0.050980392156862744f);
                 case QualityType.Blue: return new Color(0.0196078431372549f, 0.5215686274509804f, 0.8745098039215686f);
                 case QualityType.Purple: return new Color(0.4235294117647059f, 0.043137254901960784f, 0.8509803921568627f);
-                case QualityType.Orange: return new Color(0.8666666666666667f, 0.5686274509803921f, 0.00784313725490196f);
-                case QualityType.Red: return new Color(0.8666666666666667f, 0.5686274509803921f, 0.00784313725490196f);
+                case QualityType.Gold: return new Color(0.8666666666666667f, 0.5686274509803921f, 0.00784313725490196f);
+                case QualityType.SplashGold: return new Color(0.8666666666666667f, 0.5686274509803921f, 0.00784313725490196f);
                 default: return Color.white;
             }
         }
@@ -191,8 +191,8 @@ namespace AdvGame.View.Components
                 case QualityType.Green: return new Color(0x91 / 255f, 0xBF / 255f, 0x69 / 255f);
                 case QualityType.Blue: return new Color(0x8D / 255f, 0xAB / 255f, 0xC3 / 255f);
                 case QualityType.Purple: return new Color(0xA8 / 255f, 0x82 / 255f, 0xBE / 255f);
-                case QualityType.Orange: return new Color(0xDB / 255f, 0xAE / 255f, 0x65 / 255f);
-                case QualityType.Red: return new Color(0xDB / 255f, 0xAE / 255f, 0x65 / 255f);
+                case QualityType.Gold: return new Color(0xDB / 255f, 0xAE / 255f, 0x65 / 255f);
+                case QualityType.SplashGold: return new Color(0xDB / 255f, 0xAE / 255f, 0x65 / 255f);
                 default: return Color.white;
             }
         }

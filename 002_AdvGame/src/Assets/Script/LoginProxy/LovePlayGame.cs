@@ -104,7 +104,7 @@ namespace Assets.Script.LoginProxy
 
         public PlatformTypes PlatformType
         {
-            get { return PlatformTypes.Loveplay; }
+            get { return PlatformTypes.LovePlay; }
         }
 
         public bool AutoLogin(string account)

@@ -43,7 +43,7 @@ namespace Assets.Script.LoginProxy
             Game.LoginProxy = this;
             Instatnce = this;
 
-            this.PlatformType = TencentSdk.getPlatformType() == 0 ? PlatformTypes.Qq : PlatformTypes.WeChat;
+            this.PlatformType = TencentSdk.getPlatformType() == 0 ? PlatformTypes.QQ : PlatformTypes.Weixin;
             TencentSdk.log("sdk PlatformTypes : " + this.PlatformType);
         }
 

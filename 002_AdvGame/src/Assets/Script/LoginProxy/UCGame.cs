@@ -37,7 +37,7 @@ namespace Assets.Script.LoginProxy
 
         public PlatformTypes PlatformType
         {
-            get { return PlatformTypes.Uc; }
+            get { return PlatformTypes.UCGame; }
         }
 
 
