@@ -54,37 +54,21 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// Stage of a finger on the touch screen.
-    /// </summary>
-    public enum TouchPhase
-    {
-        Began = 0,
-        Moved = 1,
-        Stationary = 2,
-        Ended = 3,
-        Canceled = 4,
-    }
-
-    /// <summary>
     /// One finger on the touch screen.
     /// </summary>
     public struct Touch
     {
-        public int fingerId { get; set; }
         public Vector2 position { get; set; }
-        public Vector2 deltaPosition { get; set; }
-        public TouchPhase phase { get; set; }
     }
 
     /// <summary>
-    /// Input device. The host sets the pointer position (pixels, origin bottom-left), the touches and the
+    /// Input device. The host sets the pointer position (pixels, origin bottom-left), the touches, and the
     /// buttons and keys held this frame (<see cref="SetMouseButton"/>, <see cref="SetKey"/>), and calls
-    /// <see cref="EndFrame"/> after each frame: "Down" and "Up" compare this frame with the one before.
+    /// <see cref="EndFrame"/> after each frame: a key is "down" on the first frame it is held.
     /// </summary>
     public static class Input
     {
         private static readonly HashSet<int> s_buttons = new HashSet<int>();
-        private static readonly HashSet<int> s_lastButtons = new HashSet<int>();
         private static readonly HashSet<KeyCode> s_keys = new HashSet<KeyCode>();
         private static readonly HashSet<KeyCode> s_lastKeys = new HashSet<KeyCode>();
 
@@ -99,13 +83,15 @@ namespace UnityEngine
             return touches[index];
         }
 
-        public static bool GetMouseButton(int button) { return s_buttons.Contains(button); }
-        public static bool GetMouseButtonDown(int button) { return s_buttons.Contains(button) && !s_lastButtons.Contains(button); }
-        public static bool GetMouseButtonUp(int button) { return !s_buttons.Contains(button) && s_lastButtons.Contains(button); }
+        public static bool GetMouseButton(int button)
+        {
+            return s_buttons.Contains(button);
+        }
 
-        public static bool GetKey(KeyCode key) { return s_keys.Contains(key); }
-        public static bool GetKeyDown(KeyCode key) { return s_keys.Contains(key) && !s_lastKeys.Contains(key); }
-        public static bool GetKeyUp(KeyCode key) { return !s_keys.Contains(key) && s_lastKeys.Contains(key); }
+        public static bool GetKeyDown(KeyCode key)
+        {
+            return s_keys.Contains(key) && !s_lastKeys.Contains(key);
+        }
 
         /// <summary>
         /// Host: whether the mouse button (0 = left, the finger on a phone) is held this frame.
@@ -124,12 +110,10 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Host: ends the frame; what is held now becomes the state of the previous frame.
+        /// Host: ends the frame; the keys held now are those of the previous frame.
         /// </summary>
         public static void EndFrame()
         {
-            s_lastButtons.Clear();
-            s_lastButtons.UnionWith(s_buttons);
             s_lastKeys.Clear();
             s_lastKeys.UnionWith(s_keys);
         }
@@ -149,10 +133,9 @@ namespace UnityEngine
     /// </summary>
     public class TouchScreenKeyboard
     {
-        private TouchScreenKeyboard(string text, bool secure)
+        private TouchScreenKeyboard(string text)
         {
             this.text = text;
-            this.secure = secure;
         }
 
         public static bool visible { get; private set; }
@@ -164,28 +147,21 @@ namespace UnityEngine
 
         public string text { get; set; }
 
-        public bool secure { get; private set; }
-
-        public bool done { get; private set; }
-
         public bool wasCanceled { get; private set; }
-
-        public bool active { get { return visible && current == this; } }
 
         public static TouchScreenKeyboard Open(string text, TouchScreenKeyboardType keyboardType, bool autocorrection,
             bool multiline, bool secure)
         {
-            current = new TouchScreenKeyboard(text ?? string.Empty, secure);
+            current = new TouchScreenKeyboard(text ?? string.Empty);
             visible = true;
             return current;
         }
 
         /// <summary>
-        /// Host: hides the keyboard, done or cancelled.
+        /// Host: hides the keyboard, typed text kept or cancelled.
         /// </summary>
         public void Close(bool canceled)
         {
-            done = !canceled;
             wasCanceled = canceled;
             if (current == this)
             {
