@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's audio device (AudioClip, AudioSource): clips keep their data and length,
-// sources keep their settings and whether they play; nothing is heard.
+// sources keep their settings; nothing is heard.
 using System;
 
 namespace UnityEngine
@@ -61,7 +61,7 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// Plays a clip: keeps its settings and whether it plays.
+    /// Plays a clip: keeps its settings; nothing is heard.
     /// </summary>
     public class AudioSource : Behaviour
     {
@@ -69,16 +69,13 @@ namespace UnityEngine
         public float volume { get; set; } = 1;
         public float pitch { get; set; } = 1;
         public bool loop { get; set; }
-        public bool isPlaying { get; private set; }
 
         public void Play()
         {
-            isPlaying = clip != null;
         }
 
         public void Stop()
         {
-            isPlaying = false;
         }
     }
 }

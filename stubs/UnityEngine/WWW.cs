@@ -39,8 +39,6 @@ namespace UnityEngine
 
         public bool isDone { get { return m_task.IsCompleted; } }
 
-        public float progress { get { return isDone ? 1 : 0; } }
-
         /// <summary>
         /// Null while loading and after a success; the failure's message otherwise.
         /// </summary>
