@@ -338,7 +338,7 @@ namespace AdvGame.FScene.Graphics {
         }
 
         public void ScaleYDraw(FImage image, float x,
-            float y, int startspace, int endspace,int heigth,int layerDepth, Vector2? scale = null) {
+            float y, int startspace, int endspace,int heigth,int layerDepth = 0, Vector2? scale = null) {
             scale = scale ?? Vector2.one;
             
             FImageSheet sheet = image.Sheets[0];

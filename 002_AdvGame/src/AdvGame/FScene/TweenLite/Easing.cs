@@ -39,6 +39,18 @@ namespace AdvGame.FScene.TweenLite
     }
 
     /// <summary>
+    /// Speeds up with the cube of the time.
+    /// </summary>
+    public static class Cubic
+    {
+        public static float EaseIn(float t, float b, float c, float d)
+        {
+            t /= d;
+            return c * t * t * t + b;
+        }
+    }
+
+    /// <summary>
     /// Overshoots a little past the ends.
     /// </summary>
     public static class Back

@@ -31,7 +31,7 @@ namespace AdvGame.View.Components
 
         public void Append(CAnimation ani) { Append(ani, null, null); }
 
-        public void Append(CAnimation ani, Action beforeFun, Action finsihFun)
+        public void Append(CAnimation ani, Action beforeFun, Action finsihFun = null)
         {
             AniEntity ce = new AniEntity()
             {

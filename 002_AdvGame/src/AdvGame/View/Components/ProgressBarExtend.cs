@@ -74,7 +74,7 @@ namespace AdvGame.View.Components
         }
 
         public static CImage CreateImage(
-            this FrmBase parent, FImage image, float x, float y, int layerDepth = 0)
+            this FrmBase parent, FImage image, float x = 0, float y = 0, int layerDepth = 0)
         {
             return new CImage(parent) { Image = image, X = x, Y = y, LayerDepth = layerDepth };
         }
@@ -93,7 +93,7 @@ namespace AdvGame.View.Components
         }
 
         public static CImage CreateImage2(
-            this FrmBase parent, string imagePath, float x, float y, int layerDepth = 0)
+            this FrmBase parent, string imagePath, float x = 0, float y = 0, int layerDepth = 0)
         {
             FImage image = FContent.LoadImage(imagePath);
             return new CImage(parent) { Image = image, X = x, Y = y, LayerDepth = layerDepth };
