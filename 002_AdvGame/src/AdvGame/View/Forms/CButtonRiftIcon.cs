@@ -43,7 +43,7 @@ namespace AdvGame.View.Forms
                 // width of 200 at scale 0.9 shifts drawing right by 200 * 0.1 / 2 = 10.
                 float drawX = X + g.ScaleReference.Value.width * (1 - g.Scale) / 2;
                 float drawY = Y + g.ScaleReference.Value.height * (1 - g.Scale) / 2;
-                RiftLevelTemplate item = Templates.GetGameRiftLevelTemplate(Templates.GameRiftLevels[m_index].Id);
+                RiftTemplate item = Templates.GetGameRiftLevelTemplate(Templates.GameRiftLevels[m_index].Id);
                 RiftGameLevel currentRiftGameLevel = GameCenter.Controller.Model.PlayerGameRift.CurrentRiftGameLevel;
 
                 float levelNameLeft = drawX + m_normal.Width / 2 - 82;
@@ -62,11 +62,11 @@ namespace AdvGame.View.Forms
 						Lang.Trans("秘境.已通关.前缀"),
 						levelNameLeft,levelNameBottom-71,
 						FrmAdv.m_colLevelName,
-						110);
+						layerDepth: 110);
 					g.RightText(
 						Lang.Trans("秘境.已通关.后缀"),
 		    			levelNameRight,levelNameBottom-42,FrmAdv.m_colLevelName,
-		    			110);
+		    			layerDepth: 110);
 				}
 				
 				if(m_index == currentRiftGameLevel.Id-1 && !FrmAdv.isPassAllRiftLevels)
@@ -102,11 +102,11 @@ namespace AdvGame.View.Forms
                     // The level name is split on '.', with the first part drawn on the left line
                     // and the second on the right line.
                     string[] strs = currentRiftGameLevel.GameLevelName.Split(new char[]{'.'});
-                    g.LeftText(strs[0], levelNameLeft,levelNameBottom-71,FrmAdv.m_colLevelName,110);
+                    g.LeftText(strs[0], levelNameLeft,levelNameBottom-71,FrmAdv.m_colLevelName,layerDepth: 110);
                     if (strs.Length >= 2)
                     {
                         g.RightText(strs[1], levelNameRight,
-                            levelNameBottom-42,FrmAdv.m_colLevelName,110);
+                            levelNameBottom-42,FrmAdv.m_colLevelName,layerDepth: 110);
                     }
                     else
                     {
@@ -129,11 +129,11 @@ namespace AdvGame.View.Forms
 						Lang.Trans("秘境.已通关.前缀"),
 						levelNameLeft,levelNameBottom-71,
 						FrmAdv.m_colLevelName,
-						110);
+						layerDepth: 110);
 					g.RightText(
 						Lang.Trans("秘境.已通关.后缀"),
 		    			levelNameRight,levelNameBottom-42,FrmAdv.m_colLevelName,
-		    			110);
+		    			layerDepth: 110);
                 }
 
                 // Stages past the current one show the locked label.
@@ -143,11 +143,11 @@ namespace AdvGame.View.Forms
 						Lang.Trans("秘境.未激活.前缀"),
 						levelNameLeft,levelNameBottom-71,
 						FrmAdv.m_colLevelName,
-						110);
+						layerDepth: 110);
 					g.RightText(
 						Lang.Trans("秘境.未激活.后缀"),
 		    			levelNameRight,levelNameBottom-42,FrmAdv.m_colLevelName,
-		    			110);
+		    			layerDepth: 110);
 				}
 				
 

@@ -72,7 +72,7 @@ namespace AdvGame.View.Forms {
                 if (model != null) {
 
                     for (int i = 0; i < model.CompleteEvent.Length; i++) {
-                        if (model.CompleteEvent[i] == AdventureEventStatus.Success) {
+                        if (model.CompleteEvent[i] == AdventureEventStatus.Finish) {
                             // A star whose appear animation is currently playing is skipped, so it
                             // is not drawn twice.
                             if (!(FrmAdv.m_event_animation_level == model.GameLevelId && FrmAdv.m_event_animation_index == i)) {

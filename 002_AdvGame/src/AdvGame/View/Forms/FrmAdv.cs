@@ -316,7 +316,7 @@ namespace AdvGame.View.Forms
                 int alreadyResetRiftNum = GameCenter.Controller.Model.PlayerGameRift.AlreadyResetRiftNum;
                 // Daily reset allowance is the global base plus the VIP bonus. For example, base 1
                 // and VIP extra 2 allow 3 resets.
-                int maxResetRiftNum = Global.GlobalTemplate.Rift.CanResetTimeEveryDay + GameCenter.Controller.Model.Player.VipLevelTemplate.ExtraResetRiftNum;
+                int maxResetRiftNum = Adventure.Client.Entity.Template.Global.GlobalTemplate.Rift.CanResetTimeEveryDay + GameCenter.Controller.Model.Player.VipLevelTemplate.ExtraResetRiftNum;
                 if (alreadyResetRiftNum < maxResetRiftNum)
                 {
                     this.Game.FrmRiftReset.ShowWin();
@@ -919,11 +919,11 @@ namespace AdvGame.View.Forms
                     this.Game.FrmQuestDone.OpenWin = AdvGame.View.Forms.Quest.Wins.FrmTradeTroop;
                     this.Game.FrmQuestDone.troopType = e.TroopType;
                     string reward = "";
-                    if (e.TroopType == Adventure.Client.Entity.TradeTroop.TroopType.高级贸易队)
+                    if (e.TroopType == Adventure.Client.Entity.TradeTroop.TroopType.Advanced)
                     {
                         reward = "贸易队.开启宝箱触发了高级贸易队";
                     }
-                    else if (e.TroopType == Adventure.Client.Entity.TradeTroop.TroopType.皇家贸易队)
+                    else if (e.TroopType == Adventure.Client.Entity.TradeTroop.TroopType.Royal)
                     {
                         reward = "贸易队.开启宝箱触发了皇家贸易队";
                     }
@@ -967,7 +967,7 @@ namespace AdvGame.View.Forms
                     return false;
                 });
             }
-            else if (e.Result != RiftEventResultType.NotFindClickItemToReward)
+            else if (e.Result != RiftEventResultType.WaitingFight)
             {
                 FrmMessage.Float(Adventure.Client.Utils.UIUtils.GetEnumDescription(e.Result), 0x7d0, null, null, null, 380f, true);
             }
@@ -1837,7 +1837,7 @@ namespace AdvGame.View.Forms
                 bool isFinish = false;
                 for (int i = 0; i < this.currentServerLevel.CompleteEvent.Length; i++)
                 {
-                    if (this.currentServerLevel.CompleteEvent[i] == AdventureEventStatus.UnComplete)
+                    if (this.currentServerLevel.CompleteEvent[i] == AdventureEventStatus.UnActive)
                     {
                         // The countdown is ActiveEventSec minus progress for the first unfinished
                         // event. It goes through DateTime only for HH:mm:ss formatting, so it
@@ -2000,7 +2000,7 @@ namespace AdvGame.View.Forms
             this.btnFood.Update(milliseconds);
             this.m_btnSpeedAdventure.Update(milliseconds);
             this.imgFood.Update(milliseconds);
-            this.progFood.Value = ((float) GameCenter.Controller.Model.Res.Strength) / ((float) Global.GlobalTemplate.Player.MaxStrength);
+            this.progFood.Value = ((float) GameCenter.Controller.Model.Res.Strength) / ((float) Adventure.Client.Entity.Template.Global.GlobalTemplate.Player.MaxStrength);
             this.progFood.Update(milliseconds);
             int levelId = GameCenter.Controller.Model.PlayerGameLevel.CurrentGameLevelId;
             // The current level is looked up again every frame, so server updates appear without
@@ -2016,7 +2016,7 @@ namespace AdvGame.View.Forms
                 for (int i = 0; i < this.currentServerLevel.CompleteEvent.Length; i++)
                 {
                     completeIndex = i;
-                    if (this.currentServerLevel.CompleteEvent[i] == AdventureEventStatus.UnComplete)
+                    if (this.currentServerLevel.CompleteEvent[i] == AdventureEventStatus.UnActive)
                     {
                         break;
                     }
@@ -2032,7 +2032,7 @@ namespace AdvGame.View.Forms
                 this.progMaoxian.Update(milliseconds);
                 if (curAdvType == AdvType.Adv)
                 {
-                    if ((this.currentServerLevel.CompleteEvent.Length > 0) && (this.currentServerLevel.CompleteEvent[0] == AdventureEventStatus.UnCompleteAndReward))
+                    if ((this.currentServerLevel.CompleteEvent.Length > 0) && (this.currentServerLevel.CompleteEvent[0] == AdventureEventStatus.Active))
                     {
                         if (this.m_event_button_wait_time_1 <= 0)
                         {
@@ -2071,7 +2071,7 @@ namespace AdvGame.View.Forms
                         this.btnEvent1.X = 60 + this.m_event_button_add_value_1;
                         this.btnEvent1.Update(milliseconds);
                     }
-                    if ((this.currentServerLevel.CompleteEvent.Length > 1) && (this.currentServerLevel.CompleteEvent[1] == AdventureEventStatus.UnCompleteAndReward))
+                    if ((this.currentServerLevel.CompleteEvent.Length > 1) && (this.currentServerLevel.CompleteEvent[1] == AdventureEventStatus.Active))
                     {
                         if (this.m_event_button_wait_time_2 <= 0)
                         {
@@ -2105,7 +2105,7 @@ namespace AdvGame.View.Forms
                         this.btnEvent2.X = 0xa2 + this.m_event_button_add_value_2;
                         this.btnEvent2.Update(milliseconds);
                     }
-                    if ((this.currentServerLevel.CompleteEvent.Length > 2) && (this.currentServerLevel.CompleteEvent[2] == AdventureEventStatus.UnCompleteAndReward))
+                    if ((this.currentServerLevel.CompleteEvent.Length > 2) && (this.currentServerLevel.CompleteEvent[2] == AdventureEventStatus.Active))
                     {
                         if (this.m_event_button_wait_time_3 <= 0)
                         {
@@ -2386,7 +2386,7 @@ namespace AdvGame.View.Forms
                 g.Text(tips, X + Game.LOGIC_WIDTH + 75f + m_tips_x, Y + rect2.y + 120, new Color?(Color.yellow), new Vector2?(Vector2.zero), 0f, new Vector2?(Vector2.one), 360, null);
                 g.EndClip();
             }
-            else if ((GameCenter.Controller.Model.Player.ActiveType == ActiveType.Player) && !GameCenter.Controller.Player.CheckUserGuid(UserGuidTypes.AdventureFood))
+            else if ((GameCenter.Controller.Model.Player.ActiveType == ActiveType.NoHP) && !GameCenter.Controller.Player.CheckUserGuid(UserGuidTypes.AdventureFood))
             {
                 isShow = true;
             }
@@ -2400,7 +2400,7 @@ namespace AdvGame.View.Forms
                 if (this.currentServerLevel != null)
                 {
                     // The progress bar is hidden once every event of the level is complete.
-                    if (Adventure.Client.Utils.UIUtils.Count2<AdventureEventStatus>(this.currentServerLevel.CompleteEvent, o => o == AdventureEventStatus.Complete) != this.currentServerLevel.CompleteEvent.Length)
+                    if (Adventure.Client.Utils.UIUtils.Count2<AdventureEventStatus>(this.currentServerLevel.CompleteEvent, o => o == AdventureEventStatus.Finish) != this.currentServerLevel.CompleteEvent.Length)
                     {
                         this.progMaoxian.Draw(g);
                     }
@@ -2416,15 +2416,15 @@ namespace AdvGame.View.Forms
                 {
                     // The button of the event being animated is hidden, so the flying star
                     // replaces it.
-                    if (((m_event_animation_index != 0) && (this.currentServerLevel.CompleteEvent.Length > 0)) && (this.currentServerLevel.CompleteEvent[0] == AdventureEventStatus.UnCompleteAndReward))
+                    if (((m_event_animation_index != 0) && (this.currentServerLevel.CompleteEvent.Length > 0)) && (this.currentServerLevel.CompleteEvent[0] == AdventureEventStatus.Active))
                     {
                         this.btnEvent1.Draw(g);
                     }
-                    if (((m_event_animation_index != 1) && (this.currentServerLevel.CompleteEvent.Length > 1)) && (this.currentServerLevel.CompleteEvent[1] == AdventureEventStatus.UnCompleteAndReward))
+                    if (((m_event_animation_index != 1) && (this.currentServerLevel.CompleteEvent.Length > 1)) && (this.currentServerLevel.CompleteEvent[1] == AdventureEventStatus.Active))
                     {
                         this.btnEvent2.Draw(g);
                     }
-                    if (((m_event_animation_index != 2) && (this.currentServerLevel.CompleteEvent.Length > 2)) && (this.currentServerLevel.CompleteEvent[2] == AdventureEventStatus.UnCompleteAndReward))
+                    if (((m_event_animation_index != 2) && (this.currentServerLevel.CompleteEvent.Length > 2)) && (this.currentServerLevel.CompleteEvent[2] == AdventureEventStatus.Active))
                     {
                         this.btnEvent3.Draw(g);
                     }
@@ -2617,7 +2617,7 @@ namespace AdvGame.View.Forms
             int completeCount = 0;
             for (int i = 0; i < this.currentServerLevel.CompleteEvent.Length; i++)
             {
-                if (this.currentServerLevel.CompleteEvent[i] == AdventureEventStatus.Complete)
+                if (this.currentServerLevel.CompleteEvent[i] == AdventureEventStatus.Finish)
                 {
                     completeCount++;
                 }
@@ -2632,16 +2632,16 @@ namespace AdvGame.View.Forms
                     this.Game.FrmPromptPreFight.ShowDialog(evt, eventIndex, curAdvType);
                     break;
 
-                case GameLevelEventType.Qeust:
-                case GameLevelEventType.NPC:
-                    this.Game.FrmPromptGiveItem.ShowDialog(evt, eventIndex, evt.Type == GameLevelEventType.NPC, curAdvType);
+                case GameLevelEventType.Item:
+                case GameLevelEventType.Res:
+                    this.Game.FrmPromptGiveItem.ShowDialog(evt, eventIndex, evt.Type == GameLevelEventType.Res, curAdvType);
                     break;
 
-                case GameLevelEventType.Normal:
+                case GameLevelEventType.None:
                     this.Game.FrmPromptEventDescription.ShowDialog(evt, eventIndex, curAdvType);
                     break;
 
-                case GameLevelEventType.HeroPlot:
+                case GameLevelEventType.HeroDescription:
                     this.Game.FrmPromptEventHeroDescription.ShowDialog(evt, eventIndex, curAdvType);
                     break;
             }
@@ -2670,16 +2670,16 @@ namespace AdvGame.View.Forms
                     this.Game.FrmPromptPreFight.ShowDialog(evt, eventIndex, curAdvType);
                     break;
 
-                case GameLevelEventType.Qeust:
-                case GameLevelEventType.NPC:
-                    this.Game.FrmPromptGiveItem.ShowDialog(evt, eventIndex, template.Type == GameLevelEventType.NPC, curAdvType);
+                case GameLevelEventType.Item:
+                case GameLevelEventType.Res:
+                    this.Game.FrmPromptGiveItem.ShowDialog(evt, eventIndex, template.Type == GameLevelEventType.Res, curAdvType);
                     break;
 
-                case GameLevelEventType.Normal:
+                case GameLevelEventType.None:
                     this.Game.FrmPromptEventDescription.ShowDialog(evt, eventIndex, curAdvType);
                     break;
 
-                case GameLevelEventType.HeroPlot:
+                case GameLevelEventType.HeroDescription:
                     this.Game.FrmPromptEventHeroDescription.ShowDialog(evt, eventIndex, curAdvType);
                     break;
             }

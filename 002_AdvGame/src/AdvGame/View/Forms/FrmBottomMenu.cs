@@ -243,7 +243,7 @@ namespace AdvGame.View.Forms
                 // Counts events in status Did; only a count above zero draws the badge.
                 for (int i = 0; i < chapter.CompleteEvent.Length; i++)
                 {
-                    if (chapter.CompleteEvent[i] == AdventureEventStatus.Did)
+                    if (chapter.CompleteEvent[i] == AdventureEventStatus.Active)
                     {
                         tempCount++;
                     }

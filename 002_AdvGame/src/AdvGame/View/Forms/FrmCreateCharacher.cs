@@ -332,7 +332,7 @@ namespace AdvGame.View.Forms
             }
             // Seeded from the clock. The name is only a suggestion; the server's reply sets the
             // actual name in the box.
-            Random ram = new Random((int)(DateTime.Now.Ticks));
+            System.Random ram = new System.Random((int)(DateTime.Now.Ticks));
             string name = first[ram.Next(0, first.Length)] + second[ram.Next(0, second.Length)];
             GameCenter.Controller.Login.CheckRandomName(name);
         }

@@ -73,7 +73,7 @@ namespace AdvGame.View.Forms
                 for (int i = 0; i < txtArray.Length; i++)
                 {
                     Vector2 pos = txtArea[i];
-                    g.Text(txtArray[i], X + pos.x + 114f, Y + pos.y + 500, colTxt, size: 110);
+                    g.Text(txtArray[i], X + pos.x + 114f, Y + pos.y + 500, colTxt, layerDepth: 110);
                 }
             }
             btnLeave.Draw(g);

@@ -180,7 +180,7 @@ namespace AdvGame.View.Forms
             {
                 case ServerStatus.Busy:
                     return Color.red;
-                case ServerStatus.Error:
+                case ServerStatus.Maintain:
                     return Color.gray;
                 case ServerStatus.New:
                     return Color.yellow;
@@ -195,7 +195,7 @@ namespace AdvGame.View.Forms
             {
                 case ServerStatus.Busy:
                     return Lang.Trans("(爆满)");
-                case ServerStatus.Error:
+                case ServerStatus.Maintain:
                     return Lang.Trans("(维护中)");
                 case ServerStatus.New:
                     return Lang.Trans("(新服)");
@@ -1074,7 +1074,7 @@ namespace AdvGame.View.Forms
         {
             switch (Status)
             {
-                case LoginFofrmStatus.Downloading:
+                case LoginFofrmStatus.Loading:
                     UpdateDownProgerss(milliseconds);
                     break;
                 default:
@@ -1101,7 +1101,7 @@ namespace AdvGame.View.Forms
 
             switch (Status)
             {
-                case LoginFofrmStatus.Downloading:
+                case LoginFofrmStatus.Loading:
 
                     g.HCenterText(message, Game.LOGIC_WIDTH / 2, Game.LOGIC_HEIGHT - 270, null);
 

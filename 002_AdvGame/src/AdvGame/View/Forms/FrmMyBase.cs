@@ -224,7 +224,7 @@ namespace AdvGame.View.Forms
             m_btnQuest.Click += delegate(object s, EventArgs e)
             {
                 // The quest form is told to return to this base screen when it closes.
-                Game.FrmQuest.ReturnToWhere = Quest.FrmQuest.ReturnWhere.MyBase;
+                Game.FrmQuest.ReturnToWhere = Quest.ReturnWhere.MyBase;
                 Game.FrmQuest.ShowDialog(); 
             };
 

@@ -172,11 +172,11 @@ namespace AdvGame.View.Forms
 			// scene behind.
 			Primitives2D.FillRectangle(g,new Rect(-100,-100,Game.LOGIC_WIDTH+200,Game.LOGIC_HEIGHT+200),FGraphics.MASK_COLOR);
 			
-			g.Draw(m_background_p1,X,Y,null,null,0,null,BlendMode.None);
-			g.Draw(m_background_p2,X,Y,null,null,0,null,BlendMode.None);
-			g.Draw(m_background_p3,X,Y,null,null,0,null,BlendMode.None);
-			g.Draw(imgTitle,X+266,Y+380,null,null,0,null,BlendMode.None);
-			g.Draw(imgVersionBG,X+220,Y+470,null,null,0,null,BlendMode.None);
+			g.Draw(m_background_p1,X,Y,null,null,0,null,0);
+			g.Draw(m_background_p2,X,Y,null,null,0,null,0);
+			g.Draw(m_background_p3,X,Y,null,null,0,null,0);
+			g.Draw(imgTitle,X+266,Y+380,null,null,0,null,0);
+			g.Draw(imgVersionBG,X+220,Y+470,null,null,0,null,0);
 			
 			g.CenterText(m_title, X+380,Y+488,new Color(255f/255f,222f/255f,0f/255f));
 

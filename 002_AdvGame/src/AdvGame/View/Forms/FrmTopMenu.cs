@@ -210,14 +210,14 @@ namespace AdvGame.View.Forms
             // adventure view is running.
             aniCoinJump.IsStop= GameCenter.Controller.Model.PlayerGameLevel == null ||
                 GameCenter.Controller.Model.PlayerGameLevel.CurrentGameLevelId < 0 ||
-                this.Game.FrmAdv.State != AdvForm.AdvState.AdvOn;
+                this.Game.FrmAdv.State != 0;
             // Afk and LimitedAfk are separate states, so at most one indicator shows at a time.
-            aniStopEarnings.IsVisval = GameCenter.Controller.Model.Player.ActiveType == ActiveType.Afk;
-            aniHalfEarnings.IsVisval =GameCenter.Controller.Model.Player.ActiveType == ActiveType.LimitedAfk;
+            aniStopEarnings.IsVisval = GameCenter.Controller.Model.Player.ActiveType == ActiveType.NoHP;
+            aniHalfEarnings.IsVisval =GameCenter.Controller.Model.Player.ActiveType == ActiveType.Half;
 
             // The rising coin freezes while fully Afk. Under LimitedAfk (halved earnings) it keeps
             // moving.
-            if (!aniCoinJump.IsStop && GameCenter.Controller.Model.Player.ActiveType != ActiveType.Afk)
+            if (!aniCoinJump.IsStop && GameCenter.Controller.Model.Player.ActiveType != ActiveType.NoHP)
             {
                 // Rises 80 units over one pass. With 60 frames, frame 30 gives Y = 100 - 80*30/60
                 // = 60.
@@ -248,7 +248,7 @@ namespace AdvGame.View.Forms
                     var o = Templates.GetHeroTemplate(GameCenter.Controller.Hero.Heros[0].HeroTemplateId);
                     sprTop = FSprite.CreateSpriteByID(o.IconId, this);
                     sprTop.Direction = SpriteDirection.Down;
-                    sprTop.IsSplashGold = o.QualityType == Adventure.Client.Entity.Common.QualityType.Main;
+                    sprTop.IsSplashGold = o.QualityType == Adventure.Client.Entity.Common.QualityType.SplashGold;
                     sprTop.X = 358;
                     sprTop.Y = 98;
                     sprTop.Walk(200);
@@ -273,11 +273,11 @@ namespace AdvGame.View.Forms
             g.Draw(imgBackground, this.X, this.Y);
             g.Draw(imgPowser, this.X + 56, this.Y + 62);
             //主角名字
-            g.Text(GameCenter.Controller.Model.PlayerName, this.X + 114, this.Y + 19, maxWidth: 110);
-            g.Text(team.MaxHP.ToString(), this.X + 114, this.Y + 80, maxWidth: 110);
+            g.Text(GameCenter.Controller.Model.PlayerName, this.X + 114, this.Y + 19, layerDepth: 110);
+            g.Text(team.MaxHP.ToString(), this.X + 114, this.Y + 80, layerDepth: 110);
             // Coins are drawn through IsCoinOverrun rather than as the raw Money value.
-            g.Text(GloFunc.Ins.IsCoinOverrun(GameCenter.Controller.Bag.Resouce.Money).ToString(), this.X + 487, this.Y + 80, maxWidth: 110);
-            g.Text(GameCenter.Controller.Bag.Resouce.Ingot.ToString(), this.X + 487, this.Y + 19, maxWidth: 110);
+            g.Text(GloFunc.Ins.IsCoinOverrun(GameCenter.Controller.Bag.Resouce.Money).ToString(), this.X + 487, this.Y + 80, layerDepth: 110);
+            g.Text(GameCenter.Controller.Bag.Resouce.Ingot.ToString(), this.X + 487, this.Y + 19, layerDepth: 110);
 
             this.aniDiamondJump.Draw(g);
             this.aniCoinJump.Draw(g);

@@ -12,6 +12,7 @@ using Adventure.Client.Entity.Template.Global;
 using DogSE.Library.Util;
 namespace AdvGame.View.Forms.Acfun
 {
+    using Message = Adventure.Client.Entity.BarrageChat.Message;
     /// <summary>
     /// Overlay that scrolls queued barrage messages right to left across horizontal lanes 70 pixels
     /// high; with Height 430 that gives 430 / 70 = 6 lanes.
@@ -113,10 +114,10 @@ namespace AdvGame.View.Forms.Acfun
                     UnityEngine.Color color;
                     switch (msg.Color)
                     {
-                        case MessageColor.Orange: color = new UnityEngine.Color(255 / 255f, 190 / 255f, 29 / 255f); break;
+                        case MessageColor.Yellow: color = new UnityEngine.Color(255 / 255f, 190 / 255f, 29 / 255f); break;
                         case MessageColor.Green: color = new UnityEngine.Color(142 / 255f, 231 / 255f, 2 / 255f); break;
                         case MessageColor.Blue: color = new UnityEngine.Color(8 / 255f, 255 / 255f, 255 / 255f); break;
-                        case MessageColor.Violet: color = new UnityEngine.Color(218 / 255f, 137 / 255f, 255 / 255f); break;
+                        case MessageColor.Red: color = new UnityEngine.Color(218 / 255f, 137 / 255f, 255 / 255f); break;
                         default: color = new UnityEngine.Color(255 / 255f, 255 / 255f, 255 / 255f); break;
                     }
 

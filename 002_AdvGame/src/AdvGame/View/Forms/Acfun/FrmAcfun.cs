@@ -215,7 +215,7 @@ namespace AdvGame.View.Forms.Acfun
                 }
                 else if (m_btnOrange.IsSelected)
                 {
-                    type = MessageColor.Orange;
+                    type = MessageColor.Yellow;
                 }
                 else if (m_btnGreen.IsSelected)
                 {
@@ -223,7 +223,7 @@ namespace AdvGame.View.Forms.Acfun
                 }
                 else if (m_btnViolet.IsSelected)
                 {
-                    type = MessageColor.Violet;
+                    type = MessageColor.Red;
                 }
                 else
                 {
@@ -365,7 +365,7 @@ namespace AdvGame.View.Forms.Acfun
             for (int i = 0; i < m_itemCount; i++)
             {
                 var msg = Workflow.AcfunMessages[i];
-                m_textHitAreas[i] = new CHitArea(this, ICON_COMPONENT_TYPE.COMPONENT_HITAREA);
+                m_textHitAreas[i] = new CHitArea(this);
                 m_textHitAreas[i].Tag = msg.PlayerId;
                 // The id is copied to a local so each click closure keeps its own player id.
                 int playerid = msg.PlayerId;
@@ -386,10 +386,10 @@ namespace AdvGame.View.Forms.Acfun
                 switch (msg.Color)
                 {
                     case MessageColor.White: tag3 = "<c r=255 g=255 b=255>"; break;
-                    case MessageColor.Orange: tag3 = "<c r=255 g=190 b=29>"; break;
+                    case MessageColor.Yellow: tag3 = "<c r=255 g=190 b=29>"; break;
                     case MessageColor.Green: tag3 = "<c r=142 g=231 b=2>"; break;
                     case MessageColor.Blue: tag3 = "<c r=8 g=255 b=255>"; break;
-                    case MessageColor.Violet: tag3 = "<c r=218 g=137 b=255>"; break;
+                    case MessageColor.Red: tag3 = "<c r=218 g=137 b=255>"; break;
 
                 }
                 // Other players' names take the message colour; only your own name stays pink.

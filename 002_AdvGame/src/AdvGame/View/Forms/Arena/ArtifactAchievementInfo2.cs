@@ -76,7 +76,7 @@ namespace AdvGame.View.Forms.Arena
             labTitle = ProgressBarExtend.CreateTextArea(Parent, 120, 334);
             AddChild(labTitle);
 
-            labContext = ProgressBarExtend.CreateMultiLineTextArea(Parent, 120, 380);
+            labContext = ProgressBarExtend.CreateMultiLineTextArea(Parent, 120, 380, 500);
             labContext.FontColor = ProgressBarExtend.GetColor(DefaultColor.灰色);
             AddChild(labContext);
 

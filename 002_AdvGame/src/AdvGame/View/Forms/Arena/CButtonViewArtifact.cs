@@ -43,15 +43,15 @@ namespace AdvGame.View.Forms.Arena
         {
             switch (type)
             {
-                case ArtifactModuleTypes.幻灬之羽:
+                case ArtifactModuleTypes.Mining:
                     return "2006";
-                case ArtifactModuleTypes.铁灬之心:
+                case ArtifactModuleTypes.Friends:
                     return "2007";
-                case ArtifactModuleTypes.铜灬之力:
+                case ArtifactModuleTypes.UpgradeWeapon:
                     return "2010";
-                case ArtifactModuleTypes.灵灬之魂:
+                case ArtifactModuleTypes.Arena1:
                     return "2008";
-                case ArtifactModuleTypes.神灬之力:
+                case ArtifactModuleTypes.Arena2:
                     return "2009";
             }
 
@@ -148,7 +148,7 @@ namespace AdvGame.View.Forms.Arena
                 },()=> {
                     addArtifactNum1.IsVisval = false;
                 });
-            });
+            }, null);
 
         }
 

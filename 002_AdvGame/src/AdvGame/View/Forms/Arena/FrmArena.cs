@@ -139,10 +139,10 @@ namespace AdvGame.View.Forms.Arena
             AddChild(processWinCount);
 
 
-            btnViewArtifact1 = new CButtonViewArtifact((FrmBase)this, ArtifactModuleTypes.ID_4, 0);
+            btnViewArtifact1 = new CButtonViewArtifact((FrmBase)this, ArtifactModuleTypes.Arena1, 0);
             btnViewArtifact1.X = 442;
             btnViewArtifact1.Y = m_panel.Y + m_panel.Height - 170 + 40;
-            btnViewArtifact2 = new CButtonViewArtifact((FrmBase)this, ArtifactModuleTypes.ID_5, 0);
+            btnViewArtifact2 = new CButtonViewArtifact((FrmBase)this, ArtifactModuleTypes.Arena2, 0);
             btnViewArtifact2.X = 566;
             btnViewArtifact2.Y = m_panel.Y + m_panel.Height - 170+40;
             AddChild(btnViewArtifact2);
@@ -267,7 +267,7 @@ namespace AdvGame.View.Forms.Arena
         /// </summary>
         private void FrmFight_Closed(object sender, EventArgs e)
         {
-            if (Game.FrmFight.FightType != Adventure.Client.Entity.Fight.FightType.Arena) return;
+            if (Game.FrmFight.FightType != Adventure.Client.Entity.Fight.FightType.AreanPK) return;
 
             if (IsVisable)
             {
@@ -344,7 +344,7 @@ namespace AdvGame.View.Forms.Arena
                 return;
             // Index 0 and 1 are assumed to be the two artifact groups matching btnViewArtifact1
             // and btnViewArtifact2; a gain in either group plays on that button.
-            var artifactLogs = GameCenter.Controller.Achievement.GetAchievementsForArtifact(ArtifactModuleTypes.ID_0);
+            var artifactLogs = GameCenter.Controller.Achievement.GetAchievementsForArtifact(ArtifactModuleTypes.Arena);
             var artifact1Logs = artifactLogs[0];
             var artifact2Logs = artifactLogs[1];
             if (artifact1Logs.FirstOrDefault(o => o.TemplateId == e.UpdateData[0].TemplateId) != null && e.ChangeCount[0] > 0)

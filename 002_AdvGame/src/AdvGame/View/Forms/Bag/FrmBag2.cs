@@ -93,7 +93,7 @@ namespace AdvGame.View.Forms.Bag
         /// </summary>
         private void Hero_HeroAddHp(object sender, HeroAddHpEventArgs e)
         {
-            if (e.Type != AddHpType.AddHp)
+            if (e.Type != AddHpType.Item)
             {
                 return;
             }
@@ -133,7 +133,7 @@ namespace AdvGame.View.Forms.Bag
         /// </summary>
         private void Bag_ItemChange(object sender, ItemChangeEvnetArgs e)
         {
-            if (e.Type == SyncType.All)//全部更新
+            if (e.Type == SyncType.First)//全部更新
             {
                 SyncBagsInfo();
             }

@@ -66,8 +66,8 @@ namespace AdvGame.View.Forms.Common
             if (m_res.UnlockResIds.Contains(t.Id))
             {
                 var img = icons[t.Id];
-                g.Draw(img, x, y, Scale: scale, WCenter: true, HCenter: true);
-                g.Text(t.Name, x + 52 + 20, y + 8 + 10, ProgressBarExtend.GetColor(DefaultColor.土黄色), Width: 110);
+                g.Draw(img, x, y, scale: scale);
+                g.Text(t.Name, x + 52 + 20, y + 8 + 10, ProgressBarExtend.GetColor(DefaultColor.土黄色), layerDepth: 110);
                 var num = 0;
                 if (t1 != null)
                 {
@@ -78,13 +78,13 @@ namespace AdvGame.View.Forms.Common
                 if (t.Id == 5) {
                     num = GameCenter.Controller.Model.Res.Statue;
                 }
-                g.Text(num.ToString(), x + 152 + 20, y + 8 + 10, Color.white, Width: 110);
+                g.Text(num.ToString(), x + 152 + 20, y + 8 + 10, Color.white, layerDepth: 110);
             }
             else
             {
                 // Locked entries show only the lock image and "? ? ?", never the name or amount.
-                g.Draw(imgLock, x, y, WCenter: true, HCenter: true);
-                g.Text("? ? ?", x + 52 + 20, y + 8 + 10, ProgressBarExtend.GetColor(DefaultColor.土黄色), Width: 110);
+                g.Draw(imgLock, x, y);
+                g.Text("? ? ?", x + 52 + 20, y + 8 + 10, ProgressBarExtend.GetColor(DefaultColor.土黄色), layerDepth: 110);
             }
         }
 
@@ -110,7 +110,7 @@ namespace AdvGame.View.Forms.Common
         FImage imgLock;
         protected override void OnDraw(FGraphics g)
         {
-            g.Draw(m_background, X, Y, WCenter: true, HCenter: true);
+            g.Draw(m_background, X, Y);
             components.Draw(g);
         }
 

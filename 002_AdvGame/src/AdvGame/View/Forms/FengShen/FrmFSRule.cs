@@ -110,13 +110,13 @@ namespace AdvGame.View.Forms.FengShen
             float offY = txtTitleRankRule.Y + 80;
             foreach (FSRankRewardTemplate t in Templates.FSRankRewardTemplates)
             {
-                var txtTitle = this.CreateTextArea(rtfTopFont.X, offY, tahomafont);
+                var txtTitle = this.CreateTextArea(rtfTopFont.X, offY, 110);
                 txtTitle.Text = Lang.Trans(t.RankTitle);
                 // A blank RankTitle marks the end of the list: it draws a centred "......" and
                 // stops, so templates after it are never shown.
                 if (t.RankTitle.Trim() == "")
                 {
-                    var txtCenter = new CCenterTextArea(this, tahomafont);
+                    var txtCenter = new CCenterTextArea(this, 110);
                     txtCenter.SetXY(pnl.X + pnl.DrawSize.x / 2-50, offY);
                     txtCenter.Text = "......";
                     txtCenter.FontColor = contentColor;
@@ -133,7 +133,7 @@ namespace AdvGame.View.Forms.FengShen
                     var img = this.CreateImage(FContent.LoadIcon(t.IconIds[i], IconType.Normal),
                         txtTitle.X + 50 + i * 180, offY - 40);
                     pnl.AddChild(img, img.Image.Height);
-                    var txt = this.CreateTextArea(img.X + 100, offY, tahomafont);
+                    var txt = this.CreateTextArea(img.X + 100, offY, 110);
                     // Num is indexed in step with IconIds, so each template needs at least as many
                     // Num entries as icons.
                     txt.Text = Lang.Trans(GloFunc.Ins.ToShortNum(t.Num[i]));
@@ -159,7 +159,7 @@ namespace AdvGame.View.Forms.FengShen
                         var img = this.CreateImage(FContent.LoadIcon(t.IconIds[i], IconType.Normal),
                             rtfTopFont.X+30+ i * 180, rtfTopFont.Y+rtfTopFont.MaxHeight+20);
                         pnl.AddChild(img);
-                        var txt = this.CreateTextArea(img.X + 100, img.Y + 40, tahomafont);
+                        var txt = this.CreateTextArea(img.X + 100, img.Y + 40, 110);
                         txt.Text = Lang.Trans(GloFunc.Ins.ToShortNum(t.Num[i]));
                         txt.FontColor = contentColor;
                         pnl.AddChild(txt);
@@ -220,12 +220,12 @@ namespace AdvGame.View.Forms.FengShen
             rtfTopFont.ComputeSize();
 
             // Initial positions only; OnShowed places these again once real text is known.
-            txtTitleFightRule = this.CreateTextArea(rtfTopFont.X,  rtfTopFont.Y+170, tahomafont);
+            txtTitleFightRule = this.CreateTextArea(rtfTopFont.X,  rtfTopFont.Y+170, 110);
             txtTitleFightRule.Text =Lang.Trans("封神之阶战斗规则");
             txtTitleFightRule.FontColor = titleColor;
             pnl.AddChild(txtTitleFightRule);
 
-            txtContentFightRule = this.CreateTextArea(rtfTopFont.X, txtTitleFightRule.Y + 30,tahomafont);
+            txtContentFightRule = this.CreateTextArea(rtfTopFont.X, txtTitleFightRule.Y + 30,110);
             txtContentFightRule.SetXY(rtfTopFont.X,  txtTitleFightRule.Y + 30);
             txtContentFightRule.FontColor = contentColor;
             txtContentFightRule.Width =  pnl.DrawSize.x -40;
@@ -234,7 +234,7 @@ namespace AdvGame.View.Forms.FengShen
             txtContentFightRule.LineSpan = 8;
             pnl.AddChild(txtContentFightRule);
 
-            txtTitleRankRule = this.CreateTextArea(rtfTopFont.X, txtContentFightRule.Y+txtContentFightRule.GetTextHeight() + 10,tahomafont);
+            txtTitleRankRule = this.CreateTextArea(rtfTopFont.X, txtContentFightRule.Y+txtContentFightRule.GetTextHeight() + 10,110);
             txtTitleRankRule.SetXY(rtfTopFont.X, txtContentFightRule.Y + txtContentFightRule.GetTextHeight() + 10);
             txtTitleRankRule.Text =Lang.Trans("每日排名规则");
             txtTitleRankRule.FontColor = titleColor;

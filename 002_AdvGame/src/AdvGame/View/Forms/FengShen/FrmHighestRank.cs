@@ -3,6 +3,7 @@ using Adventure.Client.Entity.Common;
 using AdvGame.View.Forms.HeroView.Components;
 using AdvGame.View.Components;
 using AdvGame.FScene.Content;
+using AdvGame.FScene.Graphics;
 using UnityEngine;
 using DogSE.Library.Util;
 
@@ -138,13 +139,13 @@ namespace AdvGame.View.Forms.FengShen
             m_aniStar.Done += ((s, e) => m_aniStar.Stop());
             #endregion
 
-            str1 = this.CreateTextArea(m_topBG.X - 10, m_topBG.Y + 200,tahomafont);
+            str1 = this.CreateTextArea(m_topBG.X - 10, m_topBG.Y + 200,110);
             str1.Text = Lang.Trans("历史最高排名");
             AddChild(str1);
-            str2 = this.CreateTextArea(m_topBG.X - 10, str1.Y + 90, tahomafont);
+            str2 = this.CreateTextArea(m_topBG.X - 10, str1.Y + 90, 110);
             str2.Text = Lang.Trans("当前排名");
             AddChild(str2);
-            str3 = this.CreateTextArea(m_topBG.X - 10, str2.Y + 90, tahomafont);
+            str3 = this.CreateTextArea(m_topBG.X - 10, str2.Y + 90, 110);
             str3.Text =  Lang.Trans("获得奖励");
             AddChild(str3);
             // Labels and number panels are drawn at 1.5x scale; the numbers are offset by 7 to sit
@@ -178,7 +179,7 @@ namespace AdvGame.View.Forms.FengShen
             background = FContent.LoadImage(baseFolder + "arrow.png");
             imgUpOrDown = this.CreateImage(background, strBG2.X + strBG2.Image.Width / 2f + 80, strBG2.Y);
             AddChild(imgUpOrDown);
-            txtUpOrDownNum = this.CreateTextArea(imgUpOrDown.X + imgUpOrDown.Image.Width + 10, strBG2.Y+10,tahomafont);
+            txtUpOrDownNum = this.CreateTextArea(imgUpOrDown.X + imgUpOrDown.Image.Width + 10, strBG2.Y+10,110);
             // Placeholder text; SetData and the constructor replace it with the computed
             // difference.
             txtUpOrDownNum.Text = Lang.Trans("155");

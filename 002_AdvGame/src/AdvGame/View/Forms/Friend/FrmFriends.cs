@@ -278,7 +278,7 @@ namespace AdvGame.View.Forms.Friend
                     // Tag is the row index into GameFriends, set by GetCopyButton for that row.
                     int index = (int)button.Tag;
                     FriendNode node = GameCenter.Controller.Model.Player.Friend.GameFriends[index];
-                    GameCenter.Controller.Friend.GetGift(node.Player.PlayerId);
+                    GameCenter.Controller.Friend.GetGift(new int[] { node.Player.PlayerId });
                 }
                 else
                 {
@@ -294,7 +294,7 @@ namespace AdvGame.View.Forms.Friend
                 {
                     int index = (int)button.Tag;
                     FriendNode node = GameCenter.Controller.Model.Player.Friend.GameFriends[index];
-                    GameCenter.Controller.Friend.SendGift(node.Player.PlayerId);
+                    GameCenter.Controller.Friend.SendGift(new int[] { node.Player.PlayerId });
                 }
                 else
                 {
@@ -324,7 +324,7 @@ namespace AdvGame.View.Forms.Friend
             {
                 int index = (int)(s as CButtonZoom).Tag;
                 FriendNode node = GameCenter.Controller.Model.Player.Friend.GameFriends[index];
-                GameCenter.Controller.Friend.SendGift(node.Player.PlayerId);
+                GameCenter.Controller.Friend.SendGift(new int[] { node.Player.PlayerId });
             };
             btnManager = new CButtonZoom(this, imgManager, null, 0, 540, 182);
             btnManager.Click += (s, e) =>
@@ -408,7 +408,7 @@ namespace AdvGame.View.Forms.Friend
             };
             // Each row is the friend bar height plus 10 pixels of spacing.
             dataList.DataSize = new Vector2(imgFriendBar.Width, imgFriendBar.Height + 10);
-            btnEffect = new CButtonViewArtifact(this, ArtifactModuleTypes.爬塔, 300);
+            btnEffect = new CButtonViewArtifact(this, ArtifactModuleTypes.Friends, 300);
             btnEffect.X = 552;
             btnEffect.Y = Game.LOGIC_HEIGHT - 310;
             // These handlers subscribe on the shared controller once in the constructor and stay
@@ -466,7 +466,7 @@ namespace AdvGame.View.Forms.Friend
             {
                 // Only the first entry of the update is examined; other achievement types are
                 // ignored here.
-                if (e.UpdateData[0].Template.AchievementType != AchievementTypes.Click)
+                if (e.UpdateData[0].Template.AchievementType != AchievementTypes.Artifact)
                 {
                     return;
                 }
@@ -475,7 +475,7 @@ namespace AdvGame.View.Forms.Friend
                     // Looks up the updated achievement among those tied to this artifact module;
                     // the effect plays only when it belongs there, the count went up, and the form
                     // is visible.
-                    var log = GameCenter.Controller.Achievement.GetAchievementsForArtifact(ArtifactModuleTypes.爬塔)[0].FirstOrDefault(o => o.TemplateId == e.UpdateData[0].TemplateId);
+                    var log = GameCenter.Controller.Achievement.GetAchievementsForArtifact(ArtifactModuleTypes.Friends)[0].FirstOrDefault(o => o.TemplateId == e.UpdateData[0].TemplateId);
                     btnEffect.BindData();
                     int value = e.ChangeCount[0];
                     if (value > 0 && IsVisable && log != null)
@@ -654,11 +654,11 @@ namespace AdvGame.View.Forms.Friend
                     btnAccept.Y = y - Y + 46;
                     btnAccept.Draw(g);
                 }
-                else if (invite.Status == InviteFriendStatus.Refuse)
+                else if (invite.Status == InviteFriendStatus.Deny)
                 {
                     g.AnchorRightText(Lang.Trans("对方已拒绝"), x + 580, y + 66, new Color(191 / 255.0f, 22 / 255.0f, 9 / 255.0f), null, 0, null, 110, null);
                 }
-                else if (invite.Status == InviteFriendStatus.Accept)
+                else if (invite.Status == InviteFriendStatus.Friend)
                 {
                     g.Draw(imgFriendAlreadyIcon, x + 470, y + 33);
                 }

@@ -203,11 +203,11 @@ namespace AdvGame.View.Forms.Friend
 
                     btn.Draw(g);
                 }
-                else if(invite.Status == InviteFriendStatus.Reject)
+                else if(invite.Status == InviteFriendStatus.Deny)
                 {
                     g.AnchorRightText(Lang.Trans("对方已拒绝"), tempX + 580, tempY + 66, new Color(191 / 255.0f, 22 / 255.0f, 9 / 255.0f));
                 }
-                else if(invite.Status == InviteFriendStatus.Accept)
+                else if(invite.Status == InviteFriendStatus.Friend)
                 {
                     g.Draw(FrmFriends.imgFriendAlreadyIcon, tempX + 470, tempY + 33);
                 }

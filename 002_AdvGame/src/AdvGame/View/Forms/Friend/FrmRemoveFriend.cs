@@ -31,7 +31,7 @@ namespace AdvGame.View.Forms.Friend
         PlayerOrderData m_data;
         public override FrmType Type
         {
-            get { return Components.FrmType.Top; }
+            get { return FrmType.Top; }
         }
 
 
@@ -80,7 +80,7 @@ namespace AdvGame.View.Forms.Friend
                    Close();
                };
 
-            richText = new RichTextBlock2(this, default(FGraphics), 300);
+            richText = new RichTextBlock2(this, null, 300);
             richText.X = 142;
             richText.Y = 108;
 

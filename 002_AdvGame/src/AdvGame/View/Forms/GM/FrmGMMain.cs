@@ -632,7 +632,7 @@ namespace AdvGame.View.Forms.GM
                 GameCenter.Controller.System.RunGMCommand(string.Format("addresource 2,{0}", 180000));
                 for (int i = 0; i < 1000; ++i)
                 {
-                    GameCenter.Controller.Hero.Employ(Adventure.Client.Entity.Hero.EmployType.Single, 0);
+                    GameCenter.Controller.Hero.Employ(Adventure.Client.Entity.Hero.EmployType.Diamond, 0);
                 }
             };
             this.AddChild(btnRecruitHero);
@@ -646,7 +646,7 @@ namespace AdvGame.View.Forms.GM
                 GameCenter.Controller.System.RunGMCommand(string.Format("addresource 2,{0}", 168000));
                 for (int i = 0; i < 100; ++i)
                 {
-                    GameCenter.Controller.Hero.Employ(Adventure.Client.Entity.Hero.EmployType.Ten, 0);
+                    GameCenter.Controller.Hero.Employ(Adventure.Client.Entity.Hero.EmployType.ManyDiamond, 0);
                 }
             };
             this.AddChild(btnRecruiteHero2);

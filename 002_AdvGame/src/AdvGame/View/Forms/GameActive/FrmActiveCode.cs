@@ -67,7 +67,7 @@ namespace AdvGame.View.Forms.GameActive
         {
             // The dialog closes only on success; every other result stays open and floats the
             // description of its enum value.
-            if (e.Result == GetActiveCodeRewardResults.OK)
+            if (e.Result == GetActiveCodeRewardResults.Success)
             {
                 Close();
                 return;

@@ -47,7 +47,7 @@ namespace AdvGame.View.Forms.GameActive
         {
             // On success, only today's card is refreshed, and scrolling is unlocked because the
             // hint is hidden.
-            if (e.Result == Adventure.Client.Entity.GameActive.SignInResult.成功)
+            if (e.Result == Adventure.Client.Entity.GameActive.SignInResult.Success)
             {
                 m_listView.EnableYScroll = true;
                 aniClick.IsVisval = false;

@@ -151,7 +151,7 @@ namespace AdvGame.View.Forms.HeroView
 					ArtifactStatus artifactStatus = status[i - 2];
 					this.items[i].Artifact = artifactStatus;
 					this.items[i].Icon = FContent.LoadImage(this.baseFolder + artifactStatus.ArtifactTemplate.IconId + ".png");
-					if (artifactStatus.Status == ArtifactStatusType.InUse)
+					if (artifactStatus.Status == ArtifactStatusType.Use)
 					{
 						this.BindArtifact(artifactStatus);
 						// num and num2 are artifact positions, not slot numbers. Position n
@@ -180,7 +180,7 @@ namespace AdvGame.View.Forms.HeroView
 
 		private void OnUpgradeArtifactResult(object sender, Adventure.Client.Logic.Controller.Artifact.UpgradeArtifactResultEventArgs e)
 		{
-			if (e.Result == UpgradeArtifactResult.Successfully)
+			if (e.Result == UpgradeArtifactResult.Success)
 			{
 				// BindData runs as the animation's callback, so the labels and gem row refresh
 				// after the upgrade effect plays.
@@ -188,21 +188,21 @@ namespace AdvGame.View.Forms.HeroView
 				this.Game.FrmFullScreenAni.PlayHPUpdate(this, e.AddHP, UpdateHPType.WeaponUp, GameCenter.Controller.Model.HeroTeam.MainHero.IconId, 0);
 				return;
 			}
-			if (e.Result == UpgradeArtifactResult.NotMax)
+			if (e.Result == UpgradeArtifactResult.NoUnlockArtifact)
 			{
 				Hero mainHero = GameCenter.Controller.Model.HeroTeam.MainHero;
 				// This result's description is a format string that takes the next weapon level.
-				FrmMessage.Float(string.Format(UIUtils.GetEnumDescription(e.Result), mainHero.WeaponLevel + 1), 2000, null, null, null, new float?(380f), true);
+				FrmMessage.Float(string.Format(UIUtils.GetEnumDescription(e.Result), mainHero.WeaponLevel + 1), 2000, null, null, null, 380f, true);
 				return;
 			}
-			FrmMessage.Float(UIUtils.GetEnumDescription(e.Result), 2000, null, null, null, new float?(380f), true);
+			FrmMessage.Float(UIUtils.GetEnumDescription(e.Result), 2000, null, null, null, 380f, true);
 		}
 
 		private void OnEquipArtifactResult(object sender, Adventure.Client.Logic.Controller.Artifact.EquipArtifactResultEventArgs e)
 		{
-			if (e.Result != EquipArtifactResult.Successfully)
+			if (e.Result != EquipArtifactResult.Success)
 			{
-				FrmMessage.Float(UIUtils.GetEnumDescription(e.Result), 2000, null, null, null, new float?(380f), true);
+				FrmMessage.Float(UIUtils.GetEnumDescription(e.Result), 2000, null, null, null, 380f, true);
 				return;
 			}
 			// Guide progress advances only on a successful equip. Failures just show the reason.
@@ -215,7 +215,7 @@ namespace AdvGame.View.Forms.HeroView
 			// BindData.
 			if (this.costIngot > 0)
 			{
-				FrmMessage.Float(Lang.Trans("资源不足，无法锻造"), 2000, null, null, null, new float?(380f), true);
+				FrmMessage.Float(Lang.Trans("资源不足，无法锻造"), 2000, null, null, null, 380f, true);
 				return;
 			}
 			GameCenter.Controller.Artifact.UpgradeArtifact(0);
@@ -234,10 +234,10 @@ namespace AdvGame.View.Forms.HeroView
 			this.labSpellDescription.Text = artifact.Spell.Description;
 			// Only unlocked or new artifacts can be equipped. For in-use and locked ones the
 			// button is hidden and txtUnlock takes its place.
-			bool useButtonVisial = artifact.Status == ArtifactStatusType.Unlock || artifact.Status == ArtifactStatusType.New;
+			bool useButtonVisial = artifact.Status == ArtifactStatusType.UnLock || artifact.Status == ArtifactStatusType.New;
 			this.btnUseWeapon.IsVisval = useButtonVisial;
 			this.btnUseWeapon.IsEnable = useButtonVisial;
-			if (artifact.Status == ArtifactStatusType.InUse)
+			if (artifact.Status == ArtifactStatusType.Use)
 			{
 				this.txtUnlock.IsVisval = true;
 				this.txtUnlock.Text = Lang.Trans("使用中");
@@ -478,7 +478,7 @@ namespace AdvGame.View.Forms.HeroView
 			{
 				g.Draw(this.newIcon, px, num9, null, null, 0.0, new Vector2?(pscale), num10, null, null, true, true);
 			}
-			if (artifactItem.Artifact.Status == ArtifactStatusType.InUse)
+			if (artifactItem.Artifact.Status == ArtifactStatusType.Use)
 			{
 				g.Draw(this.useIcon, px, num9, null, null, 0.0, new Vector2?(pscale), num10, null, null, true, true);
 			}

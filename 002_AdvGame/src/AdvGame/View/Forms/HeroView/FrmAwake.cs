@@ -59,7 +59,7 @@ namespace AdvGame.View.Forms.HeroView
 
         private void OnAwakeResult(object sender, AwakeEventArgs e)
         {
-            if (e.Result == AwakeResult.Sucess)
+            if (e.Result == AwakeResult.Success)
             {
                 // Rebinding before closing refreshes the cost for the next awake level, since the
                 // hero's AwakeCount has changed.
@@ -137,12 +137,12 @@ namespace AdvGame.View.Forms.HeroView
             // Icons are loaded only on the first bind; later binds reuse the images already set.
             if (imgStaute.Image == null)
             {
-                FImage image = FContent.LoadIcon(Templates.GetResouceTemplate((int)ResType.魔像).IconId, IconType.Normal);
+                FImage image = FContent.LoadIcon(Templates.GetResouceTemplate(ResourceType.Statue).IconId, IconType.Normal);
                 imgStaute.Image = image;
             }
             if (imgMoney.Image == null)
             {
-                FImage image = FContent.LoadIcon(Templates.GetResouceTemplate((int)ResType.金钱).IconId, IconType.Normal);
+                FImage image = FContent.LoadIcon(Templates.GetResouceTemplate(ResourceType.Money).IconId, IconType.Normal);
                 imgMoney.Image = image;
             }
         }
@@ -192,53 +192,53 @@ namespace AdvGame.View.Forms.HeroView
         void InitForm()
         {
             FImage image = FContent.LoadImage(baseFolder + "panel.png");
-            m_background = CreateImage(this, image, 0, 0);
+            m_background = ProgressBarExtend.CreateImage(this, image, 0, 0);
             AddChild(m_background);
 
             Width = m_background.Image.Width;
             Height = m_background.Image.Height;
 
-            CCenterTextArea labTitle = CreateCenterTextArea(this, image.Width / 2, 24, 110);
+            CCenterTextArea labTitle = ProgressBarExtend.CreateCenterTextArea(this, image.Width / 2, 24, 110);
             labTitle.Text = "佣兵觉醒".Trans();
             labTitle.FontColor = new Color(98f / 255, 81f / 255,39f/255);
             AddChild(labTitle);
 
-            CTextArea labHaveCost = CreateTextArea(this, 84, 234, 110);
+            CTextArea labHaveCost = ProgressBarExtend.CreateTextArea(this, 84, 234, 110);
             labHaveCost.Text = "花费".Trans();
             labHaveCost.FontColor = new Color(253f / 255, 210f / 255, 79f / 255);
             AddChild(labHaveCost);
 
-            m_labCanAwake = CreateTextArea(this, 390, 170, 110);
+            m_labCanAwake = ProgressBarExtend.CreateTextArea(this, 390, 170, 110);
             m_labCanAwake.Text = ("30级可以觉醒").Trans();
             AddChild(m_labCanAwake);
 
-            m_labAwakeDescription = CreateMultiLineTextArea(this, 70, 80, 500);
+            m_labAwakeDescription = ProgressBarExtend.CreateMultiLineTextArea(this, 70, 80, 500);
             m_labAwakeDescription.Text = ("觉醒确认框描述").Trans();
             m_labAwakeDescription.FontColor = new Color(120f / 255, 112f / 255, 74f / 255);
             AddChild(m_labAwakeDescription);
 
-            imgMoney = CreateImage(this, null, 40, 240);
+            imgMoney = ProgressBarExtend.CreateImage(this, null, 40, 240);
             AddChild(imgMoney);
             // The money title and amount are positioned relative to the icon and title, so moving
             // the icon moves the whole group.
-            CTextArea labMoneyTitle = CreateTextArea(this, (int)imgMoney.X + 90, 292, 110);
+            CTextArea labMoneyTitle = ProgressBarExtend.CreateTextArea(this, (int)imgMoney.X + 90, 292, 110);
             labMoneyTitle.Text = "金币".Trans();
             AddChild(labMoneyTitle);
 
-            m_labCostMoney = CreateTextArea(this, (int)labMoneyTitle.Width + (int)labMoneyTitle.X + 2, 292, 110);
+            m_labCostMoney = ProgressBarExtend.CreateTextArea(this, (int)labMoneyTitle.Width + (int)labMoneyTitle.X + 2, 292, 110);
             AddChild(m_labCostMoney);
 
-            imgStaute = CreateImage(this, null, 316, 260);
+            imgStaute = ProgressBarExtend.CreateImage(this, null, 316, 260);
             // The statue icon is drawn at 65% scale, so its title offset (74) is smaller than the
             // money one (90).
             imgStaute.Scale = new Vector2(0.65f, 0.65f);
             AddChild(imgStaute);
 
-            labStatueTitle = CreateTextArea(this, (int)imgStaute.X + 74, 292, 110);
+            labStatueTitle = ProgressBarExtend.CreateTextArea(this, (int)imgStaute.X + 74, 292, 110);
             labStatueTitle.Text = "魔像".Trans();
             AddChild(labStatueTitle);
 
-            m_labCostStatue = CreateTextArea(this, (int)labStatueTitle.Width + (int)labStatueTitle.X + 10, 292, 110);
+            m_labCostStatue = ProgressBarExtend.CreateTextArea(this, (int)labStatueTitle.Width + (int)labStatueTitle.X + 10, 292, 110);
             AddChild(m_labCostStatue);
 
             FImage buttonImage1 = FContent.LoadImage(baseFolder + "WakeButton.png");

@@ -306,15 +306,15 @@ namespace AdvGame.View.Forms.HeroView
         {
             CButton cb = (CButton)sender;
             var employItem = (EmployItem)cb.Tag;
-            if (employItem.Type == EmployType.Ingot)
+            if (employItem.Type == EmployType.Diamond)
             {
                 // When the free countdown is over, the single premium draw is sent as a Recomm
                 // recruit with cost 0 and no confirmation.
                 if (tcFreeLessTime.IsTimeOver())
                 {
-                    if (employItem.Type == EmployType.Ingot)
+                    if (employItem.Type == EmployType.Diamond)
                     {
-                        GameCenter.Controller.Hero.Employ(EmployType.Recomm, 0);
+                        GameCenter.Controller.Hero.Employ(EmployType.FreeIngotEmploy, 0);
                         return;
                     }
                 }
@@ -342,7 +342,7 @@ namespace AdvGame.View.Forms.HeroView
                     return;
                 }
             }
-            if (employItem.Type == EmployType.IngotTen)
+            if (employItem.Type == EmployType.ManyDiamond)
             {
                 //充值的显示提示
                 if (GameCenter.Controller.Model.Res.Ingot < employItem.Cost)
@@ -380,7 +380,7 @@ namespace AdvGame.View.Forms.HeroView
         }
         void OnEmployResultEvent(object sender, EmployResultEventArgs e)
         {
-            if (e.Result == EmployResult.OK)
+            if (e.Result == EmployResult.Success)
             {
                 this.Game.CMarqueeText.IsPause = true;
                 // The callback returns false to be run again later while the loading or reward
@@ -495,7 +495,7 @@ namespace AdvGame.View.Forms.HeroView
                 {
                     // Only the Gold recruit type with a positive cost is checked against the bag;
                     // with no such item, or before InitForm, the result is false.
-                    if (item.Type == EmployType.Gold && item.Cost > 0)
+                    if (item.Type == EmployType.Money && item.Cost > 0)
                     {
                         isExit = GameCenter.Controller.Bag.IsExistResource(item.ResId, item.Cost);
                         if (isExit) break;
@@ -531,12 +531,12 @@ namespace AdvGame.View.Forms.HeroView
             int[,] btnXY = new[,] { { 313, 764 }, { 82, 628 }, { 545, 359 }, { 542, 628 }, { 314, 228 }, { 83, 360 } };
             m_employItem = new[]
             {
-                new EmployItem() { Type = EmployType.Gold,ImgFormat= "金币.png", Description = "花钱的", ResId=1},
-                new EmployItem() { Type = EmployType.Honor, ImgFormat= "辉煌.png", Description = "花钱的", ResId=302},
-                new EmployItem() { Type = EmployType.Ingot,ImgFormat= "血钻.png", Description = "花RMB的", ResId=2},
-                new EmployItem() { Type = EmployType.IngotTen, ImgFormat= "血钻.png", Description = "花RMB的", ResId=2},
-                new EmployItem() { Type = EmployType.LawofMotion, ImgFormat= "律动.png", Description = "花钱的", ResId=303},
-                new EmployItem() { Type = EmployType.Chaos, ImgFormat= "混乱.png", Description = "花钱的", ResId=301},
+                new EmployItem() { Type = EmployType.Money,ImgFormat= "金币.png", Description = "花钱的", ResId=1},
+                new EmployItem() { Type = EmployType.HuiHuang, ImgFormat= "辉煌.png", Description = "花钱的", ResId=302},
+                new EmployItem() { Type = EmployType.Diamond,ImgFormat= "血钻.png", Description = "花RMB的", ResId=2},
+                new EmployItem() { Type = EmployType.ManyDiamond, ImgFormat= "血钻.png", Description = "花RMB的", ResId=2},
+                new EmployItem() { Type = EmployType.LvDong, ImgFormat= "律动.png", Description = "花钱的", ResId=303},
+                new EmployItem() { Type = EmployType.HunLuan, ImgFormat= "混乱.png", Description = "花钱的", ResId=301},
             };
 
             btnEmploys = new CButtonZoom[6];
@@ -546,7 +546,7 @@ namespace AdvGame.View.Forms.HeroView
             for (int i = 0; i < btnEmploys.Length; i++)
             {
                 CButtomZoom2 btn = new CButtomZoom2(this, imgBtn, imgBtn);
-                if (m_employItem[i].Type == EmployType.Gold)
+                if (m_employItem[i].Type == EmployType.Money)
                 {
                     btn.GuidName = "招募";
                 }
@@ -580,7 +580,7 @@ namespace AdvGame.View.Forms.HeroView
                 textArea.SetXY(imgPrice.X + 55, imgPrice.Y + 12);
                 // The Gold price row is drawn wider and shifted left, so its icon and text are
                 // moved to match the stretched background.
-                if (m_employItem[i].Type == EmployType.Gold)
+                if (m_employItem[i].Type == EmployType.Money)
                 {
                     imgPrice.X = btn.X - 32;
                     imgPrice.Scale = new Vector2(1.5f, 1f);
@@ -618,7 +618,7 @@ namespace AdvGame.View.Forms.HeroView
             {
                 // Gold and premium recruits have no badge count row; their balances are shown by
                 // the money and premium labels.
-                if (item.Type != EmployType.Gold && item.Type != EmployType.Ingot && item.Type != EmployType.IngotTen)
+                if (item.Type != EmployType.Money && item.Type != EmployType.Diamond && item.Type != EmployType.ManyDiamond)
                 {
                     var text = new CTextArea(this);
                     text.X = itemsPoint[itemsIndex, 0];

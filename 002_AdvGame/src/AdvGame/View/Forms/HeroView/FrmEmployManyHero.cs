@@ -161,7 +161,7 @@ namespace AdvGame.View.Forms.HeroView
             aniEmploy.Play();
             // The recruit music loops and is stopped either when the last hero is revealed or when
             // the animation is skipped.
-            audio = AudioManager.Play("resources/audios/WaveSoldier", Vector3.zero, true);
+            audio = AudioManager.Play("resources/audios/WaveSoldier", Vector3.zero, true, 1);
             base.OnShowed();
         }
 
@@ -300,7 +300,7 @@ namespace AdvGame.View.Forms.HeroView
         void InitForm()
         {
             var image = FContent.LoadImage(baseFolder + "十连抽底_02.png");
-            m_background = ProgressBarExtend.CreateImage(this, image, 0, 0, DopeSheetType.Object);
+            m_background = ProgressBarExtend.CreateImage(this, image, 0, 0);
             AddChild(m_background);
 
             Width = 720;
@@ -309,7 +309,7 @@ namespace AdvGame.View.Forms.HeroView
             m_background.X = (Game.LOGIC_WIDTH - m_background.Image.Width) / 2f;
 
             image = FContent.LoadImage(baseFolder + "ConfirmButton.png");
-            btnOK = new CButtonZoom(this, image, image, 0, 0, DopeSheetType.Object);
+            btnOK = new CButtonZoom(this, image, image, 0, 0);
             btnOK.SetXY(276, 800);
             AddChild(btnOK);
 

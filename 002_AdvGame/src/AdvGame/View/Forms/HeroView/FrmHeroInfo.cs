@@ -63,7 +63,7 @@ namespace AdvGame.View.Forms.HeroView
         void Hero_WorkResultEvent(object sender, WorkResultEventArgs e)
         {
             if (!IsVisable) return;
-            if(e.Result !=  WorkResult.Sucess)
+            if(e.Result !=  WorkResult.Success)
             {
                 FrmMessage.Float(e.Result.GetEnumDescription());
             }
@@ -94,7 +94,7 @@ namespace AdvGame.View.Forms.HeroView
         {
             // On add or remove, the pages are rebuilt from the whole team. On a normal sync, pages
             // for the heroes in the event are appended to the existing list.
-            if(e.SyncType == SyncHeroType.AddOrDron)
+            if(e.SyncType == SyncHeroType.First)
             {
                 m_heroInfoCtrls.Clear();
                 foreach (var item in GameCenter.Controller.Model.HeroTeam.Heros)
@@ -104,7 +104,7 @@ namespace AdvGame.View.Forms.HeroView
                     m_heroInfoCtrls.Add(hero);
                 }
             }
-            if (e.SyncType == SyncHeroType.Normal)
+            if (e.SyncType == SyncHeroType.Add)
             {
                 foreach (var item in e.Heros)
                 {
@@ -162,7 +162,7 @@ namespace AdvGame.View.Forms.HeroView
         #region OnUnEmployResultEvent
         void OnUnEmployResultEvent(object sender, UnEmployResultEventArgs e)
         {
-            if (e.Result == UnEmployResult.Sucess)
+            if (e.Result == UnEmployResult.Success)
             {
                 foreach (var item in m_heroInfoCtrls.ToArray())
                 {
@@ -188,7 +188,7 @@ namespace AdvGame.View.Forms.HeroView
         private void OnAwakeResult(object sender, AwakeEventArgs e)
         {
             if (!IsVisable) return;
-            if (e.Result == AwakeResult.Sucess)
+            if (e.Result == AwakeResult.Success)
             {
                 CHeroInfoFull ctrl = FindHeroCtrl(e.HeroId);
                 if (ctrl != null)

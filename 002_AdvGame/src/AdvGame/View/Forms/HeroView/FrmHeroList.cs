@@ -281,7 +281,7 @@ namespace AdvGame.View.Forms.HeroView
         {
             // A full sync rebuilds every control from the team. Append only adds controls for the
             // new heroes and keeps the existing ones.
-            if (e.SyncType == Adventure.Client.Entity.Hero.SyncHeroType.All)
+            if (e.SyncType == Adventure.Client.Entity.Hero.SyncHeroType.First)
             {
                 m_heroInfoCtrls.Clear();
                 foreach (var hero in GameCenter.Controller.Model.HeroTeam.Heros)
@@ -291,7 +291,7 @@ namespace AdvGame.View.Forms.HeroView
                     m_heroInfoCtrls.Add(ctrl);
                 }
             }
-            if (e.SyncType == Adventure.Client.Entity.Hero.SyncHeroType.Append)
+            if (e.SyncType == Adventure.Client.Entity.Hero.SyncHeroType.Add)
             {
                 foreach (var hero in e.Heros)
                 {
@@ -437,7 +437,7 @@ namespace AdvGame.View.Forms.HeroView
                 int count1 = 0;
                 for (int i = 0; i < GameCenter.Controller.Model.Artifact.Status.Count; i++)
                 {
-                    if (GameCenter.Controller.Model.Artifact.Status[i].Status != Adventure.Client.Entity.Hero.ArtifactStatusType.LOCK)
+                    if (GameCenter.Controller.Model.Artifact.Status[i].Status != Adventure.Client.Entity.Hero.ArtifactStatusType.Lock)
                     {
                         count1++;
                     }

@@ -71,19 +71,19 @@ namespace AdvGame.View.Forms.HeroView {
         /// so the other hero forms pick up the new order.
         /// </summary>
         void btnWorkFirst_Click(object sender, EventArgs e) {
-            GameCenter.Controller.Hero.ReBuildIndex(Adventure.Client.Logic.Controller.Hero.RebuildType.WorkFirst);
+            GameCenter.Controller.Hero.ReBuildIndex(Adventure.Client.Logic.Controller.Hero.RebuildType.WorkFist);
             Close2();
         }
         void btnQualityDown_Click(object sender, EventArgs e) {
-            GameCenter.Controller.Hero.ReBuildIndex(Adventure.Client.Logic.Controller.Hero.RebuildType.QualityDown);
+            GameCenter.Controller.Hero.ReBuildIndex(Adventure.Client.Logic.Controller.Hero.RebuildType.QualityDesc);
             Close2();
         }
         void btnLevelDown_Click(object sender, EventArgs e) {
-            GameCenter.Controller.Hero.ReBuildIndex(Adventure.Client.Logic.Controller.Hero.RebuildType.LevelDown);
+            GameCenter.Controller.Hero.ReBuildIndex(Adventure.Client.Logic.Controller.Hero.RebuildType.LevelDesc);
             Close2();
         }
         void btnHpDown_Click(object sender, EventArgs e) {
-            GameCenter.Controller.Hero.ReBuildIndex(Adventure.Client.Logic.Controller.Hero.RebuildType.HpDown);
+            GameCenter.Controller.Hero.ReBuildIndex(Adventure.Client.Logic.Controller.Hero.RebuildType.HPDesc);
             Close2();
         }
 

@@ -75,7 +75,7 @@ namespace AdvGame.View.Forms.HeroView
         {
             // Only a successful trade animates; every failure result is dropped here without a
             // message.
-            if (e.Result == TradeTempleHeroResult.Sucess)
+            if (e.Result == TradeTempleHeroResult.Success)
             {
                 // Flies the bought stamp from near the top of the background onto the clicked
                 // slot, about 45 right and 200 down from its origin. lastClickHero has to be set
@@ -98,7 +98,7 @@ namespace AdvGame.View.Forms.HeroView
         {
             // Failure results are shown as a floating message made from the enum's description
             // text.
-            if (e.Result != RefreshTempleResult.Sucess)
+            if (e.Result != RefreshTempleResult.Success)
             {
                 FrmMessage.Float(UIUtils.GetEnumDescription(e.Result));
             }

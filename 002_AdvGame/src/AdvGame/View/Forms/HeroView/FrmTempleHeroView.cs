@@ -50,7 +50,7 @@ namespace AdvGame.View.Forms.HeroView
         FormComponentManager components = new FormComponentManager();
         TempleViewHero hero;
 
-        string baseFolder = Content.FContent.PATH_UI + "神殿/";
+        string baseFolder = FScene.Content.FContent.PATH_UI + "神殿/";
         Color levelColor = new Color(1f, 0.90196078f, 0.53333336f);
         Color weaponLevelColor = new Color(0.72941179f, 0.25882354f, 0.01176471f);
         Color spellNameColor = new Color(30f / 255f, 119 / 255f, 123 / 255f);
@@ -176,7 +176,7 @@ namespace AdvGame.View.Forms.HeroView
 
             // The frame image is chosen by quality from this form's folder, so that file must
             // exist under baseFolder.
-            var img = Content.FContent.LoadImage(baseFolder + heroTemplate.QualityType.GetQualityTypePng());
+            var img = FScene.Content.FContent.LoadImage(baseFolder + heroTemplate.QualityType.GetQualityTypePng());
             imgHeroColor.Image = img;
 
             // Power is BaseHP plus Coefficient, truncated toward zero. For example, 120.7 + 3
@@ -338,7 +338,7 @@ namespace AdvGame.View.Forms.HeroView
 
         void InitFrom()
         {
-            FImage image = Content.FContent.LoadImage(baseFolder + "详情底板_02.png");
+            FImage image = FScene.Content.FContent.LoadImage(baseFolder + "详情底板_02.png");
             m_background = ProgressBarExtend.CreateImage(this, image, 0, 0);
             AddChild(m_background);
 
@@ -425,13 +425,13 @@ namespace AdvGame.View.Forms.HeroView
             AddChild(labCombinationNotifySpell);
 
             //关闭按钮
-            FImage image2 = Content.FContent.LoadImage(baseFolder + "BackButton.png");
+            FImage image2 = FScene.Content.FContent.LoadImage(baseFolder + "BackButton.png");
             btnClose = new CButtonZoom(this, image2, image2);
             ProgressBarExtend.SetXY(btnClose, 110, 952);
             AddChild(btnClose);
 
             //购买按钮
-            FImage image3 = Content.FContent.LoadImage(baseFolder + "购买.png");
+            FImage image3 = FScene.Content.FContent.LoadImage(baseFolder + "购买.png");
             btnTrade = new CButtonZoom(this, image3, image3);
             ProgressBarExtend.SetXY(btnTrade, 450, 966);
             AddChild(btnTrade);

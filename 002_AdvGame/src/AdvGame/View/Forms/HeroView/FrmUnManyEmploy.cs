@@ -67,7 +67,7 @@ namespace AdvGame.View.Forms.HeroView
         void Init()
         {
             var img = FContent.LoadImage(baseFolder + "panel.png");
-            var cloud = ProgressBarExtend.CreateImage(this, img, 0, 0, DopeSheetType.Object);
+            var cloud = ProgressBarExtend.CreateImage(this, img, 0, 0);
             AddChild(cloud);
             Y = (Game.LOGIC_HEIGHT - cloud.Image.Height) / 2f;
 
@@ -99,7 +99,7 @@ namespace AdvGame.View.Forms.HeroView
 
             AddChild(m_heroListView);
 
-            var shadow = ProgressBarExtend.CreateImage2(this, baseFolder + "shadow.png", 30, 710, DopeSheetType.Front);
+            var shadow = ProgressBarExtend.CreateImage2(this, baseFolder + "shadow.png", 30, 710, 120);
             shadow.Scale = new Vector2(0.99f, 1);
             AddChild(shadow);
 
@@ -135,13 +135,13 @@ namespace AdvGame.View.Forms.HeroView
             AddChild(hitr);
 
             var img3 = FContent.LoadImage(baseFolder + "CashierButton.png");
-            m_btnUnEmploy = new CButtonZoom(this, img3, null, 0, 0, DopeSheetType.Object);
+            m_btnUnEmploy = new CButtonZoom(this, img3, null, 0, 0);
             m_btnUnEmploy.X = 450;
             m_btnUnEmploy.Y = 1072;
             AddChild(m_btnUnEmploy);
 
             var img4 = FContent.LoadImage(baseFolder + "BackButton.png");
-            m_btnBack = new CButtonZoom(this, img4, null, 0, 0, DopeSheetType.Object);
+            m_btnBack = new CButtonZoom(this, img4, null, 0, 0);
             m_btnBack.X = 84f;
             m_btnBack.Y = 1050f;
             AddChild(m_btnBack);

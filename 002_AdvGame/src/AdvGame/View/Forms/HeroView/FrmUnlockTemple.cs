@@ -33,7 +33,7 @@ namespace AdvGame.View.Forms.HeroView
         CButtonZoom btnUnlock;
         readonly FormComponentManager components = new FormComponentManager();
 
-        string baseFolder = Content.FContent.PATH_UI + "解锁功能/";
+        string baseFolder = FScene.Content.FContent.PATH_UI + "解锁功能/";
         Color txtColor = new Color(0.3137255f, 0.2509804f, 0.13333334f);
         Color txtColor2 = new Color(0.54901963f, 0.27450982f, 0.0f);
 
@@ -100,7 +100,7 @@ namespace AdvGame.View.Forms.HeroView
         /// <param name="e">参数</param>
         void OnUnlockTempleResult(object sender, CommonEvent<UnlockTempleResult> e)
         {
-            if (e.Result == UnlockTempleResult.Seccuss)
+            if (e.Result == UnlockTempleResult.Success)
             {
                 // On success, a reward prompt with a single TempleUnlock entry is shown on top of
                 // this dialog.
@@ -228,7 +228,7 @@ namespace AdvGame.View.Forms.HeroView
 
         void InitForm()
         {
-            FImage image = Content.FContent.LoadImage(baseFolder + "神殿解锁底_p1.png");
+            FImage image = FScene.Content.FContent.LoadImage(baseFolder + "神殿解锁底_p1.png");
             m_background = ProgressBarExtend.CreateImage(this, image, 0, 0);
             AddChild(m_background);
 
@@ -238,10 +238,10 @@ namespace AdvGame.View.Forms.HeroView
             Height = image.Height;
 
             //解锁底_p2
-            AddChild(ProgressBarExtend.CreateImage(this, Content.FContent.LoadImage(baseFolder + "神殿解锁底_p2.png"), 0, 0));
+            AddChild(ProgressBarExtend.CreateImage(this, FScene.Content.FContent.LoadImage(baseFolder + "神殿解锁底_p2.png"), 0, 0));
 
             //解锁底_p3
-            AddChild(ProgressBarExtend.CreateImage(this, Content.FContent.LoadImage(baseFolder + "神殿解锁底_p3.png"), 0, 0));
+            AddChild(ProgressBarExtend.CreateImage(this, FScene.Content.FContent.LoadImage(baseFolder + "神殿解锁底_p3.png"), 0, 0));
 
             //图标：神殿
             AddChild(ProgressBarExtend.CreateImage2(this, baseFolder + "神殿名_01.png", 244, 360));
@@ -286,7 +286,7 @@ namespace AdvGame.View.Forms.HeroView
             AddChild(txtCost);
 
             //取消按钮
-            FImage image2 = Content.FContent.LoadImage(baseFolder + "取消.png");
+            FImage image2 = FScene.Content.FContent.LoadImage(baseFolder + "取消.png");
             // The cancel button has no disabled image, unlike the unlock button, which greys out
             // when gold is short.
             btnBack = new CButtonZoom(this, image2, null);
@@ -294,8 +294,8 @@ namespace AdvGame.View.Forms.HeroView
             AddChild(btnBack);
 
             //解锁神殿按钮
-            FImage image3 = Content.FContent.LoadImage(baseFolder + "确定.png");
-            FImage image2_3 = Content.FContent.LoadImage(baseFolder + "确定-灰色.png");
+            FImage image3 = FScene.Content.FContent.LoadImage(baseFolder + "确定.png");
+            FImage image2_3 = FScene.Content.FContent.LoadImage(baseFolder + "确定-灰色.png");
             btnUnlock = new CButtonZoom(this, image3, image2_3);
             ProgressBarExtend.SetXY(btnUnlock, 407, 966);
             AddChild(btnUnlock);

@@ -41,7 +41,7 @@ namespace AdvGame.View.Forms.HeroView
 
         void Hero_AdvanceWeaponReturn(object sender, AdvanceWeaponResultEventArgs e)
         {
-            if (e.Result == AdvanceWeaponResult.OK)
+            if (e.Result == AdvanceWeaponResult.Success)
             {
                 // A result for a hero not in the current page list finds no control and is
                 // ignored.
@@ -60,11 +60,11 @@ namespace AdvGame.View.Forms.HeroView
         {
             // Only the first entry of UpdateData and ChangeCount is inspected; an empty array
             // would throw here.
-            if (e.UpdateData[0].Template.AchievementType != Adventure.Client.Entity.Achievements.AchievementTypes.Weapon)
+            if (e.UpdateData[0].Template.AchievementType != Adventure.Client.Entity.Achievements.AchievementTypes.Artifact)
             {
                 return;
             }
-            var achievements = GameCenter.Controller.Achievement.GetAchievementsForArtifact(ArtifactModuleTypes.Weapon);
+            var achievements = GameCenter.Controller.Achievement.GetAchievementsForArtifact(ArtifactModuleTypes.UpgradeWeapon);
             // Only the first group returned for the weapon module is searched for the updated
             // template.
             var result = achievements[0].FirstOrDefault(o => o.TemplateId == e.UpdateData[0].TemplateId);
@@ -113,7 +113,7 @@ namespace AdvGame.View.Forms.HeroView
         /// </summary>
         void OnUpgradeWeaponResult(object sender, UpgradeWeaponResultEventArgs e)
         {
-            if (e.Result == UpgradeWeaponResult.OK)
+            if (e.Result == UpgradeWeaponResult.Success)
             {
                 var ctrl = FindHeroCtrl(e.HeroId);
                 if (null != ctrl)

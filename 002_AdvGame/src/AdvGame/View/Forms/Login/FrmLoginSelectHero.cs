@@ -70,7 +70,7 @@ namespace AdvGame.View.Forms.Login
                 // this number has to change with it.
                 var tt = lstHeroItem.Count * 180;//FLoginSelectHeroItem.Height
                 var topLimit = 90;
-                var botoomLimit = tt - CenterWindow.FLoginSelectHeroItem.Height * 2 - topLimit;
+                var botoomLimit = tt - 180 * 2 - topLimit;
                 var curY = m_listView.OffsetY;
                 // Between the two limits the arrows keep their last state, so they only switch at
                 // the ends of the scroll.
@@ -200,13 +200,13 @@ namespace AdvGame.View.Forms.Login
 
             m_listView = new CDataListView(this);
             // One column, each row an item high, with two rows visible at once.
-            m_listView.DataSize = new Vector2(628, CenterWindow.FLoginSelectHeroItem.Height);
+            m_listView.DataSize = new Vector2(628, 180);
             m_listView.SetXY(imgBG.X + imgBG.Image.Width / 2f - 314, imgBG.Y + 80);
-            m_listView.InputSize = m_listView.DrawSize = new Vector2(628, CenterWindow.FLoginSelectHeroItem.Height * 2);
+            m_listView.InputSize = m_listView.DrawSize = new Vector2(628, 180 * 2);
 
             m_listView.EnableMoveFixedY = true;
             // Allows dragging past the ends by one item height plus 40 pixels.
-            m_listView.MAX_OVER_Y = CenterWindow.FLoginSelectHeroItem.Height + 40;
+            m_listView.MAX_OVER_Y = 180 + 40;
             m_listView.EnableAnimation = true;
             m_listView.EnableYScroll = true;
             m_listView.EnableXScroll = false;

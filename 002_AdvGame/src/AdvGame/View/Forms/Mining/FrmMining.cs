@@ -139,7 +139,7 @@ namespace AdvGame.View.Forms.Mining
             GameCenter.Controller.Achievement.SyncAchievementsEvent += delegate { m_fatalismBtn.BindData(); };
             GameCenter.Controller.Achievement.UpdateAchievementEvent += (s, e) =>
             {
-                if (e.UpdateData[0].Template.AchievementType != AchievementTypes.Mining)
+                if (e.UpdateData[0].Template.AchievementType != AchievementTypes.Artifact)
                 {
                     return;
                 }
@@ -168,9 +168,9 @@ namespace AdvGame.View.Forms.Mining
             {
                 if (e.Result.IsLeftWin)
                 {
-                    if (e.Type == FightType.BossFight)
+                    if (e.Type == FightType.MiningBoss)
                     {
-                        GameCenter.Controller.Model.MiningMap.Boss.Status = BossStatus.EndWin;
+                        GameCenter.Controller.Model.MiningMap.Boss.Status = BossStatus.Killed;
                         m_showBoss = false;
                     }
                 }
@@ -202,7 +202,7 @@ namespace AdvGame.View.Forms.Mining
                 var boss = GameCenter.Controller.Model.MiningMap.Boss;
                 if (boss != null)
                 {
-                    if (boss.Status == BossStatus.Running)
+                    if (boss.Status == BossStatus.Occur)
                     {
                         var temp = Templates.GetBossTemplate(boss.BossId);
                         if (temp != null)
@@ -241,7 +241,7 @@ namespace AdvGame.View.Forms.Mining
 
             GameCenter.Controller.MiningMap.PreDigTestEvent += (s, e) =>
                 {
-                    if (e.Result == DigResult.Success)
+                    if (e.Result == DigResult.Normal)
                     {
                         var blockNodeEx = GameCenter.Controller.Model.MiningMap.MapData[(int)e.X, (int)e.Y];
                         if (blockNodeEx != null)
@@ -254,7 +254,7 @@ namespace AdvGame.View.Forms.Mining
                                 var context = "";
                                 switch (tileTemplate.RelationType)
                                 {
-                                    case TileRelationTypes.Boss:
+                                    case (int)RelationTypes.Boss:
                                         var boss = Templates.GetBossTemplate(tileTemplate.RelationId);
                                         if (boss != null)
                                         {
@@ -263,7 +263,7 @@ namespace AdvGame.View.Forms.Mining
                                             int.TryParse(boss.ModelId, out modelId);
                                         }
                                         break;
-                                    case TileRelationTypes.Statue:
+                                    case (int)RelationTypes.Statue:
                                         var res = Templates.GetResouceTemplate(5) as IResouceTemplate;//金锭
                                         if (res != null)
                                         {
@@ -287,16 +287,16 @@ namespace AdvGame.View.Forms.Mining
                         // case the dialog shows with whatever data it already held.
                         Game.FrmMiningPreFight.ShowDialog();
                     }
-                    else if (e.Result == DigResult.RocksAreFallingz)
+                    else if (e.Result == DigResult.NeedBump)
                     {
                         Game.FrmMiningUseDetonator.SetRockPosition(e.X, e.Y);
                         Game.FrmMiningUseDetonator.SetRockData(90, GameCenter.Controller.Model.Res.Detonator);
                     }
-                    else if (e.Result == DigResult.NoMoreEnergy)
+                    else if (e.Result == DigResult.LessMiningPickNum)
                     {
                         FrmMessage.Float(Lang.TransFormat("您已经没有力气开采！{0}", GlobalTemplate.MiningMap.MiningPickRecoverSpeed / 60), 2000, null, null, null, 380);
                     }
-                    else if (e.Result != DigResult.CoolingTimeNotEnough)
+                    else if (e.Result != DigResult.Digging)
                     {
                         var msg = UIUtils.GetEnumDescription(e.Result);
                         FrmMessage.Float(msg, 2000, null, null, null, 380);
@@ -306,7 +306,7 @@ namespace AdvGame.View.Forms.Mining
             GameCenter.Controller.MiningMap.DigEvent += (s, e) =>
             {
                 string msg = null;
-                if (e.Result == DigResult.Success)
+                if (e.Result == DigResult.Normal)
                 {
                     GameCenter.Controller.Player.UpdateUserGuidStatus(UserGuidTypes.MiningDig);
                     // The local start time is reset to now so the countdown starts from the full
@@ -331,11 +331,11 @@ namespace AdvGame.View.Forms.Mining
                         AudioManager.PlayEffect(m_audioDiggingUrl);
                     }
                 }
-                else if (e.Result == DigResult.NoMoreEnergy)
+                else if (e.Result == DigResult.LessMiningPickNum)
                 {
                     FrmMessage.Float(Lang.TransFormat("您已经没有力气开采！{0}", GlobalTemplate.MiningMap.MiningPickRecoverSpeed / 60), 2000, null, null, null, 380);
                 }
-                else if (e.Result == DigResult.NoToolkit)
+                else if (e.Result == DigResult.MiningPickLevelLess)
                 {
                     // The reply carries no position, so the tile from the last dig request is
                     // used.
@@ -357,9 +357,9 @@ namespace AdvGame.View.Forms.Mining
                         msg = UIUtils.GetEnumDescription(e.Result);
                     }
                 }
-                else if (e.Result != DigResult.RocksAreFallingz)
+                else if (e.Result != DigResult.NeedBump)
                 {
-                    if (e.Result != DigResult.CoolingTimeNotEnough)
+                    if (e.Result != DigResult.Digging)
                     {
                         msg = UIUtils.GetEnumDescription(e.Result);
                     }
@@ -385,7 +385,7 @@ namespace AdvGame.View.Forms.Mining
                         SetDig(GameCenter.Controller.Model.MiningMap.DiggingNode.NodeId);
                     }
                 }
-                else if (e.Result == UseDetonatorResult.NoEnough)
+                else if (e.Result == UseDetonatorResult.LessDetonator)
                 {
                     FrmMessage.Float(Lang.TransFormat("缺少 {0} 个雷管", e.NeedDetonatorNum), 2000, null, null, null, 380);
                 }
@@ -473,7 +473,7 @@ namespace AdvGame.View.Forms.Mining
 
         void Fight_FightResult(object sender, FightResultEventArgs e)
         {
-            if (e.Type == FightType.StatueFight || e.Type == FightType.BossFight)
+            if (e.Type == FightType.MiningMonster || e.Type == FightType.MiningBoss)
             {
                 //暂停动画
                 GameCenter.Controller.MiningMap.IsPauseUpdate = true;
@@ -517,7 +517,7 @@ namespace AdvGame.View.Forms.Mining
 
         private void OnHeroAddHp(object sender, HeroAddHpEventArgs e)
         {
-            if (e.Type != AddHpType.Mining)
+            if (e.Type != AddHpType.WinBattlefiled)
             {
                 return;
             }
@@ -708,10 +708,10 @@ namespace AdvGame.View.Forms.Mining
                                     m_specialBlockY = y;
                                 }
                                 g.Draw(img, x, y, Color.white, Vector2.zero, 0f, m_listView.Scale);
-                                if (tileTemplate.RelationType != TileRelationTypes.Null)
+                                if (tileTemplate.RelationType != (int)RelationTypes.Chinese)
                                 {
                                     //挖矿、雕像的绘制
-                                    if (tileTemplate.RelationType == TileRelationTypes.Mining || tileTemplate.RelationType == TileRelationTypes.Statue)
+                                    if (tileTemplate.RelationType == (int)RelationTypes.Resource || tileTemplate.RelationType == (int)RelationTypes.Statue)
                                     {
                                         // This is true only when the dig at this tile has ended
                                         // (no progress shown) and the tile still holds the dug
@@ -724,7 +724,7 @@ namespace AdvGame.View.Forms.Mining
                                         }
 
                                         ResouceTemplate restem = null;
-                                        if (tileTemplate.RelationType == TileRelationTypes.Mining)
+                                        if (tileTemplate.RelationType == (int)RelationTypes.Resource)
                                         {
                                             restem = Templates.GetResouceTemplate(tileTemplate.RelationId) as ResouceTemplate;
                                         }
@@ -739,7 +739,7 @@ namespace AdvGame.View.Forms.Mining
                                             if (resImg != null)
                                             {
                                                 g.Draw(resImg, x, y, Color.white, Vector2.zero, 0f, m_listView.Scale);
-                                                if (tileTemplate.RelationType == TileRelationTypes.Mining)
+                                                if (tileTemplate.RelationType == (int)RelationTypes.Resource)
                                                 {
                                                     if (tileTemplate.RelationNum == 2)
                                                     {
@@ -754,13 +754,13 @@ namespace AdvGame.View.Forms.Mining
                                                 }
                                             }
                                             //boss
-                                            if (tileTemplate.RelationType == TileRelationTypes.Statue)
+                                            if (tileTemplate.RelationType == (int)RelationTypes.Statue)
                                             {
                                                 DrawBossSplashAni(g, x, y, m_listView.Scale);
                                             }
                                         }
 
-                                        if (currentSelect && tileTemplate.RelationType != TileRelationTypes.Statue)
+                                        if (currentSelect && tileTemplate.RelationType != (int)RelationTypes.Statue)
                                         {
                                             m_waitPickupAnimation.IsVisval = true;
                                             ProgressBarExtend.SetXY(m_waitPickupAnimation, (int)(x + (TilePixielWidth - m_waitPickupAnimation.Width) * m_waitPickupAnimation.Scale.x / 2), (int)(y - m_waitPickupAnimation.Height * m_waitPickupAnimation.Scale.x));
@@ -770,7 +770,7 @@ namespace AdvGame.View.Forms.Mining
                                         }
                                     }
                                     //BOSS绘制
-                                    else if (tileTemplate.RelationType == TileRelationTypes.Boss)
+                                    else if (tileTemplate.RelationType == (int)RelationTypes.Boss)
                                     {
                                         if (m_showBoss)
                                         {
@@ -782,7 +782,7 @@ namespace AdvGame.View.Forms.Mining
                                                 {
                                                     g.Draw(bossImg, x, y, Color.white, Vector2.zero, 0f, m_listView.Scale);
                                                 }
-                                                if (tileTemplate.RelationType == TileRelationTypes.Statue)
+                                                if (tileTemplate.RelationType == (int)RelationTypes.Statue)
                                                 {
                                                     DrawBossSplashAni(g, x, y, m_listView.Scale);
                                                 }
@@ -1539,7 +1539,7 @@ namespace AdvGame.View.Forms.Mining
             m_digProgress = new CProgressBarMask(this, FContent.LoadImage(baseFolderForMap + "ProgressBar.png"), FContent.LoadImage(baseFolderForMap + "ProgressPanel.png"))
             {
                 IsVisval = false,
-                Mode = ProgressBarMode3.Horizontal_Left,
+                Mode = 3,
                 X = 0,
                 Y = 0
             };
@@ -1797,13 +1797,13 @@ namespace AdvGame.View.Forms.Mining
                         {
                             m_backGroundOffsetX = m_listView.OffsetX;
                             m_backGroundOffsetY = m_listView.OffsetY;
-                            if (tileTemplate.RelationType == TileRelationTypes.Boss && m_showBoss
-                                || tileTemplate.RelationType == TileRelationTypes.Statue)
+                            if (tileTemplate.RelationType == (int)RelationTypes.Boss && m_showBoss
+                                || tileTemplate.RelationType == (int)RelationTypes.Statue)
                             {
                                 GameCenter.Controller.MiningMap.PreDigTest((byte)gridPoint.x, (byte)gridPoint.y);
                                 return;
                             }
-                            else if (tileTemplate.RelationType == TileRelationTypes.Null)
+                            else if (tileTemplate.RelationType == (int)RelationTypes.Chinese)
                             {
                                 // Tile 90 with no relation is sent to the pre-dig test instead of
                                 // being dug.
@@ -1827,7 +1827,7 @@ namespace AdvGame.View.Forms.Mining
                             // the tile's pick requirement.
                             m_requestDiggingX = gridPoint.x;
                             m_requestDiggingY = gridPoint.y;
-                            GameCenter.Controller.MiningMap.DigRequest((byte)gridPoint.x, (byte)gridPoint.y);
+                            GameCenter.Controller.MiningMap.DigRequest((byte)gridPoint.x, (byte)gridPoint.y, false);
 
                             if (GameCenter.Controller.Player.CheckUserGuid(UserGuidTypes.MiningDig))
                             {

@@ -223,7 +223,7 @@ namespace AdvGame.View.Forms.Mining
 			{
 				// The float message shows on both paths. Only success refreshes the slots
 				// immediately; a failure waits for the next one-second refresh in OnUpdate.
-				if (e.Result == AddDiggingProxyResult.ServerMiningDigAgentAddSuccess)
+				if (e.Result == AddDiggingProxyResult.Success)
 				{
 					this.RefreshDigAgent();
 					FrmMessage.Float(UIUtils.GetEnumDescription(e.Result), 2000, null, null, null, 380f, true);
@@ -235,7 +235,7 @@ namespace AdvGame.View.Forms.Mining
 			};
 			GameCenter.Controller.MiningMap.GetDiggingProxyResultEvent += (sender, e) =>
 			{
-				if (e.Result == GetDiggingProxyResult.ServerMiningDigAgentGetSuccess)
+				if (e.Result == GetDiggingProxyResult.Success)
 				{
 					this.RefreshDigAgent();
 				}

@@ -254,7 +254,7 @@ namespace AdvGame.View.Forms.Mining
 					{
 						// Ticks are converted to whole seconds by dividing by TenMillion. Example:
 						// 25,000,000 ticks elapsed gives subTime 2.
-						var subTime = (int) ((NowTime.Ticks - miningProxyRecord.StartTime)/Templates.TenMillion);
+						var subTime = (int) ((DogSE.Library.Time.OneServer.NowTime.Ticks - miningProxyRecord.StartTime)/Templates.TenMillion);
 						// Once elapsed seconds reach CostTime, the slot shows as ready to collect.
 						if (subTime >= this.projectTemplate.CostTime)
 						{
@@ -268,7 +268,7 @@ namespace AdvGame.View.Forms.Mining
 							// A start time in the future means the project is queued but not yet
 							// running. In that case subTime is negative, so it always fails the
 							// ready check above.
-							if(miningProxyRecord.StartTime > NowTime.Ticks)
+							if(miningProxyRecord.StartTime > DogSE.Library.Time.OneServer.NowTime.Ticks)
 							{
 								this.Status = MiningDigAgentStatus.WaitDigging;
 							}

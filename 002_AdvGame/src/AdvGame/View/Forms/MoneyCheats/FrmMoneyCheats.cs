@@ -69,15 +69,15 @@ namespace AdvGame.View.Forms.MoneyCheats
             this.btnUse.Click += btnUse_Click;
             // Subscribes to the static player event in the constructor, so each instance stays
             // subscribed and gets every result.
-            Player.IncreaseGoldCheatsEvent += Player_IncreaseGoldCheatsEvent;
+            GameCenter.Controller.Player.IncreaseGoldCheatsEvent += Player_IncreaseGoldCheatsEvent;
         }
 
         void Player_IncreaseGoldCheatsEvent(object sender, IncreaseGoldCheatsEventEventArgs e)
         {
             // Stored even on failure, because the describe text after a use shows the last amount.
             lastRewardCoin = e.IncreaseGoldNum;
-            if (e.Result == IncreaseGoldCheatsResult.Normal
-                || e.Result == IncreaseGoldCheatsResult.Crit)
+            if (e.Result == IncreaseGoldCheatsResult.Success
+                || e.Result == IncreaseGoldCheatsResult.Success_GoldGrit)
             {
                 // Normal and crit results both play the popup; other results show their enum
                 // description as a floating message.
@@ -97,7 +97,7 @@ namespace AdvGame.View.Forms.MoneyCheats
             if (isLockUse == false)
             {
                 isLockUse = true;
-                Player.GetGoldByIngot();
+                GameCenter.Controller.Player.GetGoldByIngot();
                 TweenLite.To(0, 1, 500, Linear.EaseIn, (float xSpan) =>
                 {
                 }, () =>
@@ -127,7 +127,7 @@ namespace AdvGame.View.Forms.MoneyCheats
             // Daily use limit comes from the player's VIP level template; remaining uses equals
             // this minus the used count.
             var count = GameCenter.Controller.Model.Player.VipLevelTemplate.DayofIncreaseGoldCheats;
-            var usedCount = Player.GetIncreaseGoldCheatsNum();
+            var usedCount = GameCenter.Controller.Player.GetIncreaseGoldCheatsNum();
             var gameLevels = GameCenter.Controller.Model.PlayerGameLevel.GameLevels;
             int maxGameLevelID = 0;
             // Reward scales with the highest level id cleared, not with how many levels are

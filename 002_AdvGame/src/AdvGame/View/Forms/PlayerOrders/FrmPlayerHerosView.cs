@@ -369,13 +369,13 @@ namespace AdvGame.View.Forms.PlayerOrders
                 string friendname = string.Empty;
                 switch(order.From)
                 {
-                    case Adventure.Client.Entity.Common.PlatformTypes.Qq:
+                    case Adventure.Client.Entity.Common.PlatformTypes.QQ:
                         friendname = Lang.Trans("QQ好友"); 
                         break;
-                    case Adventure.Client.Entity.Common.PlatformTypes.AIYingYongBao:
+                    case Adventure.Client.Entity.Common.PlatformTypes.AILumandComV:
                         friendname = Lang.Trans("爱应用好友");
                         break;
-                    case Adventure.Client.Entity.Common.PlatformTypes.WeiXin:
+                    case Adventure.Client.Entity.Common.PlatformTypes.Weixin:
                          friendname = Lang.Trans("微信好友"); 
                         break;
                 }

@@ -89,7 +89,7 @@ namespace AdvGame.View.Forms.Prompt
 			X = 140f;
 			Y = (Game.LOGIC_HEIGHT - num) / 2f;
 			Width = m_background.Width;
-			Height = (float)num;
+			Height = (int)num;
 			// Keeps the sprite 222 above the panel bottom; with a panel shorter than 222 it moves
 			// above the top edge.
 			m_Sprite.Y = (float)(num - 222);

@@ -72,7 +72,7 @@ namespace AdvGame.View.Forms.Prompt
 			btnDone.SetXY(280, 424);
 			AddChild(btnDone);
 
-			labContent = CreateMultiLineTextArea(this, 90, 0, 530);
+			labContent = ProgressBarExtend.CreateMultiLineTextArea(this, 90, 0, 530);
 			labContent.FontColor = fontColor;
 			AddChild(labContent);
 

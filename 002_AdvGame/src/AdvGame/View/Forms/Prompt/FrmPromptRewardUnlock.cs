@@ -102,7 +102,7 @@ namespace AdvGame.View.Forms.Prompt
 		private void InitFrom()
 		{
 			var _bgPng = FContent.LoadImage(baseFolder + "新功能开启-1280_02.png");
-			m_background = CreateImage(this, _bgPng, 0, 0);
+			m_background = ProgressBarExtend.CreateImage(this, _bgPng, 0, 0);
 			AddChild(m_background);
 			Width = m_background.Image.Width;
 			Height = m_background.Image.Height;
@@ -112,13 +112,13 @@ namespace AdvGame.View.Forms.Prompt
 			btnDone.SetXY(280, 470);
 			AddChild(btnDone);
 
-			labContent = CreateMultiLineTextArea(this, 138, 334, 470);
+			labContent = ProgressBarExtend.CreateMultiLineTextArea(this, 138, 334, 470);
 			labContent.FontColor = fontColor;
 			AddChild(labContent);
-			labTitle = CreateCenterTextArea(this, 360, 34, 110);
+			labTitle = ProgressBarExtend.CreateCenterTextArea(this, 360, 34, 110);
 			labTitle.FontColor = titleColor;
 			AddChild(labTitle);
-			gameLevelImg = CreateImage(this, null, 252, 74);
+			gameLevelImg = ProgressBarExtend.CreateImage(this, null, 252, 74);
 			AddChild(gameLevelImg);
 
 		}

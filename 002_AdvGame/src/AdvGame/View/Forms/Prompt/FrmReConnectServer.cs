@@ -148,12 +148,12 @@ namespace AdvGame.View.Forms.Prompt
             // visible.
             btnCrushLostConn.IsVisval = false;
             // A closed socket proxy retries at once without waiting for the player.
-            if (type == OfflineType.SocketProxyClosed)
+            if (type == OfflineType.None)
             {
                 Reconnect();
                 return;
             }
-            if (type == OfflineType.Crushed)
+            if (type == OfflineType.LoginOther)
             {
                 btnCrushLostConn.IsVisval = true;
             }

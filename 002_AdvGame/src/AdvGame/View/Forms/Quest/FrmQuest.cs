@@ -367,7 +367,7 @@ namespace AdvGame.View.Forms.Quest
         //完成成就时
         private void Achievement_FinishAchievementEvent(object sender, ChangeAchievementEventArgs e) {
             //每日任务不弹
-            if (e.UpdateData.Length > 0 && e.UpdateData[0].Template.AchievementType != AchievementTypes.EveryDay) {
+            if (e.UpdateData.Length > 0 && e.UpdateData[0].Template.AchievementType != AchievementTypes.DayCircle) {
                 // The callback is polled until it returns true; returning false postpones the
                 // popup while any blocking screen is up, and true with the list open drops it.
                 Game.Invoke((timer) => {
@@ -398,7 +398,7 @@ namespace AdvGame.View.Forms.Quest
         //完成新成就时
         private void Achievement_NewAchievementEvent(object sender, ChangeAchievementEventArgs e) {
             //每日任务不弹
-            if (e.UpdateData.Length > 0 && e.UpdateData[0].Template.AchievementType != AchievementTypes.EveryDay) {
+            if (e.UpdateData.Length > 0 && e.UpdateData[0].Template.AchievementType != AchievementTypes.DayCircle) {
                 if (Game.FrmQuest.IsVisable) {
                     return;
                 }
@@ -448,8 +448,8 @@ namespace AdvGame.View.Forms.Quest
         protected override void OnDraw(AdvGame.FScene.Graphics.FGraphics g) {
             // Background and panel are stretched vertically to fill whatever logical height the
             // screen has.
-            g.ScaleYDraw(m_bg, 0, 158, 350, 300, (int)Game.LOGIC_HEIGHT - 104 - 158);
-            g.ScaleYDraw(m_brownPanel, 23, 293, 50, 50, (int)Game.LOGIC_HEIGHT - 320 - 158 - 12);
+            g.ScaleYDraw(m_bg, 0, 158, 350, 300, (int)Game.LOGIC_HEIGHT - 104 - 158, 0);
+            g.ScaleYDraw(m_brownPanel, 23, 293, 50, 50, (int)Game.LOGIC_HEIGHT - 320 - 158 - 12, 0);
             g.Draw(m_icon, 65, 50, 0);
             // Tab 2 holds one-time achievements, which have no refresh countdown.
             if (m_tab.SelectedIndex != 2) {

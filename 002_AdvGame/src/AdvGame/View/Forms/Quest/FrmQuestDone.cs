@@ -31,7 +31,7 @@ namespace AdvGame.View.Forms.Quest
 				};
             }
         }
-        public TroopType troopType = TroopType.Merchant;
+        public TroopType troopType = TroopType.General;
         private string defaultMsg = "<c r=101 g=93 b=57>你完成了一个成就</c><n></n><c r=101 g=93 b=57>(点击面板区域直接进入成就界面)</c>";
         public string Msg = "";
         private string baseFolder = FContent.PATH_UI + "新手引导-1280/";

@@ -41,15 +41,15 @@ namespace AdvGame.View.Forms.Recharges
 
             // Any result other than success only shows a floating message and leaves the window
             // open; success closes it.
-            Adventure.Client.Logic.GameCenter.Controller.Recharge.ReceiveFirstRechargeResult
+            GameCenter.Controller.Recharge.ReceiveFirstRechargeResult
            += OnReceiveFirstRechargeResult;
         }
 
         private void OnReceiveFirstRechargeResult(object sender, ReceiveFirstRechargeResultEventArgs e)
         {
-            if(e.Result != Adventure.Client.Entity.Recharge.ReceiveFirstRechargeResult.Succeed)
+            if(e.Result != Adventure.Client.Entity.Recharge.ReceiveFirstRechargeResult.Success)
             {
-                Adventure.View.Forms.FrmMessage.Float(UIUtils.GetEnumDescription(e.Result), 2000);
+                FrmMessage.Float(UIUtils.GetEnumDescription(e.Result), 2000);
                 return;
             }
             this.Close();
@@ -61,7 +61,7 @@ namespace AdvGame.View.Forms.Recharges
         }
         private void btnGet_Click(object sender, System.EventArgs e)
         {
-            Adventure.Client.Logic.GameCenter.Controller.Recharge.ReceiveFirstRecharge();
+            GameCenter.Controller.Recharge.ReceiveFirstRecharge();
         }
 
         private void btnBack_Click(object sender, System.EventArgs e)
@@ -168,10 +168,10 @@ namespace AdvGame.View.Forms.Recharges
         {
             // Runs on every show, because the claim state can change between openings. Only the
             // UnLock status makes the claim button usable.
-            this.btnGet.IsEnable = Adventure.Client.Logic.GameCenter.Controller.Model.Player.RechargeRecords.FirstRechargeStatus == Adventure.Client.Entity.Recharge.FirstRechargeStatus.UnLock;
+            this.btnGet.IsEnable = GameCenter.Controller.Model.Player.RechargeRecords.FirstRechargeStatus == Adventure.Client.Entity.Recharge.FirstRechargeStatus.NoReceiveReward;
             if (isInitDateFirst) return;
             var heroReward = new System.Collections.Generic.List<Adventure.Client.Entity.Adventure.ViewReward>();
-            heroReward.AddRange(Adventure.Client.Logic.GameCenter.Controller.Recharge.GetFirstRechargeReward());
+            heroReward.AddRange(GameCenter.Controller.Recharge.GetFirstRechargeReward());
             // The layout expects exactly 13 rewards: one hero and twelve items in a 4-column grid.
             // On any other count it logs and returns without setting the flag or calling the base,
             // so the next show tries again.

@@ -291,9 +291,9 @@ namespace AdvGame.View.Forms.Recharges
                         {
                             // Only the first Failure and the first Waiting position are kept. Both
                             // are positions among the shown events, not raw record indices.
-                            if (activeRecord.Status == ActiveStatus.Failure && firstShowIndex == -1)
+                            if (activeRecord.Status == ActiveStatus.None && firstShowIndex == -1)
                                 firstShowIndex = count;
-                            if (activeRecord.Status == ActiveStatus.Waiting && acceptShowIndex == -1)
+                            if (activeRecord.Status == ActiveStatus.Finish && acceptShowIndex == -1)
                                 acceptShowIndex = count;
                             //注意这里有判断条件不会全部实例化
                             var cImage = new CImage(this);
@@ -522,7 +522,7 @@ namespace AdvGame.View.Forms.Recharges
                     var activeRecord = GameCenter.Controller.Model.Player.ActiveRecords[index];
                     if (activeRecord != null)
                     {
-                        if (activeRecord.Status == ActiveStatus.Receiveed)
+                        if (activeRecord.Status == ActiveStatus.HasGot)
                         {
                             m_activeStatusImg.IsVisval = true;
                             m_activeStatusImg.Draw(g);

@@ -91,9 +91,9 @@ namespace AdvGame.View.Forms.Recharges
         /// </summary>
         private void Recharge_GetVipLevelRewardReturn(object sender, GetVipLevelRewardResultEventArgs e)
         {
-            if(e.Result != GetVipLevelRewardResult.Succeed)
+            if(e.Result != GetVipLevelRewardResult.Success)
             {
-                Adventure.View.Forms.FrmMessage.Float(UIUtils.GetEnumDescription(e.Result), 2000);
+                FrmMessage.Float(UIUtils.GetEnumDescription(e.Result), 2000);
                 return;
             }
             var vipCtrl = this.FindVipRewardCtrlByLevel(e.VipLevel);

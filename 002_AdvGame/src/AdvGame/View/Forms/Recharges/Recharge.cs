@@ -152,7 +152,7 @@ namespace AdvGame.View.Forms.Recharges
                 var price = rechargeTemplate.Price;
                 if (balance >= price)// 余额充足
                 {
-                    Adventure.View.Forms.FrmMessage.Popup(DogSE.Library.Util.Lang.TransFormat("充值.渠道特殊情况.余额充足{0}", balance), PopupStyle.OKCannecl, result =>
+                    FrmMessage.Popup(DogSE.Library.Util.Lang.TransFormat("充值.渠道特殊情况.余额充足{0}", balance), PopupStyle.OKCannecl, result =>
                      {
                          if (result)
                          {
@@ -162,7 +162,7 @@ namespace AdvGame.View.Forms.Recharges
                 }
                 else
                 {
-                    Adventure.View.Forms.FrmMessage.Popup(DogSE.Library.Util.Lang.TransFormat("充值.渠道特殊情况.余额不足{0}", balance), PopupStyle.OKCannecl, result =>
+                    FrmMessage.Popup(DogSE.Library.Util.Lang.TransFormat("充值.渠道特殊情况.余额不足{0}", balance), PopupStyle.OKCannecl, result =>
                     {
                         if (result)
                         {

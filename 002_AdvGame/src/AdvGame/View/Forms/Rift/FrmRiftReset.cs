@@ -1,6 +1,7 @@
 using Adventure.Client.Entity.Common;
 using Adventure.Client.Entity.Template.Global;
 using AdvGame.FScene.Content;
+using AdvGame.FScene.Graphics;
 using AdvGame.RichText;
 using AdvGame.View.Components;
 using AdvGame.View.Forms.HeroView.Components;
@@ -112,11 +113,11 @@ namespace AdvGame.View.Forms.Rift
             // Centres the dialog on the logical screen using the background size.
             X = (Game.LOGIC_WIDTH - this.Width) / 2;
             Y = (Game.LOGIC_HEIGHT - this.Height) / 2;
-            m_background = img.CreateImage(this);
+            m_background = this.CreateImage(img, 0, 0);
             AddChild(m_background);
 
             img = FContent.LoadImage(baseFolder + "提示文字.png");
-            imgTopTitle = img.CreateImage(this, GloFunc.Ins.X(m_background, img), m_background.Y + 60 + 20); AddChild(imgTopTitle);
+            imgTopTitle = this.CreateImage(img, GloFunc.Ins.X(m_background, img), m_background.Y + 60 + 20); AddChild(imgTopTitle);
 
             btnClose = new CButtonZoom(this, FContent.LoadImage(baseFolder + "取消.png"));
             btnClose.SetXY(105, 360);
@@ -153,7 +154,7 @@ namespace AdvGame.View.Forms.Rift
             labRefreshTime.FontColor = blackColor;
             AddChild(labRefreshTime);
 
-            lblWillRefresh = CTextArea.CreateTextArea(this, labRefreshTime.X + 105, labRefreshTime.Y, 110);
+            lblWillRefresh = this.CreateTextArea(labRefreshTime.X + 105, labRefreshTime.Y, 110);
 
             lblWillRefresh.FontColor = GloFunc.Ins.BrownColor;
             lblWillRefresh.Text = Lang.Trans("后自动刷新");

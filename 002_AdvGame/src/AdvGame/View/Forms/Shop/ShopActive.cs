@@ -228,22 +228,22 @@ namespace AdvGame.View.Forms.Shop
             // This changes the Status of the record passed in, but every later check reads
             // m_active. A different record given here does not drive the button states.
             if (active.HasTrigged
-                && active.Status != ActiveStatus.Finished
+                && active.Status != ActiveStatus.HasGot
                 && GameCenter.Controller.Bag.IsExistResources(m_activeTemplate.ConditionResIds.ToArray(),
                 m_activeTemplate.ConditionResCounts.ToArray()))
             {
-                active.Status = ActiveStatus.CanReceiveAward;
+                active.Status = ActiveStatus.Finish;
             }
 
             // These steps run in order, and later steps overwrite earlier ones. The join-count and
             // same-day checks set the claim button again, and a None status finally hides both the
             // tag and the claim button.
-            if (m_active.Status != ActiveStatus.CanReceiveAward)
+            if (m_active.Status != ActiveStatus.Finish)
             {
                 m_activeGetRewardBtn.IsEnable = m_activeGetRewardBtn.IsVisval = false;
             }
 
-            if (m_active.Status == ActiveStatus.Finished)
+            if (m_active.Status == ActiveStatus.HasGot)
             {
                 m_activeHasGotTagImg.IsVisval = true;
             }
@@ -277,7 +277,7 @@ namespace AdvGame.View.Forms.Shop
             {
                 m_rechargeBtn.IsVisval = m_rechargeBtn.IsEnable = true;
             }
-            else if (m_active.Status == ActiveStatus.Finished)
+            else if (m_active.Status == ActiveStatus.HasGot)
             {
                 if (m_active.LastGetRewardDateEx.Date == OneServer.NowTime.Date)
                     m_rechargeBtn.IsVisval = m_rechargeBtn.IsEnable = false;

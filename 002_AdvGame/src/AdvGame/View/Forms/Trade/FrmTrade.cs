@@ -170,7 +170,7 @@ namespace AdvGame.View.Forms.Trade
                             bool p = true;
                             for (int i = 0; i < GameCenter.Controller.Model.Player.TradeTasks.Orders.Length; i++)
                             {
-                                if (GameCenter.Controller.Model.Player.TradeTasks.Orders[i].Status != Adventure.Client.Entity.TradeTasks.OrderStatus.HaveReward)
+                                if (GameCenter.Controller.Model.Player.TradeTasks.Orders[i].Status != Adventure.Client.Entity.TradeTasks.OrderStatus.Finish)
                                 {
                                     p = false;
                                     break;
@@ -180,7 +180,7 @@ namespace AdvGame.View.Forms.Trade
                             {
                                 // m_otherOrder is created by RefreshTrade, which the
                                 // ReCreateOrders handler and OnUpdate call once a second.
-                                m_otherOrder.Status = Adventure.Client.Entity.TradeTasks.OrderStatus.Progress;
+                                m_otherOrder.Status = Adventure.Client.Entity.TradeTasks.OrderStatus.None;
                             }
                         }
                     }));
@@ -353,7 +353,7 @@ namespace AdvGame.View.Forms.Trade
         #region OnDraw
         protected override void OnDraw(FGraphics g)
         {
-            g.ScaleYDraw(m_background, X + 28, Y, 230, 200, m_backgroundHeight);
+            g.ScaleYDraw(m_background, X + 28, Y, 230, 200, m_backgroundHeight, 0);
 
             g.Draw(m_timerbg, X + 396, Y + 935);
             components.Draw(g);
@@ -434,7 +434,7 @@ namespace AdvGame.View.Forms.Trade
                         m_records.Add(tradeRecord);
                         AddChild(tradeRecord);
                     }
-                    if (order.Status == Adventure.Client.Entity.TradeTasks.OrderStatus.HaveReward)
+                    if (order.Status == Adventure.Client.Entity.TradeTasks.OrderStatus.Finish)
                     {
                         completeCount++;
                     }
@@ -448,15 +448,15 @@ namespace AdvGame.View.Forms.Trade
                 m_otherOrder.RewardResCount = GameCenter.Controller.Model.Player.TradeTasks.OtherRewardResCount;
                 if (GameCenter.Controller.Model.Player.TradeTasks.IsRecieveOtherReward) //领取过奖励
                 {
-                    m_otherOrder.Status = Adventure.Client.Entity.TradeTasks.OrderStatus.HaveReward;
+                    m_otherOrder.Status = Adventure.Client.Entity.TradeTasks.OrderStatus.Finish;
                 }
                 else if (completeCount == GameCenter.Controller.Model.Player.TradeTasks.Orders.Length) //前三个交易任务全部完成
                 {
-                    m_otherOrder.Status = Adventure.Client.Entity.TradeTasks.OrderStatus.Progress;
+                    m_otherOrder.Status = Adventure.Client.Entity.TradeTasks.OrderStatus.None;
                 }
                 else
                 {
-                    m_otherOrder.Status = Adventure.Client.Entity.TradeTasks.OrderStatus.Unfinished;
+                    m_otherOrder.Status = Adventure.Client.Entity.TradeTasks.OrderStatus.None;
                 }
                 
                 if (m_otherRecord == null)

@@ -178,7 +178,7 @@ namespace AdvGame.View.Forms.Trade
 
                 // The final order row keeps the button visible and enabled in every status and
                 // only greys it; the click still sends the hand-over.
-                if (taskType == HandOverTradeTaskTypes.FinalOrder)
+                if (taskType == HandOverTradeTaskTypes.Others)
                 {
                     m_rewardImg.Scale = Vector2.one;
                     m_backImg.Image = FContent.LoadImage(baseFolder + "最终奖励底_02.png");
@@ -191,19 +191,19 @@ namespace AdvGame.View.Forms.Trade
                     m_getBtn.IsEnable = true;
                     ProgressBarExtend.SetXY(m_getBtn, X + 430, Y + 81);
                     ProgressBarExtend.SetXY(m_statusImg, X + 450, Y + 30);
-                    if (order.Status == OrderStatus.CanCarryOut)
+                    if (order.Status == OrderStatus.Finish)
                     {
                         m_getBtn.DrawColor = Color.white;
                         m_statusImg.IsVisval = false;
                     }
-                    else if (order.Status == OrderStatus.Carried)
+                    else if (order.Status == OrderStatus.Recieve)
                     {
                         m_getBtn.DrawColor = new Color(0.5f,0.5f,0.5f,1);
                         // While the stamp animation plays the stamp stays hidden; the
                         // IsStampAnimPlaying setter shows it when the animation ends.
                         m_statusImg.IsVisval = !IsStampAnimPlaying;
                     }
-                    else if (order.Status == OrderStatus.Incomplete)
+                    else if (order.Status == OrderStatus.None)
                     {
                         m_getBtn.DrawColor = new Color(0.5f, 0.5f, 0.5f, 1);
                         m_statusImg.IsVisval = false;
@@ -231,7 +231,7 @@ namespace AdvGame.View.Forms.Trade
                     int curResCount = GameCenter.Controller.Bag.GetResouce(order.NeedResId);
                     // Held and needed counts are only written for orders not yet carried; carried
                     // orders get the finished text further down.
-                    if (order.Status != OrderStatus.Carried)
+                    if (order.Status != OrderStatus.Recieve)
                     {
                         m_hasResCountText.Text = GloFunc.Ins.ToShortNum(
                         curResCount);
@@ -246,7 +246,7 @@ namespace AdvGame.View.Forms.Trade
                     if (curResCount >= order.NeedResCount)
                     {
                         m_hasResCountText.FontColor = m_hasResTextColor;
-                        if (order.Status == OrderStatus.Carried)
+                        if (order.Status == OrderStatus.Recieve)
                         {
                             m_getBtn.IsEnable = m_getBtn.IsVisval = false;
                             m_statusImg.IsVisval = !IsStampAnimPlaying;
@@ -267,7 +267,7 @@ namespace AdvGame.View.Forms.Trade
                         // order does not keep a stale button or stamp.
                         m_statusImg.IsVisval = m_getBtn.IsEnable =  m_getBtn.IsVisval = false;
 
-                        if (order.Status == OrderStatus.Carried)
+                        if (order.Status == OrderStatus.Recieve)
                         {
                             m_getBtn.IsEnable = m_getBtn.IsVisval = false;
                             m_statusImg.IsVisval = true;
@@ -284,7 +284,7 @@ namespace AdvGame.View.Forms.Trade
 
                     // A carried order replaces the counts with the finished text in the success
                     // colour and empties the cost text, overriding the colours set above.
-                    if (order.Status == OrderStatus.Carried)
+                    if (order.Status == OrderStatus.Recieve)
                     {
                         m_hasResCountText.Text = DogSE.Library.Util.Lang.Trans("已完成");
                         m_hasResCountText.X = X + 205 - 20;

@@ -17,7 +17,7 @@ namespace AdvGame.View.Forms.TradeTroop
         /// <summary>
         /// Tribe is used until Show supplies the real troop type.
         /// </summary>
-        TroopType type = TroopType.Tribe;
+        TroopType type = TroopType.General;
         TradeItem m_item;
 
         public override FrmType Type

@@ -130,7 +130,7 @@ namespace AdvGame.View.Forms.TradeTroop
             /// <param name="e"></param>
         void TradeTroop_RefreshTroopResult(object sender, RefreshTroopEventArgs e)
         {
-            if (e.Result != RefreshTradeTroopResultTypes.NONE)
+            if (e.Result != RefreshTradeTroopResultTypes.Success)
                 FrmMessage.Float(e.Result.GetEnumDescription());
         }
 
@@ -143,7 +143,7 @@ namespace AdvGame.View.Forms.TradeTroop
         // 交易结果处理
         void TradeTroop_TradeResult(object sender, TradeEventArgs e)
         {
-            if (e.Result == TradeResultTypes.NONE)
+            if (e.Result == TradeResultTypes.Success)
             {
                 // Matches the traded item by id only in the list of the tab shown now. A trade
                 // result for an item on another tab gets no stamp animation.
@@ -176,7 +176,7 @@ namespace AdvGame.View.Forms.TradeTroop
             /// <param name="e"></param>
         void TradeTroop_UnlockTroopResult(object sender, UnlockTroopEventArgs e)
         {
-            if (e.Result == UnlockTroopResultTypes.NONE)
+            if (e.Result == UnlockTroopResultTypes.Success)
                 return;
 
             FrmMessage.Float(e.Result.GetEnumDescription());

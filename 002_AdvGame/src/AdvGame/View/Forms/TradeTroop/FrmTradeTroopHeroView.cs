@@ -37,7 +37,7 @@ namespace AdvGame.View.Forms.TradeTroop
 		private Color spellNameColor = new Color(0.11764706f, 0.46666667f, 0.48235294f);
 		private Color spellDescriptionColor = new Color(0.4117647f, 0.3764706f, 0.21568628f);
 
-		TroopType type = TroopType.Heroes;
+		TroopType type = TroopType.General;
 
 		public TradeItem m_item;
 

@@ -25,7 +25,7 @@ namespace AdvGame.View.Forms.TradeTroop
 	{
 		private bool isIngotEnough = true;
 		private int todayRefreshCount;
-		private TroopType curTroopType = TroopType.Heroes;
+		private TroopType curTroopType = TroopType.General;
 
 		private readonly Color redColor = new Color(0.8901961f, 0.42352942f, 0.078431375f);
 		private readonly Color blackColor = new Color(0.35686275f, 0.31764707f, 0.18431373f);
@@ -81,7 +81,7 @@ namespace AdvGame.View.Forms.TradeTroop
 						// Refresh goes ahead if the caravan has time left, is the hero caravan, or
 						// is unlocked; any other case shows a timeout float instead.
 						if ((t.TroopLeaveTime - OneServer.NowTime).TotalSeconds > 0 ||
-							t.Type == TroopType.Heroes || t.IsUnlock)
+							t.Type == TroopType.General || t.IsUnlock)
 						{
 							// Today's refresh count is sent with the request, taken at the moment
 							// the dialog opened.
@@ -209,7 +209,7 @@ namespace AdvGame.View.Forms.TradeTroop
 
 
 			fImage = FContent.LoadImage(baseFolder + "提示文字.png");
-			imgTopTitle = CreateImage(fImage, GloFunc.Ins.X(m_background, fImage), m_background.Y + 60 + 20);
+			imgTopTitle = this.CreateImage(fImage, GloFunc.Ins.X(m_background, fImage), m_background.Y + 60 + 20);
 			AddChild(imgTopTitle);
 
 			var btnImage = FContent.LoadImage(this.baseFolder + "取消.png");
@@ -236,7 +236,7 @@ namespace AdvGame.View.Forms.TradeTroop
 
 			// The "refreshes after" caption sits 105 units to the right of the countdown on the
 			// same row.
-			lblWillRefresh = CreateTextArea(labRefreshTime.X + 105, labRefreshTime.Y);
+			lblWillRefresh = this.CreateTextArea(labRefreshTime.X + 105, labRefreshTime.Y);
 			lblWillRefresh.FontColor = GloFunc.Ins.BrownColor;
 			lblWillRefresh.Text = Lang.Trans("后自动刷新");
 			AddChild(lblWillRefresh);
@@ -248,7 +248,7 @@ namespace AdvGame.View.Forms.TradeTroop
 			// A ticked box turns off future tips on the trade form; unticking turns them back on.
 			chkNotTips.OnCheckedChange += (v) => { this.Game.FrmTradeTroop.isShowTips = !chkNotTips.IsChecked; };
 
-			var lblNotTips = CreateTextArea(chkNotTips.X + 70, chkNotTips.Y + 5);
+			var lblNotTips = this.CreateTextArea(chkNotTips.X + 70, chkNotTips.Y + 5);
 			lblNotTips.Text = Lang.Trans("不再提示");
 			lblNotTips.FontColor = blackColor;
 			AddChild(lblNotTips);

@@ -60,7 +60,7 @@ namespace AdvGame.View.Forms.Vips {
             this.curVipLevelTxt.FontColor = UnityEngine.Color.white;
             this.AddChild(this.curVipLevelTxt);
             this.block1 = new RichTextBlock2(base.Parent, null, 300);
-            this.block1.MaxWidth = 420f;
+            this.block1.MaxWidth = 420;
             this.block1.Leading = 6f;
             this.AddChild(this.block1);
         }

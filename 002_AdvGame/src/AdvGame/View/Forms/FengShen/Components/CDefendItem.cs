@@ -4,6 +4,7 @@ using UnityEngine;
 using DogSE.Library.Time;
 using DogSE.Library.Util;
 using AdvGame.FScene.Content;
+using AdvGame.FScene.Graphics;
 
 namespace AdvGame.View.Forms.FengShen.Components
 {
@@ -135,16 +136,16 @@ namespace AdvGame.View.Forms.FengShen.Components
             colorImg = Parent.CreateImage(FContent.LoadImage(baseFolder + "YellowLight.png"), 18, 12);
             AddChild(colorImg);
 
-            txtLv = Parent.CreateTextArea(colorImg.X + 20, colorImg.Y + colorImg.Image.Height - 5,tahomafont);
+            txtLv = Parent.CreateTextArea(colorImg.X + 20, colorImg.Y + colorImg.Image.Height - 5,110);
             txtLv.FontColor = levelColor;
             AddChild(txtLv);
 
-            txtName = Parent.CreateTextArea(colorImg.X + colorImg.Image.Width + 20, colorImg.Y + colorImg.Image.Height / 2 - 10,tahomafont);
+            txtName = Parent.CreateTextArea(colorImg.X + colorImg.Image.Width + 20, colorImg.Y + colorImg.Image.Height / 2 - 10,110);
             txtName.FontColor = nameColor;
             txtName.Text = Lang.Trans("英雄名字");
             AddChild(txtName);
 
-            txtTime = Parent.CreateTextArea(txtName.X, txtName.Y + 40,tahomafont);
+            txtTime = Parent.CreateTextArea(txtName.X, txtName.Y + 40,110);
             txtTime.FontColor = new Color(0.3137255f, 0.63529414f, 0.14901961f);
             AddChild(txtTime);
             #endregion 
@@ -159,7 +160,7 @@ namespace AdvGame.View.Forms.FengShen.Components
             imgUpOrDown = Parent.CreateImage(background, imgWinOrFail.X + imgWinOrFail.Image.Width + 5, imgWinOrFail.Y);
             AddChild(imgUpOrDown);
 
-            txtUpOrDownNum = Parent.CreateTextArea(imgUpOrDown.X + imgUpOrDown.Image.Width+5, imgWinOrFail.Y-10,tahomafont);
+            txtUpOrDownNum = Parent.CreateTextArea(imgUpOrDown.X + imgUpOrDown.Image.Width+5, imgWinOrFail.Y-10,110);
             txtUpOrDownNum.FontColor = new Color(0.5803922f, 0.07450981f, 0.07058824f);
             AddChild(txtUpOrDownNum);
 

@@ -63,11 +63,11 @@ namespace AdvGame.View.Forms.FengShen.Components
             // updated after passing, so rapid taps never extend the wait.
             if ((DateTime.Now - lastFightTime).TotalSeconds < 3) return; //防止点击过快
             lastFightTime = DateTime.Now;
-            if (FSPlayer.LessChallengeCount > 0)
+            if (GameCenter.Controller.Model.FSPlayer.LessChallengeCount > 0)
             {
                 // Reads m_ft.Rank, so SetFightInfo must run before the card can be tapped; the
                 // constructor leaves m_ft null.
-                FS.Challenge(m_ft.Rank);
+                GameCenter.Controller.FS.Challenge(m_ft.Rank);
             }
             else
             {

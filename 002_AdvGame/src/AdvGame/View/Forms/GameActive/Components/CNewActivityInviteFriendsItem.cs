@@ -47,13 +47,13 @@ namespace AdvGame.View.Forms.GameActive.Components
 			int needInviteNum = -1;
 			switch (Type)
 			{
-				case IntiveFriendRewardType.InviteFriend:
+				case IntiveFriendRewardType.Direct:
 					needInviteNum = info.ReceiveNumB;
 					break;
-				case IntiveFriendRewardType.InviteFriendExtra:
+				case IntiveFriendRewardType.Extra:
 					needInviteNum = info.ReceiveExtraNumB;
 					break;
-				case IntiveFriendRewardType.AssistInviteFriend:
+				case IntiveFriendRewardType.Indirect:
 					needInviteNum = info.ReceiveNumC;
 					break;
 			}
@@ -86,7 +86,7 @@ namespace AdvGame.View.Forms.GameActive.Components
 			GloFunc.Warning("{0} {1} {2} {3} {4}", info.InviteNumB, info.InviteNumC, info.ReceiveNumB, info.ReceiveNumC, info.ReceiveExtraNumB);
 			switch (Type)
 			{
-				case IntiveFriendRewardType.InviteFriend:
+				case IntiveFriendRewardType.Direct:
 					{
 						// The label shows the ordinal of the next invite to claim, one past the
 						// received count.
@@ -108,12 +108,12 @@ namespace AdvGame.View.Forms.GameActive.Components
 						SetRewardState(info.InviteNumB > info.ReceiveNumB ? RewardGetState.CanGet : RewardGetState.NotCanGet);
 						break;
 					}
-				case IntiveFriendRewardType.AssistInviteFriend:
+				case IntiveFriendRewardType.Indirect:
 					{
 						// Indirect invites pay a flat global amount per friend, so the next and
 						// following rewards are the same value.
 						txtInfo.Text = Lang.TransFormat("运营活动.间接邀请人数{0}", 1);
-						var IndirectInviteOutfirendAddIngot = Global.GlobalTemplate.GameActive.IndirectInviteOutfirendAddIngot;
+						var IndirectInviteOutfirendAddIngot = Adventure.Client.Entity.Template.Global.GlobalTemplate.GameActive.IndirectInviteOutfirendAddIngot;
 						txtNextReward.Text = Lang.TransFormat("运营活动.间接邀请奖励{0}{1}", IndirectInviteOutfirendAddIngot, IndirectInviteOutfirendAddIngot);
 						var reward = new Reward() { Type = RewardEventType.Property, Param1 = 2, Param2 = IndirectInviteOutfirendAddIngot };
 						rewardIcons.SetRewrd(reward);
@@ -122,7 +122,7 @@ namespace AdvGame.View.Forms.GameActive.Components
 						SetRewardState(info.InviteNumC > info.ReceiveNumC ? RewardGetState.CanGet : RewardGetState.NotCanGet);
 						break;
 					}
-				case IntiveFriendRewardType.InviteFriendExtra:
+				case IntiveFriendRewardType.Extra:
 					{
 						// Extra rewards only come from templates with AddExtraIngot above zero;
 						// the panel adds this row only when such a template exists.

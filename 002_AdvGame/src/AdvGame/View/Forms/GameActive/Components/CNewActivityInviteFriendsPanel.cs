@@ -154,7 +154,7 @@ namespace AdvGame.View.Forms.GameActive.Components
 			// Old rows are dropped and new ones made on every refresh; no row is reused.
 			activityItems.Clear();
 			var activityItem = new CNewActivityInviteFriendsItem(Parent);
-			activityItem.Type = Adventure.Client.Entity.Character.IntiveFriendRewardType.InviteFriend;
+			activityItem.Type = Adventure.Client.Entity.Character.IntiveFriendRewardType.Direct;
 			activityItems.Add(activityItem);
 
 			var info = GameCenter.Controller.Model.InviteOutGameFriend;
@@ -165,12 +165,12 @@ namespace AdvGame.View.Forms.GameActive.Components
 			if (temp != null)
 			{
 				var activityItem21 = new CNewActivityInviteFriendsItem(Parent);
-				activityItem21.Type = Adventure.Client.Entity.Character.IntiveFriendRewardType.InviteFriendExtra;
+				activityItem21.Type = Adventure.Client.Entity.Character.IntiveFriendRewardType.Extra;
 				activityItems.Add(activityItem21);
 			}
 
 			var activityItem2 = new CNewActivityInviteFriendsItem(Parent);
-			activityItem2.Type = Adventure.Client.Entity.Character.IntiveFriendRewardType.AssistInviteFriend;
+			activityItem2.Type = Adventure.Client.Entity.Character.IntiveFriendRewardType.Indirect;
 			activityItems.Add(activityItem2);
 		}
 

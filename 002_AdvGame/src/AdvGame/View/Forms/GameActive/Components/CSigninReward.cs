@@ -208,7 +208,7 @@ namespace AdvGame.View.Forms.GameActive.Components
 			else
 			{
 				this.imgIcon.Image = FContent.LoadIcon(status.IconId, IconType.Normal);
-				this.txtNum.Text = "+" + GloFunc.Ins.ToShortNum((long)status.Num);
+				this.txtNum.Text = "+" + GloFunc.Ins.ToShortNum(status.Num);
 				this.txtNum.SetAlignRight(96f, 72f);
 				this.txtName.Text = status.Name;
 			}

@@ -304,7 +304,7 @@ namespace AdvGame.View.Forms.HeroView.Components
             {
                 // The player has no template spell. The skill shown is the spell of the first
                 // artifact in Used state. If none is used, the skill shows as empty.
-                ArtifactStatus selSpell = GameCenter.Controller.Model.Artifact.Status.FirstOrDefault(o => o.Status == ArtifactStatusType.Used);
+                ArtifactStatus selSpell = GameCenter.Controller.Model.Artifact.Status.FirstOrDefault(o => o.Status == ArtifactStatusType.Use);
                 if (selSpell != null)
                 {
                     spellTemplate = selSpell.Spell;
@@ -438,7 +438,7 @@ namespace AdvGame.View.Forms.HeroView.Components
                 }
                 // The stop and half-earnings overlays depend on the player's global activity
                 // state, and only show while this hero is working.
-                aniStopEarnings.IsVisval = m_hero.IsOutFight && GameCenter.Controller.Model.Player.ActiveType == ActiveType.Rest;
+                aniStopEarnings.IsVisval = m_hero.IsOutFight && GameCenter.Controller.Model.Player.ActiveType == ActiveType.NoHP;
                 aniHalfEarnings.IsVisval = m_hero.IsOutFight && GameCenter.Controller.Model.Player.ActiveType == ActiveType.Half;
             }
             // Child updates run even when no hero is bound.
@@ -541,7 +541,7 @@ namespace AdvGame.View.Forms.HeroView.Components
             m_labSpellName = ProgressBarExtend.CreateTextArea(Parent, 98, 460 + iYPos + 10);
             m_labSpellName.FontColor = spellNameColor;
             AddChild(m_labSpellName);
-            m_labSpellDescription = ProgressBarExtend.CreateMultiLineTextArea(Parent, 98, (int)m_labSpellName.Y + 30);
+            m_labSpellDescription = ProgressBarExtend.CreateMultiLineTextArea(Parent, 98, (int)m_labSpellName.Y + 30, 530);
             m_labSpellDescription.FontColor = spellDescriptionColor;
             AddChild(m_labSpellDescription);
 
@@ -550,14 +550,14 @@ namespace AdvGame.View.Forms.HeroView.Components
             labHeroDescription.Text = Lang.Trans("武将描述");
             AddChild(labHeroDescription);
 
-            m_labHeroDescription = ProgressBarExtend.CreateMultiLineTextArea(Parent, 98, (int)labHeroDescription.Y + 30);
+            m_labHeroDescription = ProgressBarExtend.CreateMultiLineTextArea(Parent, 98, (int)labHeroDescription.Y + 30, 530);
             m_labHeroDescription.FontColor = spellDescriptionColor;
             AddChild(m_labHeroDescription);
 
             m_labCombinationSpellName = ProgressBarExtend.CreateTextArea(Parent, 98, (int)labHeroDescription.Y + 120);
             m_labCombinationSpellName.FontColor = spellNameColor;
             AddChild(m_labCombinationSpellName);
-            m_labCombinationSpellDescription = ProgressBarExtend.CreateMultiLineTextArea(Parent, 98, (int)m_labCombinationSpellName.Y + 30);
+            m_labCombinationSpellDescription = ProgressBarExtend.CreateMultiLineTextArea(Parent, 98, (int)m_labCombinationSpellName.Y + 30, 530);
             m_labCombinationSpellDescription.FontColor = spellDescriptionColor;
             AddChild(m_labCombinationSpellDescription);
 

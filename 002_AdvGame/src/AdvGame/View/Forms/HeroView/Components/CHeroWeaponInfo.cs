@@ -312,7 +312,7 @@ namespace AdvGame.View.Forms.HeroView.Components
 
             // The stop and half badges depend on the player's ActiveType. They show only for a
             // hero that is out fighting, and at most one of them matches.
-            aniStopEarnings.IsVisval = m_hero.IsOutFight && GameCenter.Controller.Model.Player.ActiveType == ActiveType.Stop;
+            aniStopEarnings.IsVisval = m_hero.IsOutFight && GameCenter.Controller.Model.Player.ActiveType == ActiveType.NoHP;
             aniHalfEarnings.IsVisval = m_hero.IsOutFight && GameCenter.Controller.Model.Player.ActiveType == ActiveType.Half;
             base.OnUpdate(milliseconds);
         }
@@ -683,7 +683,7 @@ namespace AdvGame.View.Forms.HeroView.Components
         {
             Parent.AniQueue.Append(aniLevelUp, () =>
             {
-                AudioManager.Play("resources/audios/LevelUp");
+                AudioManager.Play("resources/audios/LevelUp", Vector3.zero, false, 1, null);
                 BindData();
             }, null);
         }
@@ -799,7 +799,7 @@ namespace AdvGame.View.Forms.HeroView.Components
             #endregion
 
             #region 武将神器
-            btnViewArtifact = new CButtonViewArtifact(Parent, ArtifactModuleTypes.WEAPON);
+            btnViewArtifact = new CButtonViewArtifact(Parent, ArtifactModuleTypes.UpgradeWeapon);
             ProgressBarExtend.SetXY(btnViewArtifact, btnViewRes.X - 145, btnViewRes.Y);
             AddChild(btnViewArtifact);
             #endregion

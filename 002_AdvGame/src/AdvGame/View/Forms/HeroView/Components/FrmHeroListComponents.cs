@@ -64,7 +64,7 @@ namespace AdvGame.View.Forms.HeroView.Components
             }
 
             CResouceCostView.Resouce resouce = m_resouce[index];
-            g.Draw(resouce.Image, x, y, scale: scaleSize, depth: LayerDepth);
+            g.Draw(resouce.Image, x, y, scale: scaleSize, layerDepth: LayerDepth);
 
             Color drawColor = Color.white;
             // Only the needed amount takes the red colour. The held amount further along always
@@ -81,19 +81,19 @@ namespace AdvGame.View.Forms.HeroView.Components
             // The 10 px drop puts the text baseline roughly level with the middle of the icon.
             float top = y + 10;
             var hPos = x + left;
-            g.Text(resouce.ResouceName, hPos, top, depth: LayerDepth);
+            g.Text(resouce.ResouceName, hPos, top, layerDepth: LayerDepth);
             hPos += 100;
 
-            g.Text(needOreText, hPos, top, depth: LayerDepth);
+            g.Text(needOreText, hPos, top, layerDepth: LayerDepth);
             hPos += needOreTextWidth;
 
-            g.Text(resouce.Cost.ToString(), hPos, top, drawColor, depth: LayerDepth);
+            g.Text(resouce.Cost.ToString(), hPos, top, drawColor, layerDepth: LayerDepth);
             hPos += 40;
 
-            g.Text(useOreText, hPos, top, depth: LayerDepth);
+            g.Text(useOreText, hPos, top, layerDepth: LayerDepth);
             hPos += useOreTextWidth;
 
-            g.Text(resouce.Current.ToString(), hPos, y + 10, depth: LayerDepth);
+            g.Text(resouce.Current.ToString(), hPos, y + 10, layerDepth: LayerDepth);
         }
 
         /// <summary>
@@ -196,7 +196,7 @@ namespace AdvGame.View.Forms.HeroView.Components
 
         private void InitComponent()
         {
-            var baseImage = ProgressBarExtend.CreateImage2(Parent, baseFolder + "heropanel.png");
+            var baseImage = ProgressBarExtend.CreateImage2(Parent, baseFolder + "heropanel.png", 0, 0);
             AddChild(baseImage);
             imgColor = new CImage(Parent);
             imgColor.SetXY(19, 14);
@@ -364,7 +364,7 @@ namespace AdvGame.View.Forms.HeroView.Components
         /// </summary>
         public void PlayLevelUp(Action onFinish=null)
         {
-            AudioManager.Play("resources/audios/LevelUp");
+            AudioManager.Play("resources/audios/LevelUp", Vector3.zero, false, 1, null);
             aniLevelUp.Play();
             this.aniLevelUp.Done += aniLevelUp_Done;
             aniLevelUpFinish = onFinish;
@@ -433,7 +433,7 @@ namespace AdvGame.View.Forms.HeroView.Components
                 aniRest.IsVisval = !m_Hero.IsOutFight;
                 // This flag is true whenever the player is not in HeroActive mode. The experience
                 // flame and floating EXP effects appear only for heroes out fighting in that case.
-                var isHero = GameCenter.Controller.Model.Player.ActiveType != ActiveType.HeroActive;
+                var isHero = GameCenter.Controller.Model.Player.ActiveType != ActiveType.NoHP;
                 aniExpFloat.IsVisval = m_Hero.IsOutFight && isHero;
                 if (aniExpFloat.IsVisval)
                 {
@@ -449,8 +449,8 @@ namespace AdvGame.View.Forms.HeroView.Components
 
                 // HeroActive shows the stopped-earnings effect and FullActive shows the
                 // half-earnings effect. The two are never visible together.
-                aniStopEarnings.IsVisval = m_Hero.IsOutFight && GameCenter.Controller.Model.Player.ActiveType == ActiveType.HeroActive;
-                aniHalfEarnings.IsVisval = m_Hero.IsOutFight && GameCenter.Controller.Model.Player.ActiveType == ActiveType.FullActive;
+                aniStopEarnings.IsVisval = m_Hero.IsOutFight && GameCenter.Controller.Model.Player.ActiveType == ActiveType.NoHP;
+                aniHalfEarnings.IsVisval = m_Hero.IsOutFight && GameCenter.Controller.Model.Player.ActiveType == ActiveType.Half;
             }
             components.Update(milliseconds);
             base.OnUpdate(milliseconds);

@@ -234,7 +234,7 @@ namespace AdvGame.View.Forms.Recharges.Component
                     ActiveRecord activeRecord = GameCenter.Controller.Model.Player.ActiveRecords[index];
                     if (activeRecord != null)
                     {
-                        if (activeRecord.Status == ActiveStatus.Received)
+                        if (activeRecord.Status == ActiveStatus.HasGot)
                         {
                             m_activeStatusImg.IsVisval = true;
                             m_activeStatusImg.Draw(g);
@@ -264,7 +264,7 @@ namespace AdvGame.View.Forms.Recharges.Component
         void btnGet_Click(object sender, EventArgs e)
         {
 
-            Controller.Recharge.GetVipLevelReward(Level);
+            GameCenter.Controller.Recharge.GetVipLevelReward(Level);
         }
 
 
@@ -425,11 +425,11 @@ namespace AdvGame.View.Forms.Recharges.Component
                     if (template != null && template.IsShowInRecharge)
                     {
                         // Only the first Do and the first Ready page are remembered.
-                        if (record.Status == ActiveStatus.Do && doIndex == -1)
+                        if (record.Status == ActiveStatus.None && doIndex == -1)
                         {
                             doIndex = index;
                         }
-                        if (record.Status == ActiveStatus.Ready && readyIndex == -1)
+                        if (record.Status == ActiveStatus.Finish && readyIndex == -1)
                         {
                             readyIndex = index;
                         }

@@ -22,7 +22,7 @@ namespace AdvGame.View.Forms.TradeTroop.Components
     /// </summary>
     class CTradeTroopItem : ComponentBase
     {
-        private TroopType type = TroopType.ItemType;
+        private TroopType type = TroopType.General;
         /// <summary>
         /// Position of this card in the trade form, compared with
         /// FrmTradeTroop.m_curStampAnimPlayingIndex so a card whose stamp is still animating does
@@ -296,13 +296,13 @@ namespace AdvGame.View.Forms.TradeTroop.Components
             // Builds every child once. SetData only changes images, text, positions and
             // visibility.
             FImage img = FContent.LoadImage(baseFolder + "panel.png");
-            m_background = img.CreateImage(Parent);
+            m_background = Parent.CreateImage(img, 0, 0);
             AddChild(m_background);
             // Non-uniform scale stretches the panel more in height than in width.
             m_background.Scale = new Vector2(1.05f, 1.30f);
 
             img = FContent.LoadImage(baseFolder + "small panel.png");
-            bagItemBorder = img.CreateImage(Parent, 20, 20);
+            bagItemBorder = Parent.CreateImage(img, 20, 20);
             AddChild(bagItemBorder);
             // The hit area covers exactly the small reward panel.
             hitView = new CHitArea(Parent, 201);
@@ -316,47 +316,47 @@ namespace AdvGame.View.Forms.TradeTroop.Components
             img = FContent.LoadImage(baseFolder + "small panel.png");
             // Placeholder image, used only to get the centring offset. SetData replaces the image
             // and re-centres it.
-            imgRewardIcon = img.CreateImage(Parent, GloFunc.Ins.X(bagItemBorder, img), GloFunc.Ins.Y(bagItemBorder, img));
+            imgRewardIcon = Parent.CreateImage(img, GloFunc.Ins.X(bagItemBorder, img), GloFunc.Ins.Y(bagItemBorder, img));
             imgRewardIcon.Scale = new Vector2(0.8f, 0.8f);
             imgRewardIcon.LayerDepth = 1;
             AddChild(imgRewardIcon);
 
             img = FContent.LoadImage(baseFolder + "small panel.png");
-            imgHeroColor = img.CreateImage(Parent, GloFunc.Ins.X(bagItemBorder, img), GloFunc.Ins.Y(bagItemBorder, img));
+            imgHeroColor = Parent.CreateImage(img, GloFunc.Ins.X(bagItemBorder, img), GloFunc.Ins.Y(bagItemBorder, img));
             AddChild(imgHeroColor);
 
             img = FContent.LoadImage(baseFolder + "shadow.png");
-            imgShallow = img.CreateImage(Parent, GloFunc.Ins.X(bagItemBorder, img),
+            imgShallow = Parent.CreateImage(img, GloFunc.Ins.X(bagItemBorder, img),
                 bagItemBorder.Y + bagItemBorder.Image.Height - img.Height - 7);
             AddChild(imgShallow);
 
-            lblRewardNum = CTextArea.CreateTextArea(Parent, imgShallow.X + 20, imgShallow.Y - 2, 110);
+            lblRewardNum = Parent.CreateTextArea(imgShallow.X + 20, imgShallow.Y - 2, 110);
             lblRewardNum.FontColor = new Color(255 / 255f, 246 / 255f, 230 / 255f);
             lblRewardNum.Text = "999";
             AddChild(lblRewardNum);
 
             img = FContent.LoadImage(baseFolder + "优惠.png");
-            imgFavorable = img.CreateImage(Parent, -2, -2);
+            imgFavorable = Parent.CreateImage(img, -2, -2);
             // Depth 121 draws the discount badge above the other parts.
             imgFavorable.LayerDepth = 121;
             AddChild(imgFavorable);
 
             img = FContent.LoadImage(baseFolder + "bar2.png");
-            imgNameBG = img.CreateImage(Parent, bagItemBorder.X + bagItemBorder.Image.Width + 15, bagItemBorder.Y + 5);
+            imgNameBG = Parent.CreateImage(img, bagItemBorder.X + bagItemBorder.Image.Width + 15, bagItemBorder.Y + 5);
             AddChild(imgNameBG);
 
-            lblName = CTextArea.CreateTextArea(Parent, imgNameBG.X + 10, imgNameBG.Y + 2, 110);
+            lblName = Parent.CreateTextArea(imgNameBG.X + 10, imgNameBG.Y + 2, 110);
             lblName.FontColor = GloFunc.Ins.YellowColor;
             // Placeholder name, replaced by SetData.
             lblName.Text = Lang.Trans("会说话的宝箱");
             AddChild(lblName);
 
             img = FContent.LoadImage(baseFolder + "打开.png");
-            imgCostIcon = img.CreateImage(Parent, imgNameBG.X, imgNameBG.Image.Height + imgNameBG.Y - 20);
+            imgCostIcon = Parent.CreateImage(img, imgNameBG.X, imgNameBG.Image.Height + imgNameBG.Y - 20);
             imgCostIcon.Scale = new Vector2(0.7f, 0.7f);
             AddChild(imgCostIcon);
 
-            lblCostNum = CTextArea.CreateTextArea(Parent, imgNameBG.X + 5, imgNameBG.Y + imgNameBG.Image.Height, 110);
+            lblCostNum = Parent.CreateTextArea(imgNameBG.X + 5, imgNameBG.Y + imgNameBG.Image.Height, 110);
             // Overrides the position passed to CreateTextArea so the number lines up with the cost
             // icon.
             lblCostNum.SetXY(imgCostIcon.X + imgCostIcon.Width - 35, imgCostIcon.Y + 25);
@@ -364,17 +364,17 @@ namespace AdvGame.View.Forms.TradeTroop.Components
             AddChild(lblCostNum);
 
             img = FContent.LoadImage(baseFolder + "line.png");
-            imgFavorableLine = img.CreateImage(Parent, imgCostIcon.X + 10, imgCostIcon.Y + 40);
+            imgFavorableLine = Parent.CreateImage(img, imgCostIcon.X + 10, imgCostIcon.Y + 40);
             imgFavorableLine.Scale = new Vector2(0.8f, 0.8f);
             imgFavorableLine.LayerDepth = 121;
             AddChild(imgFavorableLine);
 
             img = FContent.LoadImage(baseFolder + "打开.png");
-            imgFavorableCostIcon = img.CreateImage(Parent, imgCostIcon.X, imgCostIcon.Y + 35);
+            imgFavorableCostIcon = Parent.CreateImage(img, imgCostIcon.X, imgCostIcon.Y + 35);
             imgFavorableCostIcon.Scale = new Vector2(0.7f, 0.7f);
             AddChild(imgFavorableCostIcon);
 
-            lblFavorableCostNum = CTextArea.CreateTextArea(Parent, imgNameBG.X + 5, imgNameBG.Y + imgNameBG.Image.Height, 110);
+            lblFavorableCostNum = Parent.CreateTextArea(imgNameBG.X + 5, imgNameBG.Y + imgNameBG.Image.Height, 110);
             lblFavorableCostNum.SetXY(lblCostNum.X, imgFavorableCostIcon.Y + 60);
             lblFavorableCostNum.FontColor = GloFunc.Ins.BrownColor;
             AddChild(lblFavorableCostNum);
@@ -387,7 +387,7 @@ namespace AdvGame.View.Forms.TradeTroop.Components
             img = FContent.LoadImage(baseFolder + "已售.png");
             // Kept so ChangeTradeStatu can animate the same stamp texture.
             FImageBought = img;
-            imgBought = img.CreateImage(Parent,
+            imgBought = Parent.CreateImage(img,
                 imgNameBG.X + imgNameBG.Image.Width - img.Width,
                 imgNameBG.Y + imgNameBG.Image.Height + 5);
             AddChild(imgBought);
