@@ -121,10 +121,10 @@ namespace AdvGame.View.Forms
         /// <param name="color"></param>
         /// <param name="startupX"></param>
         /// <param name="startupY"></param>
-        /// <param name="floatValue"></param>
+        /// <param name="width"></param>
         /// <param name="isUp"></param>
         public static void Float(string text, int stopTime = 2000, Color? color = null,
-            float? startupX = null, float? startupY = null, float floatValue = 380, bool isUp = true)
+            float? startupX = null, float? startupY = null, float width = 380, bool isUp = true)
         {
             if (!string.IsNullOrEmpty(text))
             {

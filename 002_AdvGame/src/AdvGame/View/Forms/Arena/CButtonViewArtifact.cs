@@ -148,7 +148,7 @@ namespace AdvGame.View.Forms.Arena
                 },()=> {
                     addArtifactNum1.IsVisval = false;
                 });
-            }, null);
+            });
 
         }
 

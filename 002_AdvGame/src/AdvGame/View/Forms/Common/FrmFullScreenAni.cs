@@ -511,10 +511,10 @@ namespace AdvGame.View.Forms.Common
                 this.IsVisable = true;
                 components.Clear();
                 this.AddChild(aniWeaponUp);
-            }, null);
+            });
             frmWeapon.AniQueue.Append(aniWeaponUp, () =>
             {
-            }, null);
+            });
             frmWeapon.AniQueue.Append(aniWeaponUp, () =>
              {
                  this.AddChild(aniLight);

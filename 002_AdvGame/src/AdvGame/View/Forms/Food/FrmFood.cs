@@ -92,7 +92,7 @@ namespace AdvGame.View.Forms.Food
         /// </summary>
         public void ShowStrengthNotEnoughTips()
         {
-            FrmMessage.Float(Lang.Trans("体力不足"), 2000, floatValue: 380);
+            FrmMessage.Float(Lang.Trans("体力不足"), 2000, width: 380);
             Show();
             var food = ChooseFood();
             if (food != null)

@@ -180,7 +180,7 @@ namespace AdvGame.View.Forms.Friend
                 message += DogSE.Library.Util.Lang.TransFormat("{0} 位玩家的好友达到上限。", e.FullFriendPlayerCount);
             }
             // Shown for 3000 ms even when no part applies and the message is empty.
-            FrmMessage.Float(message, 3000, floatValue: 380);
+            FrmMessage.Float(message, 3000, width: 380);
         }
 
         /// <summary>
@@ -204,8 +204,8 @@ namespace AdvGame.View.Forms.Friend
             g.Draw(imgDisposeApplicationBar, X + 378f, Y + 93f);
             // Centres the title text in a 300 by 66 area whose top-left is at (378, 90).
             g.Draw(imgDisposeApplicationText, X + 378 + (300 - imgDisposeApplicationText.Width) / 2, Y + 90 + (66 - imgDisposeApplicationText.Height) / 2);
-            g.ScaleYDraw(imgPanelBG, X + 24f, Y + 144f, 350, 300, (int)AdvGame.Game.LOGIC_HEIGHT - 144 - 180, 0);
-            g.ScaleYDraw(imgPanelBrown, X + 50f, Y + 181f, 50, 70, (int)AdvGame.Game.LOGIC_HEIGHT - 178 - 302, 0);
+            g.ScaleYDraw(imgPanelBG, X + 24f, Y + 144f, 350, 300, (int)AdvGame.Game.LOGIC_HEIGHT - 144 - 180);
+            g.ScaleYDraw(imgPanelBrown, X + 50f, Y + 181f, 50, 70, (int)AdvGame.Game.LOGIC_HEIGHT - 178 - 302);
 
             btnReturn.Draw(g);
             btnAcceptAllButton.Draw(g);

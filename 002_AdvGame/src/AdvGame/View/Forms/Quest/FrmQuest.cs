@@ -448,8 +448,8 @@ namespace AdvGame.View.Forms.Quest
         protected override void OnDraw(AdvGame.FScene.Graphics.FGraphics g) {
             // Background and panel are stretched vertically to fill whatever logical height the
             // screen has.
-            g.ScaleYDraw(m_bg, 0, 158, 350, 300, (int)Game.LOGIC_HEIGHT - 104 - 158, 0);
-            g.ScaleYDraw(m_brownPanel, 23, 293, 50, 50, (int)Game.LOGIC_HEIGHT - 320 - 158 - 12, 0);
+            g.ScaleYDraw(m_bg, 0, 158, 350, 300, (int)Game.LOGIC_HEIGHT - 104 - 158);
+            g.ScaleYDraw(m_brownPanel, 23, 293, 50, 50, (int)Game.LOGIC_HEIGHT - 320 - 158 - 12);
             g.Draw(m_icon, 65, 50, 0);
             // Tab 2 holds one-time achievements, which have no refresh countdown.
             if (m_tab.SelectedIndex != 2) {

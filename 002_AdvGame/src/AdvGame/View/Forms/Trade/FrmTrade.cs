@@ -353,7 +353,7 @@ namespace AdvGame.View.Forms.Trade
         #region OnDraw
         protected override void OnDraw(FGraphics g)
         {
-            g.ScaleYDraw(m_background, X + 28, Y, 230, 200, m_backgroundHeight, 0);
+            g.ScaleYDraw(m_background, X + 28, Y, 230, 200, m_backgroundHeight);
 
             g.Draw(m_timerbg, X + 396, Y + 935);
             components.Draw(g);

@@ -196,7 +196,7 @@ namespace AdvGame.View.Forms.HeroView.Components
 
         private void InitComponent()
         {
-            var baseImage = ProgressBarExtend.CreateImage2(Parent, baseFolder + "heropanel.png", 0, 0);
+            var baseImage = ProgressBarExtend.CreateImage2(Parent, baseFolder + "heropanel.png");
             AddChild(baseImage);
             imgColor = new CImage(Parent);
             imgColor.SetXY(19, 14);
