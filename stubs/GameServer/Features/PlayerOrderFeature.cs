@@ -4,6 +4,8 @@ using System.Collections.Generic;
 using System.Linq;
 using Adventure.Client.Entity.Common;
 using Adventure.Client.Entity.Fight;
+using Adventure.Client.Entity.Hero;
+using Adventure.Client.Entity.Template;
 using Adventure.Client.Logic.Controller.PlayerOrder;
 using DogSE.Client.Core.Net;
 
@@ -11,7 +13,7 @@ namespace GameServer
 {
     /// <summary>
     /// Rankings of characters by the HP of their working team (power), highest first, 50 at most:
-    /// all players, the player with its friends, and the FengShen ladder (by its rank).
+    /// all players, the player with its friends, and the FengShen ladder (by the best rank reached).
     /// </summary>
     class PlayerOrderFeature : IFeature
     {
@@ -42,12 +44,12 @@ namespace GameServer
 
         static bool IsFriend(Account a, Account other)
         {
-            return false;
+            return a.Friends.ContainsKey(other.PlayerId);
         }
 
         static List<Account> FsLadder(IEnumerable<Account> accounts)
         {
-            return ByPower(accounts);
+            return accounts.Where(o => o.HasCharacter && o.FSHeightRank > 0).OrderBy(o => o.FSHeightRank).ThenBy(o => o.PlayerId).Take(Top).ToList();
         }
 
         static void Send(Session s, PacketTypes id, Account me, List<Account> list)
@@ -73,8 +75,10 @@ namespace GameServer
             w.Write(team.ShanBi);
             w.Write(team.FangYu);
             w.Write(team.WangZhe);
-            w.Write(0);
-            w.WriteUTF8Null("");
+            var weapon = a.Artifacts.FirstOrDefault(o => o.Status == ArtifactStatusType.Use);
+            var weaponTemplate = weapon == null ? null : Templates.GetArtifactsTemplate(weapon.ArtifactId);
+            w.Write(weaponTemplate == null ? 0 : weaponTemplate.Id);
+            w.WriteUTF8Null(weaponTemplate == null ? "" : weaponTemplate.Name);
             w.Write(player == null ? 0 : player.IconId);
             w.WriteUTF8Null(working.Count + "/" + a.MaxWorker);
             w.Write(working.Count);
@@ -84,9 +88,10 @@ namespace GameServer
                 w.Write(h.IconId);
                 w.Write(h.Index);
             }
-            w.Write(IsFriend(me, a));
+            FriendLink link;
+            w.Write(me.Friends.TryGetValue(a.PlayerId, out link));
             w.Write((byte)a.PlatformType);
-            w.Write(0);
+            w.Write(link == null ? 0 : link.Intimacy);
         }
     }
 }

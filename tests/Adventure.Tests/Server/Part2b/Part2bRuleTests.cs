@@ -321,6 +321,32 @@ namespace Adventure.Tests.Server.Part2b
         }
 
         [Fact]
+        public void FriendAndLadderRankingsListOnlyTheirPlayers()
+        {
+            string me, friend, stranger;
+            var gc = f.NewPlayer(out me);
+            f.NewPlayer(out friend);
+            f.NewPlayer(out stranger);
+            int friendId = 0;
+            f.Change(friend, a => { friendId = a.PlayerId; a.FSHeightRank = 1; });
+            f.Change(me, a => { a.Friends[friendId] = new FriendLink { Intimacy = 3 }; a.FSHeightRank = 2; });
+            bool friends = false, ladder = false;
+            gc.PlayerOrder.FriendOrdersEvent += (s, e) => friends = true;
+            gc.PlayerOrder.FSOrdersEvent += (s, e) => ladder = true;
+
+            gc.PlayerOrder.GetFriendOrder();
+            gc.PlayerOrder.GetFSOrder();
+            ServerFixture.Pump(() => friends && ladder);
+
+            Assert.Equal(new[] { friend, me }.OrderBy(o => o), gc.Model.Player.PlayerOrdersData2.Select(o => o.AlasName).OrderBy(o => o));
+            Assert.Equal(3, gc.Model.Player.PlayerOrdersData2.Single(o => o.AlasName == friend).Intimacy);
+            Assert.True(gc.Model.Player.PlayerOrdersData2.Single(o => o.AlasName == friend).IsFriend);
+            var names = gc.Model.Player.PlayerOrdersFS.Select(o => o.AlasName).ToList();
+            Assert.True(names.IndexOf(friend) >= 0 && names.IndexOf(friend) < names.IndexOf(me));
+            Assert.DoesNotContain(stranger, names);
+        }
+
+        [Fact]
         public void InviteRewardsNeedInvitesAndAreClaimedInTurn()
         {
             string name;
