@@ -19,7 +19,8 @@ namespace GameServer
     /// <summary>
     /// GM commands (RunGMCommand, 1802), one per line: "res ID NUM" adds a resource, "item ID NUM"
     /// an item, "hero ID" a hero, "notice TEXT" sends every player a notice (1803), "status TITLE
-    /// TEXT" a server status (1805), "announce TEXT" a scrolling announcement.
+    /// TEXT" a server status (1805), "announce TEXT" a scrolling announcement (1900), "rich TEXT" a
+    /// rich one (1901).
     /// </summary>
     class GameSystemFeature : IFeature
     {
@@ -87,6 +88,9 @@ namespace GameServer
                     break;
                 case "announce":
                     Announce.Broadcast(server, rest);
+                    break;
+                case "rich":
+                    Announce.BroadcastRich(server, rest);
                     break;
                 default:
                     s.Send(1803, w => w.WriteUTF8Null("unknown GM command: " + line));

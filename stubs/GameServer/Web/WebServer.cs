@@ -29,7 +29,10 @@ namespace GameServer
         public Dictionary<string, Func<HttpListenerRequest, string>> Pages { get; } =
             new Dictionary<string, Func<HttpListenerRequest, string>>(StringComparer.OrdinalIgnoreCase);
 
-        /// <summary>Notice text of GameNotice.aspx and resources/data/noticecontent.txt.</summary>
+        /// <summary>
+        /// Notice text of GameNotice.aspx and of resources/data/noticecontent.txt when the content
+        /// folder has none; read from that file when it has.
+        /// </summary>
         public string Notice { get; set; } = "Welcome.";
 
         /// <summary>Lines posted to ClientLog.aspx.</summary>
@@ -42,11 +45,14 @@ namespace GameServer
             this.game = game;
             this.contentFolder = contentFolder;
             Port = port != 0 ? port : FreePort();
+            var notice = contentFolder == null ? null : Path.Combine(contentFolder, "resources", "data", "noticecontent.txt");
+            if (notice != null && File.Exists(notice))
+                Notice = File.ReadAllText(notice);
             listener.Prefixes.Add("http://127.0.0.1:" + Port + "/");
             Pages["Dalvatra.aspx"] = Dalvatra;
             Pages["GameNotice.aspx"] = r => StatusXml(null, null, Notice);
             Pages["ClientLog.aspx"] = ClientLogPage;
-            Pages["noticever.txt"] = r => Notice.GetHashCode().ToString("x8");
+            Pages["noticever.txt"] = r => Notice.Aggregate(17, (h, c) => h * 31 + c).ToString("x8");
             Pages["noticecontent.txt"] = r => Notice;
         }
 
