@@ -212,6 +212,7 @@ namespace AdvGame
 		internal Bag.FrmBag2 FrmBag2 { get; private set; }
 		
 		internal Bag.FrmBag2BatchUse FrmBag2BatchUse { get; private set; }
+		internal Bag.FrmBagLevelUp FrmBagLevelUp { get; private set; }
 
         internal FrmBox FrmBox { get; private set; }
 
@@ -587,6 +588,7 @@ namespace AdvGame
 
             FrmBag2 = new Bag.FrmBag2(this);
             FrmBag2BatchUse = new Bag.FrmBag2BatchUse(this);
+            FrmBagLevelUp = new Bag.FrmBagLevelUp(this);
 
             FrmBox = new Box.FrmBox(this);
 			
@@ -746,6 +748,7 @@ namespace AdvGame
 			
 			m_formList.Add(FrmBag2);
 			m_formList.Add(FrmBag2BatchUse);
+			m_formList.Add(FrmBagLevelUp);
 			
 			m_formList.Add(FrmBox);
 

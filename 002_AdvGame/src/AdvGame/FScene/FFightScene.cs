@@ -126,6 +126,14 @@ namespace AdvGame.FScene
         }
 
         /// <summary>
+        /// True once the fight has played to its end (the winner's and the loser's animation).
+        /// </summary>
+        public bool IsDone
+        {
+            get { return m_animation != null && m_animation.IsDone; }
+        }
+
+        /// <summary>
         /// The form has loaded its images: the fight starts.
         /// </summary>
         public void OnFloatDone()

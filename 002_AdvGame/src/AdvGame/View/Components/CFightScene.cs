@@ -70,6 +70,11 @@ namespace AdvGame.View.Components
 			return list;
 		}
 
+		public bool IsDone
+		{
+			get { return this.m_scene.IsDone; }
+		}
+
 		public void OnFloatDone()
 		{
 			this.m_scene.OnFloatDone();

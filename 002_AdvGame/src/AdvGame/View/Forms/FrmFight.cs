@@ -62,6 +62,8 @@ namespace AdvGame.View.Forms
             }
             m_needResources = needRes.ToArray();
             m_scene.SetData(result);
+            m_isWin = result.IsLeftWin;
+            m_leaveShown = false;
         }
         /// <summary>
         /// Once loading completes, the scene starts playing.
@@ -80,8 +82,17 @@ namespace AdvGame.View.Forms
             }
         }
 
+        bool m_isWin;
+        bool m_leaveShown;
         protected override void OnUpdate(int milliseconds){
             m_scene.Update(milliseconds);
+            // At the end of the fight the leave panel comes up over it, once per fight.
+            if (m_scene.IsDone && !m_leaveShown)
+            {
+                m_leaveShown = true;
+                Game.FrmFightLeave.IsWin = m_isWin;
+                Game.FrmFightLeave.ShowDialog();
+            }
         }
         protected override void OnDraw(FGraphics g){
             m_scene.Draw(g);

@@ -93,6 +93,15 @@ namespace AdvGame.View.Forms.Bag
 
             this.X = (Game.LOGIC_WIDTH - m_imgBackground.Width) / 2;
             this.Y = (Game.LOGIC_HEIGHT - m_imgBackground.Height) / 2;
+
+            // The unlock request is answered here once the form has closed: a refusal is floated.
+            GameCenter.Controller.Bag.UnlockBagResultEvent += (s, e) =>
+            {
+                if (e.Result != OpenBagGridResult.Success)
+                {
+                    FrmMessage.Float(Adventure.Client.Utils.UIUtils.GetEnumDescription(e.Result), 2000, width: 380);
+                }
+            };
         }
 
         protected override void OnShowed()
