@@ -175,5 +175,36 @@ namespace Adventure.Tests.Server
             Assert.Equal(TradeTempleHeroResult.LessRes, trade.Result);
             Assert.Equal(UseItemResult.NotFindItem, used);
         }
+
+        [Fact]
+        public void PlayerRequestsPayTheirPriceOrFail()
+        {
+            string name;
+            var gc = f.NewPlayer(out name);
+            var results = new System.Collections.Generic.List<object>();
+            gc.Player.BuyFoodResultEvent += (s, e) => results.Add(e.Result);
+            gc.Player.EatFoodResultEvent += (s, e) => results.Add(e.Result);
+            gc.Bag.UnlockBagResultEvent += (s, e) => results.Add(e.Result);
+            gc.Player.PlayerRenameEvent += (s, e) => results.Add(e.Result);
+            gc.Player.IncreaseGoldCheatsEvent += (s, e) => results.Add(e.Result == IncreaseGoldCheatsResult.Success_GoldGrit ? IncreaseGoldCheatsResult.Success : e.Result);
+            f.Change(name, a => a.Strength = 0);
+
+            gc.Player.BuyFood(200, 2);
+            gc.Player.BuyFood(999, 1);
+            gc.Player.EatFood(200);
+            gc.Bag.UnlockBag();
+            gc.Player.PlayerRename("a b");
+            gc.Player.PlayerRename(ServerFixture.UniqueName("r"));
+            gc.Player.GetGoldByIngot();
+            gc.Player.GetGoldByIngot();
+            ServerFixture.Pump(() => results.Count == 8);
+
+            Assert.Equal(new object[] { BuyFoodResult.Success, BuyFoodResult.NotFindFood, EatFoodResult.Success, Adventure.Client.Entity.Character.OpenBagGridResult.Success,
+                Adventure.Client.Entity.Character.RenameResultType.NameIllegal, Adventure.Client.Entity.Character.RenameResultType.LessIgnot,
+                IncreaseGoldCheatsResult.Success, IncreaseGoldCheatsResult.BuyNumIsUpperLimite }, results);
+            Assert.Equal(100 - 12 - 20, gc.Model.Res.Ingot);
+            Assert.Equal(3600, gc.Model.Res.Strength);
+            Assert.Equal(20, gc.Model.Bag.MaxCount);
+        }
     }
 }
