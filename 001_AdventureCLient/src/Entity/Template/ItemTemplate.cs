@@ -21,5 +21,12 @@ namespace Adventure.Client.Entity.Template
         public ItemTypeEx ExType { get; set; }
 
         public ItemType2 ItemType2 { get; set; }
+
+        /// <summary>
+        /// Coins (Param1) and exp (Param2) one unit of a debris item is worth in the bag.
+        /// </summary>
+        public int Param1 { get; set; }
+
+        public int Param2 { get; set; }
     }
 }
