@@ -309,18 +309,20 @@ namespace GameServer
             Adventures.SyncCurrent(a);
         }
 
-        /// <summary>Speed adventure: pays today's ingot price and runs two hours of the current level at once.</summary>
+        /// <summary>
+        /// Speed adventure: up to the VIP row's daily count, pays today's ingot price and runs two
+        /// hours of the current level at once.
+        /// </summary>
         static void Speed(Session s, Account a, PacketReader r)
         {
             a.RollDay();
             var costs = GlobalTemplate.Adventure.SpeedAdventureCost;
-            int limit = a.Vip.DayofSpeedAdventure > 0 ? a.Vip.DayofSpeedAdventure : costs.Length;
             int cost = costs.Length == 0 ? 0 : costs[Math.Min(a.SpeedAdventureCount, costs.Length - 1)];
             var t = Templates.GetGameLevelTemplate(a.CurrentLevelId);
             var result = SpeedAdventureResult.Success;
             if (t == null)
                 result = SpeedAdventureResult.Fail;
-            else if (a.SpeedAdventureCount >= limit)
+            else if (a.SpeedAdventureCount >= a.Vip.DayofSpeedAdventure || a.SpeedAdventureCount >= costs.Length)
                 result = SpeedAdventureResult.CountNotEnougch;
             else if (a.Ingot < cost)
                 result = SpeedAdventureResult.NoIngot;

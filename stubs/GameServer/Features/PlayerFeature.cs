@@ -160,8 +160,9 @@ namespace GameServer
         }
 
         /// <summary>
-        /// Gold cheat: today's n-th use costs the n-th ingot price; it pays (base + level step x
-        /// level number) x 1000 money, raised by the use-count ratio, doubled on a one-in-five crit.
+        /// Gold cheat, as the game's form shows it: today's n-th use (up to the VIP row's count) costs
+        /// the n-th ingot price and pays (base + level step x (highest level id - 1)) x (1 + use
+        /// ratio x n) money, doubled on a one-in-five crit.
         /// </summary>
         void GoldByIngot(Session s, Account a, PacketReader r)
         {
@@ -177,8 +178,8 @@ namespace GameServer
                 result = IncreaseGoldCheatsResult.NoIngot;
             else
             {
-                int levelNo = Templates.GameLevels.FindIndex(o => o.Id == a.CurrentLevelId) + 1;
-                gold = (int)((g.BaseGold + g.GameLevelUpgrade * levelNo) * 1000 * (1 + g.UsesNumUpgrade * a.GoldCheatsToday));
+                int maxLevel = a.Levels.Count == 0 ? 1 : a.Levels.Max(o => o.GameLevelId);
+                gold = (int)((g.BaseGold + g.GameLevelUpgrade * (maxLevel - 1)) * (1 + g.UsesNumUpgrade * a.GoldCheatsToday));
                 if (server.Random.Next(5) == 0)
                 {
                     crit = 2;

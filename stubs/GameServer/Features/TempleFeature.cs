@@ -72,7 +72,7 @@ namespace GameServer
             });
         }
 
-        /// <summary>Daily trades: the VIP row's count, at least one.</summary>
+        /// <summary>Daily trades: the VIP row's count, as the game's temple form counts them.</summary>
         void Trade(Session s, Account a, PacketReader r)
         {
             int templateId = r.ReadInt32();
@@ -83,7 +83,7 @@ namespace GameServer
                 result = TradeTempleHeroResult.NoFindHero;
             else if (h.IsTrade)
                 result = TradeTempleHeroResult.IsTrade;
-            else if (a.TempleTrades >= Math.Max(1, a.Vip.DayofTradeTempleHero))
+            else if (a.TempleTrades >= a.Vip.DayofTradeTempleHero)
                 result = TradeTempleHeroResult.NotTradeNum;
             else if (!a.TakeRes(ResourceType.Fragment, h.Cost))
                 result = TradeTempleHeroResult.LessRes;

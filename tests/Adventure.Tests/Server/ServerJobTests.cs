@@ -179,7 +179,7 @@ namespace Adventure.Tests.Server
             gc.Temple.SyncTempleHero += (s, e) => list = e;
             gc.Temple.RefreshTempleRet += (s, e) => refresh = e;
             gc.Temple.TradeTempleHeroResul += (s, e) => trade = e;
-            f.Change(name, a => a.Fragment = 1000);
+            f.Change(name, a => { a.Fragment = 1000; a.VipLevel = 1; });
 
             gc.Temple.SyncTempleHeros();
             ServerFixture.Pump(() => list != null);

@@ -172,7 +172,7 @@ namespace Adventure.Tests.Server
             ServerFixture.Pump(() => refresh != null && trade != null && used != null);
 
             Assert.Equal(RefreshTempleResult.LessIngot, refresh.Result);
-            Assert.Equal(TradeTempleHeroResult.LessRes, trade.Result);
+            Assert.Equal(TradeTempleHeroResult.NotTradeNum, trade.Result);
             Assert.Equal(UseItemResult.NotFindItem, used);
         }
 
@@ -205,6 +205,27 @@ namespace Adventure.Tests.Server
             Assert.Equal(100 - 12 - 20, gc.Model.Res.Ingot);
             Assert.Equal(3600, gc.Model.Res.Strength);
             Assert.Equal(20, gc.Model.Bag.MaxCount);
+        }
+
+        [Fact]
+        public void SpeedAdventureFollowsTheVipDailyCount()
+        {
+            string name;
+            var gc = f.NewPlayer(out name);
+            var results = new System.Collections.Generic.List<SpeedAdventureResult>();
+            SpeedAdventureReward reward = null;
+            gc.Adventure.SpeedAdventureResult += (s, e) => results.Add(e.Result);
+            gc.Adventure.SpeedAdventureReward += (s, e) => reward = e.Reward;
+
+            gc.Adventure.SpeedAdventure();
+            ServerFixture.Pump(() => results.Count == 1);
+            f.Change(name, a => a.VipLevel = 1);
+            gc.Adventure.SpeedAdventure();
+            ServerFixture.Pump(() => reward != null);
+
+            Assert.Equal(new[] { SpeedAdventureResult.CountNotEnougch, SpeedAdventureResult.Success }, results);
+            Assert.Equal(1, gc.Model.PlayerGameLevel.SpeedAdventureCont);
+            Assert.Equal(10 * 7200, reward.Money);
         }
     }
 }

@@ -1,6 +1,5 @@
 using System.Linq;
 using Adventure.Client.Entity.BarrageChat;
-using Adventure.Client.Entity.Character;
 using Adventure.Client.Entity.Common;
 using Adventure.Client.Entity.Fight;
 using Adventure.Client.Entity.GameActive;
