@@ -106,7 +106,7 @@ namespace GameServer
             }
             catch (Exception e)
             {
-                Logs.Error("session closed: {0}", e.Message);
+                Logs.Info("session closed: {0}", e.Message);
             }
             finally
             {
