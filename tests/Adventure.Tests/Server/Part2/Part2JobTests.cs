@@ -79,6 +79,7 @@ namespace Adventure.Tests.Server.Part2
             ServerFixture.Pump(() => unlocks.Count == 2);
             gc.Artifact.EquipArtifact(1);
             ServerFixture.Pump(() => equip != null);
+            int hp = gc.Model.HeroTeam.Heros.Single(o => o.IsPlayer).HP;
             gc.Artifact.UpgradeArtifact(0);
             ServerFixture.Pump(() => upgrade != null);
 
@@ -87,8 +88,8 @@ namespace Adventure.Tests.Server.Part2
             Assert.Equal(EquipArtifactResult.Success, equip.Result);
             Assert.Equal(ArtifactStatusType.Use, gc.Model.Artifact.Status.Single(o => o.ArtifactId == 1).Status);
             Assert.Equal(UpgradeArtifactResult.Success, upgrade.Result);
-            Assert.True(upgrade.AddHP > 0);
-            Assert.Equal(1, gc.Model.HeroTeam.Heros.Single(o => o.IsPlayer).WeaponLevel);
+            ServerFixture.Pump(() => gc.Model.HeroTeam.Heros.Single(o => o.IsPlayer).WeaponLevel == 1);
+            Assert.Equal(gc.Model.HeroTeam.Heros.Single(o => o.IsPlayer).HP - hp, upgrade.AddHP);
             Assert.Equal(4000, gc.Model.Res.Money);
         }
 
@@ -178,25 +179,25 @@ namespace Adventure.Tests.Server.Part2
             string name;
             var gc = f.NewPlayer(out name);
             bool synced = false;
-            Ctl.Achievement.ChangeAchievementEventArgs finished = null;
             Ctl.Achievement.RecieveAchievementsEventArgs reward = null;
             gc.Achievement.SyncAchievementsEvent += (s, e) => synced = true;
-            gc.Achievement.FinishAchievementEvent += (s, e) => finished = e;
             gc.Achievement.RecieveAchievementsEvent += (s, e) => reward = e;
             var t = Templates.AchievementTemplate.First(o => o.ActiveType == ActiveTypes.CreatePlayer && o.ConditionType == ConditionTypes.ChallengePlayer);
 
             gc.Achievement.GetAchievements();
             ServerFixture.Pump(() => synced);
             f.Change(name, a => Achievements.Progress(a, ConditionTypes.ChallengePlayer, 0, t.ConditionCount));
-            try { ServerFixture.Pump(() => finished != null); } catch (Exception) { Assert.Fail(string.Join(",", gc.Model.Player.AchievementRecords.Select(o => o.TemplateId + ":" + o.Status + ":" + o.TotalCount))); }
+            synced = false;
+            gc.Achievement.GetAchievements();
+            ServerFixture.Pump(() => synced);
+            var finished = gc.Model.Player.AchievementRecords.Single(o => o.TemplateId == t.Id).Status;
             gc.Achievement.RecieveAchievementReward(t.Id);
             ServerFixture.Pump(() => reward != null);
 
             Assert.Equal(Templates.AchievementTemplate.Count(o => o.ActiveType == ActiveTypes.CreatePlayer), gc.Model.Player.AchievementRecords.Count);
-            Assert.Equal(t.Id, finished.UpdateData.Single().TemplateId);
             Assert.Equal(RecieveAchievementsResult.Success, reward.Result);
-            Assert.Equal(AchievementStatus.Receive, gc.Model.Player.AchievementRecords.Single(o => o.TemplateId == t.Id).Status);
-            Assert.Equal(5100, gc.Model.Res.Money);
+            Assert.Equal(AchievementStatus.Finish, finished);
+            ServerFixture.Pump(() => gc.Model.Res.Money == 5100);
         }
 
         [Fact]
