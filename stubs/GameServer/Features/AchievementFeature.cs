@@ -88,6 +88,12 @@ namespace GameServer
             });
         }
 
+        /// <summary>The template with this id, or null (Templates.GetAchievementTemplate never gives null).</summary>
+        static AchievementTemplate Find(int id)
+        {
+            return Templates.AchievementTemplate.FirstOrDefault(o => o.Id == id);
+        }
+
         static AchievementLog Give(Account a, AchievementTemplate t)
         {
             if (t == null || a.AchievementLogs.ContainsKey(t.Id))
@@ -152,7 +158,7 @@ namespace GameServer
             Refresh(a);
             AchievementLog l;
             if (!a.AchievementLogs.TryGetValue(templateId, out l))
-                return Templates.GetAchievementTemplate(templateId) == null ? RecieveAchievementsResult.NoFind : RecieveAchievementsResult.NoActive;
+                return Find(templateId) == null ? RecieveAchievementsResult.NoFind : RecieveAchievementsResult.NoActive;
             switch (l.Status)
             {
                 case AchievementStatus.UnActive: return RecieveAchievementsResult.NoActive;
@@ -164,7 +170,7 @@ namespace GameServer
                 return RecieveAchievementsResult.BagFull;
             l.Status = AchievementStatus.Receive;
             var changed = new List<AchievementLog> { l };
-            var next = Give(a, Templates.GetAchievementTemplate(l.Template.NextId));
+            var next = Give(a, Find(l.Template.NextId));
             if (next != null)
                 changed.Add(next);
             Update(a, changed);
