@@ -378,7 +378,7 @@ namespace GameServer
                 w.Write(artT == null ? 0 : artT.Id);
                 w.WriteUTF8Null(artT == null ? "" : artT.Name);
                 w.Write(o == null ? 0 : Part2.IconOf(o));
-                w.WriteUTF8Null(string.Join(";", working.Select(x => x.Name)));
+                w.WriteUTF8Null(o == null ? "" : working.Count + "/" + o.MaxWorker);
                 w.Write(working.Count);
                 foreach (var h in working)
                 {

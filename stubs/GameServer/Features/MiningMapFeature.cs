@@ -182,7 +182,6 @@ namespace GameServer
             {
                 a.Mining = m = new MiningState { PickLevel = GlobalTemplate.MiningMap.InitMiningPickLevel, PickRecovered = DateTime.Now };
                 NewMine(a, m);
-                m.LastReset = default(DateTime);
                 m.PickNum = MaxPick(a, m);
             }
             var step = TimeSpan.FromMinutes(Math.Max(1, GlobalTemplate.MiningMap.MiningPickRecoverSpeed));
