@@ -104,7 +104,8 @@ namespace AdvGame.View.Forms.Food
         /// <summary>
         /// The food offered when stamina is short: the first held food that may be eaten now (not
         /// a once-a-day food already eaten today, stamina within its limit), else the first one
-        /// on sale, else null.
+        /// on sale, else null. Before the eaten list has come from the server nothing counts as
+        /// eaten.
         /// </summary>
         internal static FoodTemplate ChooseFood()
         {
@@ -112,7 +113,7 @@ namespace AdvGame.View.Forms.Food
             int strength = GameCenter.Controller.Model.Res.Strength;
             var food = Templates.Food.FirstOrDefault(o => GameCenter.Controller.Bag.GetResouce(o.Id) > 0
                 && (o.MinEatLimit == 0 || strength <= o.MinEatLimit)
-                && !(o.IsOnceEveryday && eated.Any(k => k.FoodId == o.Id && k.LastEatTime.Date == OneServer.NowTime.Date)));
+                && !(o.IsOnceEveryday && eated != null && eated.Any(k => k.FoodId == o.Id && k.LastEatTime.Date == OneServer.NowTime.Date)));
             return food ?? Templates.Food.FirstOrDefault(o => o.ShopPrice > 0);
         }
 
