@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Adventure.Client.Entity.BarrageChat;
 using Adventure.Client.Entity.Template.Global;
-using DogSE.Client.Core.Net;
 
 namespace GameServer
 {

@@ -2,7 +2,6 @@
 // server's accounts.
 using System.Collections.Generic;
 using System.Linq;
-using Adventure.Client.Entity.Common;
 using Adventure.Client.Entity.Fight;
 using Adventure.Client.Entity.Hero;
 using Adventure.Client.Entity.Template;

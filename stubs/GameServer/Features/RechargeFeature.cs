@@ -10,7 +10,6 @@ using Adventure.Client.Entity.Character;
 using Adventure.Client.Entity.Recharge;
 using Adventure.Client.Entity.Template;
 using Adventure.Client.Logic.Controller.Recharge;
-using DogSE.Client.Core.Net;
 
 namespace GameServer
 {

@@ -1,13 +1,11 @@
 using System.Linq;
 using Adventure.Client.Entity.BarrageChat;
-using Adventure.Client.Entity.Common;
+using Adventure.Client.Entity.Character;
 using Adventure.Client.Entity.Fight;
 using Adventure.Client.Entity.GameActive;
 using Adventure.Client.Entity.GameStores;
-using Adventure.Client.Entity.Rift;
 using Adventure.Client.Entity.Template;
 using Adventure.Client.Entity.TradeTroop;
-using Adventure.Client.Logic.Controller;
 using Adventure.Client.Logic.Controller.Recharge;
 using Xunit;
 
