@@ -30,7 +30,7 @@ namespace AdvGame.View.Forms.Food
 
         public override string[] UsingImageRoot
         {
-            get { return new string[] { FContent.PATH_UI + "吃食物1280", "resources/images/animation" }; }
+            get { return new string[] { FContent.PATH_UI + "吃食物1280", FContent.PATH_DEFAULT_UI }; }
         }
 
         public override Adventure.Client.Entity.Common.WimdowsType WimdowsType
