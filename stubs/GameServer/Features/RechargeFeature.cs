@@ -59,7 +59,7 @@ namespace GameServer
 
         /// <summary>
         /// Pays an issued order: ingots, VIP level, first-recharge status and the actives tied to the
-        /// template, each sent to the client; then the recharge result (2206).
+        /// template, each sent to the client; then the recharge result (3306).
         /// </summary>
         public static RechargeResultTypes Complete(Account a, string orderId)
         {
