@@ -36,7 +36,7 @@ namespace AdvGame.View.Forms.Bag.Components
 
         private void btnUse_Click(object sender, EventArgs e)
         {
-            // A consumable (mystery box, gift pack) with more than one unit opens the batch-use dialog
+            // A consumable (box, gift pack) with more than one unit opens the batch-use dialog
             // instead of using it here. Special IDs skip this and are always used one at a time.
             if (m_item.Template.ItemType2 == ItemType2.Consumption && m_item.Num > 1 && !GloFunc.Ins.IsSpecialBagItemID(m_item.TemplateId))
             {
