@@ -61,7 +61,7 @@ namespace Adventure.Tests.Start
                         "no character creation: " + host.Forms + " " + host.LastError);
 
                     host.Tap(278, 638);
-                    Assert.True(host.Type("Starter"));
+                    Assert.True(host.Type("Starter"), "the name box takes no input");
                     host.Tap(270, 1080);
                     Assert.True(host.RunUntil(() => host.Game.IsOnlyShowMainView(), 3000),
                         "no main screen: " + host.Forms + " " + host.LastError);
