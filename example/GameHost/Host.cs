@@ -55,8 +55,8 @@ namespace GameHost
             m_camera = new GameObject("Main Camera");
             m_camera.AddComponent<Camera>();
             Game = m_camera.AddComponent<Game>();
-            Game.SetPlatformProxy("dalvatra");
             Send("Awake");
+            Game.SetPlatformProxy("dalvatra");
             m_start = Game.Start();
         }
 
