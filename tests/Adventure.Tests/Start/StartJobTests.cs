@@ -53,15 +53,15 @@ namespace Adventure.Tests.Start
                     Assert.True(host.RunUntil(() => { host.Tap(150, 800); return TouchScreenKeyboard.visible; }, 3000),
                         "the account box takes no input: " + host.LastError);
                     Assert.True(host.Type("starter"));
-                    host.Tap(282, 976);
-                    Assert.True(host.RunUntil(() => server.Game.Accounts.Find("starter") != null, 150), "no web login");
-                    host.Run(50);
-                    host.Tap(282, 976);
+                    // login, then (once the web service answered) enter the game, which shows the loading form
+                    Assert.True(host.RunUntil(() => { host.Tap(282, 976); return host.Forms.Contains("FrmLoading"); }, 1000),
+                        "no entering the game: " + host.LastError);
                     Assert.True(host.RunUntil(() => host.Forms == "FrmCreateCharacher", 600),
                         "no character creation: " + host.Forms + " " + host.LastError);
 
-                    host.Tap(278, 638);
-                    Assert.True(host.Type("Starter"), "the name box takes no input");
+                    Assert.True(host.RunUntil(() => { host.Tap(278, 638); return TouchScreenKeyboard.visible; }, 100),
+                        "the name box takes no input");
+                    Assert.True(host.Type("Starter"));
                     host.Tap(270, 1080);
                     Assert.True(host.RunUntil(() => host.Game.IsOnlyShowMainView(), 3000),
                         "no main screen: " + host.Forms + " " + host.LastError);
