@@ -194,6 +194,8 @@ namespace Adventure.Tests.Server.Part2
             Assert.Equal(UnlockTradeTaskResult.Success, unlock());
             Assert.Equal(UnlockTradeTaskResult.HasUnlock, unlock());
             Assert.Equal(ReCreateOrdersResult.Cooling, recreate(false));
+            Assert.Equal(ReCreateOrdersResult.NotEnough, recreate(true));
+            f.Change(name, o => o.SetRes(ResourceType.Ingot, 10));
             Assert.Equal(ReCreateOrdersResult.Success, recreate(true));
             Assert.Equal(HandOverTradeTaskResult.NotEnough, hand(1));
             Assert.Equal(HandOverTradeTaskResult.NotEnough, hand(4));
