@@ -1,20 +1,36 @@
 using System;
 using System.IO;
 using System.Reflection;
-using AdvGame;
+using System.Runtime.Loader;
 using GameServer;
-using UnityEngine;
 using Xunit;
-using Host = GameHost.Host;
 
 namespace Adventure.Tests.Start
 {
     /// <summary>
-    /// The game's statics (Game, GameCenter, the network task queue) are shared: these tests run alone.
+    /// The host sets process-wide things (the ADVENTURE_SERVER setting): these tests run alone.
     /// </summary>
     [CollectionDefinition("Start", DisableParallelization = true)]
     public class StartCollection
     {
+    }
+
+    /// <summary>
+    /// Loads the host and the game's assemblies afresh, so their statics start as in a new process, whatever
+    /// other tests of this process left in them (and this test leaves nothing in theirs).
+    /// </summary>
+    class FreshGame : AssemblyLoadContext
+    {
+        protected override Assembly Load(AssemblyName name)
+        {
+            var path = Path.Combine(AppContext.BaseDirectory, name.Name + ".dll");
+            return name.Name != "GameServer" && File.Exists(path) ? LoadFromAssemblyPath(path) : null;
+        }
+
+        public Type Type(string assembly, string type)
+        {
+            return LoadFromAssemblyName(new AssemblyName(assembly)).GetType(type, true);
+        }
     }
 
     [Collection("Start")]
@@ -46,32 +62,37 @@ namespace Adventure.Tests.Start
             using (var server = new ServerHost(new ServerOptions { ContentFolder = assets }))
             {
                 server.Start();
-                var host = new Host(assets, Path.Combine(work, "persistent"), "127.0.0.1:" + server.Web.Port) { FrameMilliseconds = 5 };
+                var game = new FreshGame();
+                dynamic host = Activator.CreateInstance(game.Type("GameHost", "GameHost.Host"),
+                    assets, Path.Combine(work, "persistent"), "127.0.0.1:" + server.Web.Port);
+                host.FrameMilliseconds = 5;
+                var keyboard = game.Type("UnityEngine", "UnityEngine.TouchScreenKeyboard").GetProperty("visible");
+                Func<bool> typing = () => (bool)keyboard.GetValue(null);
                 try
                 {
-                    Assert.True(host.RunUntil(() => host.Forms == "FrmLogin", 300), "no login screen");
-                    Assert.True(host.RunUntil(() => { host.Tap(150, 800); return TouchScreenKeyboard.visible; }, 3000),
+                    Assert.True(host.RunUntil((Func<bool>)(() => host.Forms == "FrmLogin"), 300), "no login screen");
+                    Assert.True(host.RunUntil((Func<bool>)(() => { host.Tap(150, 800); return typing(); }), 3000),
                         "the account box takes no input: " + host.LastError);
                     Assert.True(host.Type("starter"));
                     // login, then (once the web service answered) enter the game, which shows the loading form
-                    Assert.True(host.RunUntil(() => { host.Tap(282, 976); return host.Forms.Contains("FrmLoading"); }, 1000),
+                    Assert.True(host.RunUntil((Func<bool>)(() => { host.Tap(282, 976); return host.Forms.Contains("FrmLoading"); }), 1000),
                         "no entering the game: " + host.LastError);
-                    Assert.True(host.RunUntil(() => host.Forms == "FrmCreateCharacher", 600),
+                    Assert.True(host.RunUntil((Func<bool>)(() => host.Forms == "FrmCreateCharacher"), 600),
                         "no character creation: " + host.Forms + " " + host.LastError);
 
-                    Assert.True(host.RunUntil(() => { host.Tap(278, 638); return TouchScreenKeyboard.visible; }, 100),
+                    Assert.True(host.RunUntil((Func<bool>)(() => { host.Tap(278, 638); return typing(); }), 100),
                         "the name box takes no input");
                     Assert.True(host.Type("Starter"));
                     host.Tap(270, 1080);
-                    Assert.True(host.RunUntil(() => host.Game.IsOnlyShowMainView(), 3000),
+                    Assert.True(host.RunUntil((Func<bool>)(() => host.Game.IsOnlyShowMainView()), 3000),
                         "no main screen: " + host.Forms + " " + host.LastError);
 
                     var account = server.Game.Accounts.Find("starter");
-                    var model = GameCenter.Controller.Model;
+                    dynamic model = ((dynamic)game.Type("AdvGame", "AdvGame.GameCenter").GetProperty("Controller").GetValue(null)).Model;
                     Assert.Equal("Starter", account.PlayerName);
-                    Assert.Equal(account.PlayerId, model.Player.Id);
-                    Assert.Equal("Starter", model.PlayerName);
-                    Assert.NotEmpty(model.HeroTeam.Heros);
+                    Assert.Equal(account.PlayerId, (int)model.Player.Id);
+                    Assert.Equal("Starter", (string)model.PlayerName);
+                    Assert.True(model.HeroTeam.Heros.Count > 0);
                 }
                 finally
                 {
