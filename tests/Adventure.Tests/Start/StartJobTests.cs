@@ -16,15 +16,15 @@ namespace Adventure.Tests.Start
     }
 
     /// <summary>
-    /// Loads the host and the game's assemblies afresh, so their statics start as in a new process, whatever
-    /// other tests of this process left in them (and this test leaves nothing in theirs).
+    /// Loads a program's assemblies afresh (the host and the game, or the server stand-in), so their statics
+    /// start as in a new process, whatever other tests of this process left in them, and leave none in theirs.
     /// </summary>
     class FreshGame : AssemblyLoadContext
     {
         protected override Assembly Load(AssemblyName name)
         {
             var path = Path.Combine(AppContext.BaseDirectory, name.Name + ".dll");
-            return name.Name != "GameServer" && File.Exists(path) ? LoadFromAssemblyPath(path) : null;
+            return File.Exists(path) ? LoadFromAssemblyPath(path) : null;
         }
 
         public Type Type(string assembly, string type)
@@ -59,12 +59,15 @@ namespace Adventure.Tests.Start
             typeof(ContentListPacker.Program).GetMethod("Main", BindingFlags.Static | BindingFlags.NonPublic)
                 .Invoke(null, new object[] { new[] { assets } });
 
-            using (var server = new ServerHost(new ServerOptions { ContentFolder = assets }))
+            var serverProgram = new FreshGame();
+            dynamic options = Activator.CreateInstance(serverProgram.Type("GameServer", "GameServer.ServerOptions"));
+            options.ContentFolder = assets;
+            using (dynamic server = Activator.CreateInstance(serverProgram.Type("GameServer", "GameServer.ServerHost"), (object)options))
             {
                 server.Start();
                 var game = new FreshGame();
                 dynamic host = Activator.CreateInstance(game.Type("GameHost", "GameHost.Host"),
-                    assets, Path.Combine(work, "persistent"), "127.0.0.1:" + server.Web.Port);
+                    assets, Path.Combine(work, "persistent"), "127.0.0.1:" + (int)server.Web.Port);
                 host.FrameMilliseconds = 5;
                 var keyboard = game.Type("UnityEngine", "UnityEngine.TouchScreenKeyboard").GetProperty("visible");
                 Func<bool> typing = () => (bool)keyboard.GetValue(null);
@@ -87,10 +90,10 @@ namespace Adventure.Tests.Start
                     Assert.True(host.RunUntil((Func<bool>)(() => host.Game.IsOnlyShowMainView()), 3000),
                         "no main screen: " + host.Forms + " " + host.LastError);
 
-                    var account = server.Game.Accounts.Find("starter");
+                    dynamic account = server.Game.Accounts.Find("starter");
                     dynamic model = ((dynamic)game.Type("AdvGame", "AdvGame.GameCenter").GetProperty("Controller").GetValue(null)).Model;
-                    Assert.Equal("Starter", account.PlayerName);
-                    Assert.Equal(account.PlayerId, (int)model.Player.Id);
+                    Assert.Equal("Starter", (string)account.PlayerName);
+                    Assert.Equal((int)account.PlayerId, (int)model.Player.Id);
                     Assert.Equal("Starter", (string)model.PlayerName);
                     Assert.True(model.HeroTeam.Heros.Count > 0);
                 }
