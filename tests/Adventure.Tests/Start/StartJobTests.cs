@@ -19,7 +19,7 @@ namespace Adventure.Tests.Start
     /// Loads a program's assemblies afresh (the host and the game, or the server stand-in), so their statics
     /// start as in a new process, whatever other tests of this process left in them, and leave none in theirs.
     /// </summary>
-    class FreshGame : AssemblyLoadContext
+    class FreshProgram : AssemblyLoadContext
     {
         protected override Assembly Load(AssemblyName name)
         {
@@ -59,13 +59,13 @@ namespace Adventure.Tests.Start
             typeof(ContentListPacker.Program).GetMethod("Main", BindingFlags.Static | BindingFlags.NonPublic)
                 .Invoke(null, new object[] { new[] { assets } });
 
-            var serverProgram = new FreshGame();
+            var serverProgram = new FreshProgram();
             dynamic options = Activator.CreateInstance(serverProgram.Type("GameServer", "GameServer.ServerOptions"));
             options.ContentFolder = assets;
             using (dynamic server = Activator.CreateInstance(serverProgram.Type("GameServer", "GameServer.ServerHost"), (object)options))
             {
                 server.Start();
-                var game = new FreshGame();
+                var game = new FreshProgram();
                 dynamic host = Activator.CreateInstance(game.Type("GameHost", "GameHost.Host"),
                     assets, Path.Combine(work, "persistent"), "127.0.0.1:" + (int)server.Web.Port);
                 host.FrameMilliseconds = 5;
