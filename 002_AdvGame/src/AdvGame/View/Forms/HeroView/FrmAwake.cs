@@ -137,12 +137,12 @@ namespace AdvGame.View.Forms.HeroView
             // Icons are loaded only on the first bind; later binds reuse the images already set.
             if (imgStaute.Image == null)
             {
-                FImage image = FContent.LoadIcon(Templates.GetResouceTemplate(ResourceType.Statue).IconId, IconType.Normal);
+                FImage image = FContent.LoadIcon(Templates.GetResouceTemplate((int)ResourceType.Statue).IconId, IconType.Normal);
                 imgStaute.Image = image;
             }
             if (imgMoney.Image == null)
             {
-                FImage image = FContent.LoadIcon(Templates.GetResouceTemplate(ResourceType.Money).IconId, IconType.Normal);
+                FImage image = FContent.LoadIcon(Templates.GetResouceTemplate((int)ResourceType.Money).IconId, IconType.Normal);
                 imgMoney.Image = image;
             }
         }

@@ -170,7 +170,7 @@ namespace AdvGame.View.Forms.Trade
                             bool p = true;
                             for (int i = 0; i < GameCenter.Controller.Model.Player.TradeTasks.Orders.Length; i++)
                             {
-                                if (GameCenter.Controller.Model.Player.TradeTasks.Orders[i].Status != Adventure.Client.Entity.TradeTasks.OrderStatus.Finish)
+                                if (GameCenter.Controller.Model.Player.TradeTasks.Orders[i].Status != Adventure.Client.Entity.TradeTasks.OrderStatus.Recieve)
                                 {
                                     p = false;
                                     break;
@@ -180,7 +180,7 @@ namespace AdvGame.View.Forms.Trade
                             {
                                 // m_otherOrder is created by RefreshTrade, which the
                                 // ReCreateOrders handler and OnUpdate call once a second.
-                                m_otherOrder.Status = Adventure.Client.Entity.TradeTasks.OrderStatus.None;
+                                m_otherOrder.Status = Adventure.Client.Entity.TradeTasks.OrderStatus.Finish;
                             }
                         }
                     }));
@@ -434,7 +434,7 @@ namespace AdvGame.View.Forms.Trade
                         m_records.Add(tradeRecord);
                         AddChild(tradeRecord);
                     }
-                    if (order.Status == Adventure.Client.Entity.TradeTasks.OrderStatus.Finish)
+                    if (order.Status == Adventure.Client.Entity.TradeTasks.OrderStatus.Recieve)
                     {
                         completeCount++;
                     }
@@ -448,11 +448,11 @@ namespace AdvGame.View.Forms.Trade
                 m_otherOrder.RewardResCount = GameCenter.Controller.Model.Player.TradeTasks.OtherRewardResCount;
                 if (GameCenter.Controller.Model.Player.TradeTasks.IsRecieveOtherReward) //领取过奖励
                 {
-                    m_otherOrder.Status = Adventure.Client.Entity.TradeTasks.OrderStatus.Finish;
+                    m_otherOrder.Status = Adventure.Client.Entity.TradeTasks.OrderStatus.Recieve;
                 }
                 else if (completeCount == GameCenter.Controller.Model.Player.TradeTasks.Orders.Length) //前三个交易任务全部完成
                 {
-                    m_otherOrder.Status = Adventure.Client.Entity.TradeTasks.OrderStatus.None;
+                    m_otherOrder.Status = Adventure.Client.Entity.TradeTasks.OrderStatus.Finish;
                 }
                 else
                 {
