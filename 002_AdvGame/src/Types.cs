@@ -54,6 +54,37 @@ public enum DCGender
 } 
 #endregion
 
+#if false // copies of LitJson's own types, which come from the LitJson package
+#region Lit
+
+internal delegate object ImporterFunc (object input);
+public delegate TValue ImporterFunc<TJson,TValue> (TJson input);
+
+internal struct PropertyMetadata
+{
+    public MemberInfo Info;
+    public bool       IsField;
+    public Type       Type;
+}
+
+
+internal enum Condition
+{
+    InArray,
+    InObject,
+    NotAProperty,
+    Property,
+    Value
+}
+
+internal delegate void ExporterFunc (object obj, JsonWriter writer);
+public delegate void ExporterFunc<T> (T obj, JsonWriter writer);
+
+public delegate IJsonWrapper WrapperFactory ();
+
+#endregion
+#endif
+
 // 服务器状态
 public enum ServerStatus : int
 {

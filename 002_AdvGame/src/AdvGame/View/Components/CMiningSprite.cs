@@ -11,6 +11,13 @@ namespace AdvGame.View.Components
         LeftWalk, RightWalk, UpWalk, DownWalk
     }
 
+#if false // second copy: the enum stands in SpriteExpresions.cs, with Other
+    public enum SpriteExpresions
+    {
+        Null, Sleep, Talk, Sweat, Digging, Fight, Hungry, Laugh, Light, Money
+    }
+#endif
+
     public class CMiningSprite : ComponentBase
     {
         /// <summary>
