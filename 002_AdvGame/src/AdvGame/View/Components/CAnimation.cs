@@ -220,18 +220,18 @@ namespace AdvGame.View.Components
         /// 文件名由动画头加四位阿拉伯数组构成
         /// </summary>
         /// <param name="nameLength">动画头后面的数字的长度。</param>
-        public CAnimation(FrmBase parent, string animationHead, int frame, int totalTime, string basePath, int layerDepth = 120, int nameLength = 4)
+        public CAnimation(FrmBase parent, string animationHead, int frame, int totalTime, string basePath, int layerDepth = 120, int nameLength = 4, int startId = 1)
             : base(parent)
         {
             m_layerDepth = layerDepth;
             TotalTime = totalTime;
             m_singleTime = totalTime / frame;
             m_images = new FImage[frame];
-            for (int i = 1; i <= frame; i++)
+            for (int i = startId; i < startId + frame; i++)
             {
                 string index = string.Format("{0:D" + nameLength.ToString() + "}", i);
                 string path = string.Format("{0}{1}{2}.png", basePath, animationHead, index);
-                m_images[i - 1] = FContent.LoadImage(path);
+                m_images[i - startId] = FContent.LoadImage(path);
             }
             IsLoop = true;
             IsStop = false;

@@ -128,7 +128,7 @@ namespace AdvGame.View.Forms.Common
             var folder = FContent.PATH_UI + "全屏动画1/";
             // The animation's Done event hides the overlay, so that hiding happens even when the
             // form is null and there is no queue callback.
-            anihpUp = new CAnimation(this, "ImprovingAbility", 14, 583, folder, nameLength: 4);
+            anihpUp = new CAnimation(this, "ImprovingAbility", 14, 583, folder, startId: 4);
             var y = (Game.LOGIC_HEIGHT - anihpUp.Height) / 2f;
             anihpUp.SetXY(0, y);
             anihpUp.IsLoop = false;
