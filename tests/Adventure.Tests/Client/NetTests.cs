@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
@@ -20,17 +19,6 @@ namespace Adventure.Tests.Client
     [Collection("Client")]
     public class NetTests
     {
-        static void Pump(Func<bool> done)
-        {
-            var sw = Stopwatch.StartNew();
-            while (!done())
-            {
-                Assert.True(sw.ElapsedMilliseconds < 5000, "timed out");
-                NetController.TaskManager.RunAllTask();
-                Thread.Sleep(2);
-            }
-        }
-
         [Fact]
         public void ReplyRunsItsHandlerOnThePumpAndUpdatesTheModel()
         {
@@ -44,7 +32,7 @@ namespace Adventure.Tests.Client
                 using (var server = listener.AcceptTcpClient())
                 {
                     var stream = server.GetStream();
-                    Pump(() => gc.Net.Connected);
+                    Server.ServerFixture.Pump(() => gc.Net.Connected);
 
                     gc.Player.GetEatedFoods();
                     var reader = new BinaryReader(stream);
@@ -66,7 +54,7 @@ namespace Adventure.Tests.Client
 
                     Thread.Sleep(100);
                     Assert.Null(gc.Model.Player.EatedFoods);
-                    Pump(() => gc.Model.Player.EatedFoods != null);
+                    Server.ServerFixture.Pump(() => gc.Model.Player.EatedFoods != null);
                     Assert.Equal(201, gc.Model.Player.EatedFoods[0].FoodId);
                     Assert.Equal(eaten, gc.Model.Player.EatedFoods[0].LastEatTime);
                 }

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Text;
 using Adventure.Client.Entity.Template;
 using AdvGame;
@@ -42,8 +41,7 @@ namespace Adventure.Tests.Game
             Directory.CreateDirectory(tables);
             foreach (string csv in Directory.GetFiles(content, "*.csv"))
                 File.Copy(csv, Path.Combine(tables, Path.GetFileName(csv)));
-            typeof(ContentListPacker.Program).GetMethod("Main", BindingFlags.Static | BindingFlags.NonPublic)
-                .Invoke(null, new object[] { new[] { root } });
+            Packer.ContentListPackerTests.Pack(root);
 
             byte[] zip = File.ReadAllBytes(Path.Combine(tables, "spell.zip"));
             var output = new MemoryStream();

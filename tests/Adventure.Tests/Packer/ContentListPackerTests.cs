@@ -16,7 +16,8 @@ namespace Adventure.Tests.Packer
             if (Directory.Exists(Path.GetDirectoryName(root))) Directory.Delete(Path.GetDirectoryName(root), true);
         }
 
-        static void Pack(string folder)
+        /// <summary>Runs the packer on a folder as its command line does.</summary>
+        internal static void Pack(string folder)
         {
             typeof(ContentListPacker.Program).GetMethod("Main", BindingFlags.Static | BindingFlags.NonPublic)
                 .Invoke(null, new object[] { new[] { folder } });

@@ -47,8 +47,7 @@ namespace Adventure.Tests.Screens
             Directory.CreateDirectory(tables);
             foreach (string csv in Directory.GetFiles(Path.Combine(content, "data/configData")))
                 File.Copy(csv, Path.Combine(tables, Path.GetFileName(csv)));
-            typeof(ContentListPacker.Program).GetMethod("Main", BindingFlags.Static | BindingFlags.NonPublic)
-                .Invoke(null, new object[] { new[] { root } });
+            Packer.ContentListPackerTests.Pack(root);
             FContent.LOCAL_RESOURCE_PATH = content.Substring(0, content.Length - "resources".Length);
             foreach (string bin in Directory.GetFiles(Path.Combine(content, "images"), "config_0.bin", SearchOption.AllDirectories))
                 FContent.LoadContent(Path.GetRelativePath(FContent.LOCAL_RESOURCE_PATH, bin).Replace('\\', '/'));
@@ -65,9 +64,9 @@ namespace Adventure.Tests.Screens
             GameCenter.Controller.Net.StartWorld();
             string name = "s" + new System.Random().Next(100000, 999999);
             login.Login("127.0.0.1", server.Game.Port, name, "pw", 0);
-            Pump(() => answered);
+            Adventure.Tests.Server.ServerFixture.Pump(() => answered);
             login.CreatePlayer(name, 1001);
-            Pump(() => synced);
+            Adventure.Tests.Server.ServerFixture.Pump(() => synced);
 
             Game.UIThread = System.Threading.Thread.CurrentThread;
             Game g = new GameObject("Main Camera").AddComponent<Game>();
@@ -76,17 +75,6 @@ namespace Adventure.Tests.Screens
             typeof(Game).GetMethod("InitStartupForms", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(g, null);
             g.InitForms();
             return game = g;
-        }
-
-        static void Pump(Func<bool> done)
-        {
-            var watch = System.Diagnostics.Stopwatch.StartNew();
-            while (!done())
-            {
-                GameCenter.TaskManager.RunAllTask();
-                Assert.True(watch.ElapsedMilliseconds < 5000, "no answer from the server stand-in");
-                System.Threading.Thread.Sleep(2);
-            }
         }
 
         [Fact]
@@ -103,7 +91,7 @@ namespace Adventure.Tests.Screens
             bool orders = false;
             GameCenter.Controller.TradeTask.TradeOrdersEvent += (s, e) => orders = true;
             GameCenter.Controller.TradeTask.SyncOrders();
-            Pump(() => orders);
+            Adventure.Tests.Server.ServerFixture.Pump(() => orders);
             FrmBase[] entries = { g.FrmAdv, g.FrmMyBase, g.FrmHeroList, g.FrmBag2, g.FrmFood, g.FrmFengShen, g.FrmArean,
                 g.FrmMining, g.FrmShop, g.FrmQuest, g.FrmFriends, g.FrmTrade, g.FrmTradeTroop, g.FrmNewActivity, g.FrmVip,
                 g.FrmRechargeRecords, g.FrmSettings2, g.FrmAcfun, g.FrmGMMain };

@@ -56,8 +56,7 @@ namespace Adventure.Tests.Start
         {
             var assets = Path.Combine(work, "StreamingAssets");
             Copy(Path.GetFullPath(Path.Combine(ServerOptions.FindDataFolder(), "..", "..", "..")), assets);
-            typeof(ContentListPacker.Program).GetMethod("Main", BindingFlags.Static | BindingFlags.NonPublic)
-                .Invoke(null, new object[] { new[] { assets } });
+            Packer.ContentListPackerTests.Pack(assets);
 
             var serverProgram = new FreshProgram();
             dynamic options = Activator.CreateInstance(serverProgram.Type("GameServer", "GameServer.ServerOptions"));
