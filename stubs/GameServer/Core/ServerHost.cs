@@ -78,8 +78,8 @@ namespace GameServer
 
         public ServerHost(ServerOptions options)
         {
-            if (!Templates.IsDataLoaded)
-                Templates.InitTemplate(new CsvFolderResource(options.DataFolder ?? ServerOptions.FindDataFolder()));
+            // Always the server's own tables: a client in the same process may have loaded others.
+            Templates.InitTemplate(new CsvFolderResource(options.DataFolder ?? ServerOptions.FindDataFolder()));
             Game = new Server(options.TcpPort);
             Web = new WebServer(Game, options.HttpPort, options.ContentFolder);
         }
