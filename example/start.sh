@@ -2,7 +2,8 @@
 # Starts the game on this machine: packs a copy of the content into a StreamingAssets folder, starts the
 # server stand-in on 127.0.0.1 in the background, runs the host (Unity's part) in the foreground reading the
 # player's input, and stops the server when the host ends.
-# Usage: example/start.sh [WORKFOLDER]   (default example/run; ports from TCP_PORT and HTTP_PORT, 4531 and 8080)
+# Usage: example/start.sh [WORKFOLDER]   (default example/run; ports from TCP_PORT and HTTP_PORT, 4531 and 8080;
+# SERVER_OPTIONS adds options to the server stand-in's command line, such as --superuser NAME)
 set -euo pipefail
 root=$(cd "$(dirname "$0")/.." && pwd)
 work=$(mkdir -p "${1:-$root/example/run}" && cd "${1:-$root/example/run}" && pwd)
@@ -17,7 +18,7 @@ dotnet build "$root/stubs/GameServer" -v q -nologo > "$work/build.log"
 dotnet build "$root/example/GameHost" -v q -nologo >> "$work/build.log"
 
 set -m
-dotnet run --no-build --project "$root/stubs/GameServer" -- --tcp "$tcp" --http "$http" --content "$assets" > "$work/server.log" 2>&1 &
+dotnet run --no-build --project "$root/stubs/GameServer" -- --tcp "$tcp" --http "$http" --content "$assets" ${SERVER_OPTIONS:-} > "$work/server.log" 2>&1 &
 server=$!
 set +m
 trap 'kill -INT -- -$server 2>/dev/null; wait $server 2>/dev/null || true' EXIT

@@ -138,13 +138,35 @@ namespace GameHost
         /// </summary>
         public void Tap(float x, float y)
         {
-            float startX = (1 - FGraphics.DPI_FIXED) * Screen.width / 2;
-            Input.mousePosition = new Vector3(x / Game.LOGIC_WIDTH * Screen.width * FGraphics.DPI_FIXED + startX,
-                Screen.height - y / Game.LOGIC_HEIGHT * Screen.height, 0);
+            Point(x, y);
             Input.SetMouseButton(0, true);
             Frame();
             Input.SetMouseButton(0, false);
             Frame();
+        }
+
+        /// <summary>
+        /// A finger down at logic (x, y), moved to (x2, y2) over ten frames, then up.
+        /// </summary>
+        public void Drag(float x, float y, float x2, float y2)
+        {
+            Point(x, y);
+            Input.SetMouseButton(0, true);
+            Frame();
+            for (int i = 1; i <= 10; i++)
+            {
+                Point(x + (x2 - x) * i / 10, y + (y2 - y) * i / 10);
+                Frame();
+            }
+            Input.SetMouseButton(0, false);
+            Frame();
+        }
+
+        private static void Point(float x, float y)
+        {
+            float startX = (1 - FGraphics.DPI_FIXED) * Screen.width / 2;
+            Input.mousePosition = new Vector3(x / Game.LOGIC_WIDTH * Screen.width * FGraphics.DPI_FIXED + startX,
+                Screen.height - y / Game.LOGIC_HEIGHT * Screen.height, 0);
         }
 
         /// <summary>

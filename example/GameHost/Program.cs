@@ -16,6 +16,7 @@ namespace GameHost
         private const string Help =
             "commands (logic screen 720 wide, origin top-left):\n" +
             "  tap X Y      touch the screen at X Y\n" +
+            "  drag X Y X2 Y2  slide a finger from X Y to X2 Y2\n" +
             "  text WORDS   type WORDS on the open on-screen keyboard and press Done\n" +
             "  esc          the back key\n" +
             "  wait N | N   run N frames (30 a second) before the next command\n" +
@@ -116,6 +117,15 @@ namespace GameHost
                     if (words.Length == 3 && float.TryParse(words[1], out x) && float.TryParse(words[2], out y))
                     {
                         host.Tap(x, y);
+                        return true;
+                    }
+                    break;
+                case "drag":
+                    float x2, y2;
+                    if (words.Length == 5 && float.TryParse(words[1], out x) && float.TryParse(words[2], out y)
+                        && float.TryParse(words[3], out x2) && float.TryParse(words[4], out y2))
+                    {
+                        host.Drag(x, y, x2, y2);
                         return true;
                     }
                     break;

@@ -5,13 +5,14 @@ using System.Threading;
 namespace GameServer
 {
     /// <summary>
-    /// Starts the stand-in on 127.0.0.1: `--tcp PORT --http PORT --content FOLDER [--data CSVFOLDER]`.
+    /// Starts the stand-in on 127.0.0.1: `--tcp PORT --http PORT --content FOLDER [--data CSVFOLDER] [--superuser ACCOUNT]... [--giftcode CODE=ID:NUM;...]...`.
     /// </summary>
     public static class Program
     {
         public static int Main(string[] args)
         {
             var options = ServerOptions.Parse(args);
+            DogSE.Library.Log.Logs.AddAppender(new ConsoleLogAppender());
             using (var host = new ServerHost(options))
             {
                 host.Start();

@@ -34,6 +34,9 @@ namespace GameServer
 
         public Accounts Accounts { get; } = new Accounts();
 
+        /// <summary>Account names of the super users (isSuperMan at login; GM commands).</summary>
+        public HashSet<string> SuperUsers { get; } = new HashSet<string>();
+
         /// <summary>Lock held while a handler runs.</summary>
         public object Sync { get; } = new object();
 

@@ -1,7 +1,9 @@
 // Stand-in for the game's server: options and the host that starts the TCP and HTTP sides together.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using Adventure.Client.Entity.Template;
+using DogSE.Library.Log;
 
 namespace GameServer
 {
@@ -16,6 +18,10 @@ namespace GameServer
         public string ContentFolder { get; set; }
         /// <summary>Folder with the game's CSV tables (configData); found beside the repository when not given.</summary>
         public string DataFolder { get; set; }
+        /// <summary>Accounts (the name typed at login) that are super users: they see the GM screen and may run GM commands.</summary>
+        public List<string> SuperUsers { get; } = new List<string>();
+        /// <summary>Gift codes a player may redeem, each "CODE=ID:NUM;ID:NUM" (resource or item ids of the tables).</summary>
+        public List<string> GiftCodes { get; } = new List<string>();
 
         public static ServerOptions Parse(string[] args)
         {
@@ -28,6 +34,8 @@ namespace GameServer
                     case "--http": o.HttpPort = int.Parse(args[i + 1]); break;
                     case "--content": o.ContentFolder = args[i + 1]; break;
                     case "--data": o.DataFolder = args[i + 1]; break;
+                    case "--superuser": o.SuperUsers.Add(args[i + 1]); break;
+                    case "--giftcode": o.GiftCodes.Add(args[i + 1]); break;
                     default: throw new ArgumentException("unknown option " + args[i]);
                 }
             }
@@ -69,6 +77,18 @@ namespace GameServer
     }
 
     /// <summary>
+    /// Writes the log (the server's own lines and the client's reports) to standard output, one line each.
+    /// </summary>
+    public class ConsoleLogAppender : ILogAppender
+    {
+        public void Write(LogInfo info)
+        {
+            var text = info.Parameter == null ? info.Format : string.Format(info.Format, info.Parameter);
+            Console.WriteLine("{0:HH:mm:ss} {1} {2}", DateTime.Now, info.MessageFlag, text);
+        }
+    }
+
+    /// <summary>
     /// The game server (TCP) and the web side (HTTP) sharing one account store.
     /// </summary>
     public class ServerHost : IDisposable
@@ -81,6 +101,9 @@ namespace GameServer
             // Always the server's own tables: a client in the same process may have loaded others.
             Templates.InitTemplate(new CsvFolderResource(options.DataFolder ?? ServerOptions.FindDataFolder()));
             Game = new Server(options.TcpPort);
+            Game.SuperUsers.UnionWith(options.SuperUsers);
+            foreach (var code in options.GiftCodes)
+                GameServer.GiftCodes.Add(code);
             Web = new WebServer(Game, options.HttpPort, options.ContentFolder);
         }
 

@@ -287,16 +287,8 @@ namespace GameServer
                 result = OpenBoxResult.BagIsFull;
             else
             {
-                var pool = Templates.Items.Where(o => o.ItemType2 == ItemType2.Consumption).ToList();
                 l.BoxCount -= open;
-                for (int k = 0; k < open; k++)
-                {
-                    rewards.Add(new ViewReward { Type = RewardEventType.Property, Param1 = ResourceType.Money, Param2 = Math.Max(1, t.MoneyPer * t.ActiveGameBoxSec / 10) });
-                    if (pool.Count > 0 && !Items.IsFull(a))
-                        rewards.Add(new ViewReward { Type = RewardEventType.Item, Param1 = pool[server.Random.Next(pool.Count)].Id, Param2 = 1 });
-                }
-                foreach (var v in rewards)
-                    Rewards.Apply(a, v);
+                rewards = Open(server, a, t, open);
             }
             s.Send(1206, w =>
             {
@@ -309,9 +301,25 @@ namespace GameServer
             Adventures.SyncCurrent(a);
         }
 
+        /// <summary>Opens boxes of a level and gives what they hold: money, and a consumable while the bag has room.</summary>
+        static List<ViewReward> Open(Server server, Account a, GameLevelTemplate t, int open)
+        {
+            var rewards = new List<ViewReward>();
+            var pool = Templates.Items.Where(o => o.ItemType2 == ItemType2.Consumption).ToList();
+            for (int k = 0; k < open; k++)
+            {
+                rewards.Add(new ViewReward { Type = RewardEventType.Property, Param1 = ResourceType.Money, Param2 = Math.Max(1, t.MoneyPer * t.ActiveGameBoxSec / 10) });
+                if (pool.Count > 0 && !Items.IsFull(a))
+                    rewards.Add(new ViewReward { Type = RewardEventType.Item, Param1 = pool[server.Random.Next(pool.Count)].Id, Param2 = 1 });
+            }
+            foreach (var v in rewards)
+                Rewards.Apply(a, v);
+            return rewards;
+        }
+
         /// <summary>
         /// Speed adventure: up to the VIP row's daily count, pays today's ingot price and runs two
-        /// hours of the current level at once.
+        /// hours of the current level at once; the boxes those hours fill are opened at once.
         /// </summary>
         static void Speed(Session s, Account a, PacketReader r)
         {
@@ -336,7 +344,13 @@ namespace GameServer
             a.SpeedAdventureCount++;
             int before = Heroes.TeamHp(a);
             int strength = a.Strength;
+            var level = Adventures.Current(a);
+            int boxes = level == null ? 0 : level.BoxCount;
             var gain = Adventures.Run(a, 7200, a.LevelRefresh);
+            boxes = level == null ? 0 : level.BoxCount - boxes;
+            if (boxes > 0)
+                level.BoxCount -= boxes;
+            var boxRewards = boxes > 0 ? Open(s.Server, a, t, boxes) : new List<ViewReward>();
             a.Strength = strength;
             a.SetRes(ResourceType.Money, a.Money);
             int after = Heroes.TeamHp(a);
@@ -344,8 +358,10 @@ namespace GameServer
             {
                 w.Write((int)gain.Exp);
                 w.Write(gain.Money);
-                w.Write(0);
-                w.Write(0);
+                w.Write(boxes);
+                w.Write(boxRewards.Count);
+                foreach (var v in boxRewards)
+                    Rewards.Write(w, v);
                 w.Write(before);
                 w.Write(after);
                 w.Write(gain.Levelled.Count);

@@ -4,12 +4,12 @@ using Adventure.Client.Logic.Controller;
 namespace GameServer
 {
     /// <summary>
-    /// Server announcements (the client only receives them): plain text lines with colours, or one
-    /// rich text. Features announce notable events, such as a gold hero hired.
+    /// Server announcements (the client only receives them): plain text lines with colours ("r,g,b",
+    /// as Workflow reads them), or one rich text. Features announce notable events, such as a gold hero hired.
     /// </summary>
     public static class Announce
     {
-        public static void Broadcast(Server server, string text, string color = "#ffd700")
+        public static void Broadcast(Server server, string text, string color = "255,215,0")
         {
             foreach (var s in server.Online)
                 s.Send(Cmd.CMD_PUSH_ANNOUNCEMENT, w =>

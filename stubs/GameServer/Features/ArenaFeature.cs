@@ -193,7 +193,7 @@ namespace GameServer
             }
         }
 
-        static void SyncArtifacts(Account a, SyncType type, IList<ArtifactStatus> list)
+        internal static void SyncArtifacts(Account a, SyncType type, IList<ArtifactStatus> list)
         {
             a.Send(Cmd.CMD_SYNC_ARTIFACT_STATUS, w =>
             {

@@ -295,6 +295,26 @@ namespace GameServer
             }
         }
 
+        /// <summary>
+        /// Adds a code the operator names ("--giftcode CODE=ID:NUM;ID:NUM"): resource ids (below 1000)
+        /// or item ids, as the tables' reward lists name them; the code is its own batch.
+        /// </summary>
+        public static void Add(string spec)
+        {
+            int eq = spec.IndexOf('=');
+            if (eq < 1)
+                throw new ArgumentException("gift code wants CODE=ID:NUM;...: " + spec);
+            var code = spec.Substring(0, eq).Trim();
+            var rewards = spec.Substring(eq + 1).Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries).Select(o =>
+            {
+                var p = o.Split(':');
+                int id = int.Parse(p[0]);
+                return new ViewReward { Type = Templates.IsResource(id) ? RewardEventType.Property : RewardEventType.Item, Param1 = id, Param2 = p.Length > 1 ? int.Parse(p[1]) : 1 };
+            }).ToArray();
+            lock (codes)
+                codes[code] = new Code { Batch = code, Rewards = rewards };
+        }
+
         public static GetActiveCodeRewardResults Use(Account a, string text)
         {
             Code c;

@@ -206,7 +206,7 @@ namespace GameServer
             {
                 w.Write(a.PlayerId);
                 w.Write(a.GameZoneId);
-                w.Write(false);
+                w.Write(server.SuperUsers.Contains(a.Name));
                 w.Write(a.PlatformType);
                 w.Write(a.VipLevel);
                 w.Write(a.TotalRechargeIngot);

@@ -1,8 +1,11 @@
 // Stand-in for the game's server: rewards (17xx): reward notices and the general (pending) rewards.
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using Adventure.Client.Entity.Adventure;
 using Adventure.Client.Entity.Character;
+using Adventure.Client.Entity.Common;
+using Adventure.Client.Entity.Arean;
 using Adventure.Client.Entity.Hero;
 using Adventure.Client.Entity.Template;
 using DogSE.Client.Core.Net;
@@ -86,6 +89,17 @@ namespace GameServer
                 case RewardEventType.AddHeroWorkTop:
                     a.MaxWorker += v.Param1;
                     a.Send(1405, w => w.Write(a.MaxWorker));
+                    break;
+                case RewardEventType.UnlockArtifact:
+                    var art = a.Artifacts.Where(o => o.ArtifactId == v.Param1 && o.Status == ArtifactStatusType.Lock).ToList();
+                    art.ForEach(o => o.Status = ArtifactStatusType.UnLock);
+                    ArenaFeature.SyncArtifacts(a, SyncType.Update, art);
+                    break;
+                case RewardEventType.AddMiningPickLevel:
+                    if (a.Mining == null)
+                        break;
+                    a.Mining.PickLevel = Math.Min(a.Mining.PickLevel + v.Param1, Templates.MiningPickTemplate.Max(o => o.Level));
+                    MiningMapFeature.SendBase(a.Mining, a);
                     break;
                 case RewardEventType.AddGameBoxNumTop:
                     a.GameBoxTop += v.Param1;

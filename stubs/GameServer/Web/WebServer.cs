@@ -30,8 +30,8 @@ namespace GameServer
             new Dictionary<string, Func<HttpListenerRequest, string>>(StringComparer.OrdinalIgnoreCase);
 
         /// <summary>
-        /// Notice text of GameNotice.aspx and of resources/data/noticecontent.txt when the content
-        /// folder has none; read from that file when it has.
+        /// Notice text of Dalvatra.aspx, GameNotice.aspx and of resources/data/noticecontent.txt when
+        /// the content folder has none; read from that file when it has.
         /// </summary>
         public string Notice { get; set; } = "Welcome.";
 
@@ -45,8 +45,10 @@ namespace GameServer
             this.game = game;
             this.contentFolder = contentFolder;
             Port = port != 0 ? port : FreePort();
-            var notice = contentFolder == null ? null : Path.Combine(contentFolder, "resources", "data", "noticecontent.txt");
-            if (notice != null && File.Exists(notice))
+            // The packer renames the folders of a StreamingAssets folder to the decimal codes of their names.
+            var notice = contentFolder == null ? null : new[] { Path.Combine(contentFolder, "resources", "data"), Path.Combine(contentFolder, Packed("resources"), Packed("data")) }
+                .Select(o => Path.Combine(o, "noticecontent.txt")).FirstOrDefault(File.Exists);
+            if (notice != null)
                 Notice = File.ReadAllText(notice);
             listener.Prefixes.Add("http://127.0.0.1:" + Port + "/");
             Pages["Dalvatra.aspx"] = Dalvatra;
@@ -54,6 +56,11 @@ namespace GameServer
             Pages["ClientLog.aspx"] = ClientLogPage;
             Pages["noticever.txt"] = r => Notice.Aggregate(17, (h, c) => h * 31 + c).ToString("x8");
             Pages["noticecontent.txt"] = r => Notice;
+        }
+
+        static string Packed(string folder)
+        {
+            return string.Concat(folder.Select(c => ((uint)c).ToString()));
         }
 
         static int FreePort()
@@ -127,7 +134,8 @@ namespace GameServer
         }
 
         /// <summary>
-        /// Login web service: issues a token for the uid that the TCP login (1007) accepts.
+        /// Login web service: issues a token for the uid that the TCP login (1007) accepts, with the
+        /// notice the login screen shows.
         /// </summary>
         string Dalvatra(HttpListenerRequest r)
         {
@@ -137,7 +145,7 @@ namespace GameServer
             Account account;
             lock (game.Sync)
                 account = game.Accounts.GetOrAdd(uid);
-            return StatusXml(account, game.Accounts.IssueToken(account), "");
+            return StatusXml(account, game.Accounts.IssueToken(account), Notice);
         }
 
         string StatusXml(Account account, string token, string notice)

@@ -1677,7 +1677,7 @@ namespace AdvGame.View.Forms
                 this.GotoLevel(Templates.GameLevels.IndexOf(currentLevelTemplate), false, null);
                 this.CheckCanPlayBird();
             }
-            return true;
+            return base.OnShowing();
         }
 
         private void CheckCanPlayBird()
