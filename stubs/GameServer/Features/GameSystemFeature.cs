@@ -60,6 +60,12 @@ namespace GameServer
             Logs.Info("client {0}: {1}", a.PlayerName, text);
         }
 
+        /// <summary>A row of the resource or food tables.</summary>
+        static bool IsResource(int id)
+        {
+            return Templates.Resouces.Any(o => o.Id == id) || Templates.Food.Any(o => o.Id == id);
+        }
+
         void Gm(Session s, Account a, DogSE.Client.Core.Net.PacketReader r)
         {
             var line = r.ReadUTF8String().Trim();
@@ -93,7 +99,7 @@ namespace GameServer
                 case "addresource":
                 case "showmethemoney":
                     int res = cmd == "addresource" ? n0 : ResourceType.Money;
-                    if (Templates.GetResouceTemplate(res) == null)
+                    if (!IsResource(res))
                         refused = "no resource " + res;
                     else
                         give.Add(new ViewReward { Type = RewardEventType.Property, Param1 = res, Param2 = cmd == "addresource" ? n1 : n0 });
@@ -126,14 +132,14 @@ namespace GameServer
                     give.AddRange(pool.Select(o => new ViewReward { Type = RewardEventType.Hero, Param1 = o.Id }));
                     break;
                 case "getreward":
-                    var unknown = args.Where(id => Templates.GetResouceTemplate(id) == null && Templates.GetItemTemplate(id) == null && Templates.GetHeroTemplate(id) == null).ToList();
+                    var unknown = args.Where(id => !IsResource(id) && Templates.GetItemTemplate(id) == null && Templates.GetHeroTemplate(id) == null).ToList();
                     if (unknown.Count > 0)
                         refused = "no resource, item or hero " + string.Join(",", unknown);
                     else
                         foreach (var id in args)
                             Rewards.AddPending(a, new ViewReward
                             {
-                                Type = Templates.GetResouceTemplate(id) != null ? RewardEventType.Property : Templates.GetItemTemplate(id) != null ? RewardEventType.Item : RewardEventType.Hero,
+                                Type = IsResource(id) ? RewardEventType.Property : Templates.GetItemTemplate(id) != null ? RewardEventType.Item : RewardEventType.Hero,
                                 Param1 = id,
                                 Param2 = 1,
                             });

@@ -76,8 +76,8 @@ namespace Adventure.Tests.Start
                     Assert.True(host.RunUntil((Func<bool>)(() => { host.Tap(150, 800); return typing(); }), 3000),
                         "the account box takes no input: " + host.LastError);
                     Assert.True(host.Type("starter"));
-                    // login, then (once the web service answered) enter the game, which shows the loading form
-                    Assert.True(host.RunUntil((Func<bool>)(() => { host.Tap(282, 976); return host.Forms.Contains("FrmLoading"); }), 1000),
+                    // login, close the notice the web service sends, then enter the game, which shows the loading form
+                    Assert.True(host.RunUntil((Func<bool>)(() => { if (host.Forms.Contains("FrmNotice")) host.Tap(360, 956); else host.Tap(282, 976); return host.Forms.Contains("FrmLoading"); }), 1000),
                         "no entering the game: " + host.LastError);
                     Assert.True(host.RunUntil((Func<bool>)(() => host.Forms == "FrmCreateCharacher"), 600),
                         "no character creation: " + host.Forms + " " + host.LastError);
