@@ -11,9 +11,9 @@ namespace Adventure.Tests.Jobs
     /// <summary>
     /// The GM screen's commands (a super user's), pending rewards claimed from the gift button,
     /// operator gift codes and the boxes of a speed adventure, through the client's own controllers.
+    /// Its own server, so its players stay out of the other tests' rankings.
     /// </summary>
-    [Collection("GameServer")]
-    public class GmJobTests
+    public class GmJobTests : IClassFixture<ServerFixture>
     {
         readonly ServerFixture f;
 
