@@ -30,7 +30,8 @@ namespace GameServer
     /// gift button, "alllevelreward" every level unlocked, "addallhero" every hireable hero,
     /// "unlockmenu" every menu, "offlinereward" the adventure time since the last count with its
     /// offline report, "additem ID,N", "showmethemoney N" money, "stopuserguid" every guide done,
-    /// "addallitem" ten of every item, "gameboxfull" the current level's boxes at their top.
+    /// "addallitem" ten of every item, "gameboxfull" the current level's boxes at their top,
+    /// "randomVipLevel N" the VIP level typed in its box.
     /// </summary>
     class GameSystemFeature : IFeature
     {
@@ -188,6 +189,15 @@ namespace GameServer
                             w.Write(g.TriggerCount);
                         }
                     });
+                    break;
+                case "randomVipLevel":
+                    if (Templates.GetVipLevelTemplate(n0) == null)
+                        refused = "no VIP level " + n0;
+                    else
+                    {
+                        a.VipLevel = n0;
+                        Recharges.SendVip(a);
+                    }
                     break;
                 case "gameboxfull":
                     var level = Adventures.Current(a);
