@@ -60,7 +60,12 @@ namespace DogSE.Library.Serialize
                 for (int c = 0; c < columns.Length && c < row.Count; c++)
                 {
                     if (string.IsNullOrWhiteSpace(row[c]))
+                    {
+                        // An empty cell leaves a number at its default and reads as empty text.
+                        foreach (var prop in columns[c].Where(p => p.PropertyType == typeof(string)))
+                            prop.SetValue(obj, "");
                         continue;
+                    }
                     foreach (var prop in columns[c])
                         prop.SetValue(obj, Parse(prop.PropertyType, row[c]));
                 }

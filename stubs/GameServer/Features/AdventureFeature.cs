@@ -222,7 +222,8 @@ namespace GameServer
             Adventures.Advance(a);
             var l = Adventures.Current(a);
             var events = l == null ? null : Templates.GetGameLevelTemplate(l.GameLevelId)?.Events;
-            int i = events == null ? -1 : Array.FindIndex(events, o => o.Id == eventId);
+            // The prompts send the event's place in the level (0, 1, 2), not its template id.
+            int i = events == null || eventId < 0 || eventId >= events.Length ? -1 : eventId;
             var ev = i < 0 ? null : events[i];
             var result = EventResultType.Success;
             var item = ev == null ? null : a.Items.FirstOrDefault(o => o.TemplateId == ev.ItemId);

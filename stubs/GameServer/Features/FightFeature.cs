@@ -65,14 +65,16 @@ namespace GameServer
                 int skill = att.SpellIds.Length > 0 ? att.SpellIds[server.Random.Next(att.SpellIds.Length)] : 0;
                 rounds.Add(new FightRound { SkillId = skill, LeftHp = lhp, RightHp = rhp });
             }
+            // One of the game's five fight scenes (ui/战斗界面-1280point/1..5): its background and foreground.
+            string scene = (server.Random.Next(5) + 1).ToString();
             return new FightResult
             {
                 LeftTeam = left,
                 RightTeam = right,
                 Rounds = rounds.ToArray(),
                 IsLeftWin = rhp <= 0 || lhp > 0 && (long)lhp * Math.Max(1, right.DefaultHp) > (long)rhp * Math.Max(1, left.DefaultHp),
-                BackgroundId = "",
-                ForegroundId = "",
+                BackgroundId = scene,
+                ForegroundId = scene,
             };
         }
 

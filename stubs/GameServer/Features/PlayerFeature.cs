@@ -65,10 +65,13 @@ namespace GameServer
             server.LoginPushes.Add(s =>
             {
                 var a = s.Account;
+                // Only the menus not closed: the client reads a missing menu as closed, and adds
+                // an entry of its own for a menu unlocked later (1403).
+                var menus = a.Menus.Where(o => o.Status != MenuStatus.Close).ToList();
                 s.Send(1412, w =>
                 {
-                    w.Write(a.Menus.Count);
-                    foreach (var m in a.Menus)
+                    w.Write(menus.Count);
+                    foreach (var m in menus)
                     {
                         w.Write(m.MenuId);
                         w.Write((byte)m.Status);

@@ -123,7 +123,7 @@ namespace Adventure.Tests.Server
             f.Change(name, a => a.LevelRefresh = DateTime.Now.AddSeconds(-40));
 
             gc.Adventure.SelectGameLevel(1);
-            gc.Adventure.AdventureEvent(101);
+            gc.Adventure.AdventureEvent(0);
             ServerFixture.Pump(() => result != null);
 
             Assert.Equal(FightType.EventFight, fight.Type);

@@ -138,12 +138,12 @@ namespace Adventure.Tests.Server
             gc.Adventure.AdventureEventResultEvent += (s, e) => results.Add(e.Result);
             gc.Adventure.OpenGameBoxEvent += (s, e) => box = e.Result;
 
-            gc.Adventure.AdventureEvent(101);
+            gc.Adventure.AdventureEvent(0);
             gc.Adventure.OpenGameBox(1);
             ServerFixture.Pump(() => results.Count == 1 && box != null);
             f.Change(name, a => a.LevelRefresh = DateTime.Now.AddSeconds(-40));
-            gc.Adventure.AdventureEvent(101);
-            gc.Adventure.AdventureEvent(101);
+            gc.Adventure.AdventureEvent(0);
+            gc.Adventure.AdventureEvent(0);
             gc.Adventure.AdventureEvent(999);
             ServerFixture.Pump(() => results.Count == 4);
 
