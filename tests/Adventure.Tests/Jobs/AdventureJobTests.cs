@@ -23,7 +23,7 @@ namespace Adventure.Tests.Jobs
         }
 
         [Fact]
-        public void NewPlayerClearsTheFirstLevelWithWhatTheGameGave()
+        public void NewPlayerClearsTheFirstChapterWithWhatTheGameGave()
         {
             string name;
             var gc = f.NewPlayer(out name);
@@ -32,20 +32,28 @@ namespace Adventure.Tests.Jobs
             gc.Adventure.AdventureEventResultEvent += (s, e) => results.Add(e);
             gc.Fight.FightResult += (s, e) => fights.Add(e);
             Assert.False(gc.Player.IsOpenMenu(MenuTypes.Temple));
-            f.Change(name, a => a.LevelRefresh = DateTime.Now.AddSeconds(-120));
 
-            // The prompts send the event's place in the level, the first unfinished one first.
-            for (int i = 0; i < Templates.GetGameLevelTemplate(1).Events.Length; i++)
+            foreach (var level in Templates.GameLevels)
             {
-                gc.Adventure.AdventureEvent(i);
-                ServerFixture.Pump(() => results.Count == i + 1);
+                gc.Adventure.SelectGameLevel(level.Id);
+                ServerFixture.Pump(() => gc.Model.PlayerGameLevel.CurrentGameLevelId == level.Id);
+                f.Change(name, a => a.LevelRefresh = DateTime.Now.AddSeconds(-300));
+                // The prompts send the event's place in the level, the first unfinished one first.
+                for (int i = 0; i < level.Events.Length; i++)
+                {
+                    int count = results.Count;
+                    gc.Adventure.AdventureEvent(i);
+                    ServerFixture.Pump(() => results.Count == count + 1);
+                    Assert.Equal(i, results.Last().EventId);
+                    Assert.Equal(EventResultType.Success, results.Last().Result);
+                }
+                if (level == Templates.GameLevels[0])
+                    ServerFixture.Pump(() => gc.Player.IsOpenMenu(MenuTypes.Temple));
+                ServerFixture.Pump(() => gc.Model.PlayerGameLevel.GameLevels.Count == Math.Min(Templates.GameLevels.IndexOf(level) + 2, Templates.GameLevels.Count));
             }
-            ServerFixture.Pump(() => gc.Model.PlayerGameLevel.GameLevels.Count == 2);
 
-            Assert.Equal(new[] { 0, 1, 2 }, results.Select(o => o.EventId));
-            Assert.All(results, o => Assert.Equal(EventResultType.Success, o.Result));
             Assert.All(fights, o => Assert.False(string.IsNullOrEmpty(o.Result.BackgroundId)));
-            Assert.True(gc.Player.IsOpenMenu(MenuTypes.Temple));
+            Assert.True(gc.Player.IsOpenMenu(MenuTypes.TradeHouse));
         }
 
         [Fact]
