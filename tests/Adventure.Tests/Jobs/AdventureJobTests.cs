@@ -1,0 +1,73 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Adventure.Client.Entity.Character;
+using Adventure.Client.Entity.Template;
+using Adventure.Client.Entity.UserGuids;
+using Adventure.Client.Logic.Controller.Adventure_c;
+using Adventure.Client.Logic.Controller.Fight;
+using Adventure.Tests.Server;
+using Xunit;
+
+namespace Adventure.Tests.Jobs
+{
+    /// <summary>The adventure of a new player: level events, the level cleared, the menu it unlocks, the guide.</summary>
+    [Collection("GameServer")]
+    public class AdventureJobTests
+    {
+        readonly ServerFixture f;
+
+        public AdventureJobTests(ServerFixture fixture)
+        {
+            f = fixture;
+        }
+
+        [Fact]
+        public void NewPlayerClearsTheFirstChapterWithWhatTheGameGave()
+        {
+            string name;
+            var gc = f.NewPlayer(out name);
+            var results = new List<AdventureEventResultEventArgs>();
+            var fights = new List<FightResultEventArgs>();
+            gc.Adventure.AdventureEventResultEvent += (s, e) => results.Add(e);
+            gc.Fight.FightResult += (s, e) => fights.Add(e);
+            Assert.False(gc.Player.IsOpenMenu(MenuTypes.Temple));
+
+            foreach (var level in Templates.GameLevels)
+            {
+                gc.Adventure.SelectGameLevel(level.Id);
+                ServerFixture.Pump(() => gc.Model.PlayerGameLevel.CurrentGameLevelId == level.Id);
+                f.Change(name, a => a.LevelRefresh = DateTime.Now.AddSeconds(-300));
+                // The prompts send the event's place in the level, the first unfinished one first.
+                for (int i = 0; i < level.Events.Length; i++)
+                {
+                    int count = results.Count;
+                    gc.Adventure.AdventureEvent(i);
+                    ServerFixture.Pump(() => results.Count == count + 1);
+                    Assert.Equal(i, results.Last().EventId);
+                    Assert.Equal(EventResultType.Success, results.Last().Result);
+                }
+                if (level == Templates.GameLevels[0])
+                    ServerFixture.Pump(() => gc.Player.IsOpenMenu(MenuTypes.Temple));
+                ServerFixture.Pump(() => gc.Model.PlayerGameLevel.GameLevels.Count == Math.Min(Templates.GameLevels.IndexOf(level) + 2, Templates.GameLevels.Count));
+            }
+
+            Assert.All(fights, o => Assert.False(string.IsNullOrEmpty(o.Result.BackgroundId)));
+            Assert.True(gc.Player.IsOpenMenu(MenuTypes.TradeHouse));
+        }
+
+        [Fact]
+        public void EveryGuideTypeCountsAndTheScreensGuidesHaveSteps()
+        {
+            string name;
+            var gc = f.NewPlayer(out name);
+
+            foreach (UserGuidTypes t in Enum.GetValues(typeof(UserGuidTypes)))
+                gc.Player.UpdateUserGuidStatus(t);
+
+            for (var t = UserGuidTypes.AdvWindowClickPlayer; t <= UserGuidTypes.MiningWindowLeftBtn; t++)
+                Assert.Contains(Templates.UserGuidTemplate, o => o.Type == t);
+            Assert.False(gc.Player.CheckUserGuid(UserGuidTypes.AdventureEvent));
+        }
+    }
+}
