@@ -20,11 +20,14 @@ namespace GameServer
     /// use (and the tile's own resource); a tile holding an ore (its relation id) is dug for its
     /// DigCostTime at the pick's level and then picked up for RelationNum of the ore, any other
     /// tile opens at once; a statue tile (relation id = the statue resource) is fought instead.
-    /// Pick uses come back one per MiningPickRecoverSpeed minutes up to the pick's DigNum plus
+    /// Pick uses come back one per MiningPickRecoverSpeed seconds up to the pick's DigNum plus
     /// the bought and VIP tops. Workshop projects cost picks and detonators and give their reward
     /// ids, EstimationRewardNum each, after their time; one runs at a time plus one per bought
-    /// queue. Prices are the shop rows the game shows (1007 for a new mine). No boss appears here,
-    /// so a fight on any other cell answers BossOverTime.
+    /// queue. Prices are the shop rows the game shows (1007 for a new mine). A boss of the Boss
+    /// table comes, in id order, once the mine is as deep and the statue level as high as it asks:
+    /// on its tile (a tile whose relation id is the boss) near its place (x from the entrance
+    /// column) for its LifeTime; it is fought like a statue and leaves tile 99. A fight on a cell
+    /// with neither answers BossOverTime.
     /// </summary>
     class MiningMapFeature : IFeature
     {
@@ -184,7 +187,7 @@ namespace GameServer
                 NewMine(a, m);
                 m.PickNum = MaxPick(a, m);
             }
-            var step = TimeSpan.FromMinutes(Math.Max(1, GlobalTemplate.MiningMap.MiningPickRecoverSpeed));
+            var step = TimeSpan.FromSeconds(Math.Max(1, GlobalTemplate.MiningMap.MiningPickRecoverSpeed));
             int max = MaxPick(a, m);
             while (m.PickRecovered + step <= DateTime.Now)
             {
@@ -200,7 +203,7 @@ namespace GameServer
             m.Seed = server.Random.Next();
             m.Open.Clear();
             m.Visible.Clear();
-            m.Digging = new DiggingBlockNode { NodeId = -1 };
+            m.Digging = new DiggingBlockNode { NodeId = -1, X = (byte)(W / 2) };
             m.MaxDepth = 0;
             m.LastReset = DateTime.Now;
             m.Boss = new BossNode();
@@ -212,6 +215,8 @@ namespace GameServer
         {
             if (m.Open.Contains(Key(x, y)))
                 return 0;
+            if (m.Boss.BossId > 0 && m.Boss.X == x && m.Boss.Y == y)
+                return BossAlive(m) ? m.Boss.TileId : 99;
             var layer = Templates.GetMapLayerTemplateEx(y);
             if (layer == null || layer.TileTypeList == null || layer.TileTypeList.Count == 0)
                 return 0;
@@ -236,6 +241,35 @@ namespace GameServer
         static bool IsStatue(TileTemplate t)
         {
             return t != null && t.RelationId == ResourceType.Statue;
+        }
+
+        static bool IsBoss(TileTemplate t)
+        {
+            return t != null && t.RelationType == (int)RelationTypes.Boss;
+        }
+
+        static bool BossAlive(MiningState m)
+        {
+            return m.Boss.Status == BossStatus.Occur && Templates.IsBoss(m.Boss.BossId)
+                && DateTime.Now.Ticks - m.Boss.OccurTime < Templates.GetBossTemplate(m.Boss.BossId).LifeTime * TimeSpan.TicksPerSecond;
+        }
+
+        /// <summary>Brings the next boss the mine is ready for (2115); true when one came.</summary>
+        bool NextBoss(Account a, MiningState m)
+        {
+            if (BossAlive(m))
+                return false;
+            var b = Templates.BossTemplate.Where(o => o.BossId > m.Boss.BossId && o.MinDigDepth <= m.MaxDepth && o.MinStatueLevel <= m.StatueLevel).OrderBy(o => o.BossId).FirstOrDefault();
+            var tile = b == null ? null : Templates.TileTemplates.FirstOrDefault(o => IsBoss(o) && o.RelationId == b.BossId);
+            if (tile == null)
+                return false;
+            int x = Math.Max(0, Math.Min(W - 1, W / 2 + b.X + server.Random.Next(-b.RandomRadius, b.RandomRadius + 1)));
+            int y = Math.Max(1, Math.Min(H - 1, b.Y + server.Random.Next(-b.RandomRadius, b.RandomRadius + 1)));
+            if (m.Open.Contains(Key(x, y)) || m.Digging.NodeId >= 0 && m.Digging.X == x && m.Digging.Y == y)
+                return false;
+            m.Boss = new BossNode { BossId = b.BossId, TileId = tile.TypeId, X = (byte)x, Y = (byte)y, Status = BossStatus.Occur, OccurTime = DateTime.Now.Ticks };
+            a.Send(2115, w => WriteBoss(w, m.Boss));
+            return true;
         }
 
         static int DigTime(MiningState m, TileTemplate t)
@@ -294,21 +328,27 @@ namespace GameServer
             return Math.Max(1, Heroes.TeamHp(a) * (m.StatueLevel + 2) / 2);
         }
 
+        int BossStrength(Account a, MiningState m)
+        {
+            return Math.Max(1, Heroes.TeamHp(a) * (m.Boss.BossId + 1) / 2);
+        }
+
         void PreDigTest(Session s, Account a, PacketReader r)
         {
             byte x = r.ReadByte(), y = r.ReadByte();
             var m = M(a);
             var result = Check(m, x, y);
             var t = Templates.GetTileTemplate(Tile(m, x, y));
-            bool fight = result == DigResult.Normal && IsStatue(t);
+            bool boss = result == DigResult.Normal && IsBoss(t);
+            bool fight = result == DigResult.Normal && IsStatue(t) || boss;
             int cooling = (int)Math.Max(0, (m.FightCoolingUntil - DateTime.Now).TotalSeconds);
             s.Send(2129, w =>
             {
                 w.Write((byte)result);
                 w.Write(x);
                 w.Write(y);
-                w.Write(fight ? StatueStrength(a, m) : 0);
-                w.Write(fight ? StrengthPerStatueLevel * (m.StatueLevel + 1) : 0);
+                w.Write(boss ? BossStrength(a, m) : fight ? StatueStrength(a, m) : 0);
+                w.Write(boss ? StrengthPerStatueLevel * m.Boss.BossId : fight ? StrengthPerStatueLevel * (m.StatueLevel + 1) : 0);
                 w.Write(cooling);
             });
         }
@@ -324,7 +364,7 @@ namespace GameServer
             {
                 if (m.Digging.NodeId >= 0)
                     result = DiggingDone(m) ? DigResult.WaitPickup : DigResult.Digging;
-                else if (IsStatue(t))
+                else if (IsStatue(t) || IsBoss(t))
                     result = DigResult.WillFight;
                 else if (t.OpenNeedResId > 0 && a.GetRes(t.OpenNeedResId) < t.OpenNeedResNum)
                     result = DigResult.NeedBump;
@@ -371,6 +411,8 @@ namespace GameServer
             });
             if (changed.Count > 0)
                 SendBase(m, a);
+            if (changed.Count > 0 && NextBoss(a, m))
+                SyncMap(m, a);
         }
 
         void PickOre(Session s, Account a, PacketReader r)
@@ -379,20 +421,22 @@ namespace GameServer
             var m = M(a);
             var d = m.Digging;
             var result = d.NodeId < 0 || d.X != x || d.Y != y ? PickOreResult.NotFind : !DiggingDone(m) ? PickOreResult.Digging : PickOreResult.Success;
-            int resId = 0, total = 0;
+            int resId = 0, num = 0;
             if (result == PickOreResult.Success)
             {
                 var t = Templates.GetTileTemplate(d.NodeId);
                 resId = t.RelationId;
-                m.Digging = new DiggingBlockNode { NodeId = -1 };
+                num = t.RelationNum;
+                m.Digging.NodeId = -1;
                 Open(m, x, y);
-                a.AddRes(resId, t.RelationNum);
-                total = a.GetRes(resId);
-                Achievements.Progress(a, ConditionTypes.Collect, resId, t.RelationNum);
             }
-            s.Send(2103, w => { w.Write(resId); w.Write(total); w.Write((byte)result); });
+            // The new total goes before the resource sync: the client shows the gain as the total
+            // less what its bag still holds.
+            s.Send(2103, w => { w.Write(resId); w.Write(a.GetRes(resId) + num); w.Write((byte)result); });
             if (result == PickOreResult.Success)
             {
+                a.AddRes(resId, num);
+                Achievements.Progress(a, ConditionTypes.Collect, resId, num);
                 SendNode(a, x, y, 0);
                 SendBase(m, a);
             }
@@ -407,11 +451,12 @@ namespace GameServer
             byte x = r.ReadByte(), y = r.ReadByte();
             var m = M(a);
             var t = Templates.GetTileTemplate(Tile(m, x, y));
-            int cost = StrengthPerStatueLevel * (m.StatueLevel + 1);
+            bool boss = IsBoss(t);
+            int cost = StrengthPerStatueLevel * (boss ? m.Boss.BossId : m.StatueLevel + 1);
             var result = FightMonsterResult.Success;
-            if (!IsStatue(t))
+            if (!IsStatue(t) && !boss)
                 result = FightMonsterResult.BossOverTime;
-            else if (Check(m, x, y) != DigResult.Normal || m.PickNum < StatueCost(m))
+            else if (Check(m, x, y) != DigResult.Normal || !boss && m.PickNum < StatueCost(m))
                 result = FightMonsterResult.Fail;
             else if (m.FightCoolingUntil > DateTime.Now)
                 result = FightMonsterResult.Cooling;
@@ -420,10 +465,18 @@ namespace GameServer
             if (result == FightMonsterResult.Success)
             {
                 var left = Fights.TeamOf(a);
-                var right = new FightTeam { DefaultHp = StatueStrength(a, m), Models = new[] { GlobalTemplate.MiningMap.StatueModelId }, SpellIds = new int[0], Name = t.Description ?? "" };
+                int model;
+                int.TryParse(boss ? Templates.GetBossTemplate(m.Boss.BossId).ModelId : "", out model);
+                var right = new FightTeam { DefaultHp = boss ? BossStrength(a, m) : StatueStrength(a, m), Models = new[] { boss ? model : GlobalTemplate.MiningMap.StatueModelId }, SpellIds = new int[0], Name = t.Description ?? "" };
                 var fight = Fights.Run(server, left, right);
-                Fights.Send(s, FightType.MiningMonster, fight);
-                if (fight.IsLeftWin)
+                Fights.Send(s, boss ? FightType.MiningBoss : FightType.MiningMonster, fight);
+                if (fight.IsLeftWin && boss)
+                {
+                    m.Boss.Status = BossStatus.Killed;
+                    SendNode(a, x, y, 99);
+                    Achievements.Progress(a, ConditionTypes.KillBoss, m.Boss.BossId, 1);
+                }
+                else if (fight.IsLeftWin)
                 {
                     m.PickNum -= StatueCost(m);
                     m.StatueCount++;
@@ -441,6 +494,8 @@ namespace GameServer
             int left2 = (int)Math.Max(0, (m.FightCoolingUntil - DateTime.Now).TotalSeconds);
             s.Send(2119, w => { w.Write((byte)result); w.Write(left2); });
             SendBase(m, a);
+            if (result == FightMonsterResult.Success && NextBoss(a, m))
+                SyncMap(m, a);
         }
 
         /// <summary>2117: buys num lots of a shop row, each giving the row's Num of the resource.</summary>
@@ -520,18 +575,23 @@ namespace GameServer
             w.Write(m.StatueLevel);
             w.Write(m.StatueCount);
             WriteInts(w, m.DigQueueIds);
-            w.Write(m.Boss.BossId);
-            w.Write(m.Boss.TileId);
-            w.Write(m.Boss.X);
-            w.Write(m.Boss.Y);
-            w.Write((byte)m.Boss.Status);
-            w.Write(m.Boss.OccurTime);
+            WriteBoss(w, m.Boss);
             w.Write(m.Proxies.Count);
             foreach (var p in m.Proxies)
             {
                 w.Write(p.ProjectId);
                 w.Write(p.StartTime);
             }
+        }
+
+        static void WriteBoss(PacketWriter w, BossNode b)
+        {
+            w.Write(b.BossId);
+            w.Write(b.TileId);
+            w.Write(b.X);
+            w.Write(b.Y);
+            w.Write((byte)b.Status);
+            w.Write(b.OccurTime);
         }
 
         static void SendBase(MiningState m, Account a)

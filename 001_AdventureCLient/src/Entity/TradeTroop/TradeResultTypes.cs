@@ -16,6 +16,6 @@ namespace Adventure.Client.Entity.TradeTroop
         [NetReturnDescription("贸易队.已经兑换货物")]
         IsTrade =3,
         [NetReturnDescription("贸易队.兑换货物的资源不足")]
-        NotEnoughResouce = 3
+        NotEnoughResouce = 4
     }
 }

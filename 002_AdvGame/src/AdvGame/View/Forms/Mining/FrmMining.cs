@@ -542,6 +542,7 @@ namespace AdvGame.View.Forms.Mining
                 m_listView.ResetScale(new Vector2(float.Parse(xstr), float.Parse(ystr)));
             }
             GameCenter.Controller.Player.OpenMenu(MenuTypes.MiningMap);
+            GameCenter.Controller.MiningMap.SyncMiningMapRequest();
             return base.OnShowing();
         }
 
