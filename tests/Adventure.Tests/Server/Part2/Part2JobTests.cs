@@ -161,7 +161,7 @@ namespace Adventure.Tests.Server.Part2
             int picks = gc.Model.MiningMap.MiningPickNum;
             mm.DigRequest(x, y, false);
             ServerFixture.Pump(() => dig != null);
-            f.Change(name, a => a.Mining.Digging.StartTime -= TimeSpan.TicksPerHour);
+            f.Change(name, a => { a.Mining.Digging.StartTime -= TimeSpan.TicksPerHour; a.Mining.PickRecovered = DateTime.Now; });
             mm.PickOreRequest(x, y);
             ServerFixture.Pump(() => pick != null);
 

@@ -122,7 +122,7 @@ namespace Adventure.Tests.Server.Part2
             Assert.Equal(DigResult.NotFind, dig(0, 200));
             Assert.Equal(DigResult.HasDigged, dig(x, 0));
             Assert.Equal(DigResult.HasNoLink, dig(x, 2));
-            f.Change(name, o => o.Mining.PickNum = 0);
+            f.Change(name, o => { o.Mining.PickNum = 0; o.Mining.PickRecovered = DateTime.Now; });
             Assert.Equal(DigResult.LessMiningPickNum, dig((byte)(x - 1), 0));
             Assert.Equal(PickOreResult.NotFind, Ask<Ctl.MiningMap.PickOreEventArgs>(h => mm.PickOreEvent += h, () => mm.PickOreRequest(x, 1)).Result);
             Assert.Equal(UseDetonatorResult.NotFind, Ask<Ctl.MiningMap.UseDetonatorResultEventArgs>(h => mm.UseDetonatorResultEvent += h, mm.UseDetonator).Result);
