@@ -560,6 +560,16 @@ namespace GameServer
             w.Write(m.Digging.StartTime);
         }
 
+        static void WriteBoss(PacketWriter w, BossNode b)
+        {
+            w.Write(b.BossId);
+            w.Write(b.TileId);
+            w.Write(b.X);
+            w.Write(b.Y);
+            w.Write((byte)b.Status);
+            w.Write(b.OccurTime);
+        }
+
         static void WriteBase(PacketWriter w, MiningState m, Account a)
         {
             w.Write(a.PlayerId);
@@ -582,16 +592,6 @@ namespace GameServer
                 w.Write(p.ProjectId);
                 w.Write(p.StartTime);
             }
-        }
-
-        static void WriteBoss(PacketWriter w, BossNode b)
-        {
-            w.Write(b.BossId);
-            w.Write(b.TileId);
-            w.Write(b.X);
-            w.Write(b.Y);
-            w.Write((byte)b.Status);
-            w.Write(b.OccurTime);
         }
 
         static void SendBase(MiningState m, Account a)
