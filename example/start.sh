@@ -20,7 +20,7 @@ set -m
 dotnet run --no-build --project "$root/stubs/GameServer" -- --tcp "$tcp" --http "$http" --content "$assets" > "$work/server.log" 2>&1 &
 server=$!
 set +m
-trap 'kill -INT -- -$server 2>/dev/null; wait $server 2>/dev/null || true' EXIT
+trap 'kill -TERM -- -$server 2>/dev/null; wait $server 2>/dev/null || true' EXIT
 for i in $(seq 100); do
     (exec 3<>"/dev/tcp/127.0.0.1/$http") 2>/dev/null && break
     kill -0 $server 2>/dev/null || { cat "$work/server.log"; exit 1; }

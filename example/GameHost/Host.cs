@@ -83,10 +83,16 @@ namespace GameHost
 
         /// <summary>
         /// Runs one frame: the rest of Start (a coroutine), Update, then rendering; waits out the frame's time.
+        /// While the game is paused only the time passes.
         /// </summary>
         public void Frame()
         {
             Stopwatch watch = Stopwatch.StartNew();
+            if (Paused)
+            {
+                Thread.Sleep(FrameMilliseconds);
+                return;
+            }
             Time.frameCount++;
             Time.smoothDeltaTime = FrameMilliseconds / 1000f;
             try
@@ -138,13 +144,56 @@ namespace GameHost
         /// </summary>
         public void Tap(float x, float y)
         {
-            float startX = (1 - FGraphics.DPI_FIXED) * Screen.width / 2;
-            Input.mousePosition = new Vector3(x / Game.LOGIC_WIDTH * Screen.width * FGraphics.DPI_FIXED + startX,
-                Screen.height - y / Game.LOGIC_HEIGHT * Screen.height, 0);
+            SetFinger(x, y);
             Input.SetMouseButton(0, true);
             Frame();
             Input.SetMouseButton(0, false);
             Frame();
+        }
+
+        /// <summary>
+        /// A finger down at logic (x1, y1), moved in steps over the given frames to (x2, y2), then up.
+        /// </summary>
+        public void Drag(float x1, float y1, float x2, float y2, int frames)
+        {
+            frames = Math.Max(frames, 1);
+            for (int i = 0; i <= frames; i++)
+            {
+                SetFinger(x1 + (x2 - x1) * i / frames, y1 + (y2 - y1) * i / frames);
+                Input.SetMouseButton(0, true);
+                Frame();
+            }
+            Input.SetMouseButton(0, false);
+            Frame();
+        }
+
+        /// <summary>
+        /// The game sent to the background (paused) or brought back, told to the scripts as the engine tells
+        /// them: OnApplicationFocus(false) then OnApplicationPause(true); back, OnApplicationPause(false) then
+        /// OnApplicationFocus(true). No frame runs while the game is paused.
+        /// </summary>
+        public void Pause(bool pause)
+        {
+            try
+            {
+                Send(pause ? "OnApplicationFocus" : "OnApplicationPause", !pause);
+                Send(pause ? "OnApplicationPause" : "OnApplicationFocus", pause);
+            }
+            catch (Exception ex)
+            {
+                LastError = ex;
+                Debug.LogError(ex);
+            }
+            Paused = pause;
+        }
+
+        public bool Paused { get; private set; }
+
+        private void SetFinger(float x, float y)
+        {
+            float startX = (1 - FGraphics.DPI_FIXED) * Screen.width / 2;
+            Input.mousePosition = new Vector3(x / Game.LOGIC_WIDTH * Screen.width * FGraphics.DPI_FIXED + startX,
+                Screen.height - y / Game.LOGIC_HEIGHT * Screen.height, 0);
         }
 
         /// <summary>
@@ -201,11 +250,11 @@ namespace GameHost
         /// <summary>
         /// Calls the method on every script of the camera object, as the engine does.
         /// </summary>
-        private void Send(string method)
+        private void Send(string method, object value = null)
         {
             try
             {
-                m_camera.SendMessage(method, null);
+                m_camera.SendMessage(method, value);
             }
             catch (TargetInvocationException ex)
             {

@@ -17,7 +17,9 @@ namespace GameHost
             "commands (logic screen 720 wide, origin top-left):\n" +
             "  tap X Y      touch the screen at X Y\n" +
             "  text WORDS   type WORDS on the open on-screen keyboard and press Done\n" +
+            "  drag X1 Y1 X2 Y2 [N]  press at X1 Y1, move to X2 Y2 over N frames (default 10), release\n" +
             "  esc          the back key\n" +
+            "  pause | resume  send the game to the background and bring it back\n" +
             "  wait N | N   run N frames (30 a second) before the next command\n" +
             "  help | quit";
 
@@ -124,6 +126,20 @@ namespace GameHost
                     {
                         screen.WriteLine("no keyboard is open: tap an input box first");
                     }
+                    return true;
+                case "drag":
+                    float x2, y2;
+                    int frames = 10;
+                    if ((words.Length == 5 || words.Length == 6 && int.TryParse(words[5], out frames)) && float.TryParse(words[1], out x)
+                        && float.TryParse(words[2], out y) && float.TryParse(words[3], out x2) && float.TryParse(words[4], out y2))
+                    {
+                        host.Drag(x, y, x2, y2, frames);
+                        return true;
+                    }
+                    break;
+                case "pause":
+                case "resume":
+                    host.Pause(words[0].ToLowerInvariant() == "pause");
                     return true;
                 case "esc":
                     host.Escape();
