@@ -123,7 +123,7 @@ namespace AdvGame.View.Forms.Trade
                 #region 改盖章坐标跟随Record
                 // The stamp target follows the first record, so moving the records also moves
                 // where the stamp lands.
-                float stampX = m_records[0].X + 495f;
+                float stampX = X + m_records[0].X + 495f;
                 // Positions are laid out for a 1280-high screen and scaled by LOGIC_HEIGHT / 1280;
                 // at 1280 the factor is 1.
                 float h = (float)AdvGame.Game.LOGIC_HEIGHT/1280f;
@@ -426,7 +426,7 @@ namespace AdvGame.View.Forms.Trade
                     }
 
                     // Rows stack from y 192 with a 16-pixel gap between records.
-                    tradeRecord.SetXY(X + (m_background.Width - tradeRecord.Width) / 2f, startY + i * (tradeRecord.Height + 16f));
+                    tradeRecord.SetXY((m_background.Width - tradeRecord.Width) / 2f, startY + i * (tradeRecord.Height + 16f));
 
                     tradeRecord.SetData(order, (Adventure.Client.Entity.TradeTasks.HandOverTradeTaskTypes)(i + 1));
                     if (m_records.Count < maxCount)
@@ -466,7 +466,7 @@ namespace AdvGame.View.Forms.Trade
 
                 // The bonus row uses a 25-pixel step and a -15 offset from the last order record,
                 // so it sits apart from the order rows.
-                m_otherRecord.SetXY(X + (m_background.Width - tradeRecord.Width) / 2f, startY  + 3 * (tradeRecord.Height + 25f) - 15);
+                m_otherRecord.SetXY((m_background.Width - tradeRecord.Width) / 2f, startY  + 3 * (tradeRecord.Height + 25f) - 15);
                 m_otherRecord.SetData(m_otherOrder, (Adventure.Client.Entity.TradeTasks.HandOverTradeTaskTypes)4);
                 // Count is below four only on the first call, so the bonus record is added once as
                 // the fourth record.
