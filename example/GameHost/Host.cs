@@ -176,8 +176,16 @@ namespace GameHost
         {
             try
             {
-                Send(pause ? "OnApplicationFocus" : "OnApplicationPause", !pause);
-                Send(pause ? "OnApplicationPause" : "OnApplicationFocus", pause);
+                if (pause)
+                {
+                    Send("OnApplicationFocus", false);
+                    Send("OnApplicationPause", true);
+                }
+                else
+                {
+                    Send("OnApplicationPause", false);
+                    Send("OnApplicationFocus", true);
+                }
             }
             catch (Exception ex)
             {
