@@ -83,10 +83,16 @@ namespace GameHost
 
         /// <summary>
         /// Runs one frame: the rest of Start (a coroutine), Update, then rendering; waits out the frame's time.
+        /// While the game is paused only the time passes.
         /// </summary>
         public void Frame()
         {
             Stopwatch watch = Stopwatch.StartNew();
+            if (Paused)
+            {
+                Thread.Sleep(FrameMilliseconds);
+                return;
+            }
             Time.frameCount++;
             Time.smoothDeltaTime = FrameMilliseconds / 1000f;
             try
@@ -138,7 +144,7 @@ namespace GameHost
         /// </summary>
         public void Tap(float x, float y)
         {
-            Point(x, y);
+            SetFinger(x, y);
             Input.SetMouseButton(0, true);
             Frame();
             Input.SetMouseButton(0, false);
@@ -146,23 +152,52 @@ namespace GameHost
         }
 
         /// <summary>
-        /// A finger down at logic (x, y), moved to (x2, y2) over ten frames, then up.
+        /// A finger down at logic (x1, y1), moved in steps over the given frames to (x2, y2), then up.
         /// </summary>
-        public void Drag(float x, float y, float x2, float y2)
+        public void Drag(float x1, float y1, float x2, float y2, int frames)
         {
-            Point(x, y);
-            Input.SetMouseButton(0, true);
-            Frame();
-            for (int i = 1; i <= 10; i++)
+            frames = Math.Max(frames, 1);
+            for (int i = 0; i <= frames; i++)
             {
-                Point(x + (x2 - x) * i / 10, y + (y2 - y) * i / 10);
+                SetFinger(x1 + (x2 - x1) * i / frames, y1 + (y2 - y1) * i / frames);
+                Input.SetMouseButton(0, true);
                 Frame();
             }
             Input.SetMouseButton(0, false);
             Frame();
         }
 
-        private static void Point(float x, float y)
+        /// <summary>
+        /// The game sent to the background (paused) or brought back, told to the scripts as the engine tells
+        /// them: OnApplicationFocus(false) then OnApplicationPause(true); back, OnApplicationPause(false) then
+        /// OnApplicationFocus(true). No frame runs while the game is paused.
+        /// </summary>
+        public void Pause(bool pause)
+        {
+            try
+            {
+                if (pause)
+                {
+                    Send("OnApplicationFocus", false);
+                    Send("OnApplicationPause", true);
+                }
+                else
+                {
+                    Send("OnApplicationPause", false);
+                    Send("OnApplicationFocus", true);
+                }
+            }
+            catch (Exception ex)
+            {
+                LastError = ex;
+                Debug.LogError(ex);
+            }
+            Paused = pause;
+        }
+
+        public bool Paused { get; private set; }
+
+        private void SetFinger(float x, float y)
         {
             float startX = (1 - FGraphics.DPI_FIXED) * Screen.width / 2;
             Input.mousePosition = new Vector3(x / Game.LOGIC_WIDTH * Screen.width * FGraphics.DPI_FIXED + startX,
@@ -223,11 +258,11 @@ namespace GameHost
         /// <summary>
         /// Calls the method on every script of the camera object, as the engine does.
         /// </summary>
-        private void Send(string method)
+        private void Send(string method, object value = null)
         {
             try
             {
-                m_camera.SendMessage(method, null);
+                m_camera.SendMessage(method, value);
             }
             catch (TargetInvocationException ex)
             {
