@@ -133,7 +133,8 @@ namespace GameServer
         }
 
         /// <summary>
-        /// Adds count to the active records of this condition (condition id 0 matches any id) and
+        /// Adds count to the active records of this condition (condition id 0 matches any id, but
+        /// for collect points 0 is Courage) and
         /// finishes those that reach their threshold; the client is told (2205).
         /// </summary>
         public static void Progress(Account a, ConditionTypes type, int conditionId, int count)
@@ -142,7 +143,7 @@ namespace GameServer
             foreach (var l in a.AchievementLogs.Values)
             {
                 var t = l.Template;
-                if (l.Status != AchievementStatus.Active || t.ConditionType != type || t.ConditionId != 0 && t.ConditionId != conditionId)
+                if (l.Status != AchievementStatus.Active || t.ConditionType != type || t.ConditionId != conditionId && (t.ConditionId != 0 || type == ConditionTypes.CollectPoint))
                     continue;
                 l.TotalCount += count;
                 if (l.TotalCount >= t.ConditionCount)
@@ -206,6 +207,8 @@ namespace GameServer
                 s.Send(2204, w => w.Write((byte)result));
             });
             server.CharacterCreated.Add(a => Achievements.Refresh(a));
+            // The records reach the client at login too: nothing in the client sends 2201.
+            server.LoginPushes.Add(s => server.Handlers[2201](s, null));
         }
     }
 }

@@ -265,6 +265,9 @@ namespace GameServer
             s.Send(1204, w => { w.Write((byte)result); w.Write(levelId); w.Write(eventId); });
             if (result == EventResultType.Success && i == events.Length - 1)
                 Adventures.Clear(a, l);
+            // A level's closing fight is its boss (首领): it counts for the kill-boss achievements.
+            if (result == EventResultType.Success && i == events.Length - 1 && ev.Type == GameLevelEventType.Fight)
+                Achievements.Progress(a, Adventure.Client.Entity.Achievements.ConditionTypes.KillBoss, ev.HeroTemplateId, 1);
             Adventures.SyncCurrent(a);
         }
 

@@ -29,6 +29,8 @@ namespace GameServer
         {
             this.server = server;
             server.Register(2301, (s, a, r) => { SyncFriends(a); SyncStatus(a); });
+            // The list and gift counts reach the client at login: nothing in the client sends 2301.
+            server.LoginPushes.Add(s => { SyncFriends(s.Account); SyncStatus(s.Account); });
             server.Register(2303, Invite);
             server.Register(2306, (s, a, r) =>
             {
@@ -383,7 +385,7 @@ namespace GameServer
                 foreach (var h in working)
                 {
                     var t = Templates.GetHeroTemplate(h.HeroTemplateId);
-                    w.Write(h.HeroId);
+                    w.Write(h.HeroTemplateId);
                     w.Write(t == null ? 0 : t.IconId);
                     w.Write(h.Index);
                 }

@@ -24,6 +24,7 @@ namespace GameServer
             {
                 HeroId = ++a.LastHeroId,
                 HeroTemplateId = templateId,
+                HeroTemplate = t,
                 Name = name ?? (t != null ? t.Name : ""),
                 Level = 1,
                 IsPlayer = isPlayer,
@@ -209,12 +210,13 @@ namespace GameServer
         void Employ(Session s, Account a, PacketReader r)
         {
             var type = (EmployType)r.ReadByte();
-            int count = r.ReadInt32();
+            r.ReadInt32(); // FrmEmploy writes the price it shows (or 0), not a count: the price is taken from the table
+            // ManyDiamond (十连抽) hires ten for one price; every other type hires one.
+            int count = type == EmployType.ManyDiamond ? 10 : 1;
             var result = EmployResult.Success;
             var pool = Heroes.Pool(o => type != EmployType.Money || o.QualityType <= QualityType.Blue);
-            // ManyDiamond is one price for the whole batch; the other types pay per hero.
-            int cost = type == EmployType.ManyDiamond ? Cost(type) : Cost(type) * count;
-            if (count < 1 || count > 10 || pool.Count == 0 || type > EmployType.ManyDiamond && type != EmployType.FreeIngotEmploy)
+            int cost = Cost(type);
+            if (pool.Count == 0 || type > EmployType.ManyDiamond && type != EmployType.FreeIngotEmploy)
                 result = EmployResult.Fail;
             else if (type == EmployType.FreeIngotEmploy)
             {
