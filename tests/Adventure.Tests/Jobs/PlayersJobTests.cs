@@ -1,0 +1,140 @@
+using System;
+using System.Linq;
+using Adventure.Client.Entity.Achievements;
+using Adventure.Client.Entity.Adventure;
+using Adventure.Client.Entity.Arean;
+using Adventure.Client.Entity.Hero;
+using Adventure.Client.Entity.Template;
+using Adventure.Client.Logic.Controller.Friend;
+using Adventure.Client.Logic.Controller.Adventure_c;
+using Adventure.Client.Logic.Controller.Hero;
+using Adventure.Tests.Server;
+using GameServer;
+using Xunit;
+
+namespace Adventure.Tests.Jobs
+{
+    /// <summary>
+    /// Hiring as FrmEmploy sends it, what reaches the client at login, another player's heroes,
+    /// and the achievements the arena and the levels' bosses advance.
+    /// </summary>
+    [Collection("GameServer")]
+    public class PlayersJobTests
+    {
+        readonly ServerFixture f;
+
+        public PlayersJobTests(ServerFixture fixture)
+        {
+            f = fixture;
+        }
+
+        [Fact]
+        public void HireOneWithTheShownPriceAndTenAtOnce()
+        {
+            string name;
+            var gc = f.NewPlayer(out name);
+            var results = new System.Collections.Generic.List<EmployResultEventArgs>();
+            gc.Hero.EmployResultEvent += (s, e) => results.Add(e);
+            f.Change(name, a => { a.Money = 5000; a.Ingot = 600; });
+            var costs = Adventure.Client.Entity.Template.Global.GlobalTemplate.Hero.InitialEmployCost;
+
+            // FrmEmploy writes the price it shows after the type, and 0 for 十连抽.
+            gc.Hero.Employ(EmployType.Money, costs[(int)EmployType.Money]);
+            gc.Hero.Employ(EmployType.ManyDiamond, 0);
+            gc.Hero.Employ(EmployType.Money, costs[(int)EmployType.Money]);
+            ServerFixture.Pump(() => results.Count == 3);
+
+            Assert.Equal(new[] { EmployResult.Success, EmployResult.Success, EmployResult.NoEnough }, results.Select(o => o.Result));
+            Assert.Single(results[0].NewHeros);
+            Assert.Equal(10, results[1].NewHeros.Length);
+            Assert.Equal(12, gc.Model.HeroTeam.Heros.Count);
+            Assert.Equal(5000 - costs[(int)EmployType.Money], gc.Model.Res.Money);
+            Assert.Equal(600 - costs[(int)EmployType.ManyDiamond], gc.Model.Res.Ingot);
+        }
+
+        [Fact]
+        public void LoginBringsAchievementsAndFriendsWithoutAsking()
+        {
+            string name;
+            var gc = f.NewPlayer(out name);
+
+            Assert.Contains(gc.Model.Player.AchievementRecords, o => o.Template.ConditionType == ConditionTypes.KillBoss);
+            Assert.Equal(4, gc.Achievement.GetAchievementsForArtifact2(ArtifactModuleTypes.Arena1).Count);
+            Assert.True(gc.Model.Player.Friend.MaxSendGiftTop > 0);
+            Assert.True(gc.Model.Player.Friend.MaxGetGiftTop > 0);
+        }
+
+        [Fact]
+        public void FriendsCardAndRankingsShowHeroTemplatesAndIcons()
+        {
+            string me, other;
+            var gc = f.NewPlayer(out me);
+            f.NewPlayer(out other);
+            int otherId = 0;
+            f.Change(other, b => otherId = b.PlayerId);
+            f.Change(me, a =>
+            {
+                var b = f.Host.Game.Accounts.Find(other);
+                a.Friends[b.PlayerId] = new FriendLink();
+                b.Friends[a.PlayerId] = new FriendLink();
+            });
+            QueryFriendInfoResultEventArgs card = null;
+            Adventure.Client.Entity.PlayerOrders.PlayerOrderData[] orders = null;
+            gc.Friend.QueryFriendInfoResult += (s, e) => card = e;
+            gc.PlayerOrder.PlayerOrdersEvent += (s, e) => orders = e.PlayerOrders;
+
+            gc.Friend.QueryFriendInfo(otherId);
+            gc.PlayerOrder.GetPlayersLastOrder();
+            ServerFixture.Pump(() => card != null && orders != null);
+
+            var hero = Assert.Single(card.Player.HeroIds);
+            Assert.Equal(1001, hero.HeroId);
+            Assert.Equal(Templates.GetHeroTemplate(1001).IconId, hero.HeroModelId);
+            var row = orders.Single(o => o.PlayerId == otherId);
+            Assert.Equal(Templates.GetHeroTemplate(1001).IconId, row.PlayerIconId);
+            Assert.All(row.HeroIds, o => Assert.NotEqual(0, o.HeroModelId));
+        }
+
+        [Fact]
+        public void ArenaPointsAdvanceOnlyTheirOwnArtifactAchievements()
+        {
+            string name;
+            var gc = f.NewPlayer(out name);
+            f.Change(name, a => a.ArenaRewards = new[] { ArenaRewardStatus.Recieve, ArenaRewardStatus.Active, ArenaRewardStatus.UnActive });
+            var courage = gc.Achievement.GetAchievementsForArtifact2(ArtifactModuleTypes.Arena1);
+            var champion = gc.Achievement.GetAchievementsForArtifact2(ArtifactModuleTypes.Arena2);
+
+            gc.Arena.RecieveArenaReward(1);
+            ServerFixture.Pump(() => courage[0].TotalCount > 0);
+
+            var arena = Adventure.Client.Entity.Template.Global.GlobalTemplate.Arena;
+            Assert.All(courage, o => Assert.Equal(arena.CourageAward[1], o.TotalCount));
+            Assert.All(champion, o => Assert.Equal(arena.ChampionAward[1], o.TotalCount));
+        }
+
+        [Fact]
+        public void WinningALevelsClosingFightKillsItsBoss()
+        {
+            string name;
+            var gc = f.NewPlayer(out name);
+            var events = Templates.GetGameLevelTemplate(1).Events;
+            f.Change(name, a =>
+            {
+                var level = a.Levels.Single(o => o.GameLevelId == 1);
+                for (int i = 0; i < level.CompleteEvent.Length; i++)
+                    level.CompleteEvent[i] = i < events.Length - 1 ? AdventureEventStatus.Finish : AdventureEventStatus.Active;
+                a.Heroes[0].LevelHP = 1000000;
+                a.LevelRefresh = DateTime.Now;
+            });
+            var boss = gc.Model.Player.AchievementRecords.Single(o => o.Template.ConditionType == ConditionTypes.KillBoss);
+            AdventureEventResultEventArgs result = null;
+            gc.Adventure.AdventureEventResultEvent += (s, e) => result = e;
+
+            gc.Adventure.AdventureEvent(events[events.Length - 1].Id);
+            ServerFixture.Pump(() => result != null && boss.Status != AchievementStatus.Active);
+
+            Assert.Equal(EventResultType.Success, result.Result);
+            Assert.Equal(AchievementStatus.Finish, boss.Status);
+        }
+    }
+}
