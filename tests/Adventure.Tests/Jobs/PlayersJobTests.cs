@@ -105,7 +105,7 @@ namespace Adventure.Tests.Jobs
             var champion = gc.Achievement.GetAchievementsForArtifact2(ArtifactModuleTypes.Arena2);
 
             gc.Arena.RecieveArenaReward(1);
-            ServerFixture.Pump(() => courage[0].TotalCount > 0);
+            ServerFixture.Pump(() => courage[0].TotalCount > 0 && champion[0].TotalCount > 0);
 
             var arena = Adventure.Client.Entity.Template.Global.GlobalTemplate.Arena;
             Assert.All(courage, o => Assert.Equal(arena.CourageAward[1], o.TotalCount));
@@ -131,7 +131,15 @@ namespace Adventure.Tests.Jobs
             gc.Adventure.AdventureEventResultEvent += (s, e) => result = e;
 
             gc.Adventure.AdventureEvent(events[events.Length - 1].Id);
-            ServerFixture.Pump(() => result != null && boss.Status != AchievementStatus.Active);
+            try
+            {
+                ServerFixture.Pump(() => result != null && boss.Status != AchievementStatus.Active);
+            }
+            finally
+            {
+                // The shared server ranks every player by power: this one goes back to its own.
+                f.Change(name, a => Heroes.Recalc(a.Heroes[0]));
+            }
 
             Assert.Equal(EventResultType.Success, result.Result);
             Assert.Equal(AchievementStatus.Finish, boss.Status);

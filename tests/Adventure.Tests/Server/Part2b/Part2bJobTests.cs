@@ -70,6 +70,8 @@ namespace Adventure.Tests.Server.Part2b
             string weak, strong;
             f.NewPlayer(out weak);
             var gc = f.NewPlayer(out strong);
+            // Above the many new players of the shared server (the list holds the best 50).
+            f.Change(weak, a => { a.Heroes[0].ItemHP += 1000; GameServer.Heroes.Recalc(a.Heroes[0]); });
             f.Change(strong, a => { a.Heroes[0].ItemHP += 1000000; GameServer.Heroes.Recalc(a.Heroes[0]); });
             bool got = false;
             gc.PlayerOrder.PlayerOrdersEvent += (s, e) => got = true;
