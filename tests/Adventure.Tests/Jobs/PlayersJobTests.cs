@@ -130,7 +130,7 @@ namespace Adventure.Tests.Jobs
             AdventureEventResultEventArgs result = null;
             gc.Adventure.AdventureEventResultEvent += (s, e) => result = e;
 
-            gc.Adventure.AdventureEvent(events[events.Length - 1].Id);
+            gc.Adventure.AdventureEvent(events.Length - 1);
             try
             {
                 ServerFixture.Pump(() => result != null && boss.Status != AchievementStatus.Active);

@@ -52,7 +52,7 @@ namespace Adventure.Tests.Start
                     Assert.True(host.RunUntil((Func<bool>)(() => host.Forms == "FrmLogin"), 300), "no login screen");
                     Assert.True(host.RunUntil((Func<bool>)(() => { host.Tap(150, 800); return typing(); }), 3000), "no account box");
                     Assert.True(host.Type("sleeper"));
-                    Assert.True(host.RunUntil((Func<bool>)(() => { host.Tap(282, 976); return host.Forms == "FrmCreateCharacher"; }), 1600),
+                    Assert.True(host.RunUntil((Func<bool>)(() => { host.Tap(host.Forms.Contains("FrmNotice") ? 360 : 282, host.Forms.Contains("FrmNotice") ? 956 : 976); return host.Forms == "FrmCreateCharacher"; }), 1600),
                         "no character creation: " + host.Forms + " " + host.LastError);
                     Assert.True(host.RunUntil((Func<bool>)(() => { host.Tap(278, 638); return typing(); }), 100), "no name box");
                     Assert.True(host.Type("Sleeper"));
