@@ -317,14 +317,14 @@ namespace AdvGame
             {
                 if (e.Result != 0)
                 {
-                    FrmMessage.Float(e.GetEnumDescription(), 2000, width: 380);
+                    FrmMessage.Float(e.Result.GetEnumDescription(), 2000, width: 380);
                 }
             };
             GameCenter.Controller.Player.EatFoodResultEvent += (s, e) =>
             {
                 if (e.Result != 0)
                 {
-                    FrmMessage.Float(e.GetEnumDescription(), 2000, width: 380);
+                    FrmMessage.Float(e.Result.GetEnumDescription(), 2000, width: 380);
                 }else
                 {
                     GameCenter.Controller.Player.UpdateUserGuidStatus(Adventure.Client.Entity.UserGuids.UserGuidTypes.AdventureFood);

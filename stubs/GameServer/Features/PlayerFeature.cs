@@ -110,13 +110,14 @@ namespace GameServer
         }
 
         /// <summary>
-        /// Eating takes one of the food resource and restores its strength up to the maximum; it is
+        /// Eating counts the adventure time so far (strength spent), then takes one of the food resource and restores its strength up to the maximum; it is
         /// refused above the "highest strength for staple food" and, for once-a-day food, after
         /// today's meal. Food with HP adds it to the player's hero.
         /// </summary>
         static void EatFood(Session s, Account a, PacketReader r)
         {
             var food = Food(r.ReadInt32());
+            Adventures.Advance(a);
             var result = EatFoodResult.Success;
             if (food == null || a.GetRes(food.Id) < 1)
                 result = EatFoodResult.NotFindItem;

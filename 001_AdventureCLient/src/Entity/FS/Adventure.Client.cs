@@ -1438,21 +1438,25 @@ namespace Adventure.Client.Entity.Item
         /// <summary>
         /// 失败.
         /// </summary>
+        [NetReturnDescriptionAttribute("失败")]
         Fail,
         
         /// <summary>
         /// 没有找到合适的食物.
         /// </summary>
+        [NetReturnDescriptionAttribute("没有找到合适的食物")]
         NotFindFood,
         
         /// <summary>
         /// 没有足够的金钱购买食物
         /// </summary>
+        [NetReturnDescriptionAttribute("没有足够的金钱购买食物")]
         LessIngot,
         
         /// <summary>
         /// 背包查过上限，放不下
         /// </summary>
+        [NetReturnDescriptionAttribute("背包查过上限，放不下")]
         CanNotBuy,
     }
     
@@ -1470,21 +1474,25 @@ namespace Adventure.Client.Entity.Item
         /// <summary>
         /// 失败.
         /// </summary>
+        [NetReturnDescriptionAttribute("失败")]
         Fail,
         
         /// <summary>
         /// 没有找到食物.
         /// </summary>
+        [NetReturnDescriptionAttribute("没有找到食物")]
         NotFindItem,
         
         /// <summary>
         /// 今天已经吃过了.
         /// </summary>
+        [NetReturnDescriptionAttribute("今天已经吃过了")]
         HasEatToday,
         
         /// <summary>
         /// 背包吃不下去了
         /// </summary>
+        [NetReturnDescriptionAttribute("背包吃不下去了")]
         CanNotEat,
         /// <summary>
         /// The explicit 9 sets None apart from Success (0) through CanNotEat (4), leaving 5 to 8

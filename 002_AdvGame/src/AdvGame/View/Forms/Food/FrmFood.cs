@@ -25,7 +25,7 @@ namespace AdvGame.View.Forms.Food
 
         public override FrmType Type
         {
-            get { return FrmType.Top; }
+            get { return FrmType.Center; }
         }
 
         public override string[] UsingImageRoot
