@@ -70,7 +70,7 @@ namespace GameServer
             var level = new RiftGameLevel
             {
                 Id = t.Id,
-                GameLevelName = (t.TitleFront.Count > 0 ? t.TitleFront[server.Random.Next(t.TitleFront.Count)] : "")
+                GameLevelName = (t.TitleFront.Count > 0 ? t.TitleFront[server.Random.Next(t.TitleFront.Count)] : "") + "."
                     + (t.TitleBehind.Count > 0 ? t.TitleBehind[server.Random.Next(t.TitleBehind.Count)] : ""),
                 RiftColorId = int.TryParse(t.IconId, out int color) ? color : t.Id,
                 SceneId = t.Id,
