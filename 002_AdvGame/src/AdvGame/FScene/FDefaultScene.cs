@@ -3,6 +3,7 @@ using System.Globalization;
 using System.Linq;
 using Adventure.Client.Entity.Template;
 using AdvGame.FScene.Graphics;
+using AdvGame.FScene.Input;
 using AdvGame.View;
 using UnityEngine;
 
@@ -56,13 +57,20 @@ namespace AdvGame.FScene
         }
 
         /// <summary>
-        /// The heroes hop once (a tap on the scene).
+        /// A tap on the scene: the hero standing where it was tapped hops once and gives the main
+        /// screen's click reward for its place in the team (0 is the front hero, on the right).
         /// </summary>
         public void HeroSkip()
         {
-            foreach (FSprite sprite in m_heros)
+            float x = FInput.MouseX - Parent.Parent.X - Parent.X;
+            for (int i = 0; i < m_heros.Count; i++)
             {
-                sprite.MakeJump(400, 1, 0, 40);
+                if (System.Math.Abs(m_heros[i].X - x) <= SPRITE_SPACE / 2)
+                {
+                    m_heros[i].MakeJump(400, 1, 0, 40);
+                    Parent.Parent.Game.FrmAdv.AddSkipReward(i);
+                    return;
+                }
             }
         }
 
