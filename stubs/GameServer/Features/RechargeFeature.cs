@@ -28,11 +28,25 @@ namespace GameServer
     /// </summary>
     public static class Recharges
     {
-        /// <summary>The stand-in's first-recharge gift (no table holds it).</summary>
+        /// <summary>
+        /// The stand-in's first-recharge gift (no table holds it): a hero, then twelve rewards, as
+        /// FrmFirstRecharge lays them out.
+        /// </summary>
         public static readonly ViewReward[] FirstRechargeRewards =
         {
+            new ViewReward { Type = RewardEventType.Hero, Param1 = 2006, Param2 = 1 },
             new ViewReward { Type = RewardEventType.Property, Param1 = ResourceType.Money, Param2 = 20000 },
             new ViewReward { Type = RewardEventType.Item, Param1 = 1001, Param2 = 2 },
+            new ViewReward { Type = RewardEventType.Item, Param1 = 1002, Param2 = 2 },
+            new ViewReward { Type = RewardEventType.Item, Param1 = 1005, Param2 = 10 },
+            new ViewReward { Type = RewardEventType.Property, Param1 = ResourceType.Fragment, Param2 = 50 },
+            new ViewReward { Type = RewardEventType.Property, Param1 = ResourceType.Detonator, Param2 = 20 },
+            new ViewReward { Type = RewardEventType.Property, Param1 = ResourceType.Statue, Param2 = 1 },
+            new ViewReward { Type = RewardEventType.Property, Param1 = 202, Param2 = 5 },
+            new ViewReward { Type = RewardEventType.Property, Param1 = 205, Param2 = 5 },
+            new ViewReward { Type = RewardEventType.Property, Param1 = 103, Param2 = 10 },
+            new ViewReward { Type = RewardEventType.Property, Param1 = 109, Param2 = 5 },
+            new ViewReward { Type = RewardEventType.Property, Param1 = 301, Param2 = 1 },
         };
 
         /// <summary>The stand-in's VIP level gift: gold and detonator boxes growing with the level.</summary>
