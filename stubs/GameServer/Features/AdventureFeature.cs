@@ -270,7 +270,7 @@ namespace GameServer
 
         /// <summary>
         /// Each box gives money worth a tenth of the box time at the level's rate, and one random
-        /// consumable item when the bag has room.
+        /// consumable or junk item when the bag has room.
         /// </summary>
         void OpenBox(Session s, Account a, PacketReader r)
         {
@@ -287,7 +287,7 @@ namespace GameServer
                 result = OpenBoxResult.BagIsFull;
             else
             {
-                var pool = Templates.Items.Where(o => o.ItemType2 == ItemType2.Consumption).ToList();
+                var pool = Templates.Items.Where(o => o.ItemType2 != ItemType2.Fragment).ToList();
                 l.BoxCount -= open;
                 for (int k = 0; k < open; k++)
                 {

@@ -134,9 +134,10 @@ namespace GameServer
         const int HeroPieces = 10;
 
         /// <summary>
-        /// Item.csv names no effect values, so: junk (Debris) is used up for nothing, ten hero
-        /// fragments make one hero, and other items (mining toolkits are used on the mining map)
-        /// cannot be used from the bag.
+        /// Uses num of an item as Item.csv says: ten hero fragments make one hero; a mining toolkit
+        /// adds GlobalData's dig count to the mine (refused before the mine is made); junk (Debris)
+        /// pays Param1 money and Param2 hero exp a unit; another consumable gives Param2 of resource
+        /// Param1 a unit (resource 15 is hero exp); one naming no resource cannot be used.
         /// </summary>
         static void UseItem(Session s, Account a, PacketReader r)
         {
@@ -161,8 +162,22 @@ namespace GameServer
                     Heroes.Sync(a, SyncHeroType.Add, heroes);
                 }
             }
-            else if (t.ItemType2 == ItemType2.Debris)
+            else if (t.ExType == ItemTypeEx.MiningToolkit)
+            {
+                if (a.Mining == null)
+                    result = UseItemResult.Fail;
+                else
+                {
+                    Items.Take(a, item, num);
+                    a.Mining.PickNum += GlobalTemplate.MiningMap.MiningToolkitAddNum * num;
+                    MiningMapFeature.SendBase(a.Mining, a);
+                }
+            }
+            else if (t.ItemType2 == ItemType2.Debris || t.Param1 > 0)
+            {
                 Items.Take(a, item, num);
+                Pay(a, t, num);
+            }
             else
                 result = UseItemResult.Fail;
             if (result == UseItemResult.Success)
@@ -170,12 +185,31 @@ namespace GameServer
             s.Send(1301, w => w.Write((byte)result));
         }
 
-        /// <summary>Uses every junk item at once; the bag changes (1302) are the reply.</summary>
+        /// <summary>What num units of a used item pay (see UseItem).</summary>
+        static void Pay(Account a, ItemTemplate t, int num)
+        {
+            if (t.ItemType2 == ItemType2.Debris)
+            {
+                a.AddRes(ResourceType.Money, t.Param1 * num);
+                Heroes.GiveExp(a, (long)t.Param2 * num);
+            }
+            else
+                Rewards.Apply(a, new ViewReward { Type = t.Param1 == ResourceType.Exp ? RewardEventType.Exp : RewardEventType.Property, Param1 = t.Param1, Param2 = t.Param2 * num });
+        }
+
+        /// <summary>Uses every junk item at once; the bag and resource changes (1302, 1305) are the reply.</summary>
         static void UseAllDebris(Session s, Account a, PacketReader r)
         {
             foreach (var item in a.Items.ToArray())
-                if (Templates.GetItemTemplate(item.TemplateId)?.ItemType2 == ItemType2.Debris)
-                    Items.Take(a, item, item.Num);
+            {
+                var t = Templates.GetItemTemplate(item.TemplateId);
+                if (t?.ItemType2 == ItemType2.Debris)
+                {
+                    int num = item.Num;
+                    Items.Take(a, item, num);
+                    Pay(a, t, num);
+                }
+            }
         }
 
         /// <summary>

@@ -534,7 +534,7 @@ namespace GameServer
             }
         }
 
-        static void SendBase(MiningState m, Account a)
+        internal static void SendBase(MiningState m, Account a)
         {
             a.Send(2130, w => WriteBase(w, m, a));
         }

@@ -23,7 +23,8 @@ namespace Adventure.Client.Entity.Template
         public ItemType2 ItemType2 { get; set; }
 
         /// <summary>
-        /// Coins (Param1) and exp (Param2) one unit of a debris item is worth in the bag.
+        /// Coins (Param1) and exp (Param2) one unit of a debris item is worth in the bag. For a
+        /// consumable: the resource (Param1) and amount (Param2) one unit gives when used.
         /// </summary>
         public int Param1 { get; set; }
 
