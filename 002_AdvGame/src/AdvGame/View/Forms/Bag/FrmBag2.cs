@@ -254,13 +254,15 @@ namespace AdvGame.View.Forms.Bag
         }
         /// <summary>
         /// Rebuilds every list from the model each time the window opens, then reapplies the last
-        /// tab so the list view points at the new contents.
+        /// tab so the list view points at the new contents. A full bag offers its unlock screen.
         /// </summary>
         protected override void OnShowed()
         {
             SyncBagsInfo();
             SetTab(curBtnSelect, curLstSelect);
             base.OnShowed();
+            if (GameCenter.Controller.Model.Bag.IsFull)
+                Game.FrmBagLevelUp.Show();
         }
 
         protected override void OnClosed()
