@@ -123,7 +123,7 @@ namespace GameServer
                 result = EatFoodResult.NotFindItem;
             else if (food.IsOnceEveryday && EatenToday(a, food.Id))
                 result = EatFoodResult.HasEatToday;
-            else if (a.Strength >= GlobalTemplate.Player.CanEatMaxStrength)
+            else if (a.Strength > GlobalTemplate.Player.CanEatMaxStrength)
                 result = EatFoodResult.CanNotEat;
             else
             {
