@@ -9,8 +9,7 @@ using Xunit;
 namespace Adventure.Tests.Jobs
 {
     /// <summary>The bag: items used as Item.csv says, through the client's bag controller.</summary>
-    [Collection("GameServer")]
-    public class BagJobTests
+    public class BagJobTests : IClassFixture<ServerFixture>
     {
         readonly ServerFixture f;
 

@@ -5,8 +5,7 @@ using Xunit;
 namespace Adventure.Tests.Jobs
 {
     /// <summary>The first-recharge screen's rewards: a hero, then the twelve FrmFirstRecharge lays out.</summary>
-    [Collection("GameServer")]
-    public class FirstRechargeJobTests
+    public class FirstRechargeJobTests : IClassFixture<ServerFixture>
     {
         readonly ServerFixture f;
 

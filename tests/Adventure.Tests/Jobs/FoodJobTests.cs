@@ -6,8 +6,7 @@ using Xunit;
 namespace Adventure.Tests.Jobs
 {
     /// <summary>Food: bought and eaten right after login; a meal above the staple limit is refused with its message.</summary>
-    [Collection("GameServer")]
-    public class FoodJobTests
+    public class FoodJobTests : IClassFixture<ServerFixture>
     {
         readonly ServerFixture f;
 
