@@ -274,7 +274,7 @@ namespace GameServer
 
         /// <summary>
         /// Each box gives money worth a tenth of the box time at the level's rate, and one random
-        /// consumable item when the bag has room.
+        /// consumable or junk item when the bag has room.
         /// </summary>
         void OpenBox(Session s, Account a, PacketReader r)
         {
@@ -305,11 +305,11 @@ namespace GameServer
             Adventures.SyncCurrent(a);
         }
 
-        /// <summary>Opens boxes of a level and gives what they hold: money, and a consumable while the bag has room.</summary>
+        /// <summary>Opens boxes of a level and gives what they hold: money, and a consumable or junk item while the bag has room.</summary>
         static List<ViewReward> Open(Server server, Account a, GameLevelTemplate t, int open)
         {
             var rewards = new List<ViewReward>();
-            var pool = Templates.Items.Where(o => o.ItemType2 == ItemType2.Consumption).ToList();
+            var pool = Templates.Items.Where(o => o.ItemType2 != ItemType2.Fragment).ToList();
             for (int k = 0; k < open; k++)
             {
                 rewards.Add(new ViewReward { Type = RewardEventType.Property, Param1 = ResourceType.Money, Param2 = Math.Max(1, t.MoneyPer * t.ActiveGameBoxSec / 10) });
