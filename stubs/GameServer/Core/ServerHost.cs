@@ -99,7 +99,9 @@ namespace GameServer
         public ServerHost(ServerOptions options)
         {
             // Always the server's own tables: a client in the same process may have loaded others.
-            Templates.InitTemplate(new CsvFolderResource(options.DataFolder ?? ServerOptions.FindDataFolder()));
+            var tables = new CsvFolderResource(options.DataFolder ?? ServerOptions.FindDataFolder());
+            Templates.InitTemplate(tables);
+            Rewards.Table = DogSE.Library.Serialize.CSVSerializeUtil.CSVDeserialize<Reward>(tables.ReadFromFile("Reward.csv"));
             Game = new Server(options.TcpPort);
             Game.SuperUsers.UnionWith(options.SuperUsers);
             foreach (var code in options.GiftCodes)

@@ -26,7 +26,7 @@ namespace GameServer
     /// told so by a notice, 1803): "fight N" a test fight with a team of model N as strong as the
     /// player's, "addexp N", "unlockartifact N", "addresource ID,N", "addhp N" (the player hero's HP,
     /// not below its base), "adddiglevel N" (the pick level of a mine already opened),
-    /// "addrecruithero" one hireable hero, "getreward IDS" resources, items or heroes queued for the
+    /// "addrecruithero" one hireable hero, "getreward IDS" the reward table's rows (or resources, items, heroes) queued for the
     /// gift button, "alllevelreward" every level unlocked, "addallhero" every hireable hero,
     /// "unlockmenu" every menu, "offlinereward" the adventure time since the last count with its
     /// offline report, "additem ID,N", "showmethemoney N" money, "stopuserguid" every guide done,
@@ -133,17 +133,21 @@ namespace GameServer
                     give.AddRange(pool.Select(o => new ViewReward { Type = RewardEventType.Hero, Param1 = o.Id }));
                     break;
                 case "getreward":
-                    var unknown = args.Where(id => !IsResource(id) && Templates.GetItemTemplate(id) == null && Templates.GetHeroTemplate(id) == null).ToList();
+                    var unknown = args.Where(id => !Rewards.Table.Any(o => o.Id == id) && !IsResource(id) && Templates.GetItemTemplate(id) == null && Templates.GetHeroTemplate(id) == null).ToList();
                     if (unknown.Count > 0)
-                        refused = "no resource, item or hero " + string.Join(",", unknown);
+                        refused = "no reward, resource, item or hero " + string.Join(",", unknown);
                     else
                         foreach (var id in args)
-                            Rewards.AddPending(a, new ViewReward
+                        {
+                            // A reward id of the reward table (Reward.csv) gives its row; another id one of that resource, item or hero.
+                            var row = Rewards.Table.FirstOrDefault(o => o.Id == id);
+                            Rewards.AddPending(a, row != null ? new ViewReward { Type = row.Type, Param1 = row.Param1, Param2 = row.Param2 } : new ViewReward
                             {
                                 Type = IsResource(id) ? RewardEventType.Property : Templates.GetItemTemplate(id) != null ? RewardEventType.Item : RewardEventType.Hero,
                                 Param1 = id,
                                 Param2 = 1,
                             });
+                        }
                     break;
                 case "alllevelreward":
                     give.AddRange(Templates.GameLevels.Where(t => !a.Levels.Any(o => o.GameLevelId == t.Id))

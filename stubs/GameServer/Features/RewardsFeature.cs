@@ -18,6 +18,9 @@ namespace GameServer
     /// </summary>
     public static class Rewards
     {
+        /// <summary>The reward table (Reward.csv), read at start: the reward ids GM getreward names.</summary>
+        public static Reward[] Table = new Reward[0];
+
         public static void Write(PacketWriter w, ViewReward v)
         {
             w.Write((byte)v.Type);
