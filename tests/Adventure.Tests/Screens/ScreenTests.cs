@@ -32,13 +32,15 @@ namespace Adventure.Tests.Screens
     public class ScreenTests
     {
         static Game game;
+        internal static ServerHost Server;
+        internal static string Player;
 
         /// <summary>
         /// What the game does from start to its main view, minus the download: the content's tables packed
         /// and read, every image atlas loaded, a new player logged in to the server stand-in and its data
         /// synchronised, the startup forms, then Game.InitForms.
         /// </summary>
-        static Game StartedGame()
+        internal static Game StartedGame()
         {
             if (game != null) return game;
             string content = Path.Combine(AppContext.BaseDirectory, "../../../../../002_AdvGame/Content/resources");
@@ -48,21 +50,21 @@ namespace Adventure.Tests.Screens
             foreach (string csv in Directory.GetFiles(Path.Combine(content, "data/configData")))
                 File.Copy(csv, Path.Combine(tables, Path.GetFileName(csv)));
             Packer.ContentListPackerTests.Pack(root);
-            FContent.LOCAL_RESOURCE_PATH = content.Substring(0, content.Length - "resources".Length);
-            foreach (string bin in Directory.GetFiles(Path.Combine(content, "images"), "config_0.bin", SearchOption.AllDirectories))
-                FContent.LoadContent(Path.GetRelativePath(FContent.LOCAL_RESOURCE_PATH, bin).Replace('\\', '/'));
+            LoadImages();
             Lang.InitLangString(File.ReadAllText(Path.Combine(content, "data/Lang.xml")));
             FContent.LOCAL_RESOURCE_PATH = root + "/";
             Templates.InitTemplate(new AdvGame.Utils.TemplateResourceReader());
 
             var server = new ServerHost(new ServerOptions { ContentFolder = root });
             server.Start();
+            Server = server;
             var login = GameCenter.Controller.Login;
             bool answered = false, synced = false;
             login.LoginServerRet += (s, e) => answered = true;
             login.SyncLoginDataFinish += (s, e) => synced = true;
             GameCenter.Controller.Net.StartWorld();
             string name = "s" + new System.Random().Next(100000, 999999);
+            Player = name;
             login.Login("127.0.0.1", server.Game.Port, name, "pw", 0);
             Adventure.Tests.Server.ServerFixture.Pump(() => answered);
             login.CreatePlayer(name, 1001);
@@ -75,6 +77,17 @@ namespace Adventure.Tests.Screens
             typeof(Game).GetMethod("InitStartupForms", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(g, null);
             g.InitForms();
             return game = g;
+        }
+
+        /// <summary>Loads every image atlas of the content (a form shows at once when its images are loaded).</summary>
+        internal static void LoadImages()
+        {
+            string content = Path.Combine(AppContext.BaseDirectory, "../../../../../002_AdvGame/Content/resources");
+            string root = FContent.LOCAL_RESOURCE_PATH;
+            FContent.LOCAL_RESOURCE_PATH = content.Substring(0, content.Length - "resources".Length);
+            foreach (string bin in Directory.GetFiles(Path.Combine(content, "images"), "config_0.bin", SearchOption.AllDirectories))
+                FContent.LoadContent(Path.GetRelativePath(FContent.LOCAL_RESOURCE_PATH, bin).Replace('\\', '/'));
+            FContent.LOCAL_RESOURCE_PATH = root;
         }
 
         [Fact]

@@ -1,0 +1,137 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using Adventure.Client.Entity.Item;
+using Adventure.Client.Utils;
+using AdvGame;
+using AdvGame.FScene;
+using AdvGame.FScene.Input;
+using AdvGame.View.Components;
+using Adventure.Tests.Server;
+using Xunit;
+
+namespace Adventure.Tests.Screens
+{
+    using Game = AdvGame.Game;
+
+    /// <summary>What the game's forms ask of the server or show when they open or are tapped (the game of ScreenTests).</summary>
+    [Collection("Screens")]
+    public class FormJobTests
+    {
+        static object Field(object o, Type t, string name)
+        {
+            return t.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(o);
+        }
+
+        /// <summary>The started game with no form shown and every image loaded (no frames run here to finish a form's animation).</summary>
+        static Game NoFormShown()
+        {
+            Game g = ScreenTests.StartedGame();
+            g.HideAllForm();
+            ScreenTests.LoadImages();
+            return g;
+        }
+
+        [Fact]
+        public void MineAsksForItsMapWhenItShows()
+        {
+            Game g = NoFormShown();
+            bool synced = false;
+            EventHandler<EventArgs> h = (s, e) => synced = true;
+            GameCenter.Controller.MiningMap.SyncMiningMapEvent += h;
+            g.FrmMining.Show();
+            ServerFixture.Pump(() => synced);
+            GameCenter.Controller.MiningMap.SyncMiningMapEvent -= h;
+        }
+
+        [Fact]
+        public void ChamberOfCommerceRowsAreCentredOnTheScreen()
+        {
+            Game g = NoFormShown();
+            bool orders = false;
+            GameCenter.Controller.TradeTask.TradeOrdersEvent += (s, e) => orders = true;
+            GameCenter.Controller.TradeTask.SyncOrders();
+            ServerFixture.Pump(() => orders);
+            g.FrmTrade.RefreshTrade();
+
+            var rows = (System.Collections.IList)Field(g.FrmTrade, typeof(AdvGame.View.Forms.Trade.FrmTrade), "m_records");
+            Assert.All(rows.Cast<AdvGame.View.ComponentBase>(), o => Assert.Equal(Game.LOGIC_WIDTH / 2f, g.FrmTrade.X + o.X + o.Width / 2f));
+        }
+
+        [Fact]
+        public void FullBagOffersItsUnlockScreen()
+        {
+            Game g = NoFormShown();
+            var bag = GameCenter.Controller.Model.Bag;
+            int max = bag.MaxCount;
+            bag.MaxCount = bag.Items.Count;
+            try
+            {
+                g.FrmBag2.Show();
+                Assert.True(g.FrmBagLevelUp.IsVisable);
+            }
+            finally
+            {
+                bag.MaxCount = max;
+            }
+        }
+
+        [Fact]
+        public void FoodOverTheMainScreenTakesItsTaps()
+        {
+            Game g = NoFormShown();
+            g.FrmAdv.Show();
+            g.FrmFood.Show();
+            Assert.Same(g.FrmFood, Field(g, typeof(Game), "m_lastInForm"));
+        }
+
+        [Fact]
+        public void RefusedFoodFloatsTheRefusalsText()
+        {
+            Game g = NoFormShown();
+            typeof(Game).GetField("m_workflow", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(g, new Workflow(g));
+            var net = GameCenter.Controller.Net;
+            typeof(DogSE.Client.Core.Task.PacketHandlersBase).GetMethod("Handle", BindingFlags.Instance | BindingFlags.NonPublic)
+                .Invoke(net.PacketHandlers, new object[] { net.NetState, (ushort)1407, new[] { (byte)BuyFoodResult.LessIngot } });
+
+            var text = (CTextArea)Field(g.FrmFloatingPrompt, typeof(AdvGame.View.Forms.FrmFloatingPrompt), "m_textArea");
+            Assert.NotEmpty(text.Text);
+            Assert.Equal(BuyFoodResult.LessIngot.GetEnumDescription(), text.Text);
+        }
+
+        [Fact]
+        public void TapOnTheFrontHeroGivesTheClickReward()
+        {
+            Game g = NoFormShown();
+            g.FrmAdv.Show();
+            g.FrmAdv.Update(33);
+            var scene = ((CAdvScene)Field(g.FrmAdv, typeof(AdvGame.View.Forms.FrmAdv), "scene")).Scene;
+            var hero = scene.GetFightHeroLocation().First();
+            int money = GameCenter.Controller.Model.Res.Money;
+
+            FInput.NewState.MouseState.X = (int)(hero.x + scene.Parent.X + scene.Parent.Parent.X);
+            scene.HeroSkip();
+
+            Assert.Equal(money + 1, GameCenter.Controller.Model.Res.Money);
+        }
+
+        [Fact]
+        public void MainScreenReportsItsOwnOpeningTime()
+        {
+            Game g = NoFormShown();
+            typeof(AdvGame.View.FrmRecordClient).GetField("startShowTime", BindingFlags.Instance | BindingFlags.NonPublic)
+                .SetValue(g.FrmAdv, DogSE.Library.Time.OneServer.NowTime.AddHours(-1));
+            string open = "open " + (byte)g.FrmAdv.WimdowsType + " ";
+            Func<string[]> reports = () =>
+            {
+                lock (ScreenTests.Server.Game.Sync)
+                    return ScreenTests.Server.Game.Accounts.Find(ScreenTests.Player).ClientReports.Where(o => o.StartsWith(open)).ToArray();
+            };
+            int before = reports().Length;
+            g.FrmAdv.Show();
+            ServerFixture.Pump(() => reports().Length > before);
+
+            Assert.True(int.Parse(reports().Last().Split(' ')[2].TrimEnd('m', 's')) < 60000, reports().Last());
+        }
+    }
+}
