@@ -41,5 +41,18 @@ namespace Adventure.Tests.Jobs
             Assert.Equal(1, gc.Model.Bag.Items.Single().Num);
             Assert.Equal(money + 2 * junk.Param1, gc.Model.Res.Money);
         }
+
+        [Fact]
+        public void UnlockedBagGrowsToTheSizeTheServerGives()
+        {
+            string name;
+            var gc = f.NewPlayer(out name);
+            int max = gc.Model.Bag.MaxCount, answered = 0;
+            gc.Bag.UnlockBag();
+            ServerFixture.Pump(() => gc.Model.Bag.MaxCount != max);
+            f.Change(name, a => answered = a.BagMax);
+
+            Assert.Equal(answered, gc.Model.Bag.MaxCount);
+        }
     }
 }

@@ -108,6 +108,7 @@ namespace Adventure.Tests.Jobs
             var t = Templates.GetGameLevelTemplate(1);
             Assert.Equal(System.Math.Min(top, 7200 / t.ActiveGameBoxSec), reward.OpenGameBoxCount);
             Assert.Equal(reward.OpenGameBoxCount, reward.GameBoxRewards.Count(o => o.Type == RewardEventType.Property));
+            Assert.Equal(1, gc.Model.PlayerGameLevel.SpeedAdventureCont);
         }
     }
 }

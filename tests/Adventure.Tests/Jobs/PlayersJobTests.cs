@@ -105,7 +105,7 @@ namespace Adventure.Tests.Jobs
             var champion = gc.Achievement.GetAchievementsForArtifact2(ArtifactModuleTypes.Arena2);
 
             gc.Arena.RecieveArenaReward(1);
-            ServerFixture.Pump(() => courage[0].TotalCount > 0 && champion[0].TotalCount > 0);
+            ServerFixture.Pump(() => courage[0].TotalCount > 0 && champion[0].TotalCount > 0 && gc.Model.Arena.RewardRecords[1] == ArenaRewardStatus.Recieve);
 
             var arena = Adventure.Client.Entity.Template.Global.GlobalTemplate.Arena;
             Assert.All(courage, o => Assert.Equal(arena.CourageAward[1], o.TotalCount));

@@ -158,6 +158,45 @@ namespace Adventure.Tests.Server.Part2b
         }
 
         [Fact]
+        public void CaravanRefreshAlreadyDoneElsewhereTakesTheServersCount()
+        {
+            string name;
+            var gc = f.NewPlayer(out name);
+            f.Change(name, a => a.UnlockMenu((int)MenuTypes.TradeTroop));
+            bool synced = false;
+            RefreshTradeTroopResultTypes? result = null;
+            gc.TradeTroop.SyncTradeTroopDataEvent += (s, e) => synced = true;
+            gc.TradeTroop.RefreshTroopResult += (s, e) => result = e.Result;
+            gc.TradeTroop.Open();
+            ServerFixture.Pump(() => synced);
+            var general = gc.Model.Player.TradeTroop.Troops.Single(o => o.Type == TroopType.General);
+            f.Change(name, a => a.Troops.Single(o => o.Type == TroopType.General).RefreshCount = 2);
+
+            gc.TradeTroop.RefreshTroop(TroopType.General, general.RefreshCount);
+            ServerFixture.Pump(() => result != null);
+
+            Assert.Equal(RefreshTradeTroopResultTypes.RepeatOperation, result);
+            Assert.Equal(2, general.RefreshCount);
+        }
+
+        [Fact]
+        public void PaidOrderRaisesTheVipLevelTheClientShows()
+        {
+            string name;
+            var gc = f.NewPlayer(out name);
+            GetRechargeParamResultEventARgs order = null;
+            gc.Recharge.GetRechargeParamResult += (s, e) => order = e;
+            gc.Recharge.GetRechargeParam(4, 25f, "c");
+            ServerFixture.Pump(() => order != null);
+
+            // The test's own call pays the order (the stand-in leaves every other order unpaid).
+            f.Change(name, a => GameServer.Recharges.Complete(a, order.ParamInfo.Split('&')[0].Substring("orderId=".Length)));
+            ServerFixture.Pump(() => gc.Model.Player.VipLevel == 1);
+
+            Assert.Equal(250, gc.Model.Player.RechargeRecords.TotalRecharge);
+        }
+
+        [Fact]
         public void RiftEventIsDoneAndTheRiftReset()
         {
             string name;
