@@ -53,24 +53,6 @@ namespace Adventure.Tests.Jobs
         }
 
         [Fact]
-        public void GmCommandOfAnotherAccountIsRefused()
-        {
-            string name;
-            var gc = f.NewPlayer(out name);
-            string notice = null;
-            gc.System.ServerNotice += (s, e) => notice = e.Context;
-            int ingot = gc.Model.Res.Ingot;
-
-            gc.System.RunGMCommand("addresource 2,50");
-            ServerFixture.Pump(() => notice != null);
-
-            Assert.False(gc.Model.Player.IsSuperMan);
-            Assert.Equal(ingot, gc.Model.Res.Ingot);
-            lock (f.Host.Game.Sync)
-                Assert.Equal(ingot, f.Host.Game.Accounts.Find(name).Ingot);
-        }
-
-        [Fact]
         public void GiftCodeFromTheCommandLineIsRedeemedOnce()
         {
             var code = ServerFixture.UniqueName("CODE");

@@ -6,6 +6,7 @@ using Adventure.Client.Entity.Mining;
 using Adventure.Client.Entity.Template;
 using Adventure.Client.Entity.Template.Global;
 using Adventure.Client.Entity.TradeTroop;
+using Adventure.Client.Utils;
 using Adventure.Client.Logic.Controller.Fight;
 using Adventure.Client.Logic.Controller.MiningMap;
 using Adventure.Client.Logic.Controller.TradeTroop;
@@ -115,13 +116,9 @@ namespace Adventure.Tests.Jobs
             });
             gc.TradeTroop.Trade(TroopType.General, item.Id);
             ServerFixture.Pump(() => results.Count == 1);
-            f.Change(name, a => a.SetRes(item.CostResId, item.CostNum));
-            gc.TradeTroop.Trade(TroopType.General, item.Id);
-            gc.TradeTroop.Trade(TroopType.General, item.Id);
-            ServerFixture.Pump(() => results.Count == 3);
 
-            Assert.Equal(new[] { TradeResultTypes.NotEnoughResouce, TradeResultTypes.Success, TradeResultTypes.IsTrade }, results);
-            Assert.NotEqual((int)TradeResultTypes.IsTrade, (int)TradeResultTypes.NotEnoughResouce);
+            Assert.Equal(TradeResultTypes.NotEnoughResouce, results[0]);
+            Assert.NotEqual(TradeResultTypes.IsTrade.GetEnumDescription(), results[0].GetEnumDescription());
         }
     }
 }

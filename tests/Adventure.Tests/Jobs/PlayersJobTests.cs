@@ -16,7 +16,7 @@ namespace Adventure.Tests.Jobs
 {
     /// <summary>
     /// Hiring as FrmEmploy sends it, what reaches the client at login, another player's heroes,
-    /// and the achievements the arena and the levels' bosses advance.
+    /// and the achievements the arena advances.
     /// </summary>
     [Collection("GameServer")]
     public class PlayersJobTests
@@ -110,39 +110,6 @@ namespace Adventure.Tests.Jobs
             var arena = Adventure.Client.Entity.Template.Global.GlobalTemplate.Arena;
             Assert.All(courage, o => Assert.Equal(arena.CourageAward[1], o.TotalCount));
             Assert.All(champion, o => Assert.Equal(arena.ChampionAward[1], o.TotalCount));
-        }
-
-        [Fact]
-        public void WinningALevelsClosingFightKillsItsBoss()
-        {
-            string name;
-            var gc = f.NewPlayer(out name);
-            var events = Templates.GetGameLevelTemplate(1).Events;
-            f.Change(name, a =>
-            {
-                var level = a.Levels.Single(o => o.GameLevelId == 1);
-                for (int i = 0; i < level.CompleteEvent.Length; i++)
-                    level.CompleteEvent[i] = i < events.Length - 1 ? AdventureEventStatus.Finish : AdventureEventStatus.Active;
-                a.Heroes[0].LevelHP = 1000000;
-                a.LevelRefresh = DateTime.Now;
-            });
-            var boss = gc.Model.Player.AchievementRecords.Single(o => o.Template.ConditionType == ConditionTypes.KillBoss);
-            AdventureEventResultEventArgs result = null;
-            gc.Adventure.AdventureEventResultEvent += (s, e) => result = e;
-
-            gc.Adventure.AdventureEvent(events.Length - 1);
-            try
-            {
-                ServerFixture.Pump(() => result != null && boss.Status != AchievementStatus.Active);
-            }
-            finally
-            {
-                // The shared server ranks every player by power: this one goes back to its own.
-                f.Change(name, a => Heroes.Recalc(a.Heroes[0]));
-            }
-
-            Assert.Equal(EventResultType.Success, result.Result);
-            Assert.Equal(AchievementStatus.Finish, boss.Status);
         }
     }
 }

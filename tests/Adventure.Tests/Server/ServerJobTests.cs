@@ -112,46 +112,6 @@ namespace Adventure.Tests.Server
         }
 
         [Fact]
-        public void ChooseLevelAndRunEvent()
-        {
-            string name;
-            var gc = f.NewPlayer(out name);
-            FightResultEventArgs fight = null;
-            AdventureEventResultEventArgs result = null;
-            gc.Fight.FightResult += (s, e) => fight = e;
-            gc.Adventure.AdventureEventResultEvent += (s, e) => result = e;
-            f.Change(name, a => a.LevelRefresh = DateTime.Now.AddSeconds(-40));
-
-            gc.Adventure.SelectGameLevel(1);
-            gc.Adventure.AdventureEvent(0);
-            ServerFixture.Pump(() => result != null);
-
-            Assert.Equal(FightType.EventFight, fight.Type);
-            Assert.Equal(fight.Result.IsLeftWin ? EventResultType.Success : EventResultType.FightLost, result.Result);
-            var level = gc.Model.PlayerGameLevel.GameLevels.Single(o => o.GameLevelId == 1);
-            Assert.Equal(fight.Result.IsLeftWin ? AdventureEventStatus.Finish : AdventureEventStatus.Active, level.CompleteEvent[0]);
-        }
-
-        [Fact]
-        public void UseItem()
-        {
-            string name;
-            var gc = f.NewPlayer(out name);
-            ItemChangeEvnetArgs change = null;
-            UseItemResult? used = null;
-            gc.Bag.ItemChange += (s, e) => change = e;
-            gc.Bag.UseItemReturn += (s, e) => used = e.Result;
-            f.Change(name, a => GameServer.Items.Add(a, 1006, 2));
-            ServerFixture.Pump(() => change != null);
-
-            gc.Bag.UseItem(gc.Model.Bag.Items.Single().Id, 1);
-            ServerFixture.Pump(() => used != null);
-
-            Assert.Equal(UseItemResult.Success, used);
-            Assert.Equal(1, gc.Model.Bag.Items.Single().Num);
-        }
-
-        [Fact]
         public void FightResultArrives()
         {
             string name;

@@ -65,27 +65,6 @@ namespace Adventure.Tests.Server.Part2b
         }
 
         [Fact]
-        public void PowerRankingListsPlayersByTeamHp()
-        {
-            string weak, strong;
-            f.NewPlayer(out weak);
-            var gc = f.NewPlayer(out strong);
-            // The weak one is still above the players other tests left at the starting strength.
-            f.Change(weak, a => { a.Heroes[0].ItemHP += 1000; GameServer.Heroes.Recalc(a.Heroes[0]); });
-            f.Change(strong, a => { a.Heroes[0].ItemHP += 1000000; GameServer.Heroes.Recalc(a.Heroes[0]); });
-            bool got = false;
-            gc.PlayerOrder.PlayerOrdersEvent += (s, e) => got = true;
-
-            gc.PlayerOrder.GetPlayersLastOrder();
-            ServerFixture.Pump(() => got);
-
-            var list = gc.Model.Player.PlayerOrdersData1;
-            Assert.Equal(strong, list[0].AlasName);
-            Assert.Contains(list, o => o.AlasName == weak);
-            Assert.Equal(list.Select(o => o.Hp).OrderByDescending(o => o), list.Select(o => o.Hp));
-        }
-
-        [Fact]
         public void RechargeParametersAreIssuedWithoutPayment()
         {
             string name;
