@@ -77,11 +77,12 @@ namespace Adventure.Tests.Screens
         }
 
         [Fact]
-        public void FoodOverTheMainScreenTakesItsTaps()
+        public void FoodShownOverTheMainScreenBecomesTheCurrentForm()
         {
             Game g = NoFormShown();
             g.FrmAdv.Show();
             g.FrmFood.Show();
+            // The current non-Top form: the one the main screen gives way to and Game.Close goes back from.
             Assert.Same(g.FrmFood, Field(g, typeof(Game), "m_lastInForm"));
         }
 
