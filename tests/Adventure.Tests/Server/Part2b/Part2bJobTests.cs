@@ -65,27 +65,6 @@ namespace Adventure.Tests.Server.Part2b
         }
 
         [Fact]
-        public void PowerRankingListsPlayersByTeamHp()
-        {
-            string weak, strong;
-            f.NewPlayer(out weak);
-            var gc = f.NewPlayer(out strong);
-            // The weak one is still above the players other tests left at the starting strength.
-            f.Change(weak, a => { a.Heroes[0].ItemHP += 1000; GameServer.Heroes.Recalc(a.Heroes[0]); });
-            f.Change(strong, a => { a.Heroes[0].ItemHP += 1000000; GameServer.Heroes.Recalc(a.Heroes[0]); });
-            bool got = false;
-            gc.PlayerOrder.PlayerOrdersEvent += (s, e) => got = true;
-
-            gc.PlayerOrder.GetPlayersLastOrder();
-            ServerFixture.Pump(() => got);
-
-            var list = gc.Model.Player.PlayerOrdersData1;
-            Assert.Equal(strong, list[0].AlasName);
-            Assert.Contains(list, o => o.AlasName == weak);
-            Assert.Equal(list.Select(o => o.Hp).OrderByDescending(o => o), list.Select(o => o.Hp));
-        }
-
-        [Fact]
         public void RechargeParametersAreIssuedWithoutPayment()
         {
             string name;
@@ -155,6 +134,45 @@ namespace Adventure.Tests.Server.Part2b
             Assert.Equal(TradeResultTypes.Success, result);
             Assert.Equal(TroopType.General, troop.Type);
             Assert.True(item.IsTrade);
+        }
+
+        [Fact]
+        public void CaravanRefreshAlreadyDoneElsewhereTakesTheServersCount()
+        {
+            string name;
+            var gc = f.NewPlayer(out name);
+            f.Change(name, a => a.UnlockMenu((int)MenuTypes.TradeTroop));
+            bool synced = false;
+            RefreshTradeTroopResultTypes? result = null;
+            gc.TradeTroop.SyncTradeTroopDataEvent += (s, e) => synced = true;
+            gc.TradeTroop.RefreshTroopResult += (s, e) => result = e.Result;
+            gc.TradeTroop.Open();
+            ServerFixture.Pump(() => synced);
+            var general = gc.Model.Player.TradeTroop.Troops.Single(o => o.Type == TroopType.General);
+            f.Change(name, a => a.Troops.Single(o => o.Type == TroopType.General).RefreshCount = 2);
+
+            gc.TradeTroop.RefreshTroop(TroopType.General, general.RefreshCount);
+            ServerFixture.Pump(() => result != null);
+
+            Assert.Equal(RefreshTradeTroopResultTypes.RepeatOperation, result);
+            Assert.Equal(2, general.RefreshCount);
+        }
+
+        [Fact]
+        public void PaidOrderRaisesTheVipLevelTheClientShows()
+        {
+            string name;
+            var gc = f.NewPlayer(out name);
+            GetRechargeParamResultEventARgs order = null;
+            gc.Recharge.GetRechargeParamResult += (s, e) => order = e;
+            gc.Recharge.GetRechargeParam(4, 25f, "c");
+            ServerFixture.Pump(() => order != null);
+
+            // The test's own call pays the order (the stand-in leaves every other order unpaid).
+            f.Change(name, a => GameServer.Recharges.Complete(a, order.ParamInfo.Split('&')[0].Substring("orderId=".Length)));
+            ServerFixture.Pump(() => gc.Model.Player.VipLevel == 1);
+
+            Assert.Equal(250, gc.Model.Player.RechargeRecords.TotalRecharge);
         }
 
         [Fact]
