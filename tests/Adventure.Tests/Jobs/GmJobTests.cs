@@ -41,15 +41,15 @@ namespace Adventure.Tests.Jobs
             int ingot = gc.Model.Res.Ingot, money = gc.Model.Res.Money;
 
             gc.System.RunGMCommand("addresource 2,50");
-            gc.System.RunGMCommand("getreward 1,1001");
-            ServerFixture.Pump(() => pending == 2);
+            gc.System.RunGMCommand("getreward 60001,50221,50222");
+            ServerFixture.Pump(() => pending == 3);
             gc.Rewards.GetGeneralReward();
             ServerFixture.Pump(() => pending == 0);
 
             Assert.True(gc.Model.Player.IsSuperMan);
-            Assert.Equal(ingot + 50, gc.Model.Res.Ingot);
-            Assert.Equal(money + 1, gc.Model.Res.Money);
-            Assert.Equal(1, gc.Model.Bag.Items.Single(o => o.TemplateId == 1001).Num);
+            Assert.Equal(ingot + 50 + 100, gc.Model.Res.Ingot);
+            Assert.Equal(money + 5000, gc.Model.Res.Money);
+            Assert.Equal(2, gc.Model.Bag.Items.Single(o => o.TemplateId == 1001).Num);
         }
 
         [Fact]
