@@ -51,8 +51,11 @@ namespace Adventure.Tests.Start
                 File.Copy(file, Path.Combine(to, Path.GetRelativePath(from, file)));
         }
 
-        [Fact]
-        public void NewAccountLogsInCreatesCharacterAndReachesMainScreen()
+        /// <summary>
+        /// Packs the content, starts the server stand-in and the host in their own load contexts, logs a new account
+        /// in as a player types it, creates its character and runs atMainScreen(host, server, game) on the main screen.
+        /// </summary>
+        internal static void PlayNewAccount(string work, string account, Action<dynamic, dynamic, FreshProgram> atMainScreen)
         {
             var assets = Path.Combine(work, "StreamingAssets");
             Copy(Path.GetFullPath(Path.Combine(ServerOptions.FindDataFolder(), "..", "..", "..")), assets);
@@ -75,7 +78,7 @@ namespace Adventure.Tests.Start
                     Assert.True(host.RunUntil((Func<bool>)(() => host.Forms == "FrmLogin"), 300), "no login screen");
                     Assert.True(host.RunUntil((Func<bool>)(() => { host.Tap(150, 800); return typing(); }), 3000),
                         "the account box takes no input: " + host.LastError);
-                    Assert.True(host.Type("starter"));
+                    Assert.True(host.Type(account));
                     // login, close the notice the web service sends, then enter the game, which shows the loading form
                     Assert.True(host.RunUntil((Func<bool>)(() => { if (host.Forms.Contains("FrmNotice")) host.Tap(360, 956); else host.Tap(282, 976); return host.Forms.Contains("FrmLoading"); }), 1000),
                         "no entering the game: " + host.LastError);
@@ -84,23 +87,32 @@ namespace Adventure.Tests.Start
 
                     Assert.True(host.RunUntil((Func<bool>)(() => { host.Tap(278, 638); return typing(); }), 100),
                         "the name box takes no input");
-                    Assert.True(host.Type("Starter"));
+                    Assert.True(host.Type(char.ToUpper(account[0]) + account.Substring(1)));
                     host.Tap(270, 1080);
                     Assert.True(host.RunUntil((Func<bool>)(() => host.Game.IsOnlyShowMainView()), 3000),
                         "no main screen: " + host.Forms + " " + host.LastError);
 
-                    dynamic account = server.Game.Accounts.Find("starter");
-                    dynamic model = ((dynamic)game.Type("AdvGame", "AdvGame.GameCenter").GetProperty("Controller").GetValue(null)).Model;
-                    Assert.Equal("Starter", (string)account.PlayerName);
-                    Assert.Equal((int)account.PlayerId, (int)model.Player.Id);
-                    Assert.Equal("Starter", (string)model.PlayerName);
-                    Assert.True(model.HeroTeam.Heros.Count > 0);
+                    atMainScreen(host, server, game);
                 }
                 finally
                 {
                     host.Quit();
                 }
             }
+        }
+
+        [Fact]
+        public void NewAccountLogsInCreatesCharacterAndReachesMainScreen()
+        {
+            PlayNewAccount(work, "starter", (host, server, game) =>
+            {
+                dynamic account = server.Game.Accounts.Find("starter");
+                dynamic model = ((dynamic)game.Type("AdvGame", "AdvGame.GameCenter").GetProperty("Controller").GetValue(null)).Model;
+                Assert.Equal("Starter", (string)account.PlayerName);
+                Assert.Equal((int)account.PlayerId, (int)model.Player.Id);
+                Assert.Equal("Starter", (string)model.PlayerName);
+                Assert.True(model.HeroTeam.Heros.Count > 0);
+            });
         }
     }
 }
