@@ -159,18 +159,7 @@ namespace GameServer
                 case "offlinereward":
                     int before = Heroes.TeamHp(a);
                     var gain = Adventures.Advance(a);
-                    s.Send(1005, w =>
-                    {
-                        w.Write(gain.Seconds);
-                        w.Write(gain.HadStrength);
-                        w.Write(gain.Money);
-                        w.Write((int)gain.Exp);
-                        w.Write(before);
-                        w.Write(Heroes.TeamHp(a));
-                        w.Write(gain.Levelled.Count);
-                        foreach (var h in gain.Levelled)
-                            w.Write(h.HeroId);
-                    });
+                    LoginFeature.SendOfflineReport(s, a, gain, before);
                     a.SetRes(ResourceType.Money, a.Money);
                     a.SetRes(ResourceType.Strength, a.Strength);
                     Adventures.SyncCurrent(a);

@@ -226,19 +226,25 @@ namespace GameServer
                 }
             });
             if (gain.Seconds >= 60)
-                s.Send(1005, w =>
-                {
-                    w.Write(gain.Seconds);
-                    w.Write(gain.HadStrength);
-                    w.Write(gain.Money);
-                    w.Write((int)gain.Exp);
-                    w.Write(before);
-                    w.Write(Heroes.TeamHp(a));
-                    w.Write(gain.Levelled.Count);
-                    foreach (var h in gain.Levelled)
-                        w.Write(h.HeroId);
-                });
+                SendOfflineReport(s, a, gain, before);
             s.Send(1006, null);
+        }
+
+        /// <summary>1005: the offline report of the adventure time counted (team HP before and now).</summary>
+        internal static void SendOfflineReport(Session s, Account a, Adventures.Gain gain, int before)
+        {
+            s.Send(1005, w =>
+            {
+                w.Write(gain.Seconds);
+                w.Write(gain.HadStrength);
+                w.Write(gain.Money);
+                w.Write((int)gain.Exp);
+                w.Write(before);
+                w.Write(Heroes.TeamHp(a));
+                w.Write(gain.Levelled.Count);
+                foreach (var h in gain.Levelled)
+                    w.Write(h.HeroId);
+            });
         }
     }
 }
