@@ -173,15 +173,7 @@ namespace GameServer
                             a.Guides.Add(g = new GuidRecord { GuidType = (UserGuidTypes)i });
                         g.TriggerCount = Math.Max(g.TriggerCount, counts[i]);
                     }
-                    s.Send(1413, w =>
-                    {
-                        w.Write(a.Guides.Count);
-                        foreach (var g in a.Guides)
-                        {
-                            w.Write((byte)g.GuidType);
-                            w.Write(g.TriggerCount);
-                        }
-                    });
+                    PlayerFeature.SendGuides(s, a);
                     break;
                 case "randomVipLevel":
                     if (Templates.GetVipLevelTemplate(n0) == null)

@@ -77,15 +77,7 @@ namespace GameServer
                         w.Write((byte)m.Status);
                     }
                 });
-                s.Send(1413, w =>
-                {
-                    w.Write(a.Guides.Count);
-                    foreach (var g in a.Guides)
-                    {
-                        w.Write((byte)g.GuidType);
-                        w.Write(g.TriggerCount);
-                    }
-                });
+                SendGuides(s, a);
                 s.Send(1416, w =>
                 {
                     w.Write(a.BuyRecords.Count);
@@ -98,6 +90,20 @@ namespace GameServer
                 });
                 s.Send(1415, w => w.Write(a.GameBoxTop));
                 s.Send(1435, w => { w.Write(a.ClickCount); w.Write(NextClick(a.ClickCount)); w.Write((byte)SyncType.First); });
+            });
+        }
+
+        /// <summary>1413: the guide records (type, times triggered).</summary>
+        internal static void SendGuides(Session s, Account a)
+        {
+            s.Send(1413, w =>
+            {
+                w.Write(a.Guides.Count);
+                foreach (var g in a.Guides)
+                {
+                    w.Write((byte)g.GuidType);
+                    w.Write(g.TriggerCount);
+                }
             });
         }
 
