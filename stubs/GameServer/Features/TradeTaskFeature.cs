@@ -32,6 +32,8 @@ namespace GameServer
                     NewOrders(a);
                 s.Send(2402, w => Write(w, a));
             });
+            // The orders reach the client at login, before the chamber of commerce reads them.
+            server.LoginPushes.Add(s => server.Handlers[2401](s, null));
             server.Register(2403, (s, a, r) =>
             {
                 bool useIngot = r.ReadBoolean();

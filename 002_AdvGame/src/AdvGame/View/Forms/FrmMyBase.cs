@@ -128,7 +128,6 @@ namespace AdvGame.View.Forms
             m_btnShangHui.Bounds = new Rect(70, 120, 266, 180);
             m_btnShangHui.Click += delegate(object s, EventArgs e)
             {
-                GameCenter.Controller.TradeTask.SyncOrders();
                 Game.FrmTrade.RefreshTrade();
                 Game.FrmTrade.Show();
             };
