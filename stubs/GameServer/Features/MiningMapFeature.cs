@@ -333,6 +333,12 @@ namespace GameServer
             return Math.Max(1, Heroes.TeamHp(a) * (m.Boss.BossId + 1) / 2);
         }
 
+        /// <summary>The strength a fight on the mine costs: the boss's or the next statue level's.</summary>
+        static int FightCost(MiningState m, bool boss)
+        {
+            return StrengthPerStatueLevel * (boss ? m.Boss.BossId : m.StatueLevel + 1);
+        }
+
         void PreDigTest(Session s, Account a, PacketReader r)
         {
             byte x = r.ReadByte(), y = r.ReadByte();
@@ -348,7 +354,7 @@ namespace GameServer
                 w.Write(x);
                 w.Write(y);
                 w.Write(boss ? BossStrength(a, m) : fight ? StatueStrength(a, m) : 0);
-                w.Write(boss ? StrengthPerStatueLevel * m.Boss.BossId : fight ? StrengthPerStatueLevel * (m.StatueLevel + 1) : 0);
+                w.Write(fight ? FightCost(m, boss) : 0);
                 w.Write(cooling);
             });
         }
@@ -452,7 +458,7 @@ namespace GameServer
             var m = M(a);
             var t = Templates.GetTileTemplate(Tile(m, x, y));
             bool boss = IsBoss(t);
-            int cost = StrengthPerStatueLevel * (boss ? m.Boss.BossId : m.StatueLevel + 1);
+            int cost = FightCost(m, boss);
             var result = FightMonsterResult.Success;
             if (!IsStatue(t) && !boss)
                 result = FightMonsterResult.BossOverTime;
