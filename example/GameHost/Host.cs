@@ -56,7 +56,8 @@ namespace GameHost
             m_camera.AddComponent<Camera>();
             Game = m_camera.AddComponent<Game>();
             Send("Awake");
-            Game.SetPlatformProxy("dalvatra");
+            // The phone's Java side passes its build's platform key; the ADVENTURE_PLATFORM setting picks it here.
+            Game.SetPlatformProxy(Environment.GetEnvironmentVariable("ADVENTURE_PLATFORM") ?? "dalvatra");
             m_start = Game.Start();
         }
 
@@ -196,6 +197,23 @@ namespace GameHost
         }
 
         public bool Paused { get; private set; }
+
+        /// <summary>
+        /// A message from the phone's Java side, as a platform SDK answers (its login, for one): the engine calls
+        /// the method with the text on every script of the camera object (UnitySendMessage).
+        /// </summary>
+        public void SdkMessage(string method, string message)
+        {
+            try
+            {
+                Send(method, message);
+            }
+            catch (Exception ex)
+            {
+                LastError = ex;
+                Debug.LogError(ex);
+            }
+        }
 
         private void SetFinger(float x, float y)
         {

@@ -20,6 +20,7 @@ namespace GameHost
             "  drag X1 Y1 X2 Y2 [N]  press at X1 Y1, move to X2 Y2 over N frames (default 10), release\n" +
             "  esc          the back key\n" +
             "  pause | resume  send the game to the background and bring it back\n" +
+            "  sdk METHOD MESSAGE  a platform SDK's answer: the game object's METHOD called with MESSAGE\n" +
             "  wait N | N   run N frames (30 a second) before the next command\n" +
             "  help | quit";
 
@@ -141,6 +142,13 @@ namespace GameHost
                 case "resume":
                     host.Pause(words[0].ToLowerInvariant() == "pause");
                     return true;
+                case "sdk":
+                    if (words.Length >= 3)
+                    {
+                        host.SdkMessage(words[1], line.Substring(line.IndexOf(words[1], 3) + words[1].Length).Trim());
+                        return true;
+                    }
+                    break;
                 case "esc":
                     host.Escape();
                     return true;

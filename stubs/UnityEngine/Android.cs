@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's bridge to Java on Android (AndroidJavaClass, AndroidJavaObject): there is no
-// Java here, so calls do nothing and return the type's default value.
+// Java here, so calls do nothing and return the type's default value (a Java object field: an object like this one).
 using System;
 
 namespace UnityEngine
@@ -28,6 +28,9 @@ namespace UnityEngine
 
         public T GetStatic<T>(string fieldName)
         {
+            // A Java object field (UnityPlayer.currentActivity) is an object whose calls do nothing.
+            if (typeof(T) == typeof(AndroidJavaObject))
+                return (T)(object)new AndroidJavaObject(fieldName);
             return default(T);
         }
 

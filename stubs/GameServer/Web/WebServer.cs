@@ -1,5 +1,5 @@
-// Stand-in for the game's login web service (loginweb/Api/Dalvatra.aspx, GameNotice.aspx, ClientLog.aspx)
-// and for its resource server (the packed content folder), over HTTP on 127.0.0.1.
+// Stand-in for the game's login web service (loginweb/Api/Dalvatra.aspx and the platforms' login checks,
+// GameNotice.aspx, ClientLog.aspx) and for its resource server (the packed content folder), over HTTP on 127.0.0.1.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -52,6 +52,9 @@ namespace GameServer
                 Notice = File.ReadAllText(notice);
             listener.Prefixes.Add("http://127.0.0.1:" + Port + "/");
             Pages["Dalvatra.aspx"] = Dalvatra;
+            // The platforms' login checks answer as Dalvatra.aspx, for the same accounts: the SDK's uid (QiHu360's
+            // access token) is the account; the SDK's token is taken as it comes.
+            Pages["UCGame.aspx"] = Pages["FenteVan.aspx"] = Pages["SY185.aspx"] = Pages["QiHu360Game.aspx"] = Dalvatra;
             Pages["GameNotice.aspx"] = r => StatusXml(null, null, Notice);
             Pages["ClientLog.aspx"] = ClientLogPage;
             Pages["noticever.txt"] = r => Notice.Aggregate(17, (h, c) => h * 31 + c).ToString("x8");
@@ -139,7 +142,7 @@ namespace GameServer
         /// </summary>
         string Dalvatra(HttpListenerRequest r)
         {
-            var uid = r.QueryString["uid"];
+            var uid = r.QueryString["uid"] ?? r.QueryString["accessToken"];
             if (string.IsNullOrEmpty(uid))
                 return "<GameServerStatus Error=\"uid is empty\" />";
             Account account;

@@ -54,8 +54,11 @@ namespace Adventure.Tests.Start
         /// <summary>
         /// Packs the content, starts the server stand-in and the host in their own load contexts, logs a new account
         /// in as a player types it, creates its character and runs atMainScreen(host, server, game) on the main screen.
+        /// With a platform key (the ADVENTURE_PLATFORM setting), the login button is answered by the platform SDK's
+        /// message (method, message) instead of the account box.
         /// </summary>
-        internal static void PlayNewAccount(string work, string account, Action<dynamic, dynamic, FreshProgram> atMainScreen)
+        internal static void PlayNewAccount(string work, string account, Action<dynamic, dynamic, FreshProgram> atMainScreen,
+            string platform = null, string method = null, string message = null)
         {
             var assets = Path.Combine(work, "StreamingAssets");
             Copy(Path.GetFullPath(Path.Combine(ServerOptions.FindDataFolder(), "..", "..", "..")), assets);
@@ -68,6 +71,7 @@ namespace Adventure.Tests.Start
             {
                 server.Start();
                 var game = new FreshProgram();
+                Environment.SetEnvironmentVariable("ADVENTURE_PLATFORM", platform);
                 dynamic host = Activator.CreateInstance(game.Type("GameHost", "GameHost.Host"),
                     assets, Path.Combine(work, "persistent"), "127.0.0.1:" + (int)server.Web.Port);
                 host.FrameMilliseconds = 5;
@@ -76,9 +80,15 @@ namespace Adventure.Tests.Start
                 try
                 {
                     Assert.True(host.RunUntil((Func<bool>)(() => host.Forms == "FrmLogin"), 300), "no login screen");
-                    Assert.True(host.RunUntil((Func<bool>)(() => { host.Tap(150, 800); return typing(); }), 3000),
-                        "the account box takes no input: " + host.LastError);
-                    Assert.True(host.Type(account));
+                    if (platform != null)
+                        Assert.True(host.RunUntil((Func<bool>)(() => { host.Tap(282, 976); host.SdkMessage(method, message); host.Run(20); return host.Forms.Contains("FrmNotice"); }), 150),
+                            "no login through " + platform + ": " + host.LastError);
+                    else
+                    {
+                        Assert.True(host.RunUntil((Func<bool>)(() => { host.Tap(150, 800); return typing(); }), 3000),
+                            "the account box takes no input: " + host.LastError);
+                        Assert.True(host.Type(account));
+                    }
                     // login, close the notice the web service sends, then enter the game, which shows the loading form
                     Assert.True(host.RunUntil((Func<bool>)(() => { if (host.Forms.Contains("FrmNotice")) host.Tap(360, 956); else host.Tap(282, 976); return host.Forms.Contains("FrmLoading"); }), 1000),
                         "no entering the game: " + host.LastError);
@@ -97,6 +107,7 @@ namespace Adventure.Tests.Start
                 finally
                 {
                     host.Quit();
+                    Environment.SetEnvironmentVariable("ADVENTURE_PLATFORM", null);
                 }
             }
         }
@@ -113,6 +124,18 @@ namespace Adventure.Tests.Start
                 Assert.Equal("Starter", (string)model.PlayerName);
                 Assert.True(model.HeroTeam.Heros.Count > 0);
             });
+        }
+
+        [Theory]
+        [InlineData("uc", "OnUCGameSdkCallback", "{\"callbackType\":\"Login\",\"code\":1,\"data\":\"ucer\"}", "ucer")]
+        [InlineData("qihu360", "OnQiHu360CallBack", "{\"callbackType\":\"Login\",\"code\":1,\"data\":\"qihuer\"}", "qihuer")]
+        [InlineData("fentevan", "OnFentevanCallBack", "{\"callbackType\":\"Login\",\"code\":1,\"data\":\"{\\\"uid\\\":1001,\\\"accessToken\\\":\\\"t\\\"}\"}", "1001")]
+        [InlineData("185sy", "login_success", "{\"userid\":\"syer\",\"token\":\"t\"}", "syer")]
+        public void PlatformSdkLoginGoesThroughItsProxyToMainScreen(string platform, string method, string message, string account)
+        {
+            PlayNewAccount(work, account, (host, server, game) =>
+                Assert.Equal(char.ToUpper(account[0]) + account.Substring(1), (string)server.Game.Accounts.Find(account).PlayerName),
+                platform, method, message);
         }
     }
 }
