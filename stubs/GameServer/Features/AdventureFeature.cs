@@ -89,6 +89,8 @@ namespace GameServer
                 {
                     level.GameBoxProgress -= t.ActiveGameBoxSec;
                     level.BoxCount++;
+                    if (level.BoxCount >= MaxBoxes(a))
+                        level.GameBoxProgress = t.ActiveGameBoxSec;
                 }
             }
             gain.Levelled = Heroes.GiveExp(a, gain.Exp);

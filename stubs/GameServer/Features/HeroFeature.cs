@@ -346,13 +346,13 @@ namespace GameServer
             a.Send(1112, w => { w.Write((byte)result); w.Write(heroId); });
         }
 
-        /// <summary>Awakening pays AwakeCost.csv of the next awake level (money and statues).</summary>
+        /// <summary>Awakening pays the AwakeCost.csv row of the current awake count, the one FrmAwake shows (money and statues).</summary>
         static void Awake(Session s, Account a, PacketReader r)
         {
             int heroId = r.ReadInt32();
             var h = a.Heroes.FirstOrDefault(o => o.HeroId == heroId);
             var t = h == null ? null : Templates.GetHeroTemplate(h.HeroTemplateId);
-            var cost = h == null ? null : Templates.GetAwakeCost(h.AwakeCount + 1);
+            var cost = h == null ? null : Templates.GetAwakeCost(h.AwakeCount);
             var result = AwakeResult.Success;
             int addHp = 0;
             if (h == null || t == null)

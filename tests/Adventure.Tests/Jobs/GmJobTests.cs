@@ -91,6 +91,29 @@ namespace Adventure.Tests.Jobs
             Assert.Equal(System.Math.Min(top, 7200 / t.ActiveGameBoxSec), reward.OpenGameBoxCount);
             Assert.Equal(reward.OpenGameBoxCount, reward.GameBoxRewards.Count(o => o.Type == RewardEventType.Property));
             Assert.Equal(1, gc.Model.PlayerGameLevel.SpeedAdventureCont);
+            // The hours past the box cap are dropped, as the client's refresh drops them.
+            int progress = int.MaxValue;
+            f.Change(name, a => progress = Adventures.Current(a).GameBoxProgress);
+            Assert.True(progress <= t.ActiveGameBoxSec, progress.ToString());
+        }
+
+        [Fact]
+        public void HeroAtTheLastLevelStaysThereAndTheRefreshGoesOn()
+        {
+            string name;
+            var gc = f.NewPlayer(out name);
+            lock (f.Host.Game.Sync)
+                f.Host.Game.SuperUsers.Add(name);
+            int last = Templates.HeroLevels.Count;
+            gc.System.RunGMCommand("addexp 100000000");
+            ServerFixture.Pump(() => gc.Model.HeroTeam.Heros.Single().Level == last);
+            var levels = gc.Model.PlayerGameLevel;
+            levels.LastRefreshTime = DogSE.Library.Time.OneServer.NowTime.AddSeconds(-5);
+
+            gc.Player.RefreshPlayer();
+
+            Assert.Equal(last, gc.Model.HeroTeam.Heros.Single().Level);
+            Assert.True(levels.LastRefreshTime > DogSE.Library.Time.OneServer.NowTime.AddSeconds(-2));
         }
     }
 }

@@ -53,6 +53,26 @@ namespace Adventure.Tests.Jobs
         }
 
         [Fact]
+        public void AwakenTakesTheCostFrmAwakeShows()
+        {
+            string name;
+            var gc = f.NewPlayer(out name);
+            var results = new System.Collections.Generic.List<AwakeEventArgs>();
+            gc.Hero.AwakeReturn += (s, e) => results.Add(e);
+            f.Change(name, a => { a.Money = 5000; a.Statue = 3; });
+            var hero = gc.Model.HeroTeam.Heros.Single();
+            // FrmAwake shows the row whose Level is the hero's awake count.
+            var cost = Templates.AwakeCosts.Single(o => o.Level == hero.AwakeCount);
+
+            gc.Hero.Awake(hero.HeroId);
+            ServerFixture.Pump(() => results.Count == 1);
+
+            Assert.Equal(AwakeResult.Success, results[0].Result);
+            Assert.Equal(5000 - cost.Money, gc.Model.Res.Money);
+            Assert.Equal(3 - cost.Statue, gc.Model.Res.Statue);
+        }
+
+        [Fact]
         public void LoginBringsAchievementsAndFriendsWithoutAsking()
         {
             string name;

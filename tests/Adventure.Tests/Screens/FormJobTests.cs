@@ -117,6 +117,53 @@ namespace Adventure.Tests.Screens
         }
 
         [Fact]
+        public void ExperienceRewardShowsItsWindowAtFirstUse()
+        {
+            Game g = NoFormShown();
+            var frm = new AdvGame.View.Forms.Prompt.FrmPromptRewardDesciption(g);
+            frm.SetData(new Adventure.Client.Logic.Controller.Rewards.RewardResultEventArgs
+            {
+                ViewRewards = new[] { new Adventure.Client.Entity.Adventure.ViewReward { Type = Adventure.Client.Entity.Template.RewardEventType.Exp, Param2 = 100 } },
+            });
+            frm.ShowDialog();
+
+            frm.Update(33);
+
+            Assert.True(frm.IsVisable);
+            frm.Close();
+        }
+
+        [Fact]
+        public void HeroMovedOneRowDownKeepsItsPlace()
+        {
+            Game g = NoFormShown();
+            var heros = GameCenter.Controller.Model.HeroTeam.Heros;
+            if (heros.Count < 2)
+            {
+                lock (ScreenTests.Server.Game.Sync)
+                {
+                    var a = ScreenTests.Server.Game.Accounts.Find(ScreenTests.Player);
+                    GameServer.Heroes.Sync(a, Adventure.Client.Entity.Hero.SyncHeroType.Add, new[] { GameServer.Heroes.Create(a, GameServer.Heroes.Pool(o => true)[0].Id, false, null) });
+                }
+                ServerFixture.Pump(() => heros.Count >= 2);
+            }
+            var hero = heros[0];
+            var t = typeof(AdvGame.View.Forms.HeroView.FrmReSetIndex);
+            g.FrmReSetIndex.Show(hero);
+            var list = (CDataListView)Field(g.FrmReSetIndex, t, "m_heroListView");
+            list.OffsetY += (int)list.DataSize.y;
+
+            t.GetMethod("btnOk_Click", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(g.FrmReSetIndex, new object[] { null, EventArgs.Empty });
+
+            Assert.Same(hero, heros[1]);
+            ServerFixture.Pump(() =>
+            {
+                lock (ScreenTests.Server.Game.Sync)
+                    return ScreenTests.Server.Game.Accounts.Find(ScreenTests.Player).Heroes[1].HeroId == hero.HeroId;
+            });
+        }
+
+        [Fact]
         public void MainScreenReportsItsOwnOpeningTime()
         {
             Game g = NoFormShown();

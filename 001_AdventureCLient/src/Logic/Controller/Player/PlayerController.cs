@@ -711,7 +711,7 @@ namespace Adventure.Client.Logic.Controller.Player
                 var oldLife = hero.HP;
                 while (hero.Exp >= needExp)
                 {
-                    if (hero.Level <= Templates.HeroLevels.Count)
+                    if (hero.Level < Templates.HeroLevels.Count)
                     {
                         hero.Level++;
                         needExp = Templates.HeroLevels[hero.Level - 1].Exps[hero.AwakeCount - 1];

@@ -53,7 +53,7 @@ namespace AdvGame.View.Forms.HeroView {
             int index = (int)Math.Round(m_heroListView.OffsetY / m_heroListView.DataSize.y);
             // Nothing is sent, and the other forms are not refreshed, when the hero stays where it
             // is.
-            if (index != currentHero.Index) {
+            if (index + 1 != currentHero.Index) {
                 GameCenter.Controller.Hero.SetHeroIndex(currentHero, index);
                 Game.FrmHeroInfo.ResetIndex(currentHero);
                 Game.FrmHeroList.ResetIndex();

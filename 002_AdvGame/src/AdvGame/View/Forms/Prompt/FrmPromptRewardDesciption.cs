@@ -55,9 +55,8 @@ namespace AdvGame.View.Forms.Prompt
             reward = rewardargs.ViewRewards[0];
             switch (reward.Type)
             {
-                // Story, Exp and BattleExp leave the title and sprites from the last call
-                // unchanged; on first use m_sprites is still null, which OnUpdate and OnDraw then
-                // iterate.
+                // Story leaves the title and sprites from the last call unchanged; on first use
+                // m_sprites is still null, which OnUpdate and OnDraw then iterate.
                 case RewardEventType.Story:
                     break;
                 case RewardEventType.Hero:
@@ -76,6 +75,8 @@ namespace AdvGame.View.Forms.Prompt
                     break;
                 case RewardEventType.Exp:
                 case RewardEventType.BattleExp:
+                    labTitle.Text = Lang.TransFormat("{0} 经验", reward.Param2);
+                    m_sprites = GetTop5Hero();
                     break;
                 case RewardEventType.AverageExp:
                     labTitle.Text = Lang.TransFormat("平分经验{0}", reward.Param2);
