@@ -56,15 +56,7 @@ namespace GameServer
             {
                 int i = r.ReadInt32();
                 if (i >= 0 && i < a.ArenaRewards.Length && a.ArenaRewards[i] == ArenaRewardStatus.Active)
-                {
-                    a.ArenaRewards[i] = ArenaRewardStatus.Recieve;
-                    int courage = At(GlobalTemplate.Arena.CourageAward, i), champion = At(GlobalTemplate.Arena.ChampionAward, i);
-                    Achievements.Progress(a, ConditionTypes.CollectPoint, (int)CollectPointTypes.Courage, courage);
-                    Achievements.Progress(a, ConditionTypes.CollectPoint, (int)CollectPointTypes.Champion, champion);
-                    var seals = a.ArtifactSeals.Where(o => !o.IsUnlock).ToList();
-                    seals.ForEach(o => o.Count += courage + champion);
-                    SyncSeals(a, SyncType.Update, seals);
-                }
+                    Pay(a, i);
                 SendRewards(a);
             });
 
@@ -105,6 +97,18 @@ namespace GameServer
                 SyncArtifacts(s.Account, SyncType.First, s.Account.Artifacts);
                 SyncSeals(s.Account, SyncType.First, s.Account.ArtifactSeals);
             });
+        }
+
+        /// <summary>Pays the reward of win milestone i: its courage and champion points.</summary>
+        static void Pay(Account a, int i)
+        {
+            a.ArenaRewards[i] = ArenaRewardStatus.Recieve;
+            int courage = At(GlobalTemplate.Arena.CourageAward, i), champion = At(GlobalTemplate.Arena.ChampionAward, i);
+            Achievements.Progress(a, ConditionTypes.CollectPoint, (int)CollectPointTypes.Courage, courage);
+            Achievements.Progress(a, ConditionTypes.CollectPoint, (int)CollectPointTypes.Champion, champion);
+            var seals = a.ArtifactSeals.Where(o => !o.IsUnlock).ToList();
+            seals.ForEach(o => o.Count += courage + champion);
+            SyncSeals(a, SyncType.Update, seals);
         }
 
         static int At(int[] values, int i)
@@ -188,7 +192,7 @@ namespace GameServer
                 var milestones = GlobalTemplate.Arena.TotalWinCount;
                 for (int i = 0; i < milestones.Length && i < a.ArenaRewards.Length; i++)
                     if (wins >= milestones[i] && a.ArenaRewards[i] == ArenaRewardStatus.UnActive)
-                        a.ArenaRewards[i] = ArenaRewardStatus.Active;
+                        Pay(a, i);
                 SendRewards(a);
             }
         }

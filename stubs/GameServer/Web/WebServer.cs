@@ -172,6 +172,7 @@ namespace GameServer
                     text += " " + reader.ReadToEnd();
             lock (ClientLog)
                 ClientLog.Add(r.QueryString["pid"] + ": " + text);
+            Logs.Info("client log {0}: {1}", r.QueryString["pid"], text);
             return "ok";
         }
 

@@ -54,5 +54,22 @@ namespace Adventure.Tests.Jobs
 
             Assert.Equal(answered, gc.Model.Bag.MaxCount);
         }
+
+        [Fact]
+        public void OneOfEachItemFillsTheBagOpenedToTheTop()
+        {
+            string name;
+            var gc = f.NewPlayer(out name);
+            f.Change(name, a => a.Ingot = Templates.BagCost.Sum(o => o.CostResNum.Sum()));
+            foreach (var row in Templates.BagCost)
+            {
+                int max = gc.Model.Bag.MaxCount;
+                gc.Bag.UnlockBag();
+                ServerFixture.Pump(() => gc.Model.Bag.MaxCount > max);
+            }
+
+            f.Change(name, a => Templates.Items.ForEach(o => GameServer.Items.Add(a, o.Id, 1)));
+            ServerFixture.Pump(() => gc.Model.Bag.IsFull);
+        }
     }
 }

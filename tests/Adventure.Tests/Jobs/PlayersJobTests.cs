@@ -96,20 +96,34 @@ namespace Adventure.Tests.Jobs
         }
 
         [Fact]
-        public void ArenaPointsAdvanceOnlyTheirOwnArtifactAchievements()
+        public void ArenaWinsPayTheirPointsToOnlyTheirOwnArtifactAchievements()
         {
             string name;
             var gc = f.NewPlayer(out name);
-            f.Change(name, a => a.ArenaRewards = new[] { ArenaRewardStatus.Recieve, ArenaRewardStatus.Active, ArenaRewardStatus.UnActive });
+            int synced = 0;
+            gc.Arena.SyncArena += (s, e) => synced++;
+            gc.Arena.OpenArena();
+            ServerFixture.Pump(() => synced == 1);
+            // machine opponents of 1 HP, as many as the second win milestone
+            var arena = Adventure.Client.Entity.Template.Global.GlobalTemplate.Arena;
+            int wins = arena.TotalWinCount[1];
+            f.Change(name, a =>
+            {
+                a.ArenaTargets.Clear();
+                for (int i = 1; i <= wins; i++)
+                    a.ArenaTargets.Add(new FightTarget { PlayerId = -i, PlayerName = "m" + i, IconId = 1001, HP = 1 });
+            });
             var courage = gc.Achievement.GetAchievementsForArtifact2(ArtifactModuleTypes.Arena1);
             var champion = gc.Achievement.GetAchievementsForArtifact2(ArtifactModuleTypes.Arena2);
 
-            gc.Arena.RecieveArenaReward(1);
-            ServerFixture.Pump(() => courage[0].TotalCount > 0 && champion[0].TotalCount > 0 && gc.Model.Arena.RewardRecords[1] == ArenaRewardStatus.Recieve);
+            for (int i = 1; i <= wins; i++)
+                gc.Arena.Challenge(-i);
+            ServerFixture.Pump(() => champion[0].TotalCount > 0 && gc.Model.Arena.RewardRecords[1] == ArenaRewardStatus.Recieve);
 
-            var arena = Adventure.Client.Entity.Template.Global.GlobalTemplate.Arena;
-            Assert.All(courage, o => Assert.Equal(arena.CourageAward[1], o.TotalCount));
-            Assert.All(champion, o => Assert.Equal(arena.ChampionAward[1], o.TotalCount));
+            // an achievement stops counting once its count is reached
+            Assert.All(courage, o => Assert.Equal(Math.Min(arena.CourageAward[0] + arena.CourageAward[1], o.ConditionCount), o.TotalCount));
+            Assert.All(champion, o => Assert.Equal(Math.Min(arena.ChampionAward[0] + arena.ChampionAward[1], o.ConditionCount), o.TotalCount));
+            Assert.Equal(ArenaRewardStatus.UnActive, gc.Model.Arena.RewardRecords[2]);
         }
     }
 }

@@ -77,6 +77,41 @@ namespace Adventure.Tests.Screens
         }
 
         [Fact]
+        public void PlayerCardShowsThePlayersFirstHero()
+        {
+            Game g = NoFormShown();
+            GameCenter.Controller.Friend.QueryFriendInfo(GameCenter.Controller.Model.Player.Id);
+            ServerFixture.Pump(() => g.FrmPlayerHerosView.IsVisable);
+
+            var heroes = Field(g.FrmPlayerHerosView, typeof(AdvGame.View.Forms.PlayerOrders.FrmPlayerHerosView), "components2");
+            var sprites = (System.Collections.Generic.List<AdvGame.View.ComponentBase>)Field(heroes, heroes.GetType(), "components");
+            Assert.True(sprites[0].IsVisval);
+            g.FrmPlayerHerosView.Close();
+        }
+
+        [Fact]
+        public void BackKeyAsksWhetherToQuitWithTheHoursAndMinutesTheStrengthLasts()
+        {
+            Game g = NoFormShown();
+            var res = GameCenter.Controller.Model.Res;
+            int strength = res.Strength;
+            res.Strength = 3 * 3600 + 25 * 60;
+            try
+            {
+                Game.LoginProxy.Exit();
+            }
+            finally
+            {
+                res.Strength = strength;
+            }
+
+            var text = ((CTextArea)Field(g.FrmPopupPrompt, typeof(AdvGame.View.Forms.FrmPopupPrompt), "m_textArea")).Text;
+            Assert.Contains("3", text.Replace("25", ""));
+            Assert.Contains("25", text);
+            g.FrmPopupPrompt.Close();
+        }
+
+        [Fact]
         public void FoodShownOverTheMainScreenBecomesTheCurrentForm()
         {
             Game g = NoFormShown();

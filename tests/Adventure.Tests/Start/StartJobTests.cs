@@ -114,5 +114,31 @@ namespace Adventure.Tests.Start
                 Assert.True(model.HeroTeam.Heros.Count > 0);
             });
         }
+
+        [Fact]
+        public void ReportToTheClientLogPageReachesTheServerLog()
+        {
+            var console = Console.Out;
+            var log = new StringWriter();
+            var output = TextWriter.Synchronized(log);
+            try
+            {
+                PlayNewAccount(work, "reporter", (host, server, game) =>
+                {
+                    // what the server's Program does: its log appender writes to standard output (server.log)
+                    var programs = ((object)server).GetType().Assembly;
+                    var logs = AssemblyLoadContext.GetLoadContext(programs).LoadFromAssemblyName(new AssemblyName("DogSE")).GetType("DogSE.Library.Log.Logs", true);
+                    logs.GetMethod("AddAppender").Invoke(null, new[] { Activator.CreateInstance(programs.GetType("GameServer.ConsoleLogAppender", true)) });
+                    Console.SetOut(output);
+                    game.Type("AdvGame", "AdvGame.Utils.Unity3DDebugAppender").GetMethod("Report").Invoke(null, new object[] { "type=copyfiletime&time=7" });
+                    Func<string> text = () => { lock (output) return log.ToString(); };
+                    Assert.True(host.RunUntil((Func<bool>)(() => text().Contains("type=copyfiletime&time=7")), 300), text());
+                });
+            }
+            finally
+            {
+                Console.SetOut(console);
+            }
+        }
     }
 }
