@@ -117,6 +117,19 @@ namespace Adventure.Tests.Screens
         }
 
         [Fact]
+        public void SpeedUpWithNoCountLeftNamesTheNextVipLevelsCount()
+        {
+            Game g = NoFormShown();
+            var player = GameCenter.Controller.Model.Player;
+            Assert.Equal(0, player.VipLevel);
+            g.FrmCheckSpeedAdventure.Show();
+
+            var text = (AdvGame.RichText.RichTextBlock2)Field(g.FrmCheckSpeedAdventure, typeof(AdvGame.View.Forms.Adv.FrmCheckSpeedAdventure), "m_textContext");
+            Assert.Contains("每天可加速" + Adventure.Client.Entity.Template.Templates.GetVipLevelTemplate(1).DayofSpeedAdventure + "次", text.Text);
+            g.FrmCheckSpeedAdventure.Close();
+        }
+
+        [Fact]
         public void MainScreenReportsItsOwnOpeningTime()
         {
             Game g = NoFormShown();

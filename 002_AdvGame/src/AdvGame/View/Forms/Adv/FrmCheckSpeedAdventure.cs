@@ -127,7 +127,7 @@ namespace AdvGame.View.Forms.Adv
                 }
                 else
                 {
-                    rText = DogSE.Library.Util.Lang.TransFormat("冒险加速.没有次数.vip{0}.下一级vip{1}.加速次数{2}", vipLevel, vipLevel + 1, player.VipLevelTemplate.DayofSpeedAdventure);
+                    rText = DogSE.Library.Util.Lang.TransFormat("冒险加速.没有次数.vip{0}.下一级vip{1}.加速次数{2}", vipLevel, vipLevel + 1, Templates.GetVipLevelTemplate(vipLevel + 1).DayofSpeedAdventure);
                     clickOk = () => Game.FrmRechargeRecords.Show();
                 }
             }
