@@ -264,6 +264,11 @@ namespace GameServer
             }
             int levelId = l == null ? a.CurrentLevelId : l.GameLevelId;
             s.Send(1204, w => { w.Write((byte)result); w.Write(levelId); w.Write(eventId); });
+            // A completed event pays its time at the level's rates, shown in the event reward window (1700).
+            var lt = result == EventResultType.Success ? Templates.GetGameLevelTemplate(levelId) : null;
+            if (lt != null)
+                Rewards.Give(a, new[] { new ViewReward { Type = RewardEventType.Property, Param1 = ResourceType.Money, Param2 = lt.MoneyPer * ev.ActiveEventSec },
+                    new ViewReward { Type = RewardEventType.Exp, Param1 = ResourceType.Exp, Param2 = lt.ExpPer * ev.ActiveEventSec } }, ev.Context ?? "");
             if (result == EventResultType.Success && i == events.Length - 1)
                 Adventures.Clear(a, l);
             // A level's closing fight is its boss (首领): it counts for the kill-boss achievements.

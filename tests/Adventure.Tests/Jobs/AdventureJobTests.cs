@@ -29,6 +29,8 @@ namespace Adventure.Tests.Jobs
             var gc = f.NewPlayer(out name);
             var results = new List<AdventureEventResultEventArgs>();
             var fights = new List<FightResultEventArgs>();
+            var rewards = new List<Adventure.Client.Logic.Controller.Rewards.RewardResultEventArgs>();
+            gc.Rewards.RewardResultsEvent += (s, e) => rewards.Add(e);
             gc.Adventure.AdventureEventResultEvent += (s, e) => results.Add(e);
             gc.Fight.FightResult += (s, e) => fights.Add(e);
             Assert.False(gc.Player.IsOpenMenu(MenuTypes.Temple));
@@ -46,9 +48,16 @@ namespace Adventure.Tests.Jobs
                     ServerFixture.Pump(() => results.Count == count + 1);
                     Assert.Equal(i, results.Last().EventId);
                     Assert.Equal(EventResultType.Success, results.Last().Result);
+                    // A completed event pays its time at the level's rates: the event reward window's rows.
+                    ServerFixture.Pump(() => rewards.Any(o => o.Context == level.Events[i].Context));
+                    Assert.Equal(level.MoneyPer * level.Events[i].ActiveEventSec, rewards.Last(o => o.Context == level.Events[i].Context).ViewRewards[0].Param2);
                 }
                 if (level == Templates.GameLevels[0])
+                {
                     ServerFixture.Pump(() => gc.Player.IsOpenMenu(MenuTypes.Temple));
+                    // 初次冒险 (完成第一关) counts the first level's boss.
+                    ServerFixture.Pump(() => gc.Model.Player.AchievementRecords.Any(o => o.TemplateId == 1 && o.Status == Adventure.Client.Entity.Achievements.AchievementStatus.Finish));
+                }
                 ServerFixture.Pump(() => gc.Model.PlayerGameLevel.GameLevels.Count == Math.Min(Templates.GameLevels.IndexOf(level) + 2, Templates.GameLevels.Count));
             }
 
@@ -68,6 +77,33 @@ namespace Adventure.Tests.Jobs
             for (var t = UserGuidTypes.AdvWindowClickPlayer; t <= UserGuidTypes.MiningWindowLeftBtn; t++)
                 Assert.Contains(Templates.UserGuidTemplate, o => o.Type == t);
             Assert.False(gc.Player.CheckUserGuid(UserGuidTypes.AdventureEvent));
+        }
+
+        [Fact]
+        public void TheFoodHireAndMiningGuidesTriggerForANewPlayer()
+        {
+            string name;
+            var gc = f.NewPlayer(out name);
+
+            foreach (var t in new[] { UserGuidTypes.AdvWindowClickEat, UserGuidTypes.HeroWindowClickEmpty, UserGuidTypes.AdvWindowHideMining, UserGuidTypes.ShowMiningWindow })
+                Assert.True(gc.Player.CheckUserGuid(t), t.ToString());
+        }
+
+        [Fact]
+        public void EachLevelsEventsComeUpInTheOrderListed()
+        {
+            var update = typeof(Adventure.Client.Logic.Controller.Player.PlayerController).GetMethod("UpdateGameLevel", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic);
+            foreach (var t in Templates.GameLevels)
+            {
+                var level = new Adventure.Client.Entity.Adventure.GameLevel { CompleteEvent = new Adventure.Client.Entity.Adventure.AdventureEventStatus[t.Events.Length] };
+                // The client's second-by-second step: each event comes up after the one before it.
+                for (int up = 0; up < t.Events.Length; up++)
+                {
+                    while (level.CompleteEvent.Count(o => o != Adventure.Client.Entity.Adventure.AdventureEventStatus.UnActive) == up)
+                        update.Invoke(null, new object[] { level, t, 1 });
+                    Assert.True(level.CompleteEvent[up] == Adventure.Client.Entity.Adventure.AdventureEventStatus.Active, t.Title + " event " + up);
+                }
+            }
         }
     }
 }
