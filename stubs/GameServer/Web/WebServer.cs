@@ -161,7 +161,7 @@ namespace GameServer
 
         static string Esc(string s)
         {
-            return SecurityElement.Escape(s ?? "");
+            return SecurityElement.Escape(s ?? "").Replace("\r", "&#13;").Replace("\n", "&#10;");
         }
 
         string ClientLogPage(HttpListenerRequest r)
