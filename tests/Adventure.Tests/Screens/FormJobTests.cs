@@ -116,6 +116,70 @@ namespace Adventure.Tests.Screens
             Assert.Equal(money + 1, GameCenter.Controller.Model.Res.Money);
         }
 
+        /// <summary>The login service's notice, shown as the login screen shows it: its lines one under the other, on the screen.</summary>
+        [Fact]
+        public void NoticeShowsItsLinesOnTheScreen()
+        {
+            Game g = NoFormShown();
+            var web = ScreenTests.Server.Web;
+            string notice = web.Notice;
+            web.Notice = "a\r\nb";
+            string xml;
+            try
+            {
+                using (var http = new System.Net.Http.HttpClient())
+                    xml = http.GetStringAsync("http://127.0.0.1:" + web.Port + "/loginweb/Api/Dalvatra.aspx?uid=" + ScreenTests.Player).Result;
+            }
+            finally
+            {
+                web.Notice = notice;
+            }
+            var status = GameServerStatus.FromXmlString(xml);
+            g.FrmNotice.Show(status.Version, new[] { status.Notice }, null);
+
+            var text = ((CTextArea[])Field(g.FrmNotice, typeof(AdvGame.View.Forms.FrmNotice), "m_textAreas")).Single();
+            var line = new CTextArea(g.FrmNotice, 110) { Width = text.Width, AllowMultiLine = true, AutoWidth = false, Text = "a" };
+            Assert.True(text.GetTextHeight() > line.GetTextHeight());
+            Assert.InRange(g.FrmNotice.X + text.X, 0, Game.LOGIC_WIDTH - text.Width);
+            g.FrmNotice.Close();
+        }
+
+        /// <summary>The controls the player needs to leave or use these forms lie on the screen.</summary>
+        [Theory]
+        [InlineData("FrmEmployManyHero", "btnOK")]
+        [InlineData("FrmMoneyCheats", "lblReward")]
+        [InlineData("FrmVip", "m_backBtn")]
+        [InlineData("FrmTempleHeroView", "btnTrade")]
+        [InlineData("FrmTempleRefreshNotice", "btnBuy")]
+        public void FormControlLiesOnTheScreen(string form, string control)
+        {
+            Game g = NoFormShown();
+            var frm = (AdvGame.View.FrmBase)typeof(Game).GetProperty(form, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(g);
+            var c = (AdvGame.View.ComponentBase)Field(frm, frm.GetType(), control);
+            float w = c is CButton b ? b.Bounds.width : c.Width, h = c is CButton b2 ? b2.Bounds.height : c.Height;
+            Assert.InRange(frm.X + c.X, 0, Game.LOGIC_WIDTH - w);
+            Assert.InRange(frm.Y + c.Y, 0, Game.LOGIC_HEIGHT - h);
+        }
+
+        /// <summary>A defence log's reward button lies inside the record list's input area, where a tap reaches it.</summary>
+        [Fact]
+        public void DefenceRewardButtonLiesInsideTheRecordList()
+        {
+            Game g = NoFormShown();
+            var logs = GameCenter.Controller.Model.FSPlayer.BeChallengeLogs;
+            logs.Clear();
+            logs.Add(new Adventure.Client.Entity.FS.FSChallengeLog { LogId = 1, Name = "a", LogTime = DogSE.Library.Time.OneServer.NowTime });
+            var frm = g.FrmDefendRecord;
+            frm.SetData();
+            frm.Update(33);
+
+            var list = (CDataListView)Field(frm, frm.GetType(), "m_dataList");
+            var row = ((System.Collections.Generic.List<AdvGame.View.Forms.FengShen.Components.CDefendItem>)Field(frm, frm.GetType(), "m_items"))[0];
+            float x = frm.X + row.X + row.btnDefendReward.X;
+            Assert.InRange(x, frm.X + list.X, frm.X + list.X + list.InputSize.x - row.btnDefendReward.Bounds.width);
+            frm.Close();
+        }
+
         [Fact]
         public void MainScreenReportsItsOwnOpeningTime()
         {
