@@ -186,6 +186,14 @@ namespace Adventure.Tests.Screens
         [InlineData("FrmVip", "m_backBtn")]
         [InlineData("FrmTempleHeroView", "btnTrade")]
         [InlineData("FrmTempleRefreshNotice", "btnBuy")]
+        [InlineData("FrmArtifact", "btnViewResouce")]
+        [InlineData("FrmResouceView", "btnOK")]
+        [InlineData("FrmBagLevelUp", "m_textArea")]
+        [InlineData("FrmRiftReset", "btnBuy")]
+        [InlineData("FrmFoodPrompt", "m_btnBuyAdd")]
+        [InlineData("FrmUnManyEmploy", "m_btnUnEmploy")]
+        [InlineData("FrmAwake", "m_labAwakeDescription")]
+        [InlineData("FrmRewardItemView", "lblRewardNum")]
         public void FormControlLiesOnTheScreen(string form, string control)
         {
             Game g = NoFormShown();
