@@ -74,8 +74,12 @@ namespace Adventure.Tests.Jobs
             foreach (UserGuidTypes t in Enum.GetValues(typeof(UserGuidTypes)))
                 gc.Player.UpdateUserGuidStatus(t);
 
-            for (var t = UserGuidTypes.AdvWindowClickPlayer; t <= UserGuidTypes.MiningWindowLeftBtn; t++)
+            var steps = Enum.GetValues(typeof(UserGuidTypes)).Cast<UserGuidTypes>().Where(t => t >= UserGuidTypes.AdvWindowClickPlayer)
+                .Concat(new[] { UserGuidTypes.AdvWindowClickEat, UserGuidTypes.HeroWindowClickEmpty, UserGuidTypes.HeroWindowClickWeapon, UserGuidTypes.AdvWindowHideMining, UserGuidTypes.ShowMiningWindow });
+            foreach (var t in steps)
                 Assert.Contains(Templates.UserGuidTemplate, o => o.Type == t);
+            // FrmGuidBase follows the mining guide to the tile it digs (矿区 and the mine list's index).
+            Assert.StartsWith("矿区", Templates.GetUserGuidTemplate(Templates.UserGuidTemplate.First(o => o.Type == UserGuidTypes.MiningDig).NextGuidId).TouchAreaName);
             Assert.False(gc.Player.CheckUserGuid(UserGuidTypes.AdventureEvent));
         }
 
@@ -87,6 +91,11 @@ namespace Adventure.Tests.Jobs
 
             foreach (var t in new[] { UserGuidTypes.AdvWindowClickEat, UserGuidTypes.HeroWindowClickEmpty, UserGuidTypes.AdvWindowHideMining, UserGuidTypes.ShowMiningWindow })
                 Assert.True(gc.Player.CheckUserGuid(t), t.ToString());
+            // Eating, hiring, digging and picking ore (Workflow, FrmEmploy, FrmMining) finish these guides.
+            foreach (var t in new[] { UserGuidTypes.AdventureFood, UserGuidTypes.HeroRecruit, UserGuidTypes.MiningDig, UserGuidTypes.MiningPickOre1 })
+                gc.Player.UpdateUserGuidStatus(t);
+            foreach (var t in new[] { UserGuidTypes.AdvWindowClickEat, UserGuidTypes.HeroWindowClickEmpty, UserGuidTypes.AdvWindowHideMining, UserGuidTypes.ShowMiningWindow })
+                Assert.False(gc.Player.CheckUserGuid(t), t.ToString());
         }
 
         [Fact]

@@ -77,11 +77,14 @@ namespace Adventure.Client.Entity.UserGuids
         AfterAdvWindowClickEvent = 104,
         AdvWindowClickEventLeftBtn = 105,
         AdvWindowClickEventRightBtn = 106,
-        AdvWindowClickEat = 107,
+        //吃食物：吃过食物即完成（AdventureFood）
+        AdvWindowClickEat = AdventureFood,
         ArrowGoToPassCheck1 = 108,
         ArrowGoToPassCheck2 = 109,
-        HeroWindowClickEmpty = 110,
-        HeroWindowClickWeapon = 111,
+        //招募：招募过英雄即完成（HeroRecruit）
+        HeroWindowClickEmpty = HeroRecruit,
+        //武器：锻造过武器即完成（HeroWeaponForging）
+        HeroWindowClickWeapon = HeroWeaponForging,
         AdvWindowClickPlayer2 = 112,
         HeroWindowClickWeaponLeftBtn = 113,
         AdvWindowClickAhead = 114,
@@ -90,8 +93,10 @@ namespace Adventure.Client.Entity.UserGuids
         AdvWindowClickBattle = 117,
         AdvWindowClickResult = 118,
         AdvWindowClickBoxOpen = 119,
-        AdvWindowHideMining = 120,
-        ShowMiningWindow = 121,
+        //挖矿-开启：挖过矿即完成（MiningDig）
+        AdvWindowHideMining = MiningDig,
+        //挖矿-前往：采过矿石即完成（MiningPickOre1）
+        ShowMiningWindow = MiningPickOre1,
         MiningWindowClickNewOre = 122,
         AdvBattleWindowClickArtifact = 123,
         MiningWindowLeftBtn2 = 124,
