@@ -89,12 +89,13 @@ namespace Adventure.Tests.Jobs
             string name;
             var gc = f.NewPlayer(out name);
 
-            foreach (var t in new[] { UserGuidTypes.AdvWindowClickEat, UserGuidTypes.HeroWindowClickEmpty, UserGuidTypes.AdvWindowHideMining, UserGuidTypes.ShowMiningWindow })
+            var guides = new[] { UserGuidTypes.AdvWindowClickEat, UserGuidTypes.HeroWindowClickEmpty, UserGuidTypes.AdvWindowHideMining, UserGuidTypes.ShowMiningWindow };
+            foreach (var t in guides)
                 Assert.True(gc.Player.CheckUserGuid(t), t.ToString());
             // Eating, hiring, digging and picking ore (Workflow, FrmEmploy, FrmMining) finish these guides.
             foreach (var t in new[] { UserGuidTypes.AdventureFood, UserGuidTypes.HeroRecruit, UserGuidTypes.MiningDig, UserGuidTypes.MiningPickOre1 })
                 gc.Player.UpdateUserGuidStatus(t);
-            foreach (var t in new[] { UserGuidTypes.AdvWindowClickEat, UserGuidTypes.HeroWindowClickEmpty, UserGuidTypes.AdvWindowHideMining, UserGuidTypes.ShowMiningWindow })
+            foreach (var t in guides)
                 Assert.False(gc.Player.CheckUserGuid(t), t.ToString());
         }
 
