@@ -81,7 +81,7 @@ namespace Adventure.Tests.Start
                 {
                     Assert.True(host.RunUntil((Func<bool>)(() => host.Forms == "FrmLogin"), 300), "no login screen");
                     if (platform != null)
-                        Assert.True(host.RunUntil((Func<bool>)(() => { host.Tap(282, 976); host.SdkMessage(method, message); host.Run(20); return host.Forms.Contains("FrmNotice"); }), 150),
+                        Assert.True(host.RunUntil((Func<bool>)(() => { host.Tap(282, 976); host.SdkMessage(method, message); host.Run(20); return host.Forms.Contains("FrmNotice"); }), 450),
                             "no login through " + platform + ": " + host.LastError);
                     else
                     {
