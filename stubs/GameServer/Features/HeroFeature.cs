@@ -360,7 +360,7 @@ namespace GameServer
                 result = AwakeResult.NoFindHero;
             else if (h.AwakeCount >= t.AwakeCount || cost == null)
                 result = AwakeResult.MaxAwake;
-            else if (a.Money < cost.Money || a.Statue < cost.Statue)
+            else if (a.GetRes(Adventure.Client.Entity.Character.ResourceType.Money) < cost.Money || a.Statue < cost.Statue)
                 result = AwakeResult.NoEnough;
             else
             {

@@ -76,7 +76,10 @@ namespace GameServer
             int n;
             switch (resId)
             {
-                case ResourceType.Money: return Money;
+                case ResourceType.Money:
+                    if (Session != null)
+                        Adventures.Advance(this); // the gold the level has paid by now, as the client counts it
+                    return Money;
                 case ResourceType.Ingot: return Ingot;
                 case ResourceType.Fragment: return Fragment;
                 case ResourceType.Strength: return Strength;

@@ -59,7 +59,8 @@ namespace Adventure.Tests.Jobs
             var gc = f.NewPlayer(out name);
             var results = new System.Collections.Generic.List<AwakeEventArgs>();
             gc.Hero.AwakeReturn += (s, e) => results.Add(e);
-            f.Change(name, a => { a.Money = 5000; a.Statue = 3; });
+            // The level has paid 100 s of gold (10 a second at 1-1) since the server last counted it.
+            f.Change(name, a => { a.Money = 5000; a.Statue = 3; a.LevelRefresh = DateTime.Now.AddSeconds(-100); });
             var hero = gc.Model.HeroTeam.Heros.Single();
             // FrmAwake shows the row whose Level is the hero's awake count.
             var cost = Templates.AwakeCosts.Single(o => o.Level == hero.AwakeCount);
@@ -68,7 +69,7 @@ namespace Adventure.Tests.Jobs
             ServerFixture.Pump(() => results.Count == 1);
 
             Assert.Equal(AwakeResult.Success, results[0].Result);
-            Assert.Equal(5000 - cost.Money, gc.Model.Res.Money);
+            Assert.InRange(gc.Model.Res.Money, 5000 + 1000 - cost.Money, 5000 + 1020 - cost.Money);
             Assert.Equal(3 - cost.Statue, gc.Model.Res.Statue);
         }
 

@@ -77,14 +77,11 @@ namespace Adventure.Client.Entity.UserGuids
         AfterAdvWindowClickEvent = 104,
         AdvWindowClickEventLeftBtn = 105,
         AdvWindowClickEventRightBtn = 106,
-        //吃食物：吃过食物即完成（AdventureFood）
-        AdvWindowClickEat = AdventureFood,
+        AdvWindowClickEat = 107,
         ArrowGoToPassCheck1 = 108,
         ArrowGoToPassCheck2 = 109,
-        //招募：招募过英雄即完成（HeroRecruit）
-        HeroWindowClickEmpty = HeroRecruit,
-        //武器：锻造过武器即完成（HeroWeaponForging）
-        HeroWindowClickWeapon = HeroWeaponForging,
+        HeroWindowClickEmpty = 110,
+        HeroWindowClickWeapon = 111,
         AdvWindowClickPlayer2 = 112,
         HeroWindowClickWeaponLeftBtn = 113,
         AdvWindowClickAhead = 114,
@@ -93,10 +90,8 @@ namespace Adventure.Client.Entity.UserGuids
         AdvWindowClickBattle = 117,
         AdvWindowClickResult = 118,
         AdvWindowClickBoxOpen = 119,
-        //挖矿-开启：挖过矿即完成（MiningDig）
-        AdvWindowHideMining = MiningDig,
-        //挖矿-前往：采过矿石即完成（MiningPickOre1）
-        ShowMiningWindow = MiningPickOre1,
+        AdvWindowHideMining = 120,
+        ShowMiningWindow = 121,
         MiningWindowClickNewOre = 122,
         AdvBattleWindowClickArtifact = 123,
         MiningWindowLeftBtn2 = 124,
