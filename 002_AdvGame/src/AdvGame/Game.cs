@@ -2424,7 +2424,7 @@ namespace AdvGame
 						}, null);
 						advFrmUserCheckManager.Append(UserGuidTypes.AdvWindowClickEat, () =>
 						{
-							return GlobalTemplate.Player.CanEatMaxStrength > GameCenter.Controller.Model.Res.Strength;
+							return GlobalTemplate.Player.CanEatMaxStrength > GameCenter.Controller.Model.Res.Strength && GameCenter.Controller.Player.CheckUserGuid(UserGuidTypes.AdventureFood);
 						}, null);
 						advFrmUserCheckManager.Append(UserGuidTypes.ArrowGoToPassCheck1, () =>
 						{
@@ -2439,14 +2439,14 @@ namespace AdvGame
 						{
 							if (GameCenter.Controller.Player.IsOpenMenu(MenuTypes.Recruit))
 							{
-								return FrmEmploy.HasEmployGoods();
+								return FrmEmploy.HasEmployGoods() && GameCenter.Controller.Player.CheckUserGuid(UserGuidTypes.HeroRecruit);
 							}
 							return false;
 						}, null);
 						advFrmUserCheckManager.Append(UserGuidTypes.HeroWindowClickWeapon, () =>
 						{
 							if (GameCenter.Controller.Player.IsOpenMenu(MenuTypes.WeaponUpgrade))
-                                return GameCenter.Controller.Bag.HasUpgradeWeaponGoods(0);
+                                return GameCenter.Controller.Bag.HasUpgradeWeaponGoods(0) && GameCenter.Controller.Player.CheckUserGuid(UserGuidTypes.HeroWeaponForging);
 							return false;
 						}, null);
 						advFrmUserCheckManager.Append(UserGuidTypes.AdvWindowClickPlayer2, () =>
@@ -2552,7 +2552,7 @@ namespace AdvGame
 					
 					if (userGuide == null && GameCenter.Controller.Player.IsOpenMenu(MenuTypes.MiningMap))
 					{
-						if (GameCenter.Controller.Player.CheckUserGuid(UserGuidTypes.AdvWindowHideMining))
+						if (GameCenter.Controller.Player.CheckUserGuid(UserGuidTypes.AdvWindowHideMining) && GameCenter.Controller.Player.CheckUserGuid(UserGuidTypes.MiningDig))
 						{
 							userGuide = Templates.UserGuidTemplate.FirstOrDefault(o => o.Type == UserGuidTypes.AdvWindowHideMining);
 						}
@@ -2560,14 +2560,14 @@ namespace AdvGame
 						{
 							if (FrmMining.IsNeedGotoDigging())
 							{
-								if (GameCenter.Controller.Player.CheckUserGuid(UserGuidTypes.ShowMiningWindow))
+								if (GameCenter.Controller.Player.CheckUserGuid(UserGuidTypes.ShowMiningWindow) && GameCenter.Controller.Player.CheckUserGuid(UserGuidTypes.MiningPickOre1))
 								{
 									userGuide = Templates.UserGuidTemplate.FirstOrDefault(o => o.Type == UserGuidTypes.ShowMiningWindow);
 								}
 							}
 							else
 							{
-								if (GameCenter.Controller.Player.CheckUserGuid(UserGuidTypes.ShowMiningWindow))
+								if (GameCenter.Controller.Player.CheckUserGuid(UserGuidTypes.ShowMiningWindow) && GameCenter.Controller.Player.CheckUserGuid(UserGuidTypes.MiningPickOre1))
 								{
 									userGuide = Templates.UserGuidTemplate.FirstOrDefault(o => o.Type == UserGuidTypes.MiningWindowClickNewOre);
 								}
@@ -2585,7 +2585,7 @@ namespace AdvGame
 				}
 				else if (userWindow.WimdowsType == WimdowsType.MiningMap)
 				{
-					if (FrmMining.HasWaitPickOre() && GameCenter.Controller.Player.CheckUserGuid(UserGuidTypes.ShowMiningWindow))
+					if (FrmMining.HasWaitPickOre() && GameCenter.Controller.Player.CheckUserGuid(UserGuidTypes.ShowMiningWindow) && GameCenter.Controller.Player.CheckUserGuid(UserGuidTypes.MiningPickOre1))
 					{
 						if (FrmMining.IsNeedGotoDigging())
 						{

@@ -74,12 +74,12 @@ namespace Adventure.Tests.Jobs
             foreach (UserGuidTypes t in Enum.GetValues(typeof(UserGuidTypes)))
                 gc.Player.UpdateUserGuidStatus(t);
 
-            var steps = Enum.GetValues(typeof(UserGuidTypes)).Cast<UserGuidTypes>().Where(t => t >= UserGuidTypes.AdvWindowClickPlayer)
-                .Concat(new[] { UserGuidTypes.AdvWindowClickEat, UserGuidTypes.HeroWindowClickEmpty, UserGuidTypes.HeroWindowClickWeapon, UserGuidTypes.AdvWindowHideMining, UserGuidTypes.ShowMiningWindow });
-            foreach (var t in steps)
+            for (var t = UserGuidTypes.AdvWindowClickPlayer; t <= UserGuidTypes.MiningWindowLeftBtn; t++)
                 Assert.Contains(Templates.UserGuidTemplate, o => o.Type == t);
-            // FrmGuidBase follows the mining guide to the tile it digs (矿区 and the mine list's index).
-            Assert.StartsWith("矿区", Templates.GetUserGuidTemplate(Templates.UserGuidTemplate.First(o => o.Type == UserGuidTypes.MiningDig).NextGuidId).TouchAreaName);
+            // The mining guide goes on to the dig's step, whose tile FrmGuidBase reads (矿区 and the mine list's index).
+            var dig = Templates.UserGuidTemplate.First(o => o.Type == UserGuidTypes.MiningDig);
+            Assert.Equal(dig.Id, Templates.UserGuidTemplate.First(o => o.Type == UserGuidTypes.AdvWindowHideMining).NextGuidId);
+            Assert.StartsWith("矿区", dig.TouchAreaName);
             Assert.False(gc.Player.CheckUserGuid(UserGuidTypes.AdventureEvent));
         }
 
@@ -92,11 +92,28 @@ namespace Adventure.Tests.Jobs
             var guides = new[] { UserGuidTypes.AdvWindowClickEat, UserGuidTypes.HeroWindowClickEmpty, UserGuidTypes.AdvWindowHideMining, UserGuidTypes.ShowMiningWindow };
             foreach (var t in guides)
                 Assert.True(gc.Player.CheckUserGuid(t), t.ToString());
-            // Eating, hiring, digging and picking ore (Workflow, FrmEmploy, FrmMining) finish these guides.
-            foreach (var t in new[] { UserGuidTypes.AdventureFood, UserGuidTypes.HeroRecruit, UserGuidTypes.MiningDig, UserGuidTypes.MiningPickOre1 })
-                gc.Player.UpdateUserGuidStatus(t);
-            foreach (var t in guides)
-                Assert.False(gc.Player.CheckUserGuid(t), t.ToString());
+        }
+
+        /// <summary>A new account logged in after another in one game: the guides read its own level events, not the last account's.</summary>
+        [Fact]
+        public void SecondAccountsGuidesReadItsOwnEvents()
+        {
+            string name;
+            var gc = f.NewPlayer(out name);
+            gc.Player.IsFirstGameLevelEventOk = true; // the first event of the last account is up
+
+            gc.Login.LogOutServer();
+            bool finished = false;
+            gc.Login.SyncLoginDataFinish += (s, e) => finished = true;
+            bool answered = false;
+            gc.Login.LoginServerRet += (s, e) => answered = true;
+            string second = ServerFixture.UniqueName("p");
+            gc.Login.Login("127.0.0.1", f.Host.Game.Port, second, "pw", 0);
+            ServerFixture.Pump(() => answered);
+            gc.Login.CreatePlayer(second, 1001);
+            ServerFixture.Pump(() => finished);
+
+            Assert.False(gc.Player.IsFirstGameLevelEventOk);
         }
 
         [Fact]

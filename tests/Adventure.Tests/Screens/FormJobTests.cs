@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using System.Reflection;
 using Adventure.Client.Entity.Item;
+using Adventure.Client.Entity.UserGuids;
 using Adventure.Client.Utils;
 using AdvGame;
 using AdvGame.FScene;
@@ -281,6 +282,88 @@ namespace Adventure.Tests.Screens
             var text = (AdvGame.RichText.RichTextBlock2)Field(g.FrmCheckSpeedAdventure, typeof(AdvGame.View.Forms.Adv.FrmCheckSpeedAdventure), "m_textContext");
             Assert.Contains("每天可加速" + Adventure.Client.Entity.Template.Templates.GetVipLevelTemplate(1).DayofSpeedAdventure + "次", text.Text);
             g.FrmCheckSpeedAdventure.Close();
+        }
+
+        /// <summary>
+        /// Gold for ingots pays the whole gold its gain row shows, at each of the day's uses (two at VIP 1);
+        /// after a use (FrmCrit closing) its text names the gold gained.
+        /// </summary>
+        [Fact]
+        public void GoldForIngotsPaysTheGoldItShows()
+        {
+            Game g = NoFormShown();
+            var t = typeof(AdvGame.View.Forms.MoneyCheats.FrmMoneyCheats);
+            var player = GameCenter.Controller.Model.Player;
+            var vip = player.VipLevelTemplate;
+            Action<int> setVip = level =>
+            {
+                lock (ScreenTests.Server.Game.Sync)
+                    ScreenTests.Server.Game.Accounts.Find(ScreenTests.Player).VipLevel = level;
+                player.VipLevelTemplate = Adventure.Client.Entity.Template.Templates.GetVipLevelTemplate(level);
+            };
+            Adventure.Client.Logic.Controller.Player.IncreaseGoldCheatsEventEventArgs result = null;
+            EventHandler<Adventure.Client.Logic.Controller.Player.IncreaseGoldCheatsEventEventArgs> h = (s, e) => result = e;
+            GameCenter.Controller.Player.IncreaseGoldCheatsEvent += h;
+            setVip(1);
+            try
+            {
+                g.FrmMoneyCheats.Show();
+                for (int use = 0; use < 2; use++)
+                {
+                    string shown = ((CTextArea)Field(g.FrmMoneyCheats, t, "lblReward")).Text;
+                    result = null;
+                    GameCenter.Controller.Player.GetGoldByIngot();
+                    ServerFixture.Pump(() => result != null);
+                    g.FrmMoneyCheats.RefreshDisplay();
+
+                    Assert.Equal(shown, (result.IncreaseGoldNum / result.CritTimes).ToString());
+                    string text = ((CTextArea)Field(g.FrmMoneyCheats, t, "lblDescribe")).Text;
+                    Assert.Equal(result.IncreaseGoldNum.ToString(), System.Text.RegularExpressions.Regex.Match(text, @"获得(\d+)金币").Groups[1].Value);
+                }
+            }
+            finally
+            {
+                GameCenter.Controller.Player.IncreaseGoldCheatsEvent -= h;
+                setVip(0);
+                player.VipLevelTemplate = vip;
+                g.FrmMoneyCheats.Close();
+            }
+        }
+
+        /// <summary>The main screen's food guide (its own step, 107) shows while the player is hungry, until the player has eaten once.</summary>
+        [Fact]
+        public void FoodGuideShowsUntilThePlayerHasEaten()
+        {
+            Game g = NoFormShown();
+            var player = GameCenter.Controller.Player;
+            foreach (UserGuidTypes t in Enum.GetValues(typeof(UserGuidTypes)))
+                if (t != UserGuidTypes.AdvWindowClickEat && t != UserGuidTypes.AdventureFood)
+                    player.UpdateUserGuidStatus(t);
+            var res = GameCenter.Controller.Model.Res;
+            int strength = res.Strength;
+            res.Strength = 0;
+            g.FrmAdv.Show();
+            g.FrmOfflineReward.IsFirstShowed = true;
+            Func<UserGuidTypes> guide = () =>
+            {
+                g.FrmUserGuid.IsVisable = false;
+                FInput.handleObject = null;
+                typeof(Game).GetField("lastCheckTime", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(g, DateTime.MinValue);
+                typeof(Game).GetMethod("CheckUserGuid", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(g, null);
+                return g.FrmUserGuid.IsVisable ? g.FrmUserGuid.GetCurrentPointGuidType() : UserGuidTypes.None;
+            };
+            try
+            {
+                Assert.Equal(UserGuidTypes.AdvWindowClickEat, guide());
+                player.UpdateUserGuidStatus(UserGuidTypes.AdventureFood);
+                Assert.Equal(UserGuidTypes.None, guide());
+                Assert.True(player.CheckUserGuid(UserGuidTypes.AdvWindowClickEat));
+            }
+            finally
+            {
+                res.Strength = strength;
+                g.FrmUserGuid.IsVisable = false;
+            }
         }
 
         [Fact]

@@ -145,6 +145,8 @@ namespace Adventure.Client.Logic.Controller.Adventure_c
             // seconds or milliseconds.
             Model.PlayerGameLevel.LastRefreshTime = new DateTime(lastRefreshTime);
             Model.PlayerGameLevel.SpeedAdventureCont = speedAdventureCont;
+            // The event and box flags the guides read are the last account's until the player is refreshed.
+            controller.Player.RefreshPlayer2(true);
 
             if (SyncGameLevelEvent != null)
                 this.SyncGameLevelEvent(this, new SyncGameLevelEventArgs
