@@ -211,7 +211,6 @@ namespace GameServer
         {
             var type = (EmployType)r.ReadByte();
             r.ReadInt32(); // FrmEmploy writes the price it shows (or 0), not a count: the price is taken from the table
-            Adventures.Advance(a); // the gold the level has paid by now (FrmEmploy's check counts it)
             // ManyDiamond (十连抽) hires ten for one price; every other type hires one.
             int count = type == EmployType.ManyDiamond ? 10 : 1;
             var result = EmployResult.Success;
