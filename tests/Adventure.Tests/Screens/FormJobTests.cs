@@ -241,6 +241,31 @@ namespace Adventure.Tests.Screens
             frm.Close();
         }
 
+        /// <summary>
+        /// The reward window shows every artifact of the table (each icon is in the icon atlas), its 确定 inside the
+        /// window (a tap there that falls outside would close the next window too).
+        /// </summary>
+        [Fact]
+        public void ArtifactRewardWindowShowsEachArtifact()
+        {
+            Game g = NoFormShown();
+            var frm = new AdvGame.View.Forms.Prompt.FrmPromptRewardProperty(g);
+            foreach (var artifact in Adventure.Client.Entity.Template.Templates.Artifacts)
+            {
+                frm.SetData(new Adventure.Client.Logic.Controller.Rewards.RewardResultEventArgs
+                {
+                    ViewRewards = new[] { new Adventure.Client.Entity.Adventure.ViewReward { Type = Adventure.Client.Entity.Template.RewardEventType.UnlockArtifact, Param1 = artifact.Id } },
+                });
+                frm.ShowDialog();
+                frm.Update(33);
+
+                Assert.True(frm.IsVisable, artifact.Name);
+                var done = (CButton)Field(frm, frm.GetType(), "btnDone");
+                Assert.InRange(done.X + done.Bounds.width, 0, frm.Width);
+                frm.Close();
+            }
+        }
+
         [Fact]
         public void HeroMovedOneRowDownKeepsItsPlace()
         {
@@ -285,7 +310,7 @@ namespace Adventure.Tests.Screens
         }
 
         /// <summary>
-        /// Gold for ingots pays the whole gold its gain row shows, at each of the day's uses (two at VIP 1);
+        /// Gold for ingots pays the whole gold its gain row shows, at each of the day's uses (six at VIP 5, the last reading the price list at six);
         /// after a use (FrmCrit closing) its text names the gold gained.
         /// </summary>
         [Fact]
@@ -304,11 +329,11 @@ namespace Adventure.Tests.Screens
             Adventure.Client.Logic.Controller.Player.IncreaseGoldCheatsEventEventArgs result = null;
             EventHandler<Adventure.Client.Logic.Controller.Player.IncreaseGoldCheatsEventEventArgs> h = (s, e) => result = e;
             GameCenter.Controller.Player.IncreaseGoldCheatsEvent += h;
-            setVip(1);
+            setVip(5);
             try
             {
                 g.FrmMoneyCheats.Show();
-                for (int use = 0; use < 2; use++)
+                for (int use = 0; use < player.VipLevelTemplate.DayofIncreaseGoldCheats; use++)
                 {
                     string shown = ((CTextArea)Field(g.FrmMoneyCheats, t, "lblReward")).Text;
                     result = null;
