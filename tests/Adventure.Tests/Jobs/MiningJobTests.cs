@@ -120,5 +120,18 @@ namespace Adventure.Tests.Jobs
             Assert.Equal(TradeResultTypes.NotEnoughResouce, results[0]);
             Assert.NotEqual(TradeResultTypes.IsTrade.GetEnumDescription(), results[0].GetEnumDescription());
         }
+
+        /// <summary>The workshop's toolkit count (Model.Res.MiningToolkit) follows a buy and a use at once.</summary>
+        [Fact]
+        public void BoughtToolkitShowsInTheWorkshopAndAUseTakesIt()
+        {
+            string name;
+            var gc = f.NewPlayer(out name);
+            f.Change(name, a => a.Ingot = 1000);
+            gc.MiningMap.BuyMiningToolkit(1006, 2);
+            ServerFixture.Pump(() => gc.Model.Res.MiningToolkit == 2);
+            gc.MiningMap.UseMiningToolkit();
+            ServerFixture.Pump(() => gc.Model.Res.MiningToolkit == 1);
+        }
     }
 }

@@ -224,6 +224,7 @@ namespace Adventure.Tests.Screens
             frm.Close();
         }
 
+        /// <summary>The exp reward window shows at its first use, its 确定 inside the window (a tap there that falls outside would close the next window too).</summary>
         [Fact]
         public void ExperienceRewardShowsItsWindowAtFirstUse()
         {
@@ -238,6 +239,8 @@ namespace Adventure.Tests.Screens
             frm.Update(33);
 
             Assert.True(frm.IsVisable);
+            var done = (CButton)Field(frm, frm.GetType(), "btnDone");
+            Assert.InRange(done.Y + done.Bounds.height, 0, frm.Height);
             frm.Close();
         }
 
@@ -408,6 +411,145 @@ namespace Adventure.Tests.Screens
             ServerFixture.Pump(() => reports().Length > before);
 
             Assert.True(int.Parse(reports().Last().Split(' ')[2].TrimEnd('m', 's')) < 60000, reports().Last());
+        }
+        /// <summary>Barrage messages on the main screen fly across it and leave it, in every lane (lane 0 too).</summary>
+        [Fact]
+        public void BarrageMessagesFlyAcrossTheMainScreenAndLeaveIt()
+        {
+            Game g = NoFormShown();
+            var panel = (AdvGame.View.Forms.Acfun.AcfunBulltePanel)Field(g.FrmAdv, typeof(AdvGame.View.Forms.FrmAdv), "m_acfunPanel");
+            var t = panel.GetType();
+            var messages = (System.Collections.Generic.Queue<Adventure.Client.Entity.BarrageChat.Message>)Field(panel, t, "m_messages");
+            var items = (System.Collections.Generic.List<AdvGame.View.Forms.Acfun.AcfunBullteItem>)Field(panel, t, "m_items");
+            typeof(Workflow).GetProperty("PlayerBarrageSet", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, new Adventure.Client.Entity.BarrageChat.PlayerBarrageSet { IsOpen = true });
+            var shown = typeof(Game).GetField("m_lastUpdateIsAdvForm", BindingFlags.Instance | BindingFlags.NonPublic);
+            shown.SetValue(g, true);
+            bool lane0 = false;
+            try
+            {
+                for (int round = 0; round < 20 && !lane0; round++)
+                {
+                    for (int i = 0; i < 8; i++)
+                        messages.Enqueue(new Adventure.Client.Entity.BarrageChat.Message { PlayerName = "p", Context = "message " + i });
+                    for (int frame = 0; frame < 3000 && messages.Count + items.Count > 0; frame++)
+                    {
+                        panel.Update(33);
+                        lane0 |= items.Any(o => o.ChanneclId == 0);
+                    }
+                    Assert.Empty(messages);
+                    Assert.Empty(items);
+                }
+                Assert.True(lane0);
+            }
+            finally
+            {
+                shown.SetValue(g, false);
+                messages.Clear();
+                items.Clear();
+            }
+        }
+
+        /// <summary>The bag shows the junk's exp total beside its gold, as 一键使用 gives both.</summary>
+        [Fact]
+        public void BagShowsTheJunksExpTotalBesideItsGold()
+        {
+            Game g = NoFormShown();
+            var junk = Adventure.Client.Entity.Template.Templates.Items.First(o => o.ItemType2 == Adventure.Client.Entity.Template.ItemType2.Debris && o.Param2 > 0);
+            lock (ScreenTests.Server.Game.Sync)
+                GameServer.Items.Add(ScreenTests.Server.Game.Accounts.Find(ScreenTests.Player), junk.Id, 2);
+            var bag = GameCenter.Controller.Model.Bag;
+            ServerFixture.Pump(() => bag.Items.Any(o => o.TemplateId == junk.Id && o.Num >= 2));
+            g.FrmBag2.Show();
+            var t = g.FrmBag2.GetType();
+            var lblExp = (CTextArea)Field(g.FrmBag2, t, "lblExp");
+            var drawn = (System.Collections.IList)Field(Field(g.FrmBag2, t, "components"), typeof(AdvGame.View.Forms.HeroView.Components.FormComponentManager), "components");
+
+            Assert.Contains(lblExp, drawn.Cast<object>());
+            Assert.True(lblExp.IsVisval);
+            Assert.Equal(bag.Items.Where(o => o.Template.ItemType2 == Adventure.Client.Entity.Template.ItemType2.Debris).Sum(o => o.Template.Param2 * o.Num).ToString(), lblExp.Text);
+            g.FrmBag2.Close();
+        }
+
+        /// <summary>The login screen names the server last played 最近登录, and one picked for the player 推荐服务器.</summary>
+        [Fact]
+        public void LoginScreenHeadsTheLastPlayedServerAsSuch()
+        {
+            Game g = NoFormShown();
+            var servers = new[] { new AdvGame.GameServer { GameZoneId = 7, Name = "a" }, new AdvGame.GameServer { GameZoneId = 8, Name = "b", Recommend = true } };
+            var heading = (CImage)Field(g.FrmLogin, typeof(AdvGame.View.Forms.FrmLogin), "imgLastLogin");
+            int last = UnityEngine.PlayerPrefs.GetInt("lastloginserverid", 0);
+            try
+            {
+                UnityEngine.PlayerPrefs.SetInt("lastloginserverid", 0);
+                g.FrmLogin.SetGameServer(servers);
+                Assert.EndsWith("推荐服务器.png", heading.Image.Inculde);
+                UnityEngine.PlayerPrefs.SetInt("lastloginserverid", 7);
+                g.FrmLogin.SetGameServer(servers);
+                Assert.EndsWith("最近登录.png", heading.Image.Inculde);
+            }
+            finally
+            {
+                UnityEngine.PlayerPrefs.SetInt("lastloginserverid", last);
+            }
+        }
+
+        /// <summary>A news row takes a tap anywhere along the list's row, not only on its left part.</summary>
+        [Fact]
+        public void NewsRowTakesTapsAcrossTheWholeRow()
+        {
+            Game g = NoFormShown();
+            var row = new AdvGame.View.Forms.News.Components.CNewsItem(g.FrmNewsList);
+            var list = (CDataListView)Field(g.FrmNewsList, g.FrmNewsList.GetType(), "m_listView");
+
+            Assert.Equal(list.DataSize.x, row.Bounds.width);
+        }
+        /// <summary>FrmWeapon's 进阶 is greyed while its request is out and lit again after, as 锻造 is (a refusal leaves the page bound as it was).</summary>
+        [Fact]
+        public void WeaponAdvanceButtonComesBackAfterItsRequest()
+        {
+            Game g = NoFormShown();
+            var info = new AdvGame.View.Forms.HeroView.Components.CHeroWeaponInfo(g.FrmWeapon);
+            var t = info.GetType();
+            t.GetField("m_hero", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(info, GameCenter.Controller.Model.HeroTeam.Heros.First());
+            t.GetField("isOkAdvance", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(info, true);
+            var invokes = (System.Collections.Generic.List<InvokeTask>)typeof(Game).GetField("m_willAddInvokeActions", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+            var button = (CButton)Field(info, t, "btnAdvance");
+
+            t.GetMethod("btnAdvance_Click", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(info, new object[] { null, EventArgs.Empty });
+            Assert.False(button.IsEnable);
+            var task = invokes.Last();
+            while (!task.Func(33))
+            {
+            }
+            Assert.True(button.IsEnable);
+        }
+        /// <summary>A press on a sliding vertical list (no fixed snapping, as the notice's) stops it under the finger.</summary>
+        [Fact]
+        public void PressOnASlidingListStopsIt()
+        {
+            Game g = NoFormShown();
+            var list = (CDataListView)Field(g.FrmNotice, typeof(AdvGame.View.Forms.FrmNotice), "m_dataListView");
+            var type = typeof(FInput).GetProperty("MouseType");
+            var state = FInput.NewState.MouseState;
+            int x = state.X, y = state.Y;
+            try
+            {
+                list.WillMoveY = 1000;
+                state.X = (int)(g.FrmNotice.X + list.X + 10);
+                state.Y = (int)(g.FrmNotice.Y + list.Y + 10);
+                type.SetValue(null, FMouseType.Down);
+                FInput.handleObject = null;
+                list.Update(33);
+
+                Assert.Equal(0, list.WillMoveY);
+            }
+            finally
+            {
+                type.SetValue(null, FMouseType.Normal);
+                state.X = x;
+                state.Y = y;
+                FInput.handleObject = null;
+            }
         }
     }
 }

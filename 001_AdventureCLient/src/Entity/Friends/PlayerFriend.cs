@@ -125,13 +125,11 @@ namespace Adventure.Client.Entity.Friends
                 }
                 
                 //今天对方是否赠送了礼物
-                if (LastReceivedGiftTime < LastGetGiftRewardTime)
+                if (LastReceivedGiftTime <= LastGetGiftRewardTime)
                 {
                     return false;
                 }
 
-                // With both times at their default value, neither check fires, so a new entry
-                // reports true.
                 return true;
             }
         }

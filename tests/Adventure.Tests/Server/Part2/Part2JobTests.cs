@@ -222,9 +222,11 @@ namespace Adventure.Tests.Server.Part2
             a.Friend.InviteFriends(b.Model.Player.Id);
             ServerFixture.Pump(() => invited != null && invitedByOther != null);
             b.Friend.AcceptFriendsInvit(new[] { a.Model.Player.Id });
-            ServerFixture.Pump(() => accepted != null && a.Model.Player.Friend.GameFriends.Count == 1);
+            ServerFixture.Pump(() => accepted != null && a.Model.Player.Friend.GameFriends.Count == 1 && b.Model.Player.Friend.GameFriends.Count == 1);
+            Assert.False(b.Model.Player.Friend.GameFriends.Single().CanGetGiftToday);
             a.Friend.SendGift(new[] { b.Model.Player.Id });
             ServerFixture.Pump(() => sent != null && received != null);
+            Assert.True(b.Model.Player.Friend.GameFriends.Single().CanGetGiftToday);
             b.Friend.GetGift(new[] { a.Model.Player.Id });
             ServerFixture.Pump(() => opened != null);
 

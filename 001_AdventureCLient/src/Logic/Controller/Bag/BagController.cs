@@ -462,8 +462,7 @@ namespace Adventure.Client.Logic.Controller.Bag
 
 
         /// <summary>
-        /// Applies one resource change. Id 7 falls through to the event only, so the toolkit total
-        /// is not changed here. Only ores and statues get added to UnlockResIds.
+        /// Applies one resource change. Only ores and statues get added to UnlockResIds.
         /// </summary>
         internal override void OnSyncResouce(int resId, int num)
         {
@@ -492,6 +491,10 @@ namespace Adventure.Client.Logic.Controller.Bag
             else if (resId == 6)
             {
                 Resouce.Detonator = num;
+            }
+            else if (resId == 7)
+            {
+                Resouce.MiningToolkit = num;
             }
             else if (resId >= 100 && resId <= 150)
             {

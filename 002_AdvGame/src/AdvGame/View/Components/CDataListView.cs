@@ -714,7 +714,7 @@ namespace AdvGame.View.Components
                         {
                             m_willScrollX = 0;
                         }
-                        if (!EnableYScroll)
+                        if (!EnableMoveFixedY)
                         {
                             m_willScrollY = 0;
                         }

@@ -1193,10 +1193,13 @@ namespace AdvGame.View.Forms
                     selectServer = servers.FirstOrDefault();
                 }
             }
-            // The image is only replaced here and never set back within this form.
             if (hasLastLogin)
             {
                 imgLastLogin.Image = FContent.LoadImage(baseFolder + "推荐服务器.png");
+            }
+            else
+            {
+                imgLastLogin.Image = FContent.LoadImage(baseFolder + "最近登录.png");
             }
         }
 

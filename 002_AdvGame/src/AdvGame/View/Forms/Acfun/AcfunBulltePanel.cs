@@ -66,9 +66,6 @@ namespace AdvGame.View.Forms.Acfun
                 for (int i = 0; i < m_items.Count; i++)
                 {
                     var item = m_items[i];
-                    // Items in lane 0 are skipped here, so they neither move nor get removed.
-                    if (item.ChanneclId == 0)
-                        continue;
                     item.X -= GlobalTemplate.Game.ChatMoveSpeed;
                     // Removal happens only once the right edge has passed the panel's left edge X;
                     // the index is stepped back so the item shifted into slot i is still visited.

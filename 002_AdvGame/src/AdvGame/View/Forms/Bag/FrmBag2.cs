@@ -504,9 +504,9 @@ namespace AdvGame.View.Forms.Bag
             lstHide.Add(imgCoin);
 
             FImage exp = FContent.LoadImage(baseFolder + "exp.png");
-            // The exp icon and exp label are never added to components or lstHide, so they are
-            // neither drawn nor toggled with the junk totals.
             imgExp = ProgressBarExtend.CreateImage(this, exp, lblLetter.X + 135, lblLetter.Y + lblLetter.GetTextHeight()+13);
+            AddChild(imgExp);
+            lstHide.Add(imgExp);
 
 
             lblCoin = ProgressBarExtend.CreateTextArea(this, imgCoin.X + 35, imgCoin.Y + 5, 110);
@@ -516,6 +516,8 @@ namespace AdvGame.View.Forms.Bag
 
             lblExp = ProgressBarExtend.CreateTextArea(this, imgExp.X + imgExp.Image.Width + 5, lblCoin.Y, 110);
             lblExp.FontColor = fontColor;
+            AddChild(lblExp);
+            lstHide.Add(lblExp);
             
             
             FImage imgOneKey = FContent.LoadImage(baseFolder + "一键使用.png");

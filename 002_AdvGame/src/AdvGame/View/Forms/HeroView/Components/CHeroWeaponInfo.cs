@@ -173,8 +173,7 @@ namespace AdvGame.View.Forms.HeroView.Components
                 // reply is pending.
                 btnAdvance.IsEnable = false;
                 int times = 90;
-                // Counts down 90 invocations. Unlike the forge path, the button is not re-enabled
-                // here. It stays off until BindData runs again.
+                // Counts down 90 invocations, then re-enables the button as the forge path does.
                 Game.Invoke(t =>
                 {
                     times--;
@@ -182,6 +181,7 @@ namespace AdvGame.View.Forms.HeroView.Components
                     {
                         return false;
                     }
+                    btnAdvance.IsEnable = true;
                     return true;
                 });
             }
