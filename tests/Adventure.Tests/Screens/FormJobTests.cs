@@ -421,7 +421,9 @@ namespace Adventure.Tests.Screens
             var t = panel.GetType();
             var messages = (System.Collections.Generic.Queue<Adventure.Client.Entity.BarrageChat.Message>)Field(panel, t, "m_messages");
             var items = (System.Collections.Generic.List<AdvGame.View.Forms.Acfun.AcfunBullteItem>)Field(panel, t, "m_items");
-            typeof(Workflow).GetProperty("PlayerBarrageSet", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, new Adventure.Client.Entity.BarrageChat.PlayerBarrageSet { IsOpen = true });
+            var setting = typeof(Workflow).GetProperty("PlayerBarrageSet", BindingFlags.Static | BindingFlags.NonPublic);
+            object before = setting.GetValue(null);
+            setting.SetValue(null, new Adventure.Client.Entity.BarrageChat.PlayerBarrageSet { IsOpen = true });
             var shown = typeof(Game).GetField("m_lastUpdateIsAdvForm", BindingFlags.Instance | BindingFlags.NonPublic);
             shown.SetValue(g, true);
             bool lane0 = false;
@@ -444,6 +446,7 @@ namespace Adventure.Tests.Screens
             finally
             {
                 shown.SetValue(g, false);
+                setting.SetValue(null, before);
                 messages.Clear();
                 items.Clear();
             }
