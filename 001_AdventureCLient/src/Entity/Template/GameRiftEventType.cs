@@ -15,7 +15,7 @@ namespace Adventure.Client.Entity.Template
         Item = 2,
         [XmlEnum("3")]
         Res = 3,
-        [XmlEnum("0")]
+        [XmlEnum("4")]
         NpcTalk = 4,
     }
 }
