@@ -32,6 +32,7 @@ namespace Adventure.Client.Logic.Controller.Announcement {
                     Texts = texts,
                     Colors = colors,
                     LoopNumber = loopNumber,
+                    IsLeftDirection = isLeftDirection,
                 });
             }
         }
@@ -43,7 +44,8 @@ namespace Adventure.Client.Logic.Controller.Announcement {
             if (PushAnnouncementRichEvent != null) {
                 PushAnnouncementRichEvent(this, new PushAnnouncementRichEventArgs {
                     Text = text,
-                    LoopNumber = loopNumber
+                    LoopNumber = loopNumber,
+                    IsLeftDirection = isLeftDirection
                 });
             }
         }
