@@ -491,8 +491,12 @@ namespace Adventure.Client.Logic.Controller.Hero {
         }
 
         internal override void OnAdvanceWeaponResult(AdvanceWeaponResult result, int heroId, int advanceWeaponLv) {
+            if (result == AdvanceWeaponResult.Success) {
+                Hero tmp = Model.HeroTeam.Heros.FirstOrDefault(o => o.HeroId == heroId);
+                if (tmp != null)
+                    tmp.WeaponAdvanceLevel = advanceWeaponLv;
+            }
             if (AdvanceWeaponReturn != null) {
-                Model.HeroTeam.Heros.FirstOrDefault(o => o.HeroId == heroId).WeaponAdvanceLevel = advanceWeaponLv;
                 AdvanceWeaponReturn(this, new AdvanceWeaponResultEventArgs() { Result = result, HeroId = heroId });
             }
         }
