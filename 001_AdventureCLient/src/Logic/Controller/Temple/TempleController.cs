@@ -95,7 +95,7 @@ namespace Adventure.Client.Logic.Controller.Temple {
             if (result == TradeTempleHeroResult.Success) {
                 Model.Temple.ToDayTradeCount++;
                 // The match is by template id, and only the first hero with that id is marked.
-                var tradeHero = Model.Temple.TempleHeros.FirstOrDefault(o => o.HeroTemplateId == heroTemplateId);
+                var tradeHero = Model.Temple.TempleHeros.FirstOrDefault(o => o != null && o.HeroTemplateId == heroTemplateId);
                 // Checked because a slot can be null or the id may not be among the shown heroes.
                 if(tradeHero!=null)
                     tradeHero.IsTrade = true;
