@@ -86,9 +86,10 @@ namespace AdvGame.FScene.Content {
                 source.pitch = pitch;
                 source.loop = loop;
 
-                if (!s_cannecls.ContainsKey(canneclId)) s_cannecls[canneclId] = new FAudioCannecl();
                 s_audios[audioUri] = new FAudio(source);
             }
+
+            if (!s_cannecls.ContainsKey(canneclId)) s_cannecls[canneclId] = new FAudioCannecl();
 
             FAudio playedAudio = s_audios[audioUri];
 
@@ -132,7 +133,7 @@ namespace AdvGame.FScene.Content {
         public static void PlayBackground(string audioUri, bool loop = true, Action endCallback = null) {
             // Channel 0 crossfades from the current track. The source volume of 0.5 applies only
             // when the URI is first loaded.
-            AudioManager.Play(audioUri, Vector3.zero, 0.5f, loop, 0);
+            AudioManager.Play(audioUri, Vector3.zero, 0.5f, loop, 0, endCallback);
         }
 
         public static void StopBackground() {
