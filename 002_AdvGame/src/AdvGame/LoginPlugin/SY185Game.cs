@@ -40,12 +40,12 @@ namespace AdvGame.LoginPlugin
 
         public void Exit()
         {
-            SDKHandler.inst.sdkLoginOut();
             TimeSpan span = TimeSpan.FromSeconds(GameCenter.Controller.Model.Res.Strength);
             FrmMessage.Popup(Lang.TransFormat("是否退出游戏?带时间", span.Hours, span.Minutes), PopupStyle.OKCannecl, (bool quit) =>
             {
                 if (quit)
                 {
+                    SDKHandler.inst.sdkLoginOut();
                     Application.Quit();
                 }
             });
