@@ -207,10 +207,21 @@ namespace AdvGame.RichText
         public List<Vector2> GetTextsPosition()
         {
             List<Vector2> result = new List<Vector2>();
+            float tempH = 0;
             foreach (var item in textList)
             {
-                // Null entries for empty texts make this throw.
-                result.Add(new Vector2(item.X, item.Y));
+                // A null entry for an empty text has no text area; it reports the position
+                // SetPosition leaves for the gap, so every row keeps its index.
+                if (item != null)
+                {
+                    result.Add(new Vector2(item.X, item.Y));
+                    tempH += item.GetTextHeight() + LineSpan;
+                }
+                else
+                {
+                    result.Add(new Vector2(this.X + TextOffsetX, this.Y + tempH));
+                    tempH += EmptyLineSpan;
+                }
             }
             return result;
         }
