@@ -111,7 +111,7 @@ namespace AdvGame.RichText
                     }
                     else if (now == RIGHT_BR)
                     {
-                        if (state == 2 || state == 3)
+                        if (state == 1 || state == 2 || state == 3)
                         {
                             value = tempStr;
                             tempStr = string.Empty;
