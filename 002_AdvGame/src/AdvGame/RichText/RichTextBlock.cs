@@ -69,6 +69,7 @@ namespace AdvGame.RichText
         {
             float maxWidth = 0;
             float maxHeight = 0;
+            float totalHeight = 0;
 
             Opations.Graphics = g;
 
@@ -87,7 +88,7 @@ namespace AdvGame.RichText
                     {
                         Opations.DrawOffsetX = 0;
                         Opations.DrawOffsetY = Opations.DrawOffsetY + maxHeight + Leading;
-                        maxWidth = 0;
+                        totalHeight = totalHeight + maxHeight + Leading;
                         maxHeight = 0;
                     }
 
@@ -110,7 +111,7 @@ namespace AdvGame.RichText
                 }
             }
 
-            Size = new Vector2(maxWidth, maxHeight);
+            Size = new Vector2(maxWidth, totalHeight + maxHeight);
 
             if (m_background != null && Size.x > 0)
             {
