@@ -100,7 +100,7 @@ namespace AdvGame.RichText
                             x = 0;
                             y = 0;
                         }
-                        // A newline's size is MaxWidth + 1, which forces the wrap above; its width
+                        // A newline's size is MaxWidth + 1 (float.MaxValue while MaxWidth is unset), which forces the wrap above; its width
                         // is then not added.
                         if (!(call.Element is RichTextElementNewLine2))
                         {

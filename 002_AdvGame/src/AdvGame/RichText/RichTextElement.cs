@@ -229,7 +229,7 @@ namespace AdvGame.RichText
         {
             opations.DrawSizes.Add(() =>
                 {
-                    return new Vector2(Block.MaxWidth + 1, 1);
+                    return new Vector2(Block.MaxWidth == int.MaxValue ? float.MaxValue : Block.MaxWidth + 1, 1);
                 });
             base.Enter(opations);
         }
