@@ -19,6 +19,11 @@ namespace AdvGame.RichText
 
         public override UnityEngine.Vector2 GetSize(RichtTextElementGraphicsOpations opations)
         {
+            if (Image == null)
+            {
+                return UnityEngine.Vector2.zero;
+            }
+
             return new UnityEngine.Vector2(Image.Width * opations.DrawScale.x, Image.Height * opations.DrawScale.y);
         }
 
