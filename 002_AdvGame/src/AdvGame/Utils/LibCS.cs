@@ -195,9 +195,9 @@ namespace AdvGame.Utils
         /// <param name="file">The file to test.</param>
         public virtual bool Supports(string file)
         {
-            // This FileStream constructor asks for read-write access, so the file must be
-            // writable. The length passed is the whole file, read from position 0.
-            using (FileStream fs = new FileStream(file, FileMode.Open))
+            // The file is opened for reading only. The length passed is the whole file,
+            // read from position 0.
+            using (FileStream fs = new FileStream(file, FileMode.Open, FileAccess.Read))
                 return Supports(fs, fs.Length);
         }
 
@@ -212,10 +212,10 @@ namespace AdvGame.Utils
             // The output directory is created first, because FileMode.Create does not create
             // missing directories.
             string dir = Path.GetDirectoryName(outfile);
-            if (!Directory.Exists(dir)) Directory.CreateDirectory(dir);
+            if (!string.IsNullOrEmpty(dir) && !Directory.Exists(dir)) Directory.CreateDirectory(dir);
             // An existing outfile is truncated. If decompression throws, the partly written output
             // stays on disk.
-            using (FileStream fs = new FileStream(infile, FileMode.Open))
+            using (FileStream fs = new FileStream(infile, FileMode.Open, FileAccess.Read))
             using (FileStream oss = new FileStream(outfile, FileMode.Create))
                 Decompress(fs, fs.Length, oss);
         }
