@@ -81,7 +81,14 @@ namespace AdvGame.Utils
                     }
                     else
                     {
-                        InternalWriteLine(temp.MessageFlag, temp.Format, temp.Parameter);
+                        try
+                        {
+                            InternalWriteLine(temp.MessageFlag, temp.Format, temp.Parameter);
+                        }
+                        catch (FormatException)
+                        {
+                            InternalWriteLine(temp.MessageFlag, temp.Format);
+                        }
                     }
                 }
             }
