@@ -76,10 +76,14 @@ namespace AdvGame.View.Components
         }
 
         /// <summary>
-        /// Drops the entries without stopping the current animation or unhooking its Done handler.
+        /// Drops the entries and unhooks the current animation's Done handler, without stopping it.
         /// </summary>
         public void Clear()
         {
+            if (queue.Count > 0)
+            {
+                queue[0].Ani.Done -= Ani_Done;
+            }
             queue.Clear();
         }
 
