@@ -356,7 +356,10 @@ namespace AdvGame.View.Components
                         //就算到时间也要等一个循环完成
                         m_currentFrame += m_inBackLoop ? -1 : 1;
                     }
-                    m_isReachEnd = false;
+                    if (!m_inBackLoop)
+                    {
+                        m_isReachEnd = false;
+                    }
                 }
             }
             else
@@ -390,7 +393,7 @@ namespace AdvGame.View.Components
                 : m_currentFrame >= m_images.Length)       //切帧到尾部
             {
                 //前进模式为完成事件,后退模式为前退事件
-                if (OnEndFrame != null && !m_inBackLoop)
+                if (OnEndFrame != null && !m_inBackLoop && !m_isReachEnd)
                 {
                     OnEndFrame(this, EventArgs.Empty);
                 }
@@ -406,11 +409,12 @@ namespace AdvGame.View.Components
                         m_endTime = Time.OneServer.NowTime.Ticks;
                         m_isReachEnd = true;
                     }
-                    // The two branches below set the same frame; the delay only decides whether
-                    // the head and end timers are reset.
+                    // Once the delay has passed the next cycle starts; until then the frame is
+                    // held at the edge that was reached.
                     if (((Time.OneServer.NowTime.Ticks - m_endTime) / 10000) >= LoopDelay)
                     {
                         m_endTime = Time.OneServer.NowTime.Ticks;
+                        m_isReachEnd = false;
                         if (!m_inBackLoop)
                         {
                             m_currentFrame = LoopInFrame;
@@ -423,14 +427,11 @@ namespace AdvGame.View.Components
                     }
                     else
                     {
-                        if (!m_inBackLoop)
+                        if (IsBackLoop)
                         {
-                            m_currentFrame = LoopInFrame;
+                            m_inBackLoop = !m_inBackLoop;
                         }
-                        else
-                        {
-                            m_currentFrame = m_images.Length - 1;
-                        }
+                        m_currentFrame = m_inBackLoop ? LoopInFrame : m_images.Length - 1;
                     }
                 }
                 else
