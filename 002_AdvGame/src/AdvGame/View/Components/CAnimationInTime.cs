@@ -61,18 +61,17 @@ namespace AdvGame.View.Components
         public void SetLife(int time)
         {
             startTime = DateTime.Now;
-            // The time is taken in seconds and converted to 100 ns ticks; the int multiplication
-            // overflows above about 214 seconds.
-            lifeTime = time * 10000000;
+            // The time is taken in seconds and converted to 100 ns ticks.
+            lifeTime = time * 10000000L;
             IsLive = true;
         }
 
         public void StartPlay()
         {
             CurrentFrame = 0;
-            // Passes TotalTime, which is in milliseconds, as seconds, so the life lasts TotalTime
-            // seconds.
-            SetLife(TotalTime);
+            // TotalTime is in milliseconds, so the life lasts TotalTime milliseconds.
+            SetLife(0);
+            lifeTime = TotalTime * TimeSpan.TicksPerMillisecond;
         }
     }
 }
