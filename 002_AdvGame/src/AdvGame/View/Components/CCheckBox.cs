@@ -49,7 +49,7 @@ namespace AdvGame.View.Components
             {
                 // The tick is centred horizontally (shifted 3 pixels left) and aligned to the
                 // bottom edge of the background.
-                g.Draw(imgTick, x + (imgTick.Width - m_normal.Width) / 2 - 3, y + m_normal.Height - imgTick.Height, null, null, 0, null, 0);
+                g.Draw(imgTick, x + (m_normal.Width - imgTick.Width) / 2 - 3, y + m_normal.Height - imgTick.Height, null, null, 0, null, 0);
             }
         }
 
