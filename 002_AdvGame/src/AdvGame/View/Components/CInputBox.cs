@@ -163,9 +163,9 @@ namespace AdvGame.View.Components
 	        
 	        if (m_isAttached)
 	        {
-					// The keyboard only opens when none is shown. Tapping another box while the
-					// keyboard is up only moves catchInputBox and keeps the current keyboard text.
-					if(!TouchScreenKeyboard.visible)
+					// The keyboard opens when none is shown or when this box has none of its own.
+					// Otherwise tapping another box while the keyboard is up only moves catchInputBox.
+					if(!TouchScreenKeyboard.visible || keyboard == null)
 					{
 						keyboard = TouchScreenKeyboard.Open(Text , TouchScreenKeyboardType.Default ,false,false,IsPassword);
 					}
