@@ -65,14 +65,14 @@ namespace AdvGame.View.Components
             var v = FixedValue > 0 ? ((int)(Value / FixedValue + (Value % FixedValue > FixedValue * 0.95 ? 1 : 0))) * FixedValue : Value;
             // Modes 1 and default show the top part of the image. Mode 2 shows the bottom part, so
             // the bar grows upward. Mode 3 shows the complement from the top. The clip height is
-            // multiplied by g.Scale, but the top offset is not.
+            // multiplied by g.Scale, but y and StartLocationY are not.
             switch (Mode)
             {
                 case 1:
                     g.Clip(0, y + StartLocationY, (int)Game.LOGIC_WIDTH, (int)((v * MaxHeight) * Scale.y * g.Scale));
                     break;
                 case 2:
-                    g.Clip(0, y + StartLocationY + (int)((1.0f - v) * MaxHeight), (int)Game.LOGIC_WIDTH, (int)((v * MaxHeight) * Scale.y * g.Scale));
+                    g.Clip(0, y + StartLocationY + (int)(((1.0f - v) * MaxHeight) * Scale.y * g.Scale), (int)Game.LOGIC_WIDTH, (int)((v * MaxHeight) * Scale.y * g.Scale));
                     break;
                 case 3:
                     g.Clip(0, y + StartLocationY, (int)Game.LOGIC_WIDTH, (int)(((1.0f - v) * MaxHeight) * Scale.y * g.Scale));
