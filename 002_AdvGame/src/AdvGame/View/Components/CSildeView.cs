@@ -162,9 +162,9 @@ namespace AdvGame.View.Components
                     {
                         FInput.handleObject = this; // 禁止更加底层的触摸事件
 
-                        // The hit test uses the unscrolled grid position. It ignores the m_depth
-                        // offset that the items are drawn with.
-                        float col = (mouseX - m_inputRect.x) / m_itemWidth;
+                        // The hit test uses the grid position shifted by the m_depth offset that
+                        // the items are drawn with.
+                        float col = (mouseX - m_inputRect.x + m_depth) / m_itemWidth;
                         float row = (mouseY - m_inputRect.y) / m_itemHeight;
                         var index = (int)col + (int)row * rows + m_startIndex;
                         if (index >= 0 && index < Items.Count)
