@@ -12,6 +12,7 @@ namespace AdvGame.View.Components
         private string m_srcText = "";
         private int m_stepDisplayInterval = 100; // 显示一个字需要的时间间隔 毫秒
         private int m_timeLost;
+        private bool m_completeOnUpdate;
 
         public CStepTextArea(FrmBase frm, int layerDepth = 110)
             : base(frm, layerDepth)
@@ -37,6 +38,7 @@ namespace AdvGame.View.Components
                     // in the next update briefly resets the display to empty until 100 ms have
                     // passed.
                     m_text = m_srcText.Length > 0 ? m_srcText.Substring(0, 1) : "";
+                    m_completeOnUpdate = m_srcText.Length == 1;
                     base.Text = m_text;
                 }
             }
@@ -53,7 +55,7 @@ namespace AdvGame.View.Components
                 m_text = m_srcText.Substring(0, Math.Min(byTime, m_srcText.Length));
                 base.Text = m_text;
                 // HasDisplayEvent fires once, on the update where the text becomes complete. An
-                // empty or single-character text never fires it.
+                // empty text never fires it; a single-character text fires it on the next update.
                 if (m_text.Length == m_srcText.Length && HasDisplayEvent != null)
                 {
                     HasDisplayEvent(this, new EventArgs());
@@ -62,6 +64,12 @@ namespace AdvGame.View.Components
             else
             {
                 m_text = m_srcText;
+                if (m_completeOnUpdate && HasDisplayEvent != null)
+                {
+                    HasDisplayEvent(this, new EventArgs());
+                }
+
+                m_completeOnUpdate = false;
             }
 
             base.OnUpdate(milliseconds);
