@@ -78,7 +78,7 @@ namespace AdvGame.View.Components
                     if (this.IsPassword)
                     {
                         this.m_passwordStr = string.Empty;
-                        for (int i = 0; i < this.m_text.Length; i++)
+                        for (int i = 0; this.m_text != null && i < this.m_text.Length; i++)
                         {
                             this.m_passwordStr += "*";
                         }
@@ -326,7 +326,7 @@ namespace AdvGame.View.Components
 
                 var size = FGraphics.MeasureString(text[i].ToString());
                 var tmpOffset = curOffset + (size.x*this.FontScale.x);
-                if (tmpOffset > maxLineWidth)
+                if (tmpOffset > maxLineWidth && renderText.Length > 0)
                 {
                     resultLines.Add(new MulitLine
                     {
