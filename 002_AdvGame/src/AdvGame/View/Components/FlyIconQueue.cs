@@ -115,9 +115,13 @@ namespace AdvGame.View.Components
                         break;
                 }
 
-                // An icon without a target adds no destination. Later destinations then pair with
-                // earlier icons by index, and only as many icons as destinations move.
-                if (clist.TryGetValue(type, out cb))
+                // An icon without a target keeps its own position as destination, so every icon
+                // stays paired with its destination by index.
+                if (!clist.TryGetValue(type, out cb))
+                {
+                    list.Add(new Vector2(ani.X, ani.Y));
+                }
+                else
                 {
                     if (name == TempGoodsBelongTypes.Hero)
                     {
