@@ -99,6 +99,10 @@ namespace AdvGame.View.Forms.Arena
         public void Show(List<AchievementLog> artifactAchievement)
         {
             UpdateData(artifactAchievement);
+            if (data.IsGetArtifact() && data.Count == ShowCount)
+            {
+                return;
+            }
             ShowDialog();
         }
 
