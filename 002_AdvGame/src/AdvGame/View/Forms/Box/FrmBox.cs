@@ -88,7 +88,7 @@ namespace AdvGame.View.Forms.Box
             for (int i = 0; i < m_sprites.Length; i++)
             {
                 // Each shadow is placed 53 left of its sprite and 68 above the sprite's baseline.
-                CImage c= ProgressBarExtend.CreateImage(this, m_shadow, X + i * 82 + tempSpace - 53, imgHeroBG.Y + imgHeroBG.Image.Height - 98);
+                CImage c= ProgressBarExtend.CreateImage(this, m_shadow, i * 82 + tempSpace - 53, imgHeroBG.Y + imgHeroBG.Image.Height - 98);
                 AddChild(c);
                 lstAllComponent.Add(c);
                 ProgressBarExtend.SetXY(m_sprites[i], i * 82 + tempSpace, imgHeroBG.Y + imgHeroBG.Image.Height - 30);
