@@ -155,6 +155,11 @@ namespace AdvGame.View.Forms.Friend
         private void Sort(int mode)
         {
             this.m_lastSort = mode;
+            // Checks belong to row slots, so they are cleared before the rows take a new order.
+            foreach (FrmFriendManagerNode node in this.friendNode.AllCopyItesm())
+            {
+                node.IsSelected = false;
+            }
             if (mode == 0)
             {
                 this.datas = (from X in GameCenter.Controller.Model.Player.Friend.GameFriends
@@ -214,8 +219,8 @@ namespace AdvGame.View.Forms.Friend
             // The list height is recomputed each frame from the logical screen height, and this
             // replaces the size set in the constructor.
             this.dataList.InputSize = this.dataList.DrawSize = new Vector2(AdvGame.Game.LOGIC_WIDTH, (AdvGame.Game.LOGIC_HEIGHT - 339f) - 201f);
-            // The selected count comes from all cached copies, so it can include checked rows past
-            // the current end of the list.
+            // The selected count comes from all cached copies; Sort clears their checks whenever
+            // the list changes.
             this.txtSelected.Text = Lang.TransFormat("<c r=80 g=64 b=34>当前好友数量:</c> <c r=54 g=131 b=30>{0}</c>    <c r=80 g=64 b=34>选中:</c> <c r=54 g=131 b=30>{1}</c>", new object[] { this.datas.Count, this.friendNode.AllCopyItesm().Count<FrmFriendManagerNode>(delegate (FrmFriendManagerNode X) {
                 return X.IsSelected;
             }) });
