@@ -88,9 +88,11 @@ namespace AdvGame.View.Forms.Friend
             sprite.Update(milliseconds);
 
 
-            // Only the invite button needs updating while no invite exists; every other state is
-            // plain drawing.
-            if(invite == null)
+            // Only the invite button needs updating while it is shown, that is while the player is
+            // not a friend, has not applied and no invite exists; every other state is plain drawing.
+            if(invite == null
+                && GameCenter.Controller.Model.Player.Friend.GameFriends.FirstOrDefault(o => o.Player.PlayerId == p.PlayerId) == null
+                && GameCenter.Controller.Model.Player.Friend.InviteMeList.FirstOrDefault(o => o.Player.PlayerId == p.PlayerId) == null)
             {
                 var btn = FrmFriends.btnAcceptButton.GetCopyButton(index);
 
