@@ -120,10 +120,11 @@ namespace AdvGame.View.Forms.Friend
             }
 
             int i = (int)Tag;
-            // The early return here leaves g.Scale and g.ScaleReference as set above, without
-            // restoring them.
+            // The early return here restores g.Scale and g.ScaleReference as saved above.
             if (i >= GameCenter.Controller.Model.Player.Friend.InviteMeList.Count)
             {
+                g.Scale = scale;
+                g.ScaleReference = reference;
                 return;
             }
             var invit = GameCenter.Controller.Model.Player.Friend.InviteMeList[i];
