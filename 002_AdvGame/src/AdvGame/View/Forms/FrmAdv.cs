@@ -560,7 +560,7 @@ namespace AdvGame.View.Forms
             view7.DrawSize = vector8;
             this.dataListRiftLevel.DrawData = new Action<FGraphics, float, float, int>(this.DrawRiftLevel);
             this.dataListRiftLevel.UpdataData = new Action<int, int, float, float>(this.UpdateRiftLevelItem);
-            this.dataListRiftLevel.GetDataLength = new Func<int>(this.GameLevelLength);
+            this.dataListRiftLevel.GetDataLength = new Func<int>(this.RiftLevelLength);
             this.dataListRiftLevel.Moved += delegate (object s, EventArgs e) {
                 foreach (CButtonRiftIcon icon2 in this.riftIcons)
                 {
