@@ -256,6 +256,8 @@ namespace AdvGame.View.Forms
            var heros = Templates.Heros.Where(o => createHeroIds.Contains(o.Id));
            // The lists are cleared because this runs on every show. Earlier items would otherwise
            // stay in them and be toggled too.
+           SetComponentStatus(Man, false);
+           SetComponentStatus(Female, false);
            Man.Clear();
            Female.Clear();
            int i1 = 0;
