@@ -390,6 +390,11 @@ namespace AdvGame.View.Forms
             {
                 if (timer > 600)
                 {
+                    if (selectServer == null)
+                    {
+                        Game.FrmLoading.Hide();
+                        return true;
+                    }
                     // The saved zone id lets SetGameServer preselect this server next time.
                     PlayerPrefs.SetInt("lastloginserverid", selectServer.GameZoneId);
                     PlayerPrefs.Save();
