@@ -76,6 +76,7 @@ namespace AdvGame.View.Forms
 					OffsetY = (int)(-Height * rate2);
 				},()=>{
 					this.IsVisable = false;
+					if (m_callback != null) m_callback();
 				});
 			});
 			
