@@ -131,9 +131,9 @@ namespace AdvGame.View.Forms.GameActive.Components
 						{
 							GloFunc.Error("{0}", "理论上说这里永远不会为null的");
 						}
-						// Reads nextTemplate.PlayerNum even when nextTemplate is null; the lambda
-						// runs only if temps has elements.
-						var nextTemplate2 = temps.FirstOrDefault(o => o.PlayerNum > nextTemplate.PlayerNum && o.AddExtraIngot > 0);
+						// Reads nextTemplate.PlayerNum only when nextTemplate is set; otherwise no
+						// template matches.
+						var nextTemplate2 = temps.FirstOrDefault(o => nextTemplate != null && o.PlayerNum > nextTemplate.PlayerNum && o.AddExtraIngot > 0);
 						if (nextTemplate != null)
 						{
 							txtInfo.Text = Lang.TransFormat("运营活动.直接邀请额外人数{0}", nextTemplate.PlayerNum);
