@@ -291,6 +291,9 @@ namespace AdvGame.View.Forms.GameActive
 			else
 			{
 				this.txtActityTitle.Text = Lang.Trans("当前没有任何活动");
+				this.curActivityIndex = -1;
+				this.activityItems.Clear();
+				this.ShowOrHideLimitBuy(false);
 			}
 		}
 		/// <summary>
