@@ -234,16 +234,17 @@ namespace AdvGame.View.Forms.GameActive
 
             var today = GameCenter.Controller.GameActive.CanSignInToday();
             Adventure.Client.Entity.GameActive.SignInDay todayItem = null;
+            var todaySignItem = GameCenter.Controller.GameActive.GetTodaySignInItem();
+            var todayIndex = todaySignItem != null ? todaySignItem.Day - 1 : -1;
 
             itemSigninReward = new CSigninReward[list.Length];
             for (int i = 0; i < list.Length; i++)
             {
                 itemSigninReward[i] = new CSigninReward(this);
                 ProgressBarExtend.SetXY(itemSigninReward[i], (i % 3) * 190, (i / 3) * 200);
-                // The todayItem == null check never changes here, because todayItem stays null.
-                // Every unsigned day is therefore flagged when signing in is still possible today.
-                itemSigninReward[i].SetDate(list[i], today && !list[i].IsSignIn && todayItem == null);
-                if (today && todayItem == null)
+                // Only today's card is flagged, and only when signing in is still possible today.
+                itemSigninReward[i].SetDate(list[i], today && !list[i].IsSignIn && i == todayIndex);
+                if (today && i == todayIndex)
                 {
                     // The hint stays hidden only when a day is signed in and its VIP bonus is
                     // either claimed or out of reach for the player's VIP level.
