@@ -230,7 +230,7 @@ namespace AdvGame.View.Forms.HeroView.Components
             m_labIndex.Text = m_hero.Index.ToString();
             m_btnUnEmploy.IsLocked = !GameCenter.Controller.Player.IsOpenMenu(MenuTypes.UnEmploy);
             //如果是玩家,则不能解雇
-            if (m_hero.IsPlayer) { m_btnUnEmploy.IsVisval = false; m_btnUnEmploy.IsEnable = false; }
+            m_btnUnEmploy.IsVisval = !m_hero.IsPlayer; m_btnUnEmploy.IsEnable = !m_hero.IsPlayer;
             m_btnSetIndex.IsLocked = !GameCenter.Controller.Player.IsOpenMenu(MenuTypes.HeroIndex);
             m_btnAwake.IsLocked = !GameCenter.Controller.Player.IsOpenMenu(MenuTypes.Awaken);
             m_btnWeaponUp.IsLocked = !GameCenter.Controller.Player.IsOpenMenu(MenuTypes.WeaponUpgrade);
