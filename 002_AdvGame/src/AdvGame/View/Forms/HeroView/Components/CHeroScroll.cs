@@ -346,7 +346,9 @@ namespace AdvGame.View.Forms.HeroView.Components
         }
         public void SetIndexDock(int index)
         {
+            m_dataLength = GetDataLength == null ? 0 : GetDataLength();
             m_maxColumn = ColumnShowCount;
+            if (m_maxColumn == 0) return;
             m_startIndex = index;
             int x = index % m_maxColumn;
             int y = index / m_maxColumn;
