@@ -383,7 +383,7 @@ namespace AdvGame.View.Forms.HeroView.Components
             }
             else
             {
-                colorImg.Image = null;
+                colorImg.Image = FContent.LoadImage(baseFolder + @"YellowLight.png");
             }
 
             // The old sprite is removed before a new one is created. Without this, every rebind
@@ -391,8 +391,7 @@ namespace AdvGame.View.Forms.HeroView.Components
             if (m_heroSprite != null) components.Remove(m_heroSprite);
 
             m_heroSprite = FSprite.CreateSpriteByID(m_hero.IconId, Parent);
-            // Centres on the quality background image. This needs colorImg.Image to be set, which
-            // depends on the quality returning a png name.
+            // Centres on the quality background image, which is set above for every quality.
             m_heroSprite.X = colorImg.X + colorImg.Image.Width / 2f;
             m_heroSprite.Y = colorImg.Y + colorImg.Image.Height / 2f + 30;
             // The gold splash is applied only to red-quality hero templates.
@@ -406,6 +405,7 @@ namespace AdvGame.View.Forms.HeroView.Components
             // A float total, so fractional per-unit costs add up before rounding.
             float ingot = 0;
             var costList = new List<CResouceCostView.Resouce>();
+            HideListComponentBase(lstMiddleHide, true);
             lblMiddleOreNotEnough.IsVisval = false;
             // NeedResourceIdList and NeedResourceCountList are paired by index and must have the
             // same length.
@@ -481,6 +481,11 @@ namespace AdvGame.View.Forms.HeroView.Components
             #region 武器强化材料设置
             if (!isTopLevel)
             {
+                pnlMiddleBG.SetHeight(470);
+                imgWeaponFullLevelBG.IsVisval = false;
+                imgWeaponFullLevel.IsVisval = false;
+                imgWeaponAdvanceBG.IsVisval = false;
+                imgWeaponAdvance.IsVisval = false;
                 // Arrays are bound to both the cost view and the press tip so that they show the
                 // same list.
                 middleResouceView.Bind(costList.ToArray());
@@ -495,6 +500,13 @@ namespace AdvGame.View.Forms.HeroView.Components
                 HideListComponentBase(lstDownHide, false);
                 pnlDownBG.SetHeight(163);
                 lblNotice40LevelCanDo.IsVisval = true;
+                ResetDownComponent(0);
+                ProgressBarExtend.SetXY(hitUpUseOre, pnlMiddleBG.X, pnlMiddleBG.Y);
+                hitUpUseOre.Width = pnlMiddleBG.Width;
+                hitUpUseOre.Height = pnlMiddleBG.Height;
+                ProgressBarExtend.SetXY(hitAdvanceUseOre, pnlDownBG.X, pnlDownBG.Y);
+                hitAdvanceUseOre.Width = pnlDownBG.Width;
+                hitAdvanceUseOre.Height = pnlDownBG.Height;
                 #endregion
 
                
@@ -504,6 +516,7 @@ namespace AdvGame.View.Forms.HeroView.Components
                 btnAdvance.Y = pnlDownBG.Y + pnlDownBG.Height - 70;
 
                 // Advancement is unavailable until the weapon reaches top level.
+                btnAdvance.IsVisval = true;
                 btnAdvance.IsEnable = false;
 
                 btnUpWeapon.IsVisval = true;
