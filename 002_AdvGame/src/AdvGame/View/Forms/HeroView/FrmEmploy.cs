@@ -136,7 +136,7 @@ namespace AdvGame.View.Forms.HeroView
             // character.
             aniAcceptanceSpeech = TweenLite.To(1, str.Length - 1, 125 * str.Length, Linear.EaseIn, (o) =>
             {
-                m_labAcceptanceSpeech.Text = str.Substring(0, (int)o);
+                m_labAcceptanceSpeech.Text = str.Substring(0, Math.Max(0, Math.Min((int)o, str.Length)));
             }, () =>
             {
                 m_labAcceptanceSpeech.Text = str;
