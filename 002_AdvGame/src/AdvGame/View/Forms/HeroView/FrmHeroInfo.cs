@@ -67,10 +67,11 @@ namespace AdvGame.View.Forms.HeroView
             {
                 FrmMessage.Float(e.Result.GetEnumDescription());
             }
-            // FindHeroCtrl returns null for an unknown hero id, and this line dereferences the
-            // result directly. When the hero has a combination skill, every page is rebound,
+            // FindHeroCtrl returns null for an unknown hero id, in which case nothing is
+            // rebound. When the hero has a combination skill, every page is rebound,
             // because the skill state of the other heroes may depend on it.
-            if (FindHeroCtrl(e.HeroId).Hero.HeroTemplate.CombinationSpllId > 0)
+            CHeroInfoFull workCtrl = FindHeroCtrl(e.HeroId);
+            if (workCtrl != null && workCtrl.Hero.HeroTemplate.CombinationSpllId > 0)
             {
                 foreach (var item in m_heroInfoCtrls)
                 {
@@ -81,7 +82,8 @@ namespace AdvGame.View.Forms.HeroView
         private void OnHeroRestResult(object sender, RestResultEventArgs e)
         {
             if (!IsVisable) return;
-            if (FindHeroCtrl(e.HeroId).Hero.HeroTemplate.CombinationSpllId > 0)
+            CHeroInfoFull restCtrl = FindHeroCtrl(e.HeroId);
+            if (restCtrl != null && restCtrl.Hero.HeroTemplate.CombinationSpllId > 0)
             {
                 foreach (var item in m_heroInfoCtrls)
                 {
