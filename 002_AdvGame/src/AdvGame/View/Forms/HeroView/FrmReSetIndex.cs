@@ -168,8 +168,8 @@ namespace AdvGame.View.Forms.HeroView {
                 // Moves the control into the list row's coordinates only for this update, then
                 // puts its own position back so the shared control is not left displaced.
                 float xx = c.X, yy = c.Y;
-                c.X = x - c.X - c.Parent.X;
-                c.Y = y - c.Y - c.Parent.Y;
+                c.X = x - X + 15;
+                c.Y = y - Y + 14;
                 c.Update(timer);
                 c.X = xx; c.Y = yy;
             }
