@@ -53,7 +53,7 @@ namespace AdvGame.View.Forms.HeroView
         string baseFolder = FScene.Content.FContent.PATH_UI + "神殿/";
         Color levelColor = new Color(1f, 0.90196078f, 0.53333336f);
         Color weaponLevelColor = new Color(0.72941179f, 0.25882354f, 0.01176471f);
-        Color spellNameColor = new Color(30f / 255f, 119 / 255f, 123 / 255f);
+        Color spellNameColor = new Color(30f / 255f, 119f / 255f, 123f / 255f);
         Color spellDescriptionColor = new Color(0.4117647f, 0.3764706f, 0.21568628f);
 
         /// <summary>
@@ -145,15 +145,15 @@ namespace AdvGame.View.Forms.HeroView
             }
 
             hero = viewHero;
-            // A hero that is already traded keeps the view readable but hides and disables the buy
-            // button.
-            btnTrade.IsEnable = !hero.Hero.IsTrade;  //是否已经交易了
-            btnTrade.IsVisval = !hero.Hero.IsTrade;
             if (hero.Hero == null)
             {
                 Logs.Error("神殿英雄参看的英雄对象为空");
                 return;
             }
+            // A hero that is already traded keeps the view readable but hides and disables the buy
+            // button.
+            btnTrade.IsEnable = !hero.Hero.IsTrade;  //是否已经交易了
+            btnTrade.IsVisval = !hero.Hero.IsTrade;
 
             Hero heroTemplate = Templates.GetHeroTemplate(hero.Hero.HeroTemplateId);
             if (heroTemplate == null)
