@@ -142,8 +142,8 @@ namespace AdvGame.View.Forms.Mining
 
 
         /// <summary>
-        /// Y is worked out again on every draw. The background is drawn with the centring offset
-        /// added on top of X.
+        /// Y is worked out again on every draw. The background is drawn at X, which already holds
+        /// the centred position.
         /// </summary>
         protected override void OnDraw(FGraphics g)
         {
@@ -153,7 +153,7 @@ namespace AdvGame.View.Forms.Mining
                 return;
             }
             this.Y = (AdvGame.Game.LOGIC_HEIGHT - this.m_imgBuyBg.Height) / 2f;
-            g.Draw(this.m_imgBuyBg, this.X + (AdvGame.Game.LOGIC_WIDTH - this.m_imgBuyBg.Width) / 2f, this.Y);
+            g.Draw(this.m_imgBuyBg, this.X, this.Y);
             g.Draw(this.m_imgGoodsBg, this.X + 170, this.Y + 290);
             g.Draw(this.m_ingot, this.X + 266, this.Y + 280, Color.white, Vector2.zero, 0, new Vector2(1.5f, 1.5f));
 
