@@ -390,6 +390,10 @@ namespace AdvGame.View.Forms.Mining
                         m_ores[i].Image = FContent.LoadImage(m_basePath2 + res.IconId + ".png");
                     }
                 }
+                for (int i = Math.Min(m_resIds.Length, oreCount); i < oreCount; i++)
+                {
+                    m_ores[i].Image = null;
+                }
             }
         }
         private int GetProjectId()
