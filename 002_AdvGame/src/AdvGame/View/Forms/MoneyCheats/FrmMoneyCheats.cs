@@ -180,9 +180,8 @@ namespace AdvGame.View.Forms.MoneyCheats
             var dx1 = (int)(imgHeroBG.X + imgHeroBG.Image.Width / 2f - ((m_sprites.Length - 1) * 82) / 2);
             for (int i = 0; i < m_sprites.Length; i++)
             {
-                // The shadow x adds the form X while the sprite x does not, so the two use
-                // different origins.
-                var img = ProgressBarExtend.CreateImage(this, m_shadow, this.X + i * 82 + dx1 - 53, imgHeroBG.Y + imgHeroBG.Image.Height - 0 - 98);
+                // The shadow x and the sprite x use the same origin.
+                var img = ProgressBarExtend.CreateImage(this, m_shadow, i * 82 + dx1 - 53, imgHeroBG.Y + imgHeroBG.Image.Height - 0 - 98);
                 this.AddChild(img);
                 lstAllComponent.Add(img);
 
