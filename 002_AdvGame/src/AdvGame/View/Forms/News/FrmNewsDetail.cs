@@ -48,8 +48,8 @@ namespace AdvGame.View.Forms.News
             : base(game)
         {
             InitForm();
-            // Subscribed once for the form's lifetime. Every notice result updates this view and
-            // the list's cached entry, whichever announcement it belongs to.
+            // Subscribed once for the form's lifetime. Every notice result updates the list's cached
+            // entry, and this view only when it belongs to the announcement shown.
             GameCenter.Controller.Login.GetServerNoticeResultRet += new EventHandler<GetServerNoticeResultEventArgs>(Login_GetServerNoticeResultRet);
             hitLink.Click += new EventHandler(hitLink_Click);
         }
@@ -79,6 +79,11 @@ namespace AdvGame.View.Forms.News
         {
             // Fills in the text that SetData asked the server for when the local copy lacked
             // content or a link title.
+            if (m_news == null || e.Notice.Id != m_news.Id)
+            {
+                this.Game.FrmNewsList.SyncOneNotice(e.Notice);
+                return;
+            }
             txtNewsContent.Text = e.Notice.Context;
             // 更新link
             txtLink.Text = e.Notice.LinkTitle;
@@ -152,6 +157,13 @@ namespace AdvGame.View.Forms.News
                 string lineStr = "";
                 for (int i = 0; i < txtLink.Text.Length; ++i) lineStr += "—";
                 txtLinkLine.Text = lineStr;
+                hitLink.Width = txtLink.GetTextSize().x;
+                hitLink.Height = txtLink.GetTextSize().y;
+            }
+            else
+            {
+                txtLink.Text = "";
+                txtLinkLine.Text = "";
                 hitLink.Width = txtLink.GetTextSize().x;
                 hitLink.Height = txtLink.GetTextSize().y;
             }
