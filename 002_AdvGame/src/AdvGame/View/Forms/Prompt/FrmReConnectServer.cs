@@ -78,11 +78,13 @@ namespace AdvGame.View.Forms.Prompt
             image = FContent.LoadImage(baseFolder + "取消.png");
             btnLeave = new CButtonZoom(this, image);
             btnLeave.SetXY(110f, 350f);
+            AddChild(btnLeave);
 
 
             image = FContent.LoadImage(baseFolder + "确定.png");
             btnDone = new CButtonZoom(this, image);
             btnDone.SetXY(410f, 350f);
+            AddChild(btnDone);
 
 
             // Reuses the confirm image and sits centred between the other two buttons; hidden
