@@ -178,6 +178,7 @@ namespace AdvGame.View.Forms.Quest
                 // Must run after the sort and before the button and text arrays are built, because
                 // those arrays are indexed in step with the filtered m_datas.
                 FilteMData();
+                m_spriteDict.Clear();
                 // One claim button per row, tagged with its log, so the click handler reads the
                 // row from the sender instead of a captured loop index.
                 m_gets = new CButtonZoom[m_datas.Length];
@@ -221,6 +222,7 @@ namespace AdvGame.View.Forms.Quest
                     return 0;
                 }).ToArray();
                 FilteMData();
+                m_spriteDict.Clear();
                 m_gets = new CButtonZoom[m_datas.Length];
                 for (int i = 0; i < m_datas.Length; i++) {
                     var t = new CButtonZoom(this, FContent.LoadImage(FContent.PATH_UI + "成就/领取.png"), null);
@@ -260,6 +262,7 @@ namespace AdvGame.View.Forms.Quest
                     return 0;
                 }).ToArray();
                 FilteMData();
+                m_spriteDict.Clear();
                 m_gets = new CButtonZoom[m_datas.Length];
                 for (int i = 0; i < m_datas.Length; i++) {
                     var t = new CButtonZoom(this, FContent.LoadImage(FContent.PATH_UI + "成就/领取.png"), null);
@@ -296,8 +299,8 @@ namespace AdvGame.View.Forms.Quest
                 g.Draw(m_panel, px, py, 0);
 
                 if (v.Template.IconType == (Int32)AchievementIconTypes.Sprite) {
-                    // Animated icons are cached by row index, not by template, so after a tab
-                    // switch or re-sort a row can reuse a sprite made for another achievement.
+                    // Animated icons are cached by row index; the cache is cleared whenever the
+                    // rows are rebuilt, so a row never reuses another achievement's sprite.
                     if (!m_spriteDict.ContainsKey(i)) {
                         m_spriteDict[i] = FSprite.CreateSpriteByID(v.Template.IconId, this);
                     }
