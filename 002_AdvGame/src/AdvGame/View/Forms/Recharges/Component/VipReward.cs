@@ -37,6 +37,7 @@ namespace AdvGame.View.Forms.Recharges.Component
 
         private readonly string baseFolder = FContent.PATH_UI + "首充奖励/";
         Dictionary<int, CImage> m_activeImgs = new Dictionary<int, CImage>();
+        Dictionary<int, ActiveRecord> m_activeRecords = new Dictionary<int, ActiveRecord>();
 
         /// <summary>
         /// 背景框
@@ -229,9 +230,9 @@ namespace AdvGame.View.Forms.Recharges.Component
             {
                 img.SetXY(x, y1);
                 img.Draw(g);
-                if (index < GameCenter.Controller.Model.Player.ActiveRecords.Count)
+                ActiveRecord activeRecord;
+                if (m_activeRecords.TryGetValue(index, out activeRecord))
                 {
-                    ActiveRecord activeRecord = GameCenter.Controller.Model.Player.ActiveRecords[index];
                     if (activeRecord != null)
                     {
                         if (activeRecord.Status == ActiveStatus.HasGot)
@@ -415,6 +416,7 @@ namespace AdvGame.View.Forms.Recharges.Component
                 // Keys are dense page numbers that count only templates shown in recharge, not
                 // record positions.
                 m_activeImgs.Clear();
+                m_activeRecords.Clear();
                 int index = 0;
                 int doIndex = -1;
                 int readyIndex = -1;
@@ -436,6 +438,7 @@ namespace AdvGame.View.Forms.Recharges.Component
                         CImage img = new CImage(Parent);
                         img.Image = FContent.LoadImage(baseFolder + template.ActiveImageId + ".png");
                         m_activeImgs.Add(index, img);
+                        m_activeRecords.Add(index, record);
                         index++;
                     }
                 }
