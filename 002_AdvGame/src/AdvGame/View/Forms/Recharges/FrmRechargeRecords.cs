@@ -515,11 +515,15 @@ namespace AdvGame.View.Forms.Recharges
             {
                 image.SetXY(x, y);
                 image.Draw(g);
-                // The status lookup uses the raw ActiveRecords index with the display position as
-                // the key.
-                if (index < GameCenter.Controller.Model.Player.ActiveRecords.Count)
+                // The status lookup uses the display position among the records shown in recharge.
+                var shownRecords = GameCenter.Controller.Model.Player.ActiveRecords.Where(o =>
                 {
-                    var activeRecord = GameCenter.Controller.Model.Player.ActiveRecords[index];
+                    var shownTemplate = Templates.GetActiveTemplate(o.TemplateId);
+                    return shownTemplate != null && shownTemplate.IsShowInRecharge;
+                }).ToList();
+                if (index < shownRecords.Count)
+                {
+                    var activeRecord = shownRecords[index];
                     if (activeRecord != null)
                     {
                         if (activeRecord.Status == ActiveStatus.HasGot)
