@@ -95,6 +95,11 @@ namespace AdvGame.View.Forms.Recharges
         /// 需要显示的下一个Vip等级
         /// </summary>
         int nextLevel;
+
+        /// <summary>
+        /// 调用者传入的下一个Vip等级(-1表示本级+1)
+        /// </summary>
+        int requestedNextLevel = -1;
         
         /// <summary>
         /// VIP
@@ -210,13 +215,13 @@ namespace AdvGame.View.Forms.Recharges
             vipBtn.Click += (s, e) => { Parent.Game.FrmVip.Show(); };
             AddChild(vipBtn);
 
-            // After a successful top-up the panel is redrawn with the same target tier, using the
-            // stored nextLevel, so the remaining amount and the bar reflect the new total.
+            // After a successful top-up the panel is redrawn with the tier the caller asked for
+            // (-1 is one above the new level), so the remaining amount and the bar reflect the new total.
             GameCenter.Controller.Recharge.RechargeResultEvent += (s, e) =>
             {
                 if (e.Result == Adventure.Client.Entity.Recharge.RechargeResultTypes.Success)
                 {
-                    SetData(GameCenter.Controller.Model.Player.VipLevel, nextLevel);
+                    SetData(GameCenter.Controller.Model.Player.VipLevel, requestedNextLevel);
                 }
             };
 
@@ -229,6 +234,7 @@ namespace AdvGame.View.Forms.Recharges
         {
             // This is stored so the recharge handler can reuse the caller's chosen tier rather
             // than falling back to current level + 1.
+            requestedNextLevel = nlevel;
             nextLevel = nlevel;
             vipTemplate = Templates.GetVipLevelTemplate(viplevel);
             curVipLevelTxt.Text = viplevel.ToString();
