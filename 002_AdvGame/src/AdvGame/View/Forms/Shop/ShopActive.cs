@@ -98,7 +98,7 @@ namespace AdvGame.View.Forms.Shop
             describesText.Draw(g);
             // The price is drawn only while the buy button shows and the price is positive, so an
             // offer with zero price shows the button without a number.
-            if (m_rechargeBtn.IsVisval && m_rechargeTemplate.Price > 0)
+            if (m_rechargeBtn.IsVisval && m_rechargeTemplate != null && m_rechargeTemplate.Price > 0)
             {
                 string priceText = GlobalTemplate.Game.CurrencyType + m_rechargeTemplate.Price.ToString();
                 int priceOffset = 40;
