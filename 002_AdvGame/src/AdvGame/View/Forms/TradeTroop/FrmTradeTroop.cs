@@ -93,10 +93,12 @@ namespace AdvGame.View.Forms.TradeTroop
         {
             var player = GameCenter.Controller.Model.Player;
             int count = GetRefreshCount();
+            if (count < 0)
+                return;
             var maxindex = GlobalTemplate.TradeTroop.RefreshTradeTroopIngot.Length;
             // Clamps the index into the cost table so counts past its end reuse the last price.
             // For example, with 4 prices and a count of 6 the index is 3. A count of -1 (the
-            // current tier has no troop) is not clamped and would index below zero.
+            // current tier has no troop) returns before this point.
             count = count >= maxindex ? maxindex - 1 : count;//如果count超过了最大次数，则使用最大次数的刷新消耗
             int needIngot = GlobalTemplate.TradeTroop.RefreshTradeTroopIngot[count];
 
