@@ -219,11 +219,21 @@ namespace AdvGame.View {
 
         protected bool m_isVisable;
 
+        private bool m_loading;
+
+        private bool m_showPending;
+
         public bool IsVisable {
             get {
                 return m_isVisable;
             }
             set {
+                // While images are loading, only the requested state is recorded and applied
+                // when loading ends.
+                if (m_loading) {
+                    m_showPending = value;
+                    return;
+                }
                 // Assigning the current value does nothing. Only a real change loads or unloads
                 // images and raises OnShowed or OnClosed.
                 if (m_isVisable != value) {
@@ -243,6 +253,8 @@ namespace AdvGame.View {
                         }
                         else {
                             bool done = false;
+                            m_loading = true;
+                            m_showPending = true;
                             if (ShowLoading) { Game.FrmLoading.m_isVisable = true; } //[Loading的显示]
                             InvokeTask task = null;
                             // Game.Invoke calls this lambda again each frame until it returns
@@ -264,8 +276,16 @@ namespace AdvGame.View {
                                             // The window only becomes visible in the completion
                                             // callback. Setting done makes the polling lambda
                                             // return true and end the task.
-                                            m_isVisable = true;
-                                            OnShowed();
+                                            m_loading = false;
+                                            if (m_showPending) {
+                                                m_isVisable = true;
+                                                OnShowed();
+                                            }
+                                            else {
+                                                foreach (var path in Game.GetOtherDoNotUsing(inculdes)) {
+                                                    FContent.UnLoad(path);
+                                                }
+                                            }
                                             Game.FrmLoading.m_isVisable = false; //[Loading的隐藏]
                                             done = true;
                                         }, (index, inculde) => {
@@ -311,6 +331,7 @@ namespace AdvGame.View {
 
         public void Close() {
             if (OnClosing()) {
+                if (m_loading) m_showPending = false;
                 Game.Close(this);
             }
         }
