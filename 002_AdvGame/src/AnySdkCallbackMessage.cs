@@ -19,9 +19,9 @@ public class AnySdkCallbackMessage : MonoBehaviour {
 		JsonData data = jsonData ["data"];
 		
 		log ("advGame AnySdkCallbackMessage callbackType=" + callbackType);
-		// Every callback type, including Login, is dropped until the game already reports a
+		// Every callback type except Login is dropped until the game already reports a
 		// successful login.
-		if (!Game.IsSuccessLogined) {
+		if (callbackType != "Login" && !Game.IsSuccessLogined) {
 			log ("has not login");
 			return;
 		}
