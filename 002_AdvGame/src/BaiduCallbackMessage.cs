@@ -16,8 +16,8 @@ public class BaiduCallbackMessage : MonoBehaviour {
 		JsonData data = jsonData ["data"];
 		
 		log ("advGame BaiduCallbackMessage callbackType=" + callbackType);
-		// Callbacks, Login included, are ignored unless the game already counts as logged in.
-		if (!Game.IsSuccessLogined) {
+		// Callbacks other than Login and ChangeAccount are ignored unless the game already counts as logged in.
+		if (!Game.IsSuccessLogined && callbackType != "Login" && callbackType != "ChangeAccount") {
 			log ("has not login");
 			return;
 		}
