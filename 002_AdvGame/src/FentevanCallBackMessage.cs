@@ -26,7 +26,7 @@ public class FentevanCallBackMessage : MonoBehaviour
                 OnPayCallback(jsonCode, content);
                 break;
             case FentevanConstants.CALLBACKTYPE_ChangeAccount:
-                OnChangeAccountCallback(jsonCode, (string)content);
+                OnChangeAccountCallback(jsonCode, content.ToJson());
                 break;
         }
     }
@@ -102,7 +102,7 @@ public class FentevanCallBackMessage : MonoBehaviour
     {
         log(string.Format("FentevanCallBackMessage - OnChangeAccountCallback: code={0}", code));
         Debug.Log(string.Format("FentevanCallBackMessage - OnChangeAccountCallback: code={0}", code));
-        OnLoginResult(code, (JsonData)msg);
+        OnLoginResult(code, JsonMapper.ToObject(msg));
     }
 
     private void OnExitSDK(int code, string msg)
