@@ -4,7 +4,7 @@ using LitJson;
 
 public class TencentCallBackMessage : MonoBehaviour {
 	public void OnTencentCallback(String jsonstr){
-        log("advGame TencentCallBackMessage - OnTencentCallBack message: jsonstr=" + jsonstr);
+        log("advGame TencentCallBackMessage - OnTencentCallBack message received");
 
 		JsonData root = JsonMapper.ToObject(jsonstr);
 		String callbackType = (String) root["callbackType"];
@@ -12,7 +12,7 @@ public class TencentCallBackMessage : MonoBehaviour {
 		JsonData joData = root ["data"];
 		log ("advGame TencentCallBackMessage callbackType=" + callbackType);
 
-        if (!AdvGame.Game.IsSuccessLogined)
+        if (!AdvGame.Game.IsSuccessLogined && callbackType != TencentConstants.CALLBACKTYPE_Login)
         {
             log("has not login");
             return;
