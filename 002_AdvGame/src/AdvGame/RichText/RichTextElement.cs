@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using AdvGame.FScene.Graphics;
 using UnityEngine;
 namespace AdvGame.RichText
@@ -303,10 +304,10 @@ namespace AdvGame.RichText
             switch (attributeName.ToLower())
             {
                 case "x":
-                    m_selfScale = new Vector2(float.Parse(value), m_selfScale.y);
+                    m_selfScale = new Vector2(float.Parse(value, CultureInfo.InvariantCulture), m_selfScale.y);
                     break;
                 case "y":
-                    m_selfScale = new Vector2(m_selfScale.x, float.Parse(value));
+                    m_selfScale = new Vector2(m_selfScale.x, float.Parse(value, CultureInfo.InvariantCulture));
                     break;
             }
         }
