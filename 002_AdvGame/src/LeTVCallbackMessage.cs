@@ -16,7 +16,7 @@ public class LeTVCallbackMessage : MonoBehaviour
         int jsonCode = (int)jsonObj["code"];
         JsonData content = jsonObj["data"];
         log("advGame OnLeTVCallback callbackType="+jsonCallbackType);
-        if (!Game.IsSuccessLogined)
+        if (!Game.IsSuccessLogined && jsonCallbackType != LeTVConstants.CALLBACKTYPE_Login)
         {
             log("has not login");
             return;

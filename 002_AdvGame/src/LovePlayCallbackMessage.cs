@@ -16,7 +16,7 @@ public class LovePlayCallbackMessage : MonoBehaviour
         int jsonCode = (int)jsonObj["code"];
         JsonData content = jsonObj["data"];
         log("advGame OnLovePlayCallback callbackType="+jsonCallbackType);
-        if (!Game.IsSuccessLogined)
+        if (!Game.IsSuccessLogined && jsonCallbackType != LovePlayConstants.CALLBACKTYPE_Login)
         {
             log("has not login");
             return;

@@ -11,7 +11,7 @@ public class SdkGameCallbackMessage : MonoBehaviour {
 		int code = (int) joSdkMessage ["code"];
 		JsonData joData = joSdkMessage ["data"];
 
-        if (!Game.IsSuccessLogined)
+        if (!Game.IsSuccessLogined && callbackType != SdkConstants.CALLBACKTYPE_Login)
         {
             log("has not login");
             return;
