@@ -9,7 +9,7 @@ public class AnySdkCallbackMessage : MonoBehaviour {
 		log ("AnySdkCallbackMessage ,constructor success");
 	}
 	public void OnAnySdkCallback(string jsonstr) {
-		string str = ("advGame AnySdkCallbackMessage - OnAnySdkCallback message: jsonstr=" + jsonstr + "GetHashCode: " + GetHashCode ());
+		string str = ("advGame AnySdkCallbackMessage - OnAnySdkCallback message received, GetHashCode: " + GetHashCode ());
 		log (str);
 		// Expects JSON with callbackType, code and data; the casts throw if a field has another
 		// type.

@@ -7,7 +7,7 @@ public class BaiduCallbackMessage : MonoBehaviour {
 
 	public void OnBaiduGameSdkCallback(string jsonstr) 
 	{
-		log ("advGame AnySdkCallbackMessage - OnAnySdkCallback message: jsonstr=" + jsonstr);
+		log ("advGame AnySdkCallbackMessage - OnAnySdkCallback message received");
 		JsonData jsonData = JsonMapper.ToObject (jsonstr);
 		// Same message shape as the other bridge: callbackType, code and data, read with casts
 		// that throw on a mismatch.

@@ -10,7 +10,7 @@ public class FentevanCallBackMessage : MonoBehaviour
 
     public void OnFentevanCallBack(string jsonstr)
     {
-        log("FentevanCallBackMessage - OnFentevanCallBack message: jsonstr=" + jsonstr);
+        log("FentevanCallBackMessage - OnFentevanCallBack message received");
         JsonData jsonObj = JsonMapper.ToObject(jsonstr);
         string jsonCallbackType = (string)jsonObj["callbackType"];
         int jsonCode = (int)jsonObj["code"];

@@ -10,7 +10,7 @@ public class LeTVCallbackMessage : MonoBehaviour
     //    {"callbackType": "xxx", "code":..., "data":...}
     public void OnLeTVCallback(string jsonstr)
     {
-        log("advGame OnLeTVCallback message: jsonstr=" + jsonstr);
+        log("advGame OnLeTVCallback message received");
         JsonData jsonObj = JsonMapper.ToObject(jsonstr);
         string jsonCallbackType = (string)jsonObj["callbackType"];
         int jsonCode = (int)jsonObj["code"];

@@ -10,7 +10,7 @@ public class LovePlayCallbackMessage : MonoBehaviour
     //    {"callbackType": "xxx", "code":..., "data":...}
     public void OnLovePlayCallback(string jsonstr)
     {
-        log("advGame OnLovePlayCallback message: jsonstr=" + jsonstr);
+        log("advGame OnLovePlayCallback message received");
         JsonData jsonObj = JsonMapper.ToObject(jsonstr);
         string jsonCallbackType = (string)jsonObj["callbackType"];
         int jsonCode = (int)jsonObj["code"];

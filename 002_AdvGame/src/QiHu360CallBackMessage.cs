@@ -9,7 +9,7 @@ public class QiHu360CallBackMessage : MonoBehaviour
     //    {"callbackType": "xxx", "code":..., "data":...}
     public void OnQiHu360CallBack(string jsonstr)
     {
-        log("advGame QiHu360CallBackMessage - OnQiHu360CallBack message: jsonstr=" + jsonstr);
+        log("advGame QiHu360CallBackMessage - OnQiHu360CallBack message received");
         JsonData jsonObj = JsonMapper.ToObject(jsonstr);
         string jsonCallbackType = (string)jsonObj["callbackType"];
         int jsonCode = (int)jsonObj["code"];

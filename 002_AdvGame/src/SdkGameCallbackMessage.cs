@@ -5,7 +5,7 @@ using AdvGame;
 
 public class SdkGameCallbackMessage : MonoBehaviour {
 	public void OnSdkGameCallbackMessage(String jsonstr){
-		log("AdvGame::: OnSdkGameCallbackMessage - message: jsonstr=" + jsonstr);
+		log("AdvGame::: OnSdkGameCallbackMessage - message received");
 		JsonData joSdkMessage = JsonMapper.ToObject (jsonstr);
 		String callbackType = (String) joSdkMessage ["callbackType"];
 		int code = (int) joSdkMessage ["code"];
