@@ -210,6 +210,7 @@ namespace AdvGame.View.Forms.HeroView
                var item = items[i];
                var hero = heros[i];
                item.Hero = hero;
+               if (hero == null) continue;
                Hero tmpHero = Templates.GetHeroTemplate(item.Hero.HeroTemplateId);
                if (tmpHero != null)
                {
