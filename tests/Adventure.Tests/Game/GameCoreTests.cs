@@ -65,6 +65,14 @@ namespace Adventure.Tests.Game
             Assert.Throws<NotEnoughDataException>(() => new L11().Decompress(new MemoryStream(zip), zip.Length - 1, new MemoryStream()));
         }
 
+        /// <summary>Text after a tag without attributes keeps its spaces and equals signs.</summary>
+        [Fact]
+        public void RichTextAfterABareTagIsKeptWhole()
+        {
+            Assert.Equal("Gold x 2 = 3", AdvGame.RichText.RTFParser.GetInnerText(null, "<b>Gold x 2 = 3</b>"));
+            Assert.Equal("a b", AdvGame.RichText.RTFParser.GetInnerText(null, "<n>a b"));
+        }
+
         [Fact]
         public void ServerListAndErrorAnswersAreRead()
         {

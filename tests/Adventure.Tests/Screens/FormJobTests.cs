@@ -205,6 +205,19 @@ namespace Adventure.Tests.Screens
             Assert.InRange(frm.Y + c.Y, 0, Game.LOGIC_HEIGHT - h);
         }
 
+        /// <summary>The reconnect window shown after a kick draws and updates its leave and retry buttons.</summary>
+        [Fact]
+        public void ReconnectWindowOffersLeaveAndRetry()
+        {
+            Game g = NoFormShown();
+            var frm = g.FrmReConnectServer;
+            var manager = Field(frm, frm.GetType(), "components");
+            var drawn = ((System.Collections.IList)Field(manager, manager.GetType(), "components")).Cast<object>();
+
+            Assert.Contains(Field(frm, frm.GetType(), "btnLeave"), drawn);
+            Assert.Contains(Field(frm, frm.GetType(), "btnDone"), drawn);
+        }
+
         /// <summary>A defence log's reward button lies inside the record list's input area, where a tap reaches it.</summary>
         [Fact]
         public void DefenceRewardButtonLiesInsideTheRecordList()

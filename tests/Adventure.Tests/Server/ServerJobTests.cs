@@ -13,6 +13,7 @@ using Adventure.Client.Entity.Template;
 using Adventure.Client.Entity.Temples;
 using Adventure.Client.Logic.Controller;
 using Adventure.Client.Logic.Controller.Adventure_c;
+using Adventure.Client.Logic.Controller.Announcement;
 using Adventure.Client.Logic.Controller.Bag;
 using Adventure.Client.Logic.Controller.Fight;
 using Adventure.Client.Logic.Controller.Hero;
@@ -156,6 +157,28 @@ namespace Adventure.Tests.Server
             Assert.Equal(TradeTempleHeroResult.Success, trade.Result);
             Assert.True(offer.IsTrade);
             Assert.Contains(gc.Model.HeroTeam.Heros, h => h.HeroTemplateId == offer.HeroTemplateId);
+        }
+
+        /// <summary>Both kinds of announcement reach the marquee with the direction the server asks for.</summary>
+        [Fact]
+        public void AnnouncementsKeepTheirScrollDirection()
+        {
+            string name;
+            var gc = f.NewPlayer(out name);
+            PushAnnouncementEventArgs plain = null;
+            PushAnnouncementRichEventArgs rich = null;
+            gc.Announcement.PushAnnouncementEvent += (s, e) => plain = e;
+            gc.Announcement.PushAnnouncementRichEvent += (s, e) => rich = e;
+
+            lock (f.Host.Game.Sync)
+            {
+                GameServer.Announce.Broadcast(f.Host.Game, name + " hired a hero");
+                GameServer.Announce.BroadcastRich(f.Host.Game, "<b>" + name + "</b>");
+            }
+            ServerFixture.Pump(() => plain != null && rich != null);
+
+            Assert.True(plain.IsLeftDirection);
+            Assert.True(rich.IsLeftDirection);
         }
     }
 }
