@@ -1,4 +1,4 @@
-// Stand-in for the game's server: achievements (22xx) and small helpers the part-2 features share.
+// Stand-in for the game's server: achievements (22xx) and small helpers the features share.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -11,9 +11,9 @@ using DogSE.Client.Core.Net;
 namespace GameServer
 {
     /// <summary>
-    /// Helpers of the part-2 features: reward ids, shop prices and how a player looks to others.
+    /// Helpers the features share: reward ids, shop prices and how a player looks to others.
     /// </summary>
-    static class Part2
+    static class FeatureHelpers
     {
         /// <summary>
         /// The tables' reward ids name a resource (below 1000) or an item; the amount is the last
@@ -166,7 +166,7 @@ namespace GameServer
                 case AchievementStatus.Active: return RecieveAchievementsResult.NoFinish;
                 case AchievementStatus.Receive: return RecieveAchievementsResult.HasRecieve;
             }
-            var rewards = Part2.RewardsOf(l.Template.RewardIds, l.Template.RewardDescribe);
+            var rewards = FeatureHelpers.RewardsOf(l.Template.RewardIds, l.Template.RewardDescribe);
             if (rewards.Any(o => o.Type == RewardEventType.Item) && Items.IsFull(a))
                 return RecieveAchievementsResult.BagFull;
             l.Status = AchievementStatus.Receive;

@@ -122,7 +122,7 @@ namespace GameServer
             int hp = Heroes.TeamHp(a);
             a.ArenaTargets.Clear();
             foreach (var o in server.Accounts.All.Where(o => o != a && o.HasCharacter).OrderBy(o => server.Random.Next()).Take(size))
-                a.ArenaTargets.Add(new FightTarget { PlayerId = o.PlayerId, PlayerName = o.PlayerName, IconId = Part2.IconOf(o), HP = Heroes.TeamHp(o) });
+                a.ArenaTargets.Add(new FightTarget { PlayerId = o.PlayerId, PlayerName = o.PlayerName, IconId = FeatureHelpers.IconOf(o), HP = Heroes.TeamHp(o) });
             var pool = Heroes.Pool(t => true);
             for (int i = 1; a.ArenaTargets.Count < size && pool.Count > 0; i++)
             {
@@ -130,7 +130,7 @@ namespace GameServer
                 a.ArenaTargets.Add(new FightTarget { PlayerId = -i, PlayerName = t.Name, IconId = t.IconId, HP = Math.Max(1, hp * server.Random.Next(80, 121) / 100) });
             }
             a.ArenaChallengeCount = 0;
-            a.NextArenaRefresh = Part2.NextDay();
+            a.NextArenaRefresh = FeatureHelpers.NextDay();
             a.ArenaRewards = new ArenaRewardStatus[GlobalTemplate.Arena.TotalWinCount.Length];
         }
 
@@ -260,7 +260,7 @@ namespace GameServer
         static UpgradeArtifactResult Upgrade(Account a, int offeredIngot, out int addHp)
         {
             addHp = 0;
-            var hero = Part2.MainHero(a);
+            var hero = FeatureHelpers.MainHero(a);
             if (a.Artifacts.All(o => o.Status == ArtifactStatusType.Lock))
                 return UpgradeArtifactResult.NoUnlockArtifact;
             var cost = hero == null ? null : Templates.GetUpgradeArtifactCost(hero.WeaponLevel + 1);

@@ -143,7 +143,7 @@ namespace GameServer
             {
                 a.FSRewardRank = Rank(a);
                 a.FSRewardTaken = false;
-                a.FSNextRankReward = Part2.NextDay();
+                a.FSNextRankReward = FeatureHelpers.NextDay();
             }
         }
 
@@ -155,7 +155,7 @@ namespace GameServer
             for (int i = first; i <= last && i <= ladder.Count; i++)
             {
                 var o = ladder[i - 1];
-                list.Add(new FightTarget { PlayerId = o.PlayerId, PlayerName = o.PlayerName, IconId = Part2.IconOf(o), HP = Heroes.TeamHp(o), Rank = i });
+                list.Add(new FightTarget { PlayerId = o.PlayerId, PlayerName = o.PlayerName, IconId = FeatureHelpers.IconOf(o), HP = Heroes.TeamHp(o), Rank = i });
             }
             return list;
         }
@@ -224,8 +224,8 @@ namespace GameServer
                 }
                 var log = new FSChallengeLog
                 {
-                    LogId = ++lastLogId, PlayerId = a.PlayerId, Name = a.PlayerName, IconId = Part2.IconOf(a),
-                    ChallengeWin = win, Level = Part2.LevelOf(a), BeforeRank = rank, AfterRank = Rank(other), LogTime = DateTime.Now,
+                    LogId = ++lastLogId, PlayerId = a.PlayerId, Name = a.PlayerName, IconId = FeatureHelpers.IconOf(a),
+                    ChallengeWin = win, Level = FeatureHelpers.LevelOf(a), BeforeRank = rank, AfterRank = Rank(other), LogTime = DateTime.Now,
                 };
                 other.FSDefenceLogs.Insert(0, log);
                 if (other.FSDefenceLogs.Count > MaxLogs)

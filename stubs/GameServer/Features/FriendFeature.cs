@@ -92,7 +92,7 @@ namespace GameServer
                 if (result == GetInviteRewardResultTypes.Success)
                 {
                     a.InviteRewardsTaken.Add(num);
-                    Rewards.Give(a, Part2.RewardsOf(t.RewardIds, t.Context), t.Context);
+                    Rewards.Give(a, FeatureHelpers.RewardsOf(t.RewardIds, t.Context), t.Context);
                 }
                 s.Send(2333, w => { w.Write((byte)result); w.Write(num); });
             });
@@ -108,9 +108,9 @@ namespace GameServer
         {
             w.Write(o.PlayerId);
             w.WriteUTF8Null(o.PlayerName ?? "");
-            w.Write(Part2.IconOf(o));
+            w.Write(FeatureHelpers.IconOf(o));
             w.Write(Heroes.TeamHp(o));
-            w.Write(Part2.LevelOf(o));
+            w.Write(FeatureHelpers.LevelOf(o));
             w.Write(intimacy);
             w.Write(o.LastLogin.Ticks);
             w.Write(o.Session != null);
@@ -290,7 +290,7 @@ namespace GameServer
                 else
                 {
                     a.GiftsSentToday++;
-                    link.NextSendGiftTime = Part2.NextDay();
+                    link.NextSendGiftTime = FeatureHelpers.NextDay();
                     link.Intimacy++;
                     var back = other.Friends[a.PlayerId];
                     back.Intimacy++;
@@ -328,7 +328,7 @@ namespace GameServer
                     result = GetGiftResult.OverTop;
                 else
                 {
-                    var v = Part2.RewardsOf(new[] { kinds[server.Random.Next(kinds.Length)] }, null);
+                    var v = FeatureHelpers.RewardsOf(new[] { kinds[server.Random.Next(kinds.Length)] }, null);
                     if (v.Any(o => o.Type == RewardEventType.Item) && Items.IsFull(a))
                     {
                         result = GetGiftResult.OverBag;
@@ -371,7 +371,7 @@ namespace GameServer
             {
                 w.Write(o == null ? 0 : o.PlayerId);
                 w.WriteUTF8Null(o == null ? "" : o.PlayerName);
-                w.Write(o == null ? 0 : Part2.LevelOf(o));
+                w.Write(o == null ? 0 : FeatureHelpers.LevelOf(o));
                 w.Write(team == null ? 0 : team.DefaultHp);
                 w.Write(team == null ? 0 : team.XianGong);
                 w.Write(team == null ? 0 : team.ShanBi);
@@ -379,7 +379,7 @@ namespace GameServer
                 w.Write(team == null ? 0 : team.WangZhe);
                 w.Write(artT == null ? 0 : artT.Id);
                 w.WriteUTF8Null(artT == null ? "" : artT.Name);
-                w.Write(o == null ? 0 : Part2.IconOf(o));
+                w.Write(o == null ? 0 : FeatureHelpers.IconOf(o));
                 w.WriteUTF8Null(o == null ? "" : working.Count + "/" + o.MaxWorker);
                 w.Write(working.Count);
                 foreach (var h in working)

@@ -46,7 +46,7 @@ namespace GameServer
                 bool useIngot = r.ReadBoolean();
                 var m = M(a);
                 var result = ResetMiningMapResult.Success;
-                if (useIngot && !a.TakeRes(ResourceType.Ingot, Part2.ShopPrice(ResetShopId)))
+                if (useIngot && !a.TakeRes(ResourceType.Ingot, FeatureHelpers.ShopPrice(ResetShopId)))
                     result = ResetMiningMapResult.NotEnough;
                 else if (!useIngot && DateTime.Now < m.LastReset.AddSeconds(GlobalTemplate.MiningMap.MiningMapResetDelayTime))
                     result = ResetMiningMapResult.Cooling;
@@ -114,7 +114,7 @@ namespace GameServer
                 var m = M(a);
                 var res = Templates.GetResouceTemplate(ResourceType.MiningPickTop) as ResouceTemplate;
                 var result = num <= 0 || num > MaxBuy ? BuyMiningPickTopResult.Fail
-                           : !a.TakeRes(ResourceType.Ingot, num * Part2.ShopPrice(res == null ? 0 : res.ShopId)) ? BuyMiningPickTopResult.LessIngot
+                           : !a.TakeRes(ResourceType.Ingot, num * FeatureHelpers.ShopPrice(res == null ? 0 : res.ShopId)) ? BuyMiningPickTopResult.LessIngot
                            : BuyMiningPickTopResult.Success;
                 if (result == BuyMiningPickTopResult.Success)
                     m.BuyPickTop += num;

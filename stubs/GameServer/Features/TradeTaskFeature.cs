@@ -40,7 +40,7 @@ namespace GameServer
                 var result = ReCreateOrdersResult.Success;
                 if (!a.IsMenuOpen(MenuTypes.TradeHouse))
                     result = ReCreateOrdersResult.Fail;
-                else if (useIngot && !a.TakeRes(ResourceType.Ingot, Part2.ShopPrice(RefreshShopId)))
+                else if (useIngot && !a.TakeRes(ResourceType.Ingot, FeatureHelpers.ShopPrice(RefreshShopId)))
                     result = ReCreateOrdersResult.NotEnough;
                 else if (!useIngot && a.TradeOrders != null && a.TradeOrders.NextRefreshTime > DateTime.Now)
                     result = ReCreateOrdersResult.Cooling;

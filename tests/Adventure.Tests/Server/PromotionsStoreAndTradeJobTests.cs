@@ -9,15 +9,15 @@ using Adventure.Client.Entity.TradeTroop;
 using Adventure.Client.Logic.Controller.Recharge;
 using Xunit;
 
-namespace Adventure.Tests.Server.Part2b
+namespace Adventure.Tests.Server
 {
     /// <summary>One test a job of the promotions, store, rankings, recharge, chat, caravans and rift.</summary>
     [Collection("GameServer")]
-    public class Part2bJobTests
+    public class PromotionsStoreAndTradeJobTests
     {
         readonly ServerFixture f;
 
-        public Part2bJobTests(ServerFixture fixture)
+        public PromotionsStoreAndTradeJobTests(ServerFixture fixture)
         {
             f = fixture;
         }

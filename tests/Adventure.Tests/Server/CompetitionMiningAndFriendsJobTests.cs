@@ -15,15 +15,15 @@ using ArenaResult = Adventure.Client.Entity.Arean.ChallengeResult;
 using Ctl = Adventure.Client.Logic.Controller;
 using FSEntity = Adventure.Client.Entity.FS;
 
-namespace Adventure.Tests.Server.Part2
+namespace Adventure.Tests.Server
 {
-    /// <summary>One test a job of the part-2 features: the client's controllers against the stand-in.</summary>
+    /// <summary>One test a job of the arena, artifacts, rankings, mining, achievements, friends and trade tasks: the client's controllers against the stand-in.</summary>
     [Collection("GameServer")]
-    public class Part2JobTests
+    public class CompetitionMiningAndFriendsJobTests
     {
         readonly ServerFixture f;
 
-        public Part2JobTests(ServerFixture fixture)
+        public CompetitionMiningAndFriendsJobTests(ServerFixture fixture)
         {
             f = fixture;
         }
