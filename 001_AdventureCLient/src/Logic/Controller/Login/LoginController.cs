@@ -1,303 +1,404 @@
-using System;
-using DogSE.Client.Core;
-using DogSE.Client.Core.Task;
-using DogSE.Library.Log;
-using DogSE.Client.Core.Net;
-using Adventure.Client.Entity.Login;
-using Adventure.Client.Logic.Entity.Template.Fight;
-using Adventure.Client.Entity.Template.Global;
-using Adventure.Client.Entity.Character;
-using Adventure.Client.Entity.Template;
-using Adventure.Client.Entity.Notice;
 using Adventure.Client.Entity.Common;
+using Adventure.Client.Entity.Login;
+using Adventure.Client.Entity.Template;
+using Adventure.Client.Entity.Template.Global;
+using Adventure.Client.Logic.Entity.Template.Fight;
+using DogSE.Client.Core;
+using DogSE.Library.Log;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Adventure.Client.Entity.Notice;
 
 namespace Adventure.Client.Logic.Controller.Login
 {
-    public partial class LoginController : BaseLoginController
+    using Hero = Adventure.Client.Logic.Entity.Template.Fight.Hero;
+    partial class LoginController
     {
-        /// <summary>
-        /// Registers one handler per packet id on the shared handler table. Each handler must read
-        /// fields in the exact order the server writes them, or every later field is misread.
-        /// </summary>
-        private class ControllerPacketHandler
+        private GameController controller;
+        private DogSE.Client.Core.NetController nc;
+
+        private bool isLoginSuccess;
+        private string m_takon;
+        private string m_channelId;
+        private string m_accountName;
+        private string m_password;
+        private Int32 m_souceId;
+        private int m_gemeZoneId;
+
+        private OfflineType offlineType = OfflineType.None;
+        private PlatformTypes platformTypes = PlatformTypes.None;
+        public LoginController(NetController net)
         {
-            public PacketHandlersBase PacketHandlerManager { get; set; }
-            private BaseLoginController module;
-            public ControllerPacketHandler(NetController net, BaseLoginController logic)
-            {
-                PacketHandlerManager = net.PacketHandlers;
-                module = logic;
-                // Ids 1001 and 1015 are both login replies. 1015 also carries the character list
-                // used by platform login.
-                PacketHandlerManager.Register((ushort)1001, OnLoginServerResult);
-                PacketHandlerManager.Register((ushort)1015, OnLoginServerResult2);
-                PacketHandlerManager.Register((ushort)1006, OnSyncLoginDataFinish);
-                PacketHandlerManager.Register((ushort)1003, OnCreatePlayerResult);
-                PacketHandlerManager.Register((ushort)1004, OnKickOfServer);
-                PacketHandlerManager.Register((ushort)1005, OnSyncOfflineReward);
-                PacketHandlerManager.Register((ushort)1008, OnSyncPlayerBaseInfo);
-                PacketHandlerManager.Register((ushort)1010, OnNameExistsResult);
-                PacketHandlerManager.Register((ushort)1011, OnSyncServerNews);
-                PacketHandlerManager.Register((ushort)1013, OnGetServerNewsResult);
-            }
-
-            void OnLoginServerResult(NetState netstate, PacketReader reader)
-            {
-                // The first byte is cast straight to the enum, so an unknown value passes through
-                // as an unnamed enum value.
-                var result = (LoginServerResult)reader.ReadByte();
-                bool isCraetePlayer = reader.ReadBoolean();
-                module.OnLoginServerResult(result, isCraetePlayer);
-            }
-
-            void OnLoginServerResult2(NetState netstate, PacketReader reader)
-            {
-                var result = (LoginServerResult)reader.ReadByte();
-
-                // A count prefix followed by that many characters. A count of 0 gives an empty
-                // array, and a negative count throws when the array is allocated.
-                var cnt = reader.ReadInt32();
-                var charators = new LoginCharacter[cnt];
-                for (int i = 0; i < cnt; i++)
-                {
-                    charators[i] = ControllerPacketHandler.LoginCharacterReadProxy.Read(reader);
-                }
-                module.OnLoginServerResult2(result, charators);
-            }
-
-            /// <summary>
-            /// This packet has no body, so the reader is left untouched.
-            /// </summary>
-            void OnSyncLoginDataFinish(NetState netstate, PacketReader reader)
-            {
-                module.OnSyncLoginDataFinish();
-
-            }
-            void OnCreatePlayerResult(NetState netstate, PacketReader reader)
-            {
-                var result = (CraetePlayerResult)reader.ReadByte();
-                module.OnCreatePlayerResult(result);
-
-            }
-
-            void OnKickOfServer(NetState netstate, PacketReader reader)
-            {
-                var offlineType = (OfflineType)reader.ReadByte();
-                module.OnKickOfServer(offlineType);
-            }
-
-            void OnSyncOfflineReward(NetState netstate, PacketReader reader)
-            {
-                OfflineReward reward = ControllerPacketHandler.OfflineRewardReadProxy.Read(reader);
-                module.OnSyncOfflineReward(reward);
-            }
-
-            /// <summary>
-            /// The six fields are read in this fixed order, and the argument order below must match
-            /// it.
-            /// </summary>
-            void OnSyncPlayerBaseInfo(NetState netstate, PacketReader reader)
-            {
-                int id = reader.ReadInt32();
-                int gameZoneId = reader.ReadInt32();
-                bool isSupperMan = reader.ReadBoolean();
-                int platformType = reader.ReadInt32();
-                int vipLevel = reader.ReadInt32();
-                int totalRechargeIngot = reader.ReadInt32();
-
-                module.OnSyncPlayerBaseInfo(id, gameZoneId, isSupperMan, platformType, vipLevel, totalRechargeIngot);
-            }
-
-
-            void OnNameExistsResult(NetState netstate, PacketReader reader)
-            {
-                // The server replies with a name string, not a yes/no flag. The controller pairs
-                // it with the name it last asked about.
-                var name = reader.ReadUTF8String();
-                module.OnNameExistsResult(name);
-            }
-
-            void OnSyncServerNews(NetState netstate, PacketReader reader)
-            {
-                var type = (SyncType)reader.ReadByte();
-                // Same count-then-items layout as the character list. The sync type decides how
-                // the model merges the items.
-                var acount = reader.ReadInt32();
-                var arr = new PlayerServerNews[acount];
-                for (int i = 0; i < acount; i++)
-                {
-                    arr[i] = PlayerServerNewsReadProxy.Read(reader);
-                }
-                module.OnSyncServerNews(type, arr);
-            }
-
-            void OnGetServerNewsResult(NetState netstate, PacketReader reader)
-            {
-                var logId = reader.ReadInt32();
-                var text = reader.ReadUTF8String();
-                var linktitle = reader.ReadUTF8String();
-                var link = reader.ReadUTF8String();
-                module.OnGetServerNewsResult(logId, text, linktitle, link);
-            }
-
-            /// <summary>
-            /// Reads the fixed fields first, then a counted list of hero ids into UpLevelHero.
-            /// </summary>
-            class OfflineRewardReadProxy
-            {
-                public static OfflineReward Read(PacketReader reader)
-                {
-                    OfflineReward info = new OfflineReward();
-                    info.OfflineTimeSec = reader.ReadInt32();
-                    info.HasStrength = reader.ReadBoolean();//是否有体力
-                    info.Money = reader.ReadInt32();
-                    info.Exp = reader.ReadInt32();
-                    info.OfflineHP = reader.ReadInt32();
-                    info.OnlineHP = reader.ReadInt32();
-                    var upcount = reader.ReadInt32();
-                    var uphero = new int[upcount];
-                    for (int i = 0; i < upcount; i++)
-                    {
-                        uphero[i] = reader.ReadInt32();
-                    }
-                    info.UpLevelHero = uphero;
-                    return info;
-                }
-            }
-
-            class LoginCharacterReadProxy
-            {
-                public static LoginCharacter Read(PacketReader reader)
-                {
-                    LoginCharacter charactor = new LoginCharacter();
-                    charactor.GameZoneName = reader.ReadUTF8String();
-                    charactor.ZoneId = reader.ReadInt32();
-                    charactor.PlayerName = reader.ReadUTF8String();
-                    charactor.IconId = reader.ReadInt32();
-                    charactor.HP = reader.ReadInt32();
-                    // The long is used as DateTime ticks, so the server must send ticks and not
-                    // Unix seconds.
-                    charactor.LastLogin = new DateTime(reader.ReadLong64());
-                    return charactor;
-                }
-            }
-            class PlayerServerNewsReadProxy
-            {
-                public static PlayerServerNews Read(PacketReader reader)
-                {
-                    PlayerServerNews n = new PlayerServerNews();
-                    n.Id = reader.ReadInt32();
-                    n.Title = reader.ReadUTF8String();
-                    n.IsRead = reader.ReadBoolean();
-                    return n;
-                }
-            }
-        }
-
-        public class CreatePlayerResultEventArgs : EventArgs
-        {
-            public CraetePlayerResult Result { get; internal set; }
-        }
-
-        public class LoginServerResultEventArgs : EventArgs
-        {
-            public LoginServerResult Result { get; set; }
-            public bool IsCreatePlayered { get; set; }
-        }
-
-        public class LoginServerResultEventArgs2 : EventArgs
-        {
-            public LoginServerResult Result { get; set; }
-            public LoginCharacter[] Character { get; set; }
-        }
-
-        public class LogoffServerEventArgs : EventArgs
-        {
-            public OfflineType OfflineType { get; internal set; }
-        }
-
-        public class OfflineRewardEventArgs : EventArgs
-        {
-            public OfflineReward Reward { get; internal set; }
+            nc = net;
+            // The handler object is not stored, but the handler table keeps its delegates
+            // reachable.
+            new ControllerPacketHandler(net,this);
         }
 
         /// <summary>
-        /// 登录服务器
+        /// Only this constructor sets controller and subscribes to disconnect. Handlers that touch
+        /// controller or Model need this overload.
         /// </summary>
-        /// <param name="accountName"></param>
-        /// <param name="password"></param>
-        /// <param name="version"></param>
-        public void LoginServer(string accountName, string password,Int32 sourceId, Int32 version)
+        public LoginController(GameController gc, NetController nc) : this(nc)
         {
-            // Each send takes a pooled writer and gives it back after Send. A writer must not be
-            // used after ReleaseContent.
-            var p = PacketWriter.AcquireContent((ushort)1000);
-            // Strings are written with a null terminator. Accounts use packet 1000, platform
-            // tokens use 1007.
-            p.WriteUTF8Null(accountName);
-            p.WriteUTF8Null(password);
-            p.Write(sourceId);
-            p.Write(version);
+            controller = gc;
+            nc.NetStateDisconnect += new EventHandler<NetStateDisconnectEventArgs>(OnNetStateDisconnect);
+        }
 
-            NetState.Send(p);
-            PacketWriter.ReleaseContent(p);
+        private Adventure.Client.Entity.EntityModel Model
+        {
+            get
+            {
+                return this.controller.Model;
+            }
         }
 
         /// <summary>
-        /// Field order here is token, version, channel, zone, which differs from the account
-        /// login's argument order.
+        /// The offline type is set before the socket closes so a later disconnect report carries
+        /// SwitchAccount. A fresh net state is then created for the next login.
         /// </summary>
-        public void LoginServerPlatform(string takon, Int32 version, string channelId, int gameZoneId)
+        public void LogOutServer()
         {
-            var p = PacketWriter.AcquireContent((ushort)1007);
-            p.WriteUTF8Null(takon);
-            p.Write(version);
-            p.WriteUTF8Null(channelId);
-            p.Write(gameZoneId);
+            offlineType = OfflineType.SwitchAccount;
+            NetState.NetSocket.CloseSocket();
+            isLoginSuccess = false;
+            IsReLogining = true;
+            nc.NewNetState();
+        }
 
-            NetState.Send(p);
-            PacketWriter.ReleaseContent(p);
+        private DogSE.Client.Core.Net.NetState NetState
+        {
+            get { return this.nc.NetState; }
+        }
+
+
+        /// <summary>
+        /// The kick reason is stored so that OnNetStateDisconnect can report it when the socket
+        /// close comes through.
+        /// </summary>
+        internal override void OnKickOfServer(OfflineType type)
+        {
+            Logs.Info("kick player : {0}", type);
+            offlineType = type;
+            NetState.NetSocket.CloseSocket();
+            
+        }
+
+        #region 断开服务器
+        public event EventHandler<LogoffServerEventArgs> LogoffServer;
+        /// <summary>
+        /// LogoffServer is only raised after a successful login, and isLoginSuccess is cleared so
+        /// one session raises it at most once.
+        /// </summary>
+        void OnNetStateDisconnect(object sender, NetStateDisconnectEventArgs e)
+        {
+            if (isLoginSuccess)
+            {
+                EventHandler<LogoffServerEventArgs> temp = LogoffServer;
+                if (temp != null) temp(this, new LogoffServerEventArgs() { OfflineType = this.offlineType });
+                isLoginSuccess = false;
+            }
+        }
+        #endregion 断开服务器
+
+        #region 登录请求回复
+        /// <summary>
+        /// Login counts as fully done only when the server says a player already exists. Otherwise
+        /// the UI must create one first, and success is set later in OnCreatePlayerResult.
+        /// </summary>
+        internal override void OnLoginServerResult(LoginServerResult result, bool isCraetePlayer)
+        {
+            if (result == LoginServerResult.Success)
+                IsReLogining = false;
+            controller.System.SyncTime();
+            if (LoginServerRet != null)
+            {
+                LoginServerResultEventArgs args = new LoginServerResultEventArgs() { Result = result, IsCreatePlayered = isCraetePlayer };
+                // isLoginSuccess is set only inside the subscriber check, so with no
+                // LoginServerRet subscriber it stays false.
+                if (isCraetePlayer)
+                {
+                    isLoginSuccess = true;
+                    offlineType = OfflineType.None;
+                }
+                LoginServerRet(controller,args);
+            }
+        }
+
+        internal override void OnLoginServerResult2(LoginServerResult result, Adventure.Client.Entity.Character.LoginCharacter[] players)
+        {
+            Logs.Info("OnLoginServerResult2 {0} length {1}",result,players.Length);
+            if (result == LoginServerResult.Success)
+                IsReLogining = false;
+            controller.System.SyncTime();
+            if (LoginServerRet2 != null)
+            {
+                // Characters are sorted by LastLogin, newest first, so index 0 is the most
+                // recently played one.
+                LoginServerResultEventArgs2 args = new LoginServerResultEventArgs2() { Result = result, Character = players.OrderByDescending(o => o.LastLogin).ToArray() };
+                LoginServerRet2(controller, args);
+            }
+        }
+        #endregion 登录请求回复
+
+        #region 完成游戏数据同新回复
+        public event EventHandler<LoginServerResultEventArgs> LoginServerRet;
+
+        public event EventHandler<LoginServerResultEventArgs2> LoginServerRet2;
+
+        internal override void OnSyncLoginDataFinish()
+        {
+            if (SyncLoginDataFinish != null)
+                SyncLoginDataFinish(this, EventArgs.Empty);
+        }
+
+        public event EventHandler<EventArgs> SyncLoginDataFinish;
+        #endregion
+
+        #region 创建角色回复
+        /// <summary>
+        /// Creating a player successfully completes the login, so disconnects after this raise
+        /// LogoffServer.
+        /// </summary>
+        internal override void OnCreatePlayerResult(CraetePlayerResult result)
+        {
+            controller.System.SyncTime();
+            if (result == CraetePlayerResult.Success)
+            {
+                isLoginSuccess = true;
+                offlineType = OfflineType.None;
+            }
+            if (CreatePlayerRet != null)
+            {
+                CreatePlayerRet(this, new CreatePlayerResultEventArgs() { Result = result});
+            }
+        }
+
+        public event EventHandler<CreatePlayerResultEventArgs> CreatePlayerRet;
+        #endregion 创建角色回复
+
+        #region 离线奖励
+        internal override void OnSyncOfflineReward(OfflineReward reward)
+        {
+            if (SyncOfflineReward != null)
+                SyncOfflineReward(this, new OfflineRewardEventArgs() { Reward = reward });
+        }
+
+        public event EventHandler<OfflineRewardEventArgs> SyncOfflineReward;
+        #endregion
+
+        #region 属性
+        /// <summary>
+        /// 创建角色界面获取英雄的模板
+        /// </summary>
+        /// <returns></returns>
+        public Hero[] GetPlayerHeroTemplate()
+        {
+            List<Hero> list = new List<Hero>();
+            foreach (var i in GlobalTemplate.Player.PlayerHero)
+            {
+                Hero h = Templates.GetHeroTemplate(i);
+                if (h != null)
+                    list.Add(h);
+            }
+            return list.ToArray();
+        }
+        #endregion 属性
+
+        #region 帐号登录和重连
+        public void Login(string accountName, string password,int sourceId)
+        {
+            m_accountName = accountName;
+            m_password = password;
+            m_souceId = sourceId;
+
+            // This overload sends on the current connection without checking that one exists.
+            LoginServer(m_accountName, m_password, m_souceId, GameController.Version.Build);
+        }
+
+        public void Login(string host, int port, string accountName, string password, int sourceId)
+        {
+            m_accountName = accountName;
+            m_password = password;
+            m_souceId = sourceId;
+            // A new connection is only opened when not connected or when the host or port differs.
+            // Otherwise the current socket is reused.
+            if (this.controller.Net.Connected && this.controller.Net.Host == host && this.controller.Net.Port == port)
+            {
+                LoginServer(m_accountName, m_password, m_souceId, GameController.Version.Build);
+            }
+            else
+            {
+                // Remove then add keeps Net_NetStateConnect subscribed exactly once, even on
+                // repeated calls.
+                controller.Net.NetStateConnect -= new EventHandler<NetStateConnectEventArgs>(Net_NetStateConnect);
+                controller.Net.NetStateConnect += new EventHandler<NetStateConnectEventArgs>(Net_NetStateConnect);
+                controller.Net.ConnectServer(host, port);
+            }
+        }
+
+        public void Login2(string host, int port, string takon, int gameZoneId, string channelId)
+        {
+            m_takon = takon;
+            m_channelId = channelId;
+            m_gemeZoneId = gameZoneId;
+            // Marking the platform type makes reconnects resend the token login instead of the
+            // account login.
+            platformTypes = PlatformTypes.Dalvatra;
+            Logs.Info("connect  {0}:{1}", host, port);
+            if (this.controller.Net.Connected && this.controller.Net.Host == host && this.controller.Net.Port == port)
+            {
+                LoginServerPlatform(takon,GameController.Version.Build,channelId, m_gemeZoneId);
+            }
+            else
+            {
+                controller.Net.NetStateConnect -= new EventHandler<NetStateConnectEventArgs>(Net_NetStateConnect);
+                controller.Net.NetStateConnect += new EventHandler<NetStateConnectEventArgs>(Net_NetStateConnect);
+                controller.Net.ConnectServer(host, port);
+            }
         }
 
         /// <summary>
-        /// 创建角色
+        /// Reuses the token and channel stored by Login2 and changes only the zone. Call Login2
+        /// first.
         /// </summary>
-        /// <param name="playerName"></param>
-        /// <param name="heroTemplaeId"></param>
-        public void CreatePlayer(string playerName, int heroTemplaeId)
+        public void Login3(int gameZoneId)
         {
-            var p = PacketWriter.AcquireContent((ushort)1002);
-            p.WriteUTF8Null(playerName);
-            p.Write(heroTemplaeId);
-            NetState.Send(p);
-            PacketWriter.ReleaseContent(p);
+            m_gemeZoneId = gameZoneId;
+            platformTypes = PlatformTypes.Dalvatra;
+            if (this.controller.Net.Connected)
+            {
+                LoginServerPlatform(m_takon,GameController.Version.Build, m_channelId, m_gemeZoneId);
+            }
+            else
+            {
+                controller.Net.NetStateConnect -= new EventHandler<NetStateConnectEventArgs>(Net_NetStateConnect);
+                controller.Net.NetStateConnect += new EventHandler<NetStateConnectEventArgs>(Net_NetStateConnect);
+                controller.Net.ReConnectServer();
+            }
         }
 
-        public void NameExists(string name)
-        {
-            var p = PacketWriter.AcquireContent((ushort)1009);
-            p.WriteUTF8Null(name);
-            NetState.Send(p);
-            PacketWriter.ReleaseContent(p);
-        }
+        public bool IsReLogining { get; set; }
 
-        public void GetServerNews(int logId)
+        public  bool IsLoginSuccess
         {
-            var p = PacketWriter.AcquireContent((ushort)1012);
-            p.Write(logId);
-            NetState.Send(p);
-            PacketWriter.ReleaseContent(p);
+            get { return isLoginSuccess; }
+        }
+        #endregion 连接
+        
+        #region 重连
+        public void ReLogin()
+        {
+            IsReLogining = true;
+            controller.Net.NetStateConnect -= new EventHandler<NetStateConnectEventArgs>(Net_NetStateConnect);
+            controller.Net.NetStateConnect += new EventHandler<NetStateConnectEventArgs>(Net_NetStateConnect);
+            controller.Net.ReConnectServer();
         }
 
         /// <summary>
-        /// Sends only the news id. No reply handler for this id is registered here.
+        /// A one-shot handler: it unsubscribes itself whether or not the connection succeeded. It
+        /// picks the login form from platformTypes.
         /// </summary>
-        public void OpenNewsLink(int logId)
+        void Net_NetStateConnect(object sender, NetStateConnectEventArgs e)
         {
-            var p = PacketWriter.AcquireContent((ushort)1014);
-            p.Write(logId);
-            NetState.Send(p);
-            PacketWriter.ReleaseContent(p);
+            Logs.Error("connect status:{0}",e.IsConnected);
+            if (e.IsConnected)
+            {
+                // Stays None until Login2 or Login3 runs, and nothing shown resets it. After a
+                // platform login, account reconnects still send the token.
+                if (platformTypes == PlatformTypes.None)
+                    LoginServer(m_accountName, m_password,m_souceId, GameController.Version.Build);
+                else
+                    LoginServerPlatform(m_takon,GameController.Version.Build,m_channelId, m_gemeZoneId);
+            }
+            controller.Net.NetStateConnect -= new EventHandler<NetStateConnectEventArgs>(Net_NetStateConnect);
         }
+        #endregion 重连
+
+        #region 自己的信息
+        internal override void OnSyncPlayerBaseInfo(int playerId, int gameZoneId, bool isSupperMan, int platformType, int vipLevel, int totalRechargeIngot)
+        {
+            Model.Player.Id = playerId;
+            Model.Player.GameZoneId = gameZoneId;
+            Model.Player.IsSuperMan = isSupperMan;
+            Model.Player.PlatformType = (PlatformTypes)platformType;
+            Model.Player.RechargeRecords.TotalRecharge = totalRechargeIngot;
+            
+            // Clears the cached name on each base info sync.
+            Model.PlayerName = null;
+            Model.Player.VipLevel = vipLevel;
+            Model.Player.VipLevelTemplate = Templates.GetVipLevelTemplate(vipLevel);
+        }
+        #endregion 自己的信息
+
+        #region 重名验证
+        internal override void OnNameExistsResult(string name)
+        {
+            if (CheckNameResult != null)
+                CheckNameResult(this, new CheckNameResultEventArgs() { SourceName = _checkName, NotRepeatName = name });
+
+        }
+        string _checkName;
+
+        /// <summary>
+        /// Stores the requested name so the reply can report it as SourceName. Overlapping checks
+        /// overwrite it, so only the last request is matched.
+        /// </summary>
+        public void CheckRandomName(string randomName)
+        {
+            _checkName = randomName;
+            NameExists(randomName);
+        }
+
+        public event EventHandler<CheckNameResultEventArgs> CheckNameResult;
+        #endregion 重名验证
+
+        #region 服务器公告列表
+        /// <summary>
+        /// First replaces the list, Add appends, and Update changes only the titles of news already
+        /// held. Ids not held are ignored on Update.
+        /// </summary>
+        internal override void OnSyncServerNews(SyncType type, PlayerServerNews[] notices)
+        {
+            if (type == SyncType.First)
+            {
+                Model.ServerNews.Clear();
+                Model.ServerNews.AddRange(notices);
+            }
+            if (type == SyncType.Add)
+                Model.ServerNews.AddRange(notices);
+            if (type == SyncType.Update)
+                foreach (var item in notices)
+                {
+                    var o = Model.ServerNews.FirstOrDefault(k=>k.Id==item.Id);
+                    if (o != null)
+                        o.Title = item.Title;
+                }
+            if (SyncServerNotice != null)
+                SyncServerNotice(this, new SyncServerNoticeEventArgs() { Type = type, Notices = notices });
+        }
+
+        public event EventHandler<SyncServerNoticeEventArgs> SyncServerNotice;
+        #endregion 服务器公告列表
+
+        /// <summary>
+        /// Fills in the body of a held news item and marks it read. If the id is unknown, it
+        /// returns without raising the event.
+        /// </summary>
+        internal override void OnGetServerNewsResult(int logId, string context, string linktitle, string link)
+        {
+            var o = Model.ServerNews.FirstOrDefault(k => k.Id == logId);
+            if (o == null)
+                return;
+            o.Context = context;
+            o.LinkTitle = linktitle;
+            o.Link = link;
+            o.IsRead = true;
+            if(GetServerNoticeResultRet!=null)
+            GetServerNoticeResultRet(this, new GetServerNoticeResultEventArgs() { Notice = o });
+        }
+
+        public event EventHandler<GetServerNoticeResultEventArgs> GetServerNoticeResultRet;
     }
 }
