@@ -139,9 +139,9 @@ namespace AdvGame.View.Forms.HeroView
 			List<ArtifactStatus> status = GameCenter.Controller.Model.Artifact.Status;
 			// Falls back to carousel slot 2, the first real artifact, when nothing is in use or
 			// new.
-			int num = 2;
-			bool flag = false;
-			int num2 = -1;
+			int focusPosition = 2;
+			bool hasInUse = false;
+			int firstNewPosition = -1;
 			for (int i = 0; i < this.items.Length; i++)
 			{
 				if (this.items[i] != null)
@@ -154,26 +154,26 @@ namespace AdvGame.View.Forms.HeroView
 					if (artifactStatus.Status == ArtifactStatusType.Use)
 					{
 						this.BindArtifact(artifactStatus);
-						// num and num2 are artifact positions, not slot numbers. Position n
+						// focusPosition and firstNewPosition are artifact positions, not slot numbers. Position n
 						// scrolls so that slot n+2 lands in the centre band.
-						num = i - 2;
-						flag = true;
+						focusPosition = i - 2;
+						hasInUse = true;
 					}
-					if (artifactStatus.Status == ArtifactStatusType.New && num2 == -1)
+					if (artifactStatus.Status == ArtifactStatusType.New && firstNewPosition == -1)
 					{
-						num2 = i - 2;
+						firstNewPosition = i - 2;
 					}
 				}
 			}
 			// An equipped artifact wins the initial focus. Only when none is in use does the first
 			// New one get it.
-			if (!flag && num2 > -1)
+			if (!hasInUse && firstNewPosition > -1)
 			{
-				num = num2;
+				focusPosition = firstNewPosition;
 			}
 			// Each column is DataSize.x wide (550 / 5 = 110), so position 3 scrolls to an offset
 			// of 330.
-			this.listViewArtifact.OffsetX = (int)((float)num * this.listViewArtifact.DataSize.x);
+			this.listViewArtifact.OffsetX = (int)((float)focusPosition * this.listViewArtifact.DataSize.x);
 			this.BindData();
 			return base.OnShowing();
 		}
@@ -262,37 +262,37 @@ namespace AdvGame.View.Forms.HeroView
 		private void BindData()
 		{
 			Hero mainHero = GameCenter.Controller.Model.HeroTeam.MainHero;
-			int num = 0;
+			int hpAddPercent = 0;
 			// Level 0 has no cost row, so its bonus shows as 0 %.
 			if (mainHero.WeaponLevel > 0)
 			{
-				num = Templates.GetUpgradeArtifactCost(mainHero.WeaponLevel).WeaponParam;
+				hpAddPercent = Templates.GetUpgradeArtifactCost(mainHero.WeaponLevel).WeaponParam;
 			}
 			int count = Templates.UpgradeArtifactCost.Count;
 			// Next level is clamped to the table size, so at max level the "after" labels repeat
 			// the final level rather than looking past the table.
-			int num2 = mainHero.WeaponLevel + 1;
-			if (num2 >= count)
+			int nextLevel = mainHero.WeaponLevel + 1;
+			if (nextLevel >= count)
 			{
-				num2 = count;
+				nextLevel = count;
 			}
-			UpgradeArtifactCost upgradeArtifactCost = Templates.GetUpgradeArtifactCost(num2);
+			UpgradeArtifactCost upgradeArtifactCost = Templates.GetUpgradeArtifactCost(nextLevel);
 			this.labBeforeHP.Text = mainHero.HP.ToString();
-			int heroHP = GameCenter.Controller.Player.GetHeroHP(mainHero, num2);
+			int heroHP = GameCenter.Controller.Player.GetHeroHP(mainHero, nextLevel);
 			this.labAfterHP.Text = string.Format("{0} (+{1})", heroHP, heroHP - mainHero.HP);
-			this.labBeforeHPAddPre.Text = string.Format("{0} %", num);
+			this.labBeforeHPAddPre.Text = string.Format("{0} %", hpAddPercent);
 			this.labAfterHPAddPre.Text = string.Format("{0} %", upgradeArtifactCost.WeaponParam);
 			this.labBeforeLevel.Text = string.Format("{0} / {1}", mainHero.WeaponLevel, count);
-			this.labAfterLevel.Text = string.Format("{0} / {1}", num2, count);
+			this.labAfterLevel.Text = string.Format("{0} / {1}", nextLevel, count);
 			List<CResouceCostView.Resouce> list = new List<CResouceCostView.Resouce>();
 			this.lessOreStr = string.Empty;
-			float num3 = 0f;
+			float shortIngot = 0f;
 			for (int i = 0; i < upgradeArtifactCost.NeedResourceIdList.Count; i++)
 			{
 				int id = upgradeArtifactCost.NeedResourceIdList[i];
-				int num4 = upgradeArtifactCost.NeedResourceCountList[i];
+				int needCount = upgradeArtifactCost.NeedResourceCountList[i];
 				CResouceCostView.Resouce resouce = new CResouceCostView.Resouce();
-				resouce.Cost = num4;
+				resouce.Cost = needCount;
 				ResouceTemplate resouceTemplate = (ResouceTemplate)Templates.GetResouceTemplate(id);
 				resouce.ResouceId = resouceTemplate.IconId;
 				resouce.ResouceName = resouceTemplate.Name;
@@ -302,7 +302,7 @@ namespace AdvGame.View.Forms.HeroView
 				{
 					// Each missing ore is priced at its UpgradeWeaponCost. For example, 3 short at
 					// 1.5 each gives 4.5.
-					num3 += (float)(resouce.Cost - resouce.Current) * resouceTemplate.UpgradeWeaponCost;
+					shortIngot += (float)(resouce.Cost - resouce.Current) * resouceTemplate.UpgradeWeaponCost;
 					this.lessOreStr += string.Format(" {0}{1},", resouce.Cost - resouce.Current, resouce.ResouceName);
 				}
 				// Runs each iteration, so the string never keeps a trailing comma between or after
@@ -324,15 +324,15 @@ namespace AdvGame.View.Forms.HeroView
 			this.btnViewUseOre.IsEnable = true;
 			// Rounds the shortfall price up to whole ingots: 4.5 becomes 5, while exactly 4.0
 			// stays 4.
-			if (num3 > 0f)
+			if (shortIngot > 0f)
 			{
-				if ((int)num3 < num3)
+				if ((int)shortIngot < shortIngot)
 				{
-					this.costIngot = (int)num3 + 1;
+					this.costIngot = (int)shortIngot + 1;
 				}
 				else
 				{
-					this.costIngot = (int)num3;
+					this.costIngot = (int)shortIngot;
 				}
 			}
 			else
@@ -380,23 +380,23 @@ namespace AdvGame.View.Forms.HeroView
 			this.components.Draw(g);
 			// Draws ten level gems, with filled ones below upgradeLevel. The question-mark overlay
 			// covers slots at or beyond unlockCount, so slot state needs both values.
-			float num = 110f + this.X;
-			float num2 = 685f + this.Y + (float)((!this.isFullLevel) ? 0 : 20);
+			float gemX = 110f + this.X;
+			float gemY = 685f + this.Y + (float)((!this.isFullLevel) ? 0 : 20);
 			for (int i = 0; i < 10; i++)
 			{
-				float px = num + (float)i * this.upgradebackgoundIcon.Width;
+				float px = gemX + (float)i * this.upgradebackgoundIcon.Width;
 				px += 6f;
 				if (i >= this.upgradeLevel)
 				{
-					g.Draw(this.upgradebackgoundIcon, px, num2, null, null, 0.0, null, 0, null, null, true, true);
+					g.Draw(this.upgradebackgoundIcon, px, gemY, null, null, 0.0, null, 0, null, null, true, true);
 				}
 				else
 				{
-					g.Draw(this.upgradeIcon, px, num2, null, null, 0.0, null, 0, null, null, true, true);
+					g.Draw(this.upgradeIcon, px, gemY, null, null, 0.0, null, 0, null, null, true, true);
 				}
 				if (i >= this.unlockCount)
 				{
-					g.Draw(this.unlockIcon, px, num2, null, null, 0.0, null, 0, null, null, true, true);
+					g.Draw(this.unlockIcon, px, gemY, null, null, 0.0, null, 0, null, null, true, true);
 				}
 			}
 		}
@@ -423,41 +423,41 @@ namespace AdvGame.View.Forms.HeroView
 				return;
 			}
 			FGraphics.PageFold = true;
-			// num is the horizontal centre of the list on screen. num2..num is the one-column band
+			// centreX is the horizontal centre of the list on screen. bandLeft..centreX is the one-column band
 			// to its left, which counts as the selected slot. UpdateItem uses the same band.
-			int num = (int)(this.X + this.listViewArtifact.X + this.listViewArtifact.DrawSize.x / 2f);
-			int num2 = num - (int)this.listViewArtifact.DataSize.x;
-			// num3 is the middle of the selected band and gets the largest scale. num4 lies two
+			int centreX = (int)(this.X + this.listViewArtifact.X + this.listViewArtifact.DrawSize.x / 2f);
+			int bandLeft = centreX - (int)this.listViewArtifact.DataSize.x;
+			// bandMiddle is the middle of the selected band and gets the largest scale. minScaleX lies two
 			// columns to its right, where scaling falls back to the minimum.
-			float num3 = (float)(num2 + (int)this.listViewArtifact.DataSize.x / 2);
-			float num4 = num3 + this.listViewArtifact.DataSize.x * 2f;
-			bool flag = x > (float)num2 && x < (float)num;
-			float num5 = 0f;
-			// num5 runs from 0 at the edges to 0.5 at num3. Scale becomes num5 + 0.5, so items
+			float bandMiddle = (float)(bandLeft + (int)this.listViewArtifact.DataSize.x / 2);
+			float minScaleX = bandMiddle + this.listViewArtifact.DataSize.x * 2f;
+			bool inBand = x > (float)bandLeft && x < (float)centreX;
+			float scaleUp = 0f;
+			// scaleUp runs from 0 at the edges to 0.5 at bandMiddle. Scale becomes scaleUp + 0.5, so items
 			// shrink from full size in the centre to half size two columns away.
-			if (x <= num3)
+			if (x <= bandMiddle)
 			{
-				float num6 = this.listViewArtifact.X + this.X;
-				if (x > num6)
+				float listLeft = this.listViewArtifact.X + this.X;
+				if (x > listLeft)
 				{
-					num5 = (x - num6) / (num3 - num6) * 0.5f;
+					scaleUp = (x - listLeft) / (bandMiddle - listLeft) * 0.5f;
 				}
 			}
-			else if (x < num4)
+			else if (x < minScaleX)
 			{
-				num5 = (num4 - x) / (this.listViewArtifact.DataSize.x * 2f) * 0.5f;
+				scaleUp = (minScaleX - x) / (this.listViewArtifact.DataSize.x * 2f) * 0.5f;
 			}
 			// Shifts a scaled-up item left and a shrunk one down so items stay visually centred as
 			// their size changes.
-			float num7 = (this.itemBG1.Width - this.listViewArtifact.DataSize.x) * num5;
-			float num8 = this.listViewArtifact.DataSize.y * ((0.5f - num5) / 4f);
-			float px = x - num7;
-			float num9 = y + num8;
-			int num10 = 0;
+			float offsetX = (this.itemBG1.Width - this.listViewArtifact.DataSize.x) * scaleUp;
+			float offsetY = this.listViewArtifact.DataSize.y * ((0.5f - scaleUp) / 4f);
+			float px = x - offsetX;
+			float py = y + offsetY;
+			int depth = 0;
 			FrmArtifact.ArtifactItem artifactItem = this.items[index];
-			Vector2 pscale = new Vector2(num5 + 0.5f, num5 + 0.5f);
+			Vector2 pscale = new Vector2(scaleUp + 0.5f, scaleUp + 0.5f);
 			FImage fImage = null;
-			if (flag)
+			if (inBand)
 			{
 				fImage = this.itemBG1;
 			}
@@ -467,30 +467,30 @@ namespace AdvGame.View.Forms.HeroView
 			}
 			// Depth falls with distance from the centre, so nearer items draw over farther ones.
 			// The shadows use depth - 1 to stay under their own item.
-			num10 = 1000 - (int)Math.Abs(x - (float)num3);
-			g.Draw(fImage, px, num9, null, null, 0.0, new Vector2?(pscale), num10, null, null, true, true);
-			g.Draw(artifactItem.Icon, px, num9, null, null, 0.0, new Vector2?(pscale), num10, null, null, true, true);
+			depth = 1000 - (int)Math.Abs(x - (float)bandMiddle);
+			g.Draw(fImage, px, py, null, null, 0.0, new Vector2?(pscale), depth, null, null, true, true);
+			g.Draw(artifactItem.Icon, px, py, null, null, 0.0, new Vector2?(pscale), depth, null, null, true, true);
 			if (artifactItem.Artifact.Status == ArtifactStatusType.Lock)
 			{
-				g.Draw(this.itemlook, px, num9, null, null, 0.0, new Vector2?(pscale), num10, null, null, true, true);
+				g.Draw(this.itemlook, px, py, null, null, 0.0, new Vector2?(pscale), depth, null, null, true, true);
 			}
 			if (artifactItem.Artifact.Status == ArtifactStatusType.New)
 			{
-				g.Draw(this.newIcon, px, num9, null, null, 0.0, new Vector2?(pscale), num10, null, null, true, true);
+				g.Draw(this.newIcon, px, py, null, null, 0.0, new Vector2?(pscale), depth, null, null, true, true);
 			}
 			if (artifactItem.Artifact.Status == ArtifactStatusType.Use)
 			{
-				g.Draw(this.useIcon, px, num9, null, null, 0.0, new Vector2?(pscale), num10, null, null, true, true);
+				g.Draw(this.useIcon, px, py, null, null, 0.0, new Vector2?(pscale), depth, null, null, true, true);
 			}
 			// The first real slot (2) has no left neighbour to shade. Likewise the right shadow
-			// skips slots from 12 on, and items past num4.
+			// skips slots from 12 on, and items past minScaleX.
 			if (index > 2)
 			{
-				g.Draw(this.imgLeftShadow, px - (float)(this.imgLeftShadow.Width - 10) * pscale.x, num9 + (fImage.Height - this.imgLeftShadow.Height) / 2f * pscale.x, null, null, 0.0, new Vector2?(pscale), num10 - 1, null, null, true, true);
+				g.Draw(this.imgLeftShadow, px - (float)(this.imgLeftShadow.Width - 10) * pscale.x, py + (fImage.Height - this.imgLeftShadow.Height) / 2f * pscale.x, null, null, 0.0, new Vector2?(pscale), depth - 1, null, null, true, true);
 			}
-			if (index < this.items.Length - 3 && x < num4)
+			if (index < this.items.Length - 3 && x < minScaleX)
 			{
-				g.Draw(this.imgRightShadow, px + (float)(fImage.Width - 10) * pscale.x, num9 + (fImage.Height - this.imgLeftShadow.Height) / 2f * pscale.x, null, null, 0.0, new Vector2?(pscale), num10 - 1, null, null, true, true);
+				g.Draw(this.imgRightShadow, px + (float)(fImage.Width - 10) * pscale.x, py + (fImage.Height - this.imgLeftShadow.Height) / 2f * pscale.x, null, null, 0.0, new Vector2?(pscale), depth - 1, null, null, true, true);
 			}
 			FGraphics.PageFold = false;
 		}
@@ -509,11 +509,11 @@ namespace AdvGame.View.Forms.HeroView
 			{
 				return;
 			}
-			int num = (int)(this.X + this.listViewArtifact.X + this.listViewArtifact.DrawSize.x / 2f);
-			int num2 = num - (int)this.listViewArtifact.DataSize.x;
+			int centreX = (int)(this.X + this.listViewArtifact.X + this.listViewArtifact.DrawSize.x / 2f);
+			int bandLeft = centreX - (int)this.listViewArtifact.DataSize.x;
 			// Whichever item's position falls inside the centre band becomes the selection and
 			// refills the detail labels. This is called per item while scrolling.
-			if (px > (float)num2 && px < (float)num)
+			if (px > (float)bandLeft && px < (float)centreX)
 			{
 				this.BindArtifact(this.items[index].Artifact);
 				this.selectIndex = index;
@@ -542,14 +542,14 @@ namespace AdvGame.View.Forms.HeroView
 			this.itemBG1 = FContent.LoadImage(this.baseFolder + "WeaponPenal_1.png");
 			this.itemBGuse = FContent.LoadImage(this.baseFolder + "WeaponPenal_2.png");
 			this.itemlook = FContent.LoadImage(this.baseFolder + "Lock.png");
-			int num = 550;
-			int num2 = 5;
-			int num3 = num / num2;
+			int listWidth = 550;
+			int columns = 5;
+			int columnWidth = listWidth / columns;
 			this.listViewArtifact = new CDataListView(this);
 			ProgressBarExtend.SetXY(this.listViewArtifact, 90f, 150f);
-			this.listViewArtifact.DrawSize = new Vector2((float)num, 380f);
+			this.listViewArtifact.DrawSize = new Vector2((float)listWidth, 380f);
 			this.listViewArtifact.InputSize = this.listViewArtifact.DrawSize;
-			this.listViewArtifact.DataSize = new Vector2((float)num3, 380f);
+			this.listViewArtifact.DataSize = new Vector2((float)columnWidth, 380f);
 			// Column count equals the slot count, padding slots included.
 			this.listViewArtifact.ColumnShowCount = this.items.Length;
 			this.listViewArtifact.DrawData = new Action<FGraphics, float, float, int>(this.DrawData);
@@ -565,22 +565,22 @@ namespace AdvGame.View.Forms.HeroView
 			this.listViewArtifact.ScrollSpeed = 3f;
 			this.listViewArtifact.ScrollSpeedx2 = 7f;
 			this.AddChild(this.listViewArtifact);
-			int num4 = 110;
-			int num5 = 790;
+			int panelX = 110;
+			int panelY = 790;
 			image = FContent.LoadImage(this.baseFolder + "MessageBar.png");
-			this.m_updatebackgound = ProgressBarExtend.CreateImage(this, image, (float)num4, (float)num5, 0);
+			this.m_updatebackgound = ProgressBarExtend.CreateImage(this, image, (float)panelX, (float)panelY, 0);
 			this.AddChild(this.m_updatebackgound);
-			this.labBeforeHP = ProgressBarExtend.CreateTextArea(this, (float)(num4 + 80), (float)(num5 + 2), 110);
+			this.labBeforeHP = ProgressBarExtend.CreateTextArea(this, (float)(panelX + 80), (float)(panelY + 2), 110);
 			this.AddChild(this.labBeforeHP);
-			this.labAfterHP = ProgressBarExtend.CreateTextArea(this, (float)(num4 + 350), (float)(num5 + 2), 110);
+			this.labAfterHP = ProgressBarExtend.CreateTextArea(this, (float)(panelX + 350), (float)(panelY + 2), 110);
 			this.AddChild(this.labAfterHP);
-			this.labBeforeHPAddPre = ProgressBarExtend.CreateTextArea(this, (float)(num4 + 80), (float)(num5 + 42), 110);
+			this.labBeforeHPAddPre = ProgressBarExtend.CreateTextArea(this, (float)(panelX + 80), (float)(panelY + 42), 110);
 			this.AddChild(this.labBeforeHPAddPre);
-			this.labAfterHPAddPre = ProgressBarExtend.CreateTextArea(this, (float)(num4 + 350), (float)(num5 + 42), 110);
+			this.labAfterHPAddPre = ProgressBarExtend.CreateTextArea(this, (float)(panelX + 350), (float)(panelY + 42), 110);
 			this.AddChild(this.labAfterHPAddPre);
-			this.labBeforeLevel = ProgressBarExtend.CreateTextArea(this, (float)(num4 + 80), (float)(num5 + 82), 110);
+			this.labBeforeLevel = ProgressBarExtend.CreateTextArea(this, (float)(panelX + 80), (float)(panelY + 82), 110);
 			this.AddChild(this.labBeforeLevel);
-			this.labAfterLevel = ProgressBarExtend.CreateTextArea(this, (float)(num4 + 350), (float)(num5 + 82), 110);
+			this.labAfterLevel = ProgressBarExtend.CreateTextArea(this, (float)(panelX + 350), (float)(panelY + 82), 110);
 			this.AddChild(this.labAfterLevel);
 			// The hit area covers the forge and cost region; pressing it shows the full ore list.
 			this.btnViewUseOre = ProgressBarExtend.CreateHitArea(this, 70f, 670f, 600f, 270f);
