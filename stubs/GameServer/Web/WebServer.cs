@@ -52,9 +52,11 @@ namespace GameServer
                 Notice = File.ReadAllText(notice);
             listener.Prefixes.Add("http://127.0.0.1:" + Port + "/");
             Pages["Dalvatra.aspx"] = Dalvatra;
-            // The platforms' login checks answer as Dalvatra.aspx, for the same accounts: the SDK's uid (QiHu360's
-            // access token) is the account; the SDK's token is taken as it comes.
+            // The platforms' login checks answer as Dalvatra.aspx, for the same accounts: the SDK's uid (QiHu360's and
+            // Baidu's access token, Tencent's openid, LovePlay's auth code) is the account; the SDK's token is taken as it comes.
             Pages["UCGame.aspx"] = Pages["FenteVan.aspx"] = Pages["SY185.aspx"] = Pages["QiHu360Game.aspx"] = Dalvatra;
+            Pages["AnySdkGame.aspx"] = Pages["BaiduGame.aspx"] = Pages["LeTVGame.aspx"] = Pages["LovePlayGame.aspx"] = Dalvatra;
+            Pages["TencentGame.aspx"] = Pages["PaojiaoGame.aspx"] = Pages["FentevanGame.aspx"] = Dalvatra;
             Pages["GameNotice.aspx"] = r => StatusXml(null, null, Notice);
             Pages["ClientLog.aspx"] = ClientLogPage;
             Pages["noticever.txt"] = r => Notice.Aggregate(17, (h, c) => h * 31 + c).ToString("x8");
@@ -142,7 +144,7 @@ namespace GameServer
         /// </summary>
         string Dalvatra(HttpListenerRequest r)
         {
-            var uid = r.QueryString["uid"] ?? r.QueryString["accessToken"];
+            var uid = r.QueryString["uid"] ?? r.QueryString["accessToken"] ?? r.QueryString["openid"] ?? r.QueryString["authCode"];
             if (string.IsNullOrEmpty(uid))
                 return "<GameServerStatus Error=\"uid is empty\" />";
             Account account;
