@@ -192,9 +192,9 @@ namespace Adventure.Client.Logic.Controller.GameActive
 
             private void OnSyncOnceRechargeBusinessActive(NetState netState, PacketReader reader)
             {
-                int num = reader.ReadInt32();
-                OnceRechargeBusinessActive[] dayRechargeBusinessActive = new OnceRechargeBusinessActive[num];
-                for (int i = 0; i < num; i++)
+                int count = reader.ReadInt32();
+                OnceRechargeBusinessActive[] dayRechargeBusinessActive = new OnceRechargeBusinessActive[count];
+                for (int i = 0; i < count; i++)
                 {
                     dayRechargeBusinessActive[i] = OnceRechargeBusinessActiveReadProxy.Read(reader);
                 }
@@ -203,9 +203,9 @@ namespace Adventure.Client.Logic.Controller.GameActive
 
             private void OnSyncTotalRechargeBusinessActive(NetState netState, PacketReader reader)
             {
-                int num = reader.ReadInt32();
-                TotalRechargeBusinessActive[] totalRechargeBusinessActive = new TotalRechargeBusinessActive[num];
-                for (int i = 0; i < num; i++)
+                int count = reader.ReadInt32();
+                TotalRechargeBusinessActive[] totalRechargeBusinessActive = new TotalRechargeBusinessActive[count];
+                for (int i = 0; i < count; i++)
                 {
                     totalRechargeBusinessActive[i] = TotalRechargeBusinessActiveReadProxy.Read(reader);
                 }
@@ -214,9 +214,9 @@ namespace Adventure.Client.Logic.Controller.GameActive
 
             private void OnSyncDailyLoginBusinessActive(NetState netState, PacketReader reader)
             {
-                int num = reader.ReadInt32();
-                DailyLoginBusinessActive[] dailyLoginBusinessActive = new DailyLoginBusinessActive[num];
-                for (int i = 0; i < num; i++)
+                int count = reader.ReadInt32();
+                DailyLoginBusinessActive[] dailyLoginBusinessActive = new DailyLoginBusinessActive[count];
+                for (int i = 0; i < count; i++)
                 {
                     dailyLoginBusinessActive[i] = DailyLoginBusinessActiveReadProxy.Read(reader);
                 }
@@ -225,9 +225,9 @@ namespace Adventure.Client.Logic.Controller.GameActive
 
             private void OnSyncTotalConsumeBusinessActive(NetState netState, PacketReader reader)
             {
-                int num = reader.ReadInt32();
-                TotalConsumeBusinessActive[] totalConsumeBusinessActive = new TotalConsumeBusinessActive[num];
-                for (int i = 0; i < num; i++)
+                int count = reader.ReadInt32();
+                TotalConsumeBusinessActive[] totalConsumeBusinessActive = new TotalConsumeBusinessActive[count];
+                for (int i = 0; i < count; i++)
                 {
                     totalConsumeBusinessActive[i] = TotalConsumeBusinessActiveReadProxy.Read(reader);
                 }
@@ -236,9 +236,9 @@ namespace Adventure.Client.Logic.Controller.GameActive
 
             private void OnSyncSpecificTimeOnlineBusinessActive(NetState netState, PacketReader reader)
             {
-                int num = reader.ReadInt32();
-                SpecificTimeOnlineBusinessActive[] specificTimeOnlineBusinessActive = new SpecificTimeOnlineBusinessActive[num];
-                for (int i = 0; i < num; i++)
+                int count = reader.ReadInt32();
+                SpecificTimeOnlineBusinessActive[] specificTimeOnlineBusinessActive = new SpecificTimeOnlineBusinessActive[count];
+                for (int i = 0; i < count; i++)
                 {
                     specificTimeOnlineBusinessActive[i] = SpecificTimeOnlineBusinessActiveReadProxy.Read(reader);
                 }
@@ -247,9 +247,9 @@ namespace Adventure.Client.Logic.Controller.GameActive
 
             private void OnSyncLimitedBuyActive(NetState netState, PacketReader reader)
             {
-                int num = reader.ReadInt32();
-                LimiteBuyActive[] LimiteBuyActive = new LimiteBuyActive[num];
-                for (int i = 0; i < num; i++)
+                int count = reader.ReadInt32();
+                LimiteBuyActive[] LimiteBuyActive = new LimiteBuyActive[count];
+                for (int i = 0; i < count; i++)
                 {
                     LimiteBuyActive[i] = LimiteBuyActiveReadProxy.Read(reader);
                 }
@@ -258,9 +258,9 @@ namespace Adventure.Client.Logic.Controller.GameActive
 
             private void OnSyncLinkCallbackActive(NetState netState, PacketReader reader)
             {
-                int num = reader.ReadInt32();
-                LinkCallbackBusinessActive[] linkCallbackBusinessActive = new LinkCallbackBusinessActive[num];
-                for (int i = 0; i < num; i++)
+                int count = reader.ReadInt32();
+                LinkCallbackBusinessActive[] linkCallbackBusinessActive = new LinkCallbackBusinessActive[count];
+                for (int i = 0; i < count; i++)
                 {
                     linkCallbackBusinessActive[i] = LinkCallbackBusinessActiveReadProxy.Read(reader);
                 }
@@ -278,9 +278,9 @@ namespace Adventure.Client.Logic.Controller.GameActive
                 // The sync kind byte precedes the count and selects First, Add, Remove or Update
                 // handling in the controller.
                 SyncType type = (SyncType)reader.ReadByte();
-                int num = reader.ReadInt32();
-                PlayerBusinessActiveStatus[] status = new PlayerBusinessActiveStatus[num];
-                for (int i = 0; i < num; i++)
+                int count = reader.ReadInt32();
+                PlayerBusinessActiveStatus[] status = new PlayerBusinessActiveStatus[count];
+                for (int i = 0; i < count; i++)
                 {
                     status[i] = PlayerBusinessActiveStatusReadProxy.Read(reader);
                 }
@@ -335,9 +335,9 @@ namespace Adventure.Client.Logic.Controller.GameActive
                     signIn.NextRewardTime = new DateTime(reader.ReadLong64());
                     signIn.Month = reader.ReadInt32();
                     signIn.LastSigninDay = reader.ReadInt32();
-                    int num = reader.ReadInt32();
-                    SignInDay[] signStatus = new SignInDay[num];
-                    for (int i = 0; i < num; i++)
+                    int count = reader.ReadInt32();
+                    SignInDay[] signStatus = new SignInDay[count];
+                    for (int i = 0; i < count; i++)
                     {
                         signStatus[i] = SignInDayReadProxy.Read(reader);
                     }
@@ -383,9 +383,9 @@ namespace Adventure.Client.Logic.Controller.GameActive
                     BusinessActiveItem item = new BusinessActiveItem();
                     item.Id = reader.ReadInt32();
                     item.Num = reader.ReadInt32();
-                    int num = reader.ReadInt32();
-                    Reward[] rewards = new Reward[num];
-                    for (int i = 0; i < num; i++)
+                    int count = reader.ReadInt32();
+                    Reward[] rewards = new Reward[count];
+                    for (int i = 0; i < count; i++)
                     {
                         rewards[i] = RewardReadProxy.Read(reader);
                     }
@@ -405,9 +405,9 @@ namespace Adventure.Client.Logic.Controller.GameActive
                     businessActive.Content = reader.ReadUTF8String();
                     businessActive.StartTime = new DateTime(reader.ReadLong64());
                     businessActive.EndTime = new DateTime(reader.ReadLong64());
-                    int num = reader.ReadInt32();
-                    BusinessActiveItem[] items = new BusinessActiveItem[num];
-                    for (int i = 0; i < num; i++)
+                    int count = reader.ReadInt32();
+                    BusinessActiveItem[] items = new BusinessActiveItem[count];
+                    for (int i = 0; i < count; i++)
                     {
                         items[i] = BusinessActiveItemReadProxy.Read(reader);
                     }
@@ -427,9 +427,9 @@ namespace Adventure.Client.Logic.Controller.GameActive
                     businessActive.Content = reader.ReadUTF8String();
                     businessActive.StartTime = new DateTime(reader.ReadLong64());
                     businessActive.EndTime = new DateTime(reader.ReadLong64());
-                    int num = reader.ReadInt32();
-                    BusinessActiveItem[] items = new BusinessActiveItem[num];
-                    for (int i = 0; i < num; i++)
+                    int count = reader.ReadInt32();
+                    BusinessActiveItem[] items = new BusinessActiveItem[count];
+                    for (int i = 0; i < count; i++)
                     {
                         items[i] = BusinessActiveItemReadProxy.Read(reader);
                     }
@@ -449,9 +449,9 @@ namespace Adventure.Client.Logic.Controller.GameActive
                     businessActive.Content = reader.ReadUTF8String();
                     businessActive.StartTime = new DateTime(reader.ReadLong64());
                     businessActive.EndTime = new DateTime(reader.ReadLong64());
-                    int num = reader.ReadInt32();
-                    BusinessActiveItem[] items = new BusinessActiveItem[num];
-                    for (int i = 0; i < num; i++)
+                    int count = reader.ReadInt32();
+                    BusinessActiveItem[] items = new BusinessActiveItem[count];
+                    for (int i = 0; i < count; i++)
                     {
                         items[i] = BusinessActiveItemReadProxy.Read(reader);
                     }
@@ -471,9 +471,9 @@ namespace Adventure.Client.Logic.Controller.GameActive
                     businessActive.Content = reader.ReadUTF8String();
                     businessActive.StartTime = new DateTime(reader.ReadLong64());
                     businessActive.EndTime = new DateTime(reader.ReadLong64());
-                    int num = reader.ReadInt32();
-                    BusinessActiveItem[] items = new BusinessActiveItem[num];
-                    for (int i = 0; i < num; i++)
+                    int count = reader.ReadInt32();
+                    BusinessActiveItem[] items = new BusinessActiveItem[count];
+                    for (int i = 0; i < count; i++)
                     {
                         items[i] = BusinessActiveItemReadProxy.Read(reader);
                     }
@@ -516,9 +516,9 @@ namespace Adventure.Client.Logic.Controller.GameActive
                     businessActive.Content = reader.ReadUTF8String();
                     businessActive.StartTime = new DateTime(reader.ReadLong64());
                     businessActive.EndTime = new DateTime(reader.ReadLong64());
-                    int num = reader.ReadInt32();
-                    SpecificTimeOnlineItem[] items = new SpecificTimeOnlineItem[num];
-                    for (int i = 0; i < num; i++)
+                    int count = reader.ReadInt32();
+                    SpecificTimeOnlineItem[] items = new SpecificTimeOnlineItem[count];
+                    for (int i = 0; i < count; i++)
                     {
                         items[i] = SpecificTimeOnlineItemReadProxy.Read(reader);
                     }
@@ -580,9 +580,9 @@ namespace Adventure.Client.Logic.Controller.GameActive
                     item.Title = reader.ReadUTF8String();
                     item.CallBackType = reader.ReadUTF8String();
                     item.LinkButtonFileName = reader.ReadUTF8String();
-                    int num = reader.ReadInt32();
-                    Reward[] rewards = new Reward[num];
-                    for (int i = 0; i < num; i++)
+                    int count = reader.ReadInt32();
+                    Reward[] rewards = new Reward[count];
+                    for (int i = 0; i < count; i++)
                     {
                         rewards[i] = RewardReadProxy.Read(reader);
                     }
@@ -602,9 +602,9 @@ namespace Adventure.Client.Logic.Controller.GameActive
                     businessActive.Content = reader.ReadUTF8String();
                     businessActive.StartTime = new DateTime(reader.ReadLong64());
                     businessActive.EndTime = new DateTime(reader.ReadLong64());
-                    int num = reader.ReadInt32();
-                    LinkCallbackBusinessActiveItem[] items = new LinkCallbackBusinessActiveItem[num];
-                    for (int i = 0; i < num; i++)
+                    int count = reader.ReadInt32();
+                    LinkCallbackBusinessActiveItem[] items = new LinkCallbackBusinessActiveItem[count];
+                    for (int i = 0; i < count; i++)
                     {
                         items[i] = LinkCallbackBusinessActiveItemReadProxy.Read(reader);
                     }
