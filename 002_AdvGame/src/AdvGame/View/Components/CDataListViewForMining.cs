@@ -115,22 +115,22 @@ namespace AdvGame.View.Components
             // Keeps the point at the centre of the view fixed while zooming: the offset grows by
             // the scale change times the unscaled position of that centre. Example: OffsetX 100,
             // DrawSize.x 400, scale 1 to 1.5 gives 0.5 * (300 / 1) = 150 more offset.
-            int num = (int)((base.Scale.x - this.m_lastScale.x) * (((float)this.OffsetX + base.DrawSize.x / 2f) / this.m_lastScale.x));
-            int num2 = (int)((base.Scale.y - this.m_lastScale.y) * (((float)this.OffsetY + base.DrawSize.y / 2f) / this.m_lastScale.y));
+            int shiftX = (int)((base.Scale.x - this.m_lastScale.x) * (((float)this.OffsetX + base.DrawSize.x / 2f) / this.m_lastScale.x));
+            int shiftY = (int)((base.Scale.y - this.m_lastScale.y) * (((float)this.OffsetY + base.DrawSize.y / 2f) / this.m_lastScale.y));
             // Counts how many whole rows the header image spans at the current row height. When
             // that count changes between zooms, the vertical offset is corrected by the rows
             // gained or lost, so the header area does not cause a jump.
-            int num3 = (int)((float)this.HeadImageHeight / this.DataSize.y);
-            if (this.m_lastOffsetIndex != num3)
+            int headRows = (int)((float)this.HeadImageHeight / this.DataSize.y);
+            if (this.m_lastOffsetIndex != headRows)
             {
                 if (this.m_lastOffsetIndex != -1)
                 {
-                    num2 -= (int)((float)(this.m_lastOffsetIndex - num3) * this.DataSize.y);
+                    shiftY -= (int)((float)(this.m_lastOffsetIndex - headRows) * this.DataSize.y);
                 }
-                this.m_lastOffsetIndex = num3;
+                this.m_lastOffsetIndex = headRows;
             }
-            this.OffsetX += num;
-            this.OffsetY += num2;
+            this.OffsetX += shiftX;
+            this.OffsetY += shiftY;
         }
 
         /// <summary>
@@ -187,9 +187,9 @@ namespace AdvGame.View.Components
                 {
                     int mouseX = FInput.MouseX;
                     int mouseY = FInput.MouseY;
-                    float num = base.Parent.X + base.X;
-                    float num2 = base.Parent.Y + base.Y;
-                    if ((float)mouseX >= num && (float)mouseX <= num + base.InputSize.x && (float)mouseY >= num2 && (float)mouseY <= num2 + base.InputSize.y)
+                    float left = base.Parent.X + base.X;
+                    float top = base.Parent.Y + base.Y;
+                    if ((float)mouseX >= left && (float)mouseX <= left + base.InputSize.x && (float)mouseY >= top && (float)mouseY <= top + base.InputSize.y)
                     {
                         if (this.EnableScale && FInput.NewState.MouseState.TouchCount > 1)
                         {
@@ -231,16 +231,16 @@ namespace AdvGame.View.Components
 
         protected override void OnDraw(FGraphics g)
         {
-            int num = (int)(base.Parent.X + base.X);
-            int num2 = (int)(base.Parent.Y + base.Y);
+            int left = (int)(base.Parent.X + base.X);
+            int top = (int)(base.Parent.Y + base.Y);
             if (this.m_blackImg != null)
             {
-                g.Draw(this.m_blackImg, num, num2, new UnityEngine.Color?(UnityEngine.Color.white), new UnityEngine.Vector2?(UnityEngine.Vector2.zero), 0.0, new UnityEngine.Vector2?(this.m_tempScale), 0, null, null, true, true);
+                g.Draw(this.m_blackImg, left, top, new UnityEngine.Color?(UnityEngine.Color.white), new UnityEngine.Vector2?(UnityEngine.Vector2.zero), 0.0, new UnityEngine.Vector2?(this.m_tempScale), 0, null, null, true, true);
             }
             base.OnDraw(g);
             // DrawDataEnd runs inside a clip that matches the list area, so anything drawn by the
             // callback cannot spill outside it.
-            g.Clip(num, num2, (int)base.DrawSize.x, (int)base.DrawSize.y);
+            g.Clip(left, top, (int)base.DrawSize.x, (int)base.DrawSize.y);
             if (this.DrawDataEnd != null)
             {
                 this.DrawDataEnd(g);
