@@ -76,16 +76,24 @@ namespace Adventure.Tests.Server
 
             gc.Artifact.UnlockArtifactSeal(1);
             gc.Artifact.UnlockArtifactSeal(2);
-            ServerFixture.Pump(() => unlocks.Count == 2);
-            gc.Artifact.EquipArtifact(1);
-            ServerFixture.Pump(() => equip != null);
+            gc.Artifact.UnlockArtifactSeal(3);
+            gc.Artifact.UnlockArtifactSeal(4);
+            ServerFixture.Pump(() => unlocks.Count == 4);
+            // The artifact put down can be taken up again; a refused equip changes nothing.
+            foreach (var id in new[] { 2, 1, 3 })
+            {
+                equip = null;
+                gc.Artifact.EquipArtifact(id);
+                ServerFixture.Pump(() => equip != null);
+                Assert.Equal(id == 3 ? EquipArtifactResult.Unlock : EquipArtifactResult.Success, equip.Result);
+            }
+            Assert.Equal(ArtifactStatusType.UnLock, gc.Model.Artifact.Status.Single(o => o.ArtifactId == 2).Status);
             int hp = gc.Model.HeroTeam.Heros.Single(o => o.IsPlayer).HP;
             gc.Artifact.UpgradeArtifact(0);
             ServerFixture.Pump(() => upgrade != null);
 
             Assert.All(unlocks, o => Assert.Equal(UnlockArtifactSealResult.Success, o));
             Assert.True(gc.Model.Artifact.SealStatus.Single(o => o.SealId == 2).IsUnlock);
-            Assert.Equal(EquipArtifactResult.Success, equip.Result);
             Assert.Equal(ArtifactStatusType.Use, gc.Model.Artifact.Status.Single(o => o.ArtifactId == 1).Status);
             Assert.Equal(UpgradeArtifactResult.Success, upgrade.Result);
             ServerFixture.Pump(() => gc.Model.HeroTeam.Heros.Single(o => o.IsPlayer).WeaponLevel == 1);

@@ -89,20 +89,23 @@ namespace Adventure.Client.Logic.Controller.Artifact
         }
 
         /// <summary>
-        /// The local model is updated whatever the result value is. The previously used artifact
-        /// goes back to Lock before the new one is marked Use, so at most one entry ends up as Use
+        /// The local model is updated only on Success. The previously used artifact
+        /// goes back to UnLock before the new one is marked Use, so at most one entry ends up as Use
         /// when the id is found.
         /// </summary>
         internal override void OnEquipArtifactResult(EquipArtifactResult result, int artifactId)
         {
-            var prev = Model.Artifact.Status.FirstOrDefault(o => o.Status == ArtifactStatusType.Use);
-            if (prev != null)
-                prev.Status = ArtifactStatusType.Lock;
-            // An artifactId that is not in the list leaves nothing in Use, because the old one has
-            // already been demoted.
-            var newArtifact = Model.Artifact.Status.FirstOrDefault(o => o.ArtifactId == artifactId);
-            if (newArtifact != null)
-                newArtifact.Status = ArtifactStatusType.Use;
+            if (result == Client.Entity.Hero.EquipArtifactResult.Success)
+            {
+                var prev = Model.Artifact.Status.FirstOrDefault(o => o.Status == ArtifactStatusType.Use);
+                if (prev != null)
+                    prev.Status = ArtifactStatusType.UnLock;
+                // An artifactId that is not in the list leaves nothing in Use, because the old one has
+                // already been demoted.
+                var newArtifact = Model.Artifact.Status.FirstOrDefault(o => o.ArtifactId == artifactId);
+                if (newArtifact != null)
+                    newArtifact.Status = ArtifactStatusType.Use;
+            }
 
             if (EquipArtifactResult != null)
                 EquipArtifactResult(this, new EquipArtifactResultEventArgs
