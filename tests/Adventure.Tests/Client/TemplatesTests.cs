@@ -26,7 +26,7 @@ namespace Adventure.Tests.Client
         {
             var r = new Tables();
             r.Files["GameLevel.zip"] = "关卡ID,事件ID队列\n1,12;99;11\n";
-            r.Files["GameLevelEvent.zip"] = "事件ID,描述\n11,a\n12,b\n";
+            r.Files["GameLevelEvent.zip"] = "事件ID,描述,事件需要时间,怪物血量\n11,a,10,300\n12,b,15,500\n";
             r.Files["GlobalData.zip"] = "Key,Value\n背包.默认开启的格子数,20\n竞技场.胜利场次,2;4\n";
             r.Files["Resouce.zip"] = "ID,商城id\n199,5\n200,5\n250,6\n251,5\n";
             r.Files["Shop.zip"] = "ID,价格,商城出售\n5,30,1\n6,40,0\n";
@@ -36,6 +36,8 @@ namespace Adventure.Tests.Client
 
             // Unknown event 99 is skipped, the order of the ids kept.
             Assert.Equal(new[] { 12, 11 }, Templates.GetGameLevelTemplate(1).Events.Select(o => o.Id));
+            // An event's monster HP has its own column beside the event's time.
+            Assert.Equal(new[] { 500, 300 }, Templates.GetGameLevelTemplate(1).Events.Select(o => o.HP));
             Assert.Equal(20, GlobalTemplate.Bag.MaxCount);
             Assert.Equal(new[] { 2, 4 }, GlobalTemplate.Arena.TotalWinCount);
             Assert.Equal(16, GlobalTemplate.Bag.CompensationItemId);

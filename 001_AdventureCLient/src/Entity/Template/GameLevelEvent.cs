@@ -39,7 +39,7 @@ namespace Adventure.Client.Entity.Template
         public int HeroTemplateId { get; set; }    //该事件的怪物模型ID
 
 
-        [CSVColumn("事件需要时间")]
+        [CSVColumn("怪物血量")]
         public int HP { get; set; }    //怪物血量
 
 
