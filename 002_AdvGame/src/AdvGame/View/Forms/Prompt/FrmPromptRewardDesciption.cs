@@ -25,7 +25,7 @@ namespace AdvGame.View.Forms.Prompt
 
         private readonly Color fontColor = new Color(72 / 255f, 62 / 255f, 30 / 255f);
 
-        private FSprite[] m_sprites;
+        private FSprite[] m_sprites = new FSprite[0];
 
         private CTextArea labContent;
         private CCenterTextArea labTitle;
@@ -56,7 +56,7 @@ namespace AdvGame.View.Forms.Prompt
             switch (reward.Type)
             {
                 // Story leaves the title and sprites from the last call unchanged; on first use
-                // m_sprites is still null, which OnUpdate and OnDraw then iterate.
+                // m_sprites is still empty.
                 case RewardEventType.Story:
                     break;
                 case RewardEventType.Hero:
