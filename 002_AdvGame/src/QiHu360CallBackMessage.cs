@@ -36,6 +36,8 @@ public class QiHu360CallBackMessage : MonoBehaviour
         log(string.Format("QiHu360CallBackMessage - OnLoginResult: code={0}", code));
         base.SendMessage("setMessage", string.Format("QiHu360CallBackMessage - OnLoginResult: code={0}", code));
 
+        if (code != QiHu360StatusCode.LOGIN_SUCCESS)
+            return;
         string sid = msg;
         log("login succeeded");
         QiHu360Game.Instatnce.DoLogin(sid);

@@ -58,7 +58,7 @@ namespace Adventure.Tests.Start
         /// message (method, message) instead of the account box.
         /// </summary>
         internal static void PlayNewAccount(string work, string account, Action<dynamic, dynamic, FreshProgram> atMainScreen,
-            string platform = null, string method = null, string message = null)
+            string platform = null, string method = null, string message = null, string refused = null, string unsentFile = null)
         {
             var assets = Path.Combine(work, "StreamingAssets");
             Copy(Path.GetFullPath(Path.Combine(ServerOptions.FindDataFolder(), "..", "..", "..")), assets);
@@ -67,6 +67,13 @@ namespace Adventure.Tests.Start
             var serverProgram = new FreshProgram();
             dynamic options = Activator.CreateInstance(serverProgram.Type("GameServer", "GameServer.ServerOptions"));
             options.ContentFolder = assets;
+            if (unsentFile != null)
+            {
+                // the resource server lists a file it cannot send
+                options.ContentFolder = Path.Combine(work, "Served");
+                Copy(assets, options.ContentFolder);
+                File.AppendAllText(Path.Combine(options.ContentFolder, "contentlist.txt"), unsentFile + "=1\n");
+            }
             using (dynamic server = Activator.CreateInstance(serverProgram.Type("GameServer", "GameServer.ServerHost"), (object)options))
             {
                 server.Start();
@@ -81,7 +88,7 @@ namespace Adventure.Tests.Start
                 {
                     Assert.True(host.RunUntil((Func<bool>)(() => host.Forms == "FrmLogin"), 300), "no login screen");
                     if (platform != null)
-                        Assert.True(host.RunUntil((Func<bool>)(() => { host.Tap(282, 976); host.SdkMessage(method, message); host.Run(20); return host.Forms.Contains("FrmNotice"); }), 450),
+                        Assert.True(host.RunUntil((Func<bool>)(() => { host.Tap(282, 976); if (refused != null) { host.SdkMessage(method, refused); host.Run(20); } host.SdkMessage(method, message); host.Run(20); return host.Forms.Contains("FrmNotice"); }), 450),
                             "no login through " + platform + ": " + host.LastError);
                     else
                     {
@@ -126,16 +133,27 @@ namespace Adventure.Tests.Start
             });
         }
 
+        /// <summary>A file the resource server cannot send is given up after three tries, and the game goes on to its main screen.</summary>
+        [Fact]
+        public void ResourceTheServerCannotSendDoesNotHoldTheStart()
+        {
+            PlayNewAccount(work, "updater", (host, server, game) => Assert.True(host.Game.IsOnlyShowMainView()), unsentFile: "resources/data/unsent.txt");
+        }
+
         [Theory]
         [InlineData("uc", "OnUCGameSdkCallback", "{\"callbackType\":\"Login\",\"code\":1,\"data\":\"ucer\"}", "ucer")]
-        [InlineData("qihu360", "OnQiHu360CallBack", "{\"callbackType\":\"Login\",\"code\":1,\"data\":\"qihuer\"}", "qihuer")]
+        [InlineData("qihu360", "OnQiHu360CallBack", "{\"callbackType\":\"Login\",\"code\":1,\"data\":\"qihuer\"}", "qihuer",
+            "{\"callbackType\":\"Login\",\"code\":-1,\"data\":\"cancelled\"}")]
         [InlineData("fentevan", "OnFentevanCallBack", "{\"callbackType\":\"Login\",\"code\":1,\"data\":\"{\\\"uid\\\":1001,\\\"accessToken\\\":\\\"t\\\"}\"}", "1001")]
         [InlineData("185sy", "login_success", "{\"userid\":\"syer\",\"token\":\"t\"}", "syer")]
-        public void PlatformSdkLoginGoesThroughItsProxyToMainScreen(string platform, string method, string message, string account)
+        public void PlatformSdkLoginGoesThroughItsProxyToMainScreen(string platform, string method, string message, string account, string refused = null)
         {
             PlayNewAccount(work, account, (host, server, game) =>
-                Assert.Equal(char.ToUpper(account[0]) + account.Substring(1), (string)server.Game.Accounts.Find(account).PlayerName),
-                platform, method, message);
+            {
+                Assert.Equal(char.ToUpper(account[0]) + account.Substring(1), (string)server.Game.Accounts.Find(account).PlayerName);
+                // an SDK answer with a failure code asks the login check for no one
+                Assert.Null((object)server.Game.Accounts.Find("cancelled"));
+            }, platform, method, message, refused);
         }
 
         [Fact]
