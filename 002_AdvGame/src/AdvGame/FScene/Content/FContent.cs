@@ -660,7 +660,7 @@ namespace AdvGame.FScene.Content
                         {
                             CopyStreamFilesToSDCard(resources,
                                 index + 1, update, callback
-                                , onIndexCopyDone, showText);
+                                , onIndexCopyDone, showText, igroneLocalFile);
                         }
 
                     }
@@ -690,7 +690,7 @@ namespace AdvGame.FScene.Content
                     {
                         CopyStreamFilesToSDCard(resources,
                             index + 1, update, callback
-                            , onIndexCopyDone, showText);
+                            , onIndexCopyDone, showText, igroneLocalFile);
                     }
                 }
                 return true;
@@ -1021,6 +1021,11 @@ namespace AdvGame.FScene.Content
                 if (onError != null)
                 {
                     onError("资源更新错误。");
+                }
+                tryTimes = 0;
+                if (callback != null)
+                {
+                    callback();
                 }
                 return;
             }
