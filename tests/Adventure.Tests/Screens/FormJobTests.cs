@@ -237,15 +237,17 @@ namespace Adventure.Tests.Screens
             frm.Close();
         }
 
-        /// <summary>The exp reward window shows at its first use, its 确定 inside the window (a tap there that falls outside would close the next window too).</summary>
-        [Fact]
-        public void ExperienceRewardShowsItsWindowAtFirstUse()
+        /// <summary>The exp (or story) reward window shows at its first use, its 确定 inside the window (a tap there that falls outside would close the next window too).</summary>
+        [Theory]
+        [InlineData(Adventure.Client.Entity.Template.RewardEventType.Exp)]
+        [InlineData(Adventure.Client.Entity.Template.RewardEventType.Story)]
+        public void ExperienceRewardShowsItsWindowAtFirstUse(Adventure.Client.Entity.Template.RewardEventType type)
         {
             Game g = NoFormShown();
             var frm = new AdvGame.View.Forms.Prompt.FrmPromptRewardDesciption(g);
             frm.SetData(new Adventure.Client.Logic.Controller.Rewards.RewardResultEventArgs
             {
-                ViewRewards = new[] { new Adventure.Client.Entity.Adventure.ViewReward { Type = Adventure.Client.Entity.Template.RewardEventType.Exp, Param2 = 100 } },
+                ViewRewards = new[] { new Adventure.Client.Entity.Adventure.ViewReward { Type = type, Param2 = 100 } },
             });
             frm.ShowDialog();
 
@@ -280,6 +282,24 @@ namespace Adventure.Tests.Screens
                 Assert.InRange(done.X + done.Bounds.width, 0, frm.Width);
                 frm.Close();
             }
+        }
+
+        /// <summary>Once the artifact achievement shown is claimed and none is left to claim, its claim button goes.</summary>
+        [Fact]
+        public void ClaimedArtifactAchievementLosesItsClaimButton()
+        {
+            Game g = NoFormShown();
+            var info = (AdvGame.View.Forms.Arena.ArtifactAchievementInfo)Field(g.FrmArenaViewArtifact, g.FrmArenaViewArtifact.GetType(), "info1");
+            var logs = Enumerable.Range(0, 4).Select(i => new Adventure.Client.Entity.Achievements.AchievementLog
+            {
+                Template = Adventure.Client.Entity.Template.Templates.GetAchievementTemplate(1),
+                Status = i == 0 ? Adventure.Client.Entity.Achievements.AchievementStatus.Finish : Adventure.Client.Entity.Achievements.AchievementStatus.UnActive,
+            }).ToList();
+            info.Show(logs);
+            logs[0].Status = Adventure.Client.Entity.Achievements.AchievementStatus.Receive;
+            info.BindData();
+
+            Assert.False(((CButton)Field(info, info.GetType(), "btnGetReward")).IsEnable);
         }
 
         [Fact]
@@ -539,7 +559,10 @@ namespace Adventure.Tests.Screens
             }
             Assert.True(button.IsEnable);
         }
-        /// <summary>A press on a sliding vertical list (no fixed snapping, as the notice's) stops it under the finger.</summary>
+        /// <summary>
+        /// A press on a sliding vertical list (no fixed snapping, as the notice's) stops it under the finger; a press
+        /// that another control took is left to it.
+        /// </summary>
         [Fact]
         public void PressOnASlidingListStopsIt()
         {
@@ -550,10 +573,15 @@ namespace Adventure.Tests.Screens
             int x = state.X, y = state.Y;
             try
             {
+                type.SetValue(null, FMouseType.None);
+                list.Update(33);
                 list.WillMoveY = 1000;
                 state.X = (int)(g.FrmNotice.X + list.X + 10);
                 state.Y = (int)(g.FrmNotice.Y + list.Y + 10);
                 type.SetValue(null, FMouseType.Down);
+                FInput.handleObject = g.FrmAdv;
+                list.Update(33);
+                Assert.Same(g.FrmAdv, FInput.handleObject);
                 FInput.handleObject = null;
                 list.Update(33);
 

@@ -28,6 +28,7 @@ namespace AdvGame.View.Forms.Arena
         CCenterTextArea[] labAchievmentName = new CCenterTextArea[ShowCount];
         CAnimation[] aniGet = new CAnimation[ShowCount];
         CImage imgSelect;
+        AchievementLog selected;
         CTextArea labTitle;
         CCenterTextArea labPro;
         CProgressBarMask proExp;
@@ -199,9 +200,11 @@ namespace AdvGame.View.Forms.Arena
                     imgAchievmentLock[i].IsVisval = false;
             }
 
-            // Every activated or rewardable entry is selected in turn, so the last such entry in
-            // list order ends up selected; if none qualifies the previous selection and detail
-            // text stay as they were.
+            // The shown entry is refreshed first; then every activated or rewardable entry is
+            // selected in turn, so the last such entry in list order ends up selected; if none
+            // qualifies the previous selection stays, shown with its new status.
+            if (selected != null)
+                SelectAchievement(selected);
             foreach (var achievementLog in this.data)
             {
                 if (achievementLog.Status == AchievementStatus.Active || achievementLog.Status == AchievementStatus.Finish)
@@ -224,6 +227,7 @@ namespace AdvGame.View.Forms.Arena
 
         private void SelectAchievement(AchievementLog achievenment)
         {
+            selected = achievenment;
             labTitle.Text = achievenment.Template.Name;
             labContext.Text = achievenment.Template.Describe;
             labPro.Text = string.Format("{0} / {1}", achievenment.TotalCount, achievenment.ConditionCount);
