@@ -126,10 +126,9 @@ namespace AdvGame.View.Forms.PlayerRename
         protected override void OnDraw(FGraphics g)
         {
 
-            // Titles are drawn before the background, so the background is drawn over them.
+            g.Draw(imgBackground, X, Y);
             g.HCenterText(Lang.Trans("主角改名"), OffsetX + Game.LOGIC_WIDTH / 2, Y + 12, texColor);
             g.HCenterText(Lang.TransFormat("系统设置.主角改名.花费{0}", GlobalTemplate.Game.ReNameNeedIngot), OffsetX + Game.LOGIC_WIDTH / 2, Y + 240, texColor);
-            g.Draw(imgBackground, X, Y);
 
             input.Draw(g);
             btnConfirmToRename.Draw(g);
