@@ -1643,9 +1643,9 @@ namespace AdvGame
 			string phoneId = SystemInfo.deviceUniqueIdentifier;
 			
 			string loginCheck = string.Format("http://login.example:8000/loginweb/Api/SY185.aspx?uid={0}&phoneid={1}&token={2}",
-				userid,
-				phoneId,
-				token);
+				Uri.EscapeDataString(userid),
+				Uri.EscapeDataString(phoneId),
+				Uri.EscapeDataString(token));
 			FDownloadTask progDownloadTask = null;
 			Invoke((t) =>
 			{

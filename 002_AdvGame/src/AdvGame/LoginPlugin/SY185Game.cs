@@ -87,7 +87,7 @@ namespace AdvGame.LoginPlugin
             {
                 if (task == null)
                 {
-                    Game.ShowAndroidToast("服务器访问地址 " + uri);
+                    Game.ShowAndroidToast("服务器访问地址 " + uri.Substring(0, uri.IndexOf('?')));
                     task = new FDownloadTask(uri);
                 }
 

@@ -57,7 +57,7 @@ namespace Assets.Script.LoginProxy
             {
                 if (progDownloadTask == null)
                 {
-                    Game.ShowAndroidToast("服务访问地址 " + loginCheck);
+                    Game.ShowAndroidToast("服务访问地址 " + loginCheck.Substring(0, loginCheck.IndexOf('?')));
                     progDownloadTask = new FDownloadTask(loginCheck);
                 }
                 if (progDownloadTask.IsDone)
