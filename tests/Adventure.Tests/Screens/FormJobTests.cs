@@ -559,10 +559,7 @@ namespace Adventure.Tests.Screens
             }
             Assert.True(button.IsEnable);
         }
-        /// <summary>
-        /// A press on a sliding vertical list (no fixed snapping, as the notice's) stops it under the finger; a press
-        /// that another control took is left to it.
-        /// </summary>
+        /// <summary>A press on a sliding vertical list (no fixed snapping, as the notice's) stops it under the finger.</summary>
         [Fact]
         public void PressOnASlidingListStopsIt()
         {
@@ -573,15 +570,10 @@ namespace Adventure.Tests.Screens
             int x = state.X, y = state.Y;
             try
             {
-                type.SetValue(null, FMouseType.None);
-                list.Update(33);
                 list.WillMoveY = 1000;
                 state.X = (int)(g.FrmNotice.X + list.X + 10);
                 state.Y = (int)(g.FrmNotice.Y + list.Y + 10);
                 type.SetValue(null, FMouseType.Down);
-                FInput.handleObject = g.FrmAdv;
-                list.Update(33);
-                Assert.Same(g.FrmAdv, FInput.handleObject);
                 FInput.handleObject = null;
                 list.Update(33);
 

@@ -565,7 +565,7 @@ namespace AdvGame.View.Components
 
             // Input is handled only on the first pass after release, or when no other component
             // owns input, this list owns it, or the modal parent does.
-            if (!m_firstAddValue || FInput.handleObject == null || FInput.handleObject == this || (Parent.Modal && FInput.handleObject == Parent))
+            if (m_firstAddValue || FInput.handleObject == null || FInput.handleObject == this || (Parent.Modal && FInput.handleObject == Parent))
             {
                 if (CanneclInputWhenMoving && IsScrolling)
                 {
