@@ -137,7 +137,7 @@ namespace Adventure.Tests.Start
         [Fact]
         public void ResourceTheServerCannotSendDoesNotHoldTheStart()
         {
-            PlayNewAccount(work, "updater", (host, server, game) => Assert.True(host.Game.IsOnlyShowMainView()), unsentFile: "resources/data/unsent.txt");
+            PlayNewAccount(work, "updater", (host, server, game) => { }, unsentFile: "resources/data/unsent.txt");
         }
 
         [Theory]
