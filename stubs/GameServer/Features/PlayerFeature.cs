@@ -65,9 +65,7 @@ namespace GameServer
             server.LoginPushes.Add(s =>
             {
                 var a = s.Account;
-                // Only the menus not closed: the client reads a missing menu as closed, and adds
-                // an entry of its own for a menu unlocked later (1403).
-                var menus = a.Menus.Where(o => o.Status != MenuStatus.Close).ToList();
+                var menus = a.Menus;
                 s.Send(1412, w =>
                 {
                     w.Write(menus.Count);

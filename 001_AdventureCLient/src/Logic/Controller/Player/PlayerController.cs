@@ -140,10 +140,11 @@ namespace Adventure.Client.Logic.Controller.Player
 
         internal override void OnUnLockMenu(int menuId)
         {
-            var menu = new MenuStatusItem { MenuId = menuId, Status = MenuStatus.New };
-            // Added without a duplicate check. The Is*Menu lookups use FirstOrDefault, so the
-            // earliest entry for an id wins.
-            Model.Player.Menus.Add(menu);
+            // A menu the last sync listed as closed keeps its entry and becomes new.
+            var menu = Model.Player.Menus.FirstOrDefault(o => o.MenuId == menuId);
+            if (menu == null)
+                Model.Player.Menus.Add(menu = new MenuStatusItem { MenuId = menuId });
+            menu.Status = MenuStatus.New;
 
 
             if (UnlockMenuEvent != null)
