@@ -6,6 +6,8 @@ using Adventure.Client.Entity.UserGuids;
 using Adventure.Client.Utils;
 using AdvGame;
 using AdvGame.FScene;
+using AdvGame.FScene.Content;
+using AdvGame.FScene.Graphics;
 using AdvGame.FScene.Input;
 using AdvGame.View.Components;
 using Adventure.Tests.Server;
@@ -585,6 +587,31 @@ namespace Adventure.Tests.Screens
                 state.X = x;
                 state.Y = y;
                 FInput.handleObject = null;
+            }
+        }
+
+        /// <summary>Scaled text, as the VIP level on the top menu, is centred and right-aligned by its scaled width.</summary>
+        [Fact]
+        public void ScaledTextIsPlacedByItsScaledWidth()
+        {
+            NoFormShown();
+            var g = new FGraphics(UnityEngine.Shader.Find("Font"));
+            var steps = (System.Collections.Generic.List<FGraphicsStep>)Field(g, typeof(FGraphics), "m_steps");
+            var scale = new UnityEngine.Vector2(2, 2);
+            string root = FContent.LOCAL_RESOURCE_PATH;
+            FContent.LOCAL_RESOURCE_PATH = System.IO.Path.Combine(AppContext.BaseDirectory, "../../../../../002_AdvGame/Content/");
+            try
+            {
+                typeof(FGraphics).GetField("m_hasBegun", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(g, true);
+                g.CenterText("12", 300, 100, scale: scale);
+                Assert.Equal(300, (steps.Min(o => o.Conrners[0].x) + steps.Max(o => o.Conrners[2].x) + 2) / 2, 2);
+                steps.Clear();
+                g.RightText("12", 300, 100, scale: scale);
+                Assert.Equal(300, steps.Max(o => o.Conrners[2].x) + 2, 2);
+            }
+            finally
+            {
+                FContent.LOCAL_RESOURCE_PATH = root;
             }
         }
     }

@@ -327,13 +327,13 @@ namespace AdvGame.FScene.Graphics {
             float ex = x;
             float ex1 = x + drawLength;
 
-            this.Draw(texture,alphtexture, ex + sheet.X, y + sheet.Y, Color.white, Vector2.zero, 0, new Vector2(drawLength / (sheet.Bounds.width - startspace - endspace), sheet.DrawScale.y), 0, new Rect(sheet.Bounds.xMin + startspace, sheet.Bounds.yMin, sheet.Bounds.width - startspace - endspace, sheet.Bounds.height));
+            this.Draw(texture,alphtexture, ex + sheet.X, y + sheet.Y, Color.white, Vector2.zero, 0, new Vector2(drawLength / (sheet.Bounds.width - startspace - endspace), sheet.DrawScale.y), layerDepth, new Rect(sheet.Bounds.xMin + startspace, sheet.Bounds.yMin, sheet.Bounds.width - startspace - endspace, sheet.Bounds.height));
 
             // Same rule here: the right cap depends on startspace, not endspace.
             if (startspace > 0) {
-                this.Draw(texture, alphtexture, sx + sheet.X, y + sheet.Y, Color.white, Vector2.zero, 0, sheet.DrawScale, 0, new Rect(sheet.Bounds.xMin, sheet.Bounds.yMin, startspace, sheet.Bounds.height));
+                this.Draw(texture, alphtexture, sx + sheet.X, y + sheet.Y, Color.white, Vector2.zero, 0, sheet.DrawScale, layerDepth, new Rect(sheet.Bounds.xMin, sheet.Bounds.yMin, startspace, sheet.Bounds.height));
 
-                this.Draw(texture, alphtexture, ex1 + sheet.X, y + sheet.Y, Color.white, Vector2.zero, 0, sheet.DrawScale, 0, new Rect(sheet.Bounds.xMin + sheet.Bounds.width - endspace, sheet.Bounds.yMin, endspace, sheet.Bounds.height));
+                this.Draw(texture, alphtexture, ex1 + sheet.X, y + sheet.Y, Color.white, Vector2.zero, 0, sheet.DrawScale, layerDepth, new Rect(sheet.Bounds.xMin + sheet.Bounds.width - endspace, sheet.Bounds.yMin, endspace, sheet.Bounds.height));
             }
         }
 
@@ -359,9 +359,9 @@ namespace AdvGame.FScene.Graphics {
             // The end caps are drawn only when startspace is positive; endspace alone does not
             // trigger them.
             if (startspace > 0) {
-                this.Draw(image, x, y, Color.white, Vector2.zero, 0, scale.Value, 0, new Rect(sheet.Bounds.xMin, sheet.Bounds.yMin, sheet.Bounds.width, startspace / sheet.DrawScale.y), null, false, false);
+                this.Draw(image, x, y, Color.white, Vector2.zero, 0, scale.Value, layerDepth, new Rect(sheet.Bounds.xMin, sheet.Bounds.yMin, sheet.Bounds.width, startspace / sheet.DrawScale.y), null, false, false);
 
-                this.Draw(image, x, ey, Color.white, Vector2.zero, 0, scale.Value, 0, new Rect(sheet.Bounds.xMin, sheet.Bounds.yMin + sheet.Bounds.height - endspace / sheet.DrawScale.y, sheet.Bounds.width, endspace / sheet.DrawScale.y), null, false, false);
+                this.Draw(image, x, ey, Color.white, Vector2.zero, 0, scale.Value, layerDepth, new Rect(sheet.Bounds.xMin, sheet.Bounds.yMin + sheet.Bounds.height - endspace / sheet.DrawScale.y, sheet.Bounds.width, endspace / sheet.DrawScale.y), null, false, false);
             }
         }
 
@@ -646,7 +646,7 @@ namespace AdvGame.FScene.Graphics {
                 return;
             }
             
-            Vector2 size = MeasureString(text);
+            Vector2 size = MeasureString(text, scale);
 
             this.Text(text, x - size.x / 2, y - size.y / 2, color, origin, rotation, scale, layerDepth, color2);
         }
@@ -674,7 +674,7 @@ namespace AdvGame.FScene.Graphics {
                 return;
             }
             
-            Vector2 size = MeasureString(text);
+            Vector2 size = MeasureString(text, scale);
 
             this.Text(text, x - size.x, y, color, origin, rotation, scale, layerDepth, color2);
         }
@@ -700,7 +700,7 @@ namespace AdvGame.FScene.Graphics {
                 return;
             }
 
-            Vector2 size = MeasureString(text);
+            Vector2 size = MeasureString(text, scale);
 
             this.Text(text, x - size.x / 2, y, color, origin, rotation, scale, layerDepth, color2);
         }
@@ -758,7 +758,7 @@ namespace AdvGame.FScene.Graphics {
             if (string.IsNullOrEmpty(text)) {
                 return;
             }
-            Vector2 size = MeasureString(text);
+            Vector2 size = MeasureString(text, scale);
             Text(text, x - size.x, y, color, origin, rotation, scale, layerDepth, color2);
         }
 
