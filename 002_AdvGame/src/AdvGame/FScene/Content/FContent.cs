@@ -813,7 +813,7 @@ namespace AdvGame.FScene.Content
                     {
                         if (Thread.CurrentThread == Game.UIThread)
                         {
-                            AudioClip clip = new WWW("file://" + linkPath).GetAudioClip(true, true, AudioType.MPEG);
+                            AudioClip clip = new WWW("file://" + linkPath).GetAudioClip(true, true, extension == ".wav" ? AudioType.WAV : AudioType.MPEG);
                             clip.name = Path.GetFileNameWithoutExtension(inculde);
                             m_loadedAudios[inculde] = clip;
                         }
@@ -821,7 +821,7 @@ namespace AdvGame.FScene.Content
                         {
                             var task = Game.Invoke((int time) =>
                             {
-                                AudioClip clip = new WWW("file://" + linkPath).GetAudioClip(true, true, AudioType.MPEG);
+                                AudioClip clip = new WWW("file://" + linkPath).GetAudioClip(true, true, extension == ".wav" ? AudioType.WAV : AudioType.MPEG);
                                 clip.name = Path.GetFileNameWithoutExtension(inculde);
                                 m_loadedAudios[inculde] = clip;
                                 return true;
